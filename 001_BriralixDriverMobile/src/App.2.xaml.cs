@@ -1,0 +1,6 @@
+using Prism.Autofac;
+
+namespace Briralix.DriverMobile {
+    public partial class App : PrismApplication {
+    }
+}

@@ -1,0 +1,8 @@
+using Prism.Navigation;
+
+namespace Briralix.DriverMobile.ViewModels
+{
+    public partial class MoveDetailsPageViewModel : BindableBase, INavigationAware
+    {
+    }
+}

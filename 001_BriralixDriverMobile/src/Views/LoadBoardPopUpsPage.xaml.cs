@@ -1,0 +1,21 @@
+namespace Briralix.DriverMobile.Views
+{
+    using Prism.Mvvm;
+    using Rg.Plugins.Popup.Pages;
+    using System.Runtime.CompilerServices;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+    using Briralix.DriverMobile.Views.CustomPages;
+
+    [XamlFilePath("Views/LoadBoardPopUpsPage.xaml")]
+    public partial class LoadBoardPopUpsPage : CustomPopupPage
+    {
+        public LoadBoardPopUpsPage()
+        {
+            // Loads the XAML, which also autowires the Prism view model.
+            InitializeComponent();
+            // Hides any navigation bar this page would get inside a NavigationPage.
+            NavigationPage.SetHasNavigationBar(this, false);
+        }
+    }
+}

@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Dto;
+
+namespace Briralix.DriverMobile.Services.Implementation
+{
+    /// <summary>
+    /// Supplies the fixed catalog of equipment types from an in-code list with no remote lookup, so
+    /// adding or renaming a type means editing this file and shipping a new build.
+    /// </summary>
+    public class EquipmentTypesService: IEquipmentTypesService
+    {
+        /// <summary>
+        /// Builds a new list on every call, so a caller may sort, filter or modify the result
+        /// without affecting later calls or other callers.
+        /// </summary>
+        public List<EquipmentType> List() 
+        {
+            // The entries are already in ascending SortOrder, from 1 to 127 with no gaps or
+            // repeats. A new entry should take the next free number, or the later ones must be
+            // renumbered, so that ordering by SortOrder and ordering by list position stay the
+            // same.
+            return new List<EquipmentType>()
+                { 
+                    new EquipmentType() { Code = "18D", Name= "18FT DHT", SortOrder=1 }, 
+                    new EquipmentType() { Code = "C20", Name= "20' Container", SortOrder=2 }, 
+                    new EquipmentType() { Code = "22D", Name= "22FT DHT", SortOrder=3 }, 
+                    new EquipmentType() { Code = "24D", Name= "24FT DHT", SortOrder=4 }, 
+                    new EquipmentType() { Code = "28D", Name= "28FT DHT", SortOrder=5 }, 
+                    new EquipmentType() { Code = "C40", Name= "40' Container", SortOrder=6 }, 
+                    new EquipmentType() { Code = "HC40", Name= "40' High Cube Container", SortOrder=7 }, 
+                    new EquipmentType() { Code = "C53", Name= "53' Container", SortOrder=8 }, 
+                    new EquipmentType() { Code = "AIR", Name= "Air Freight", SortOrder=9 }, 
+                    new EquipmentType() { Code = "AC", Name= "Auto Carrier", SortOrder=10 }, 
+                    new EquipmentType() { Code = "CargoVan", Name= "Cargo Van", SortOrder=11 }, 
+                    new EquipmentType() { Code = "VAN", Name= "Cargo Van - 48", SortOrder=12 }, 
+                    new EquipmentType() { Code = "CTANK", Name= "Chemical Tank", SortOrder=13 }, 
+                    new EquipmentType() { Code = "CONE", Name= "Conestoga", SortOrder=14 }, 
+                    new EquipmentType() { Code = "C", Name= "Container", SortOrder=15 }, 
+                    new EquipmentType() { Code = "CONT", Name= "Container", SortOrder=16 }, 
+                    new EquipmentType() { Code = "CC20", Name= "CONTAINER 20' ON CHASSIS", SortOrder=17 }, 
+                    new EquipmentType() { Code = "HCOC", Name= "CONTAINER 40' HC ON CHASSIS", SortOrder=18 }, 
+                    new EquipmentType() { Code = "CC40", Name= "CONTAINER 40' ON CHASSIS", SortOrder=19 }, 
+                    new EquipmentType() { Code = "CC48", Name= "CONTAINER 48' ON CHASSIS", SortOrder=20 }, 
+                    new EquipmentType() { Code = "CC53", Name= "CONTAINER 53' ON CHASSIS", SortOrder=21 }, 
+                    new EquipmentType() { Code = "CH20", Name= "CONTAINER HEATED 20 CHASSIS", SortOrder=22 }, 
+                    new EquipmentType() { Code = "CH40", Name= "CONTAINER HEATED 40 CHASSIS", SortOrder=23 }, 
+                    new EquipmentType() { Code = "HHCC", Name= "CONTAINER HEATED 40 HC CHASSIS", SortOrder=24 }, 
+                    new EquipmentType() { Code = "CH48", Name= "CONTAINER HEATED 48 CHASSIS", SortOrder=25 }, 
+                    new EquipmentType() { Code = "CH53", Name= "CONTAINER HEATED 53 CHASSIS", SortOrder=26 }, 
+                    new EquipmentType() { Code = "COFC", Name= "Container on Flat Car", SortOrder=27 }, 
+                    new EquipmentType() { Code = "CR", Name= "Container Refrigerated", SortOrder=28 }, 
+                    new EquipmentType() { Code = "CI", Name= "Container, Insulated", SortOrder=29 }, 
+                    new EquipmentType() { Code = "CBV", Name= "Cube Van", SortOrder=30 }, 
+                    new EquipmentType() { Code = "CS", Name= "Curtain Side", SortOrder=31 }, 
+                    new EquipmentType() { Code = "DD", Name= "Double Drop", SortOrder=32 }, 
+                    new EquipmentType() { Code = "LA", Name= "Drop Deck, Landoll", SortOrder=33 }, 
+                    new EquipmentType() { Code = "DRYB", Name= "Dry Box", SortOrder=34 }, 
+                    new EquipmentType() { Code = "DRYBDD", Name= "Dry Box double deck", SortOrder=35 }, 
+                    new EquipmentType() { Code = "DT", Name= "Dump Trailer", SortOrder=36 }, 
+                    new EquipmentType() { Code = "EXVAN", Name= "Express Van", SortOrder=37 }, 
+                    new EquipmentType() { Code = "FR", Name= "Flat/Van/Reefer", SortOrder=38 }, 
+                    new EquipmentType() { Code = "F", Name= "Flatbed", SortOrder=39 }, 
+                    new EquipmentType() { Code = "F45", Name= "Flatbed - 45", SortOrder=40 }, 
+                    new EquipmentType() { Code = "F48", Name= "Flatbed - 48", SortOrder=41 }, 
+                    new EquipmentType() { Code = "F53", Name= "Flatbed - 53", SortOrder=42 }, 
+                    new EquipmentType() { Code = "F60", Name= "Flatbed - 60", SortOrder=43 }, 
+                    new EquipmentType() { Code = "FA", Name= "Flatbed Airride", SortOrder=44 }, 
+                    new EquipmentType() { Code = "BT", Name= "Flatbed B-Train", SortOrder=45 }, 
+                    new EquipmentType() { Code = "FZ", Name= "Flatbed Hazmat", SortOrder=46 }, 
+                    new EquipmentType() { Code = "FH", Name= "Flatbed Hotshot", SortOrder=47 }, 
+                    new EquipmentType() { Code = "MX", Name= "Flatbed Maxi", SortOrder=48 }, 
+                    new EquipmentType() { Code = "FD", Name= "Flatbed or Step Deck", SortOrder=49 }, 
+                    new EquipmentType() { Code = "FM", Name= "Flatbed w/ Team", SortOrder=50 }, 
+                    new EquipmentType() { Code = "FT", Name= "Flatbed w/Tarps", SortOrder=51 }, 
+                    new EquipmentType() { Code = "FTANK", Name= "Fuel Tank", SortOrder=52 }, 
+                    new EquipmentType() { Code = "HEAT", Name= "HEATED VAN", SortOrder=53 }, 
+                    new EquipmentType() { Code = "HOP", Name= "Hopper", SortOrder=54 }, 
+                    new EquipmentType() { Code = "HB", Name= "Hopper Bottom", SortOrder=55 }, 
+                    new EquipmentType() { Code = "INT", Name= "intermodal", SortOrder=56 }, 
+                    new EquipmentType() { Code = "LS", Name= "Large Straight", SortOrder=57 }, 
+                    new EquipmentType() { Code = "LSR", Name= "Large Straight Reefer", SortOrder=58 }, 
+                    new EquipmentType() { Code = "LCL", Name= "LCL (Ocean)", SortOrder=59 }, 
+                    new EquipmentType() { Code = "LTL", Name= "Less Than Truckload", SortOrder=60 }, 
+                    new EquipmentType() { Code = "LFTANK", Name= "Liquid Food Tank", SortOrder=61 }, 
+                    new EquipmentType() { Code = "LB", Name= "Lowboy", SortOrder=62 }, 
+                    new EquipmentType() { Code = "MNV", Name= "Mini Van", SortOrder=63 }, 
+                    new EquipmentType() { Code = "MV", Name= "Moving Van", SortOrder=64 }, 
+                    new EquipmentType() { Code = "NA", Name= "NA", SortOrder=65 }, 
+                    new EquipmentType() { Code = "OD", Name= "Over Dimensional", SortOrder=66 }, 
+                    new EquipmentType() { Code = "NU", Name= "Pneumatic", SortOrder=67 }, 
+                    new EquipmentType() { Code = "PO", Name= "Power Only", SortOrder=68 }, 
+                    new EquipmentType() { Code = "R", Name= "Reefer", SortOrder=69 }, 
+                    new EquipmentType() { Code = "R48", Name= "Reefer - 48", SortOrder=70 }, 
+                    new EquipmentType() { Code = "R53", Name= "Reefer - 53", SortOrder=71 }, 
+                    new EquipmentType() { Code = "RA", Name= "Reefer Airride", SortOrder=72 }, 
+                    new EquipmentType() { Code = "R2", Name= "Reefer Doubles", SortOrder=73 }, 
+                    new EquipmentType() { Code = "RZ", Name= "Reefer Hazmat", SortOrder=74 }, 
+                    new EquipmentType() { Code = "RN", Name= "Reefer Intermodal", SortOrder=75 }, 
+                    new EquipmentType() { Code = "RL", Name= "Reefer Logistics", SortOrder=76 }, 
+                    new EquipmentType() { Code = "RM", Name= "Reefer w/ Team", SortOrder=77 }, 
+                    new EquipmentType() { Code = "RG", Name= "Removable GooseNeck", SortOrder=78 }, 
+                    new EquipmentType() { Code = "RGE", Name= "RGN Extendable", SortOrder=79 }, 
+                    new EquipmentType() { Code = "RTBX", Name= "Road Train Box", SortOrder=80 }, 
+                    new EquipmentType() { Code = "RTTAU", Name= "Road Train Tautliner", SortOrder=81 }, 
+                    new EquipmentType() { Code = "SKLT", Name= "Skeleton", SortOrder=82 }, 
+                    new EquipmentType() { Code = "SFTANK", Name= "Solid Food Tank", SortOrder=83 }, 
+                    new EquipmentType() { Code = "Sprinter", Name= "Sprinter", SortOrder=84 }, 
+                    new EquipmentType() { Code = "SD", Name= "Step Deck", SortOrder=85 }, 
+                    new EquipmentType() { Code = "SD48", Name= "Step Deck 48 ft", SortOrder=86 }, 
+                    new EquipmentType() { Code = "SD53", Name= "Step Deck 53 ft", SortOrder=87 }, 
+                    new EquipmentType() { Code = "SDCK", Name= "Stepdeck", SortOrder=88 }, 
+                    new EquipmentType() { Code = "ST", Name= "Stretch Trailer", SortOrder=89 }, 
+                    new EquipmentType() { Code = "T", Name= "Tank - onsolete", SortOrder=90 }, 
+                    new EquipmentType() { Code = "TANK", Name= "Tanker", SortOrder=91 }, 
+                    new EquipmentType() { Code = "TA", Name= "Tanker Aluminum", SortOrder=92 }, 
+                    new EquipmentType() { Code = "TN", Name= "Tanker Intermodal", SortOrder=93 }, 
+                    new EquipmentType() { Code = "TS", Name= "Tanker Steel", SortOrder=94 }, 
+                    new EquipmentType() { Code = "TAUM", Name= "Tautliner mega", SortOrder=95 }, 
+                    new EquipmentType() { Code = "TAUSM", Name= "Tautliner semi-mega", SortOrder=96 }, 
+                    new EquipmentType() { Code = "TASMDD", Name= "Tautliner semi-mega double deck", SortOrder=97 }, 
+                    new EquipmentType() { Code = "TAUS", Name= "Tautliner standard", SortOrder=98 }, 
+                    new EquipmentType() { Code = "TEST", Name= "test equipment type", SortOrder=99 }, 
+                    new EquipmentType() { Code = "TRAC", Name= "Tractor", SortOrder=100 }, 
+                    new EquipmentType() { Code = "TRR", Name= "Tractor Reefer", SortOrder=101 }, 
+                    new EquipmentType() { Code = "TT", Name= "Truck and Trailer", SortOrder=102 }, 
+                    new EquipmentType() { Code = "V", Name= "Van", SortOrder=103 }, 
+                    new EquipmentType() { Code = "VN53", Name= "Van - 53 Feet", SortOrder=104 }, 
+                    new EquipmentType() { Code = "VA", Name= "Van Airride", SortOrder=105 }, 
+                    new EquipmentType() { Code = "VS", Name= "Van Conestoga", SortOrder=106 }, 
+                    new EquipmentType() { Code = "VC", Name= "Van Curtain", SortOrder=107 }, 
+                    new EquipmentType() { Code = "V2", Name= "Van Double", SortOrder=108 }, 
+                    new EquipmentType() { Code = "VZ", Name= "Van Hazmat", SortOrder=109 }, 
+                    new EquipmentType() { Code = "VHC", Name= "Van HighCube", SortOrder=110 }, 
+                    new EquipmentType() { Code = "VH", Name= "Van Hotshot", SortOrder=111 }, 
+                    new EquipmentType() { Code = "VI", Name= "Van Insulated", SortOrder=112 }, 
+                    new EquipmentType() { Code = "VN", Name= "Van Intermodal", SortOrder=113 }, 
+                    new EquipmentType() { Code = "VG", Name= "Van Lift-Gate", SortOrder=114 }, 
+                    new EquipmentType() { Code = "VL", Name= "Van Logistics", SortOrder=115 }, 
+                    new EquipmentType() { Code = "OT", Name= "Van Opentop", SortOrder=116 }, 
+                    new EquipmentType() { Code = "VF", Name= "Van or Flatbed", SortOrder=117 }, 
+                    new EquipmentType() { Code = "VT", Name= "Van or Flats w/Tarps", SortOrder=118 }, 
+                    new EquipmentType() { Code = "VR", Name= "Van or Reefer", SortOrder=119 }, 
+                    new EquipmentType() { Code = "VR48", Name= "Van or Reefer - 48", SortOrder=120 }, 
+                    new EquipmentType() { Code = "VR53", Name= "Van or Reefer - 53", SortOrder=121 }, 
+                    new EquipmentType() { Code = "VRZ", Name= "Van or Reefer Hazmat", SortOrder=122 }, 
+                    new EquipmentType() { Code = "VRM", Name= "Van or Reefer with Team", SortOrder=123 }, 
+                    new EquipmentType() { Code = "VB", Name= "Van Roller Bed", SortOrder=124 }, 
+                    new EquipmentType() { Code = "VV", Name= "Van Vented", SortOrder=125 }, 
+                    new EquipmentType() { Code = "VM", Name= "Van w/ Team", SortOrder=126 }, 
+                    new EquipmentType() { Code = "VSPR", Name= "Van/Sprinter", SortOrder=127 }
+                };
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Briralix.DriverMobile.Services.Dto.Loads
+{
+    /// <summary>
+    /// Links a stop to a consolidated mapping.
+    /// </summary>
+    public class ConsolidatedService
+    {
+        public long loadStopId { get; set; }
+
+        public int mappingId { get; set; }
+    }
+}
