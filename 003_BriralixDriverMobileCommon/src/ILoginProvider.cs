@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Prism.Navigation;
-using Briralix.DriverMobile.Services.Dto.Account;
 
 namespace Briralix.DriverMobile.Common
 {

@@ -42,8 +42,8 @@ namespace Briralix.DriverMobile.Data
                     // Dates are stored as ticks, so DateTime columns compare numerically in SQL.
                     // The key makes the file an encrypted database, so the same key must be used
                     // every time this file is reopened.
-                    database = new SQLiteAsyncConnection(newCipheredDbPath, storeDateTimeAsTicks: true,
-                        key: "DB_PASSWORD_PLACEHOLDER");
+                    database = new SQLiteAsyncConnection(new SQLiteConnectionString(newCipheredDbPath, storeDateTimeAsTicks: true,
+                        key: "DB_PASSWORD_PLACEHOLDER"));
                     // Create the tables if they don't exist
 
                     database.CreateTableAsync<MoveDetail>().Wait();

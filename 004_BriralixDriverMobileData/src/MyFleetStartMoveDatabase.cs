@@ -28,7 +28,7 @@ namespace Briralix.DriverMobile.Data
                 {
                     // Unlike the paperwork store, no schema probe runs here; CreateTableAsync
                     // leaves an existing table in place.
-                    database = new SQLiteAsyncConnection(newCipheredDbPath, true, "DB_ENCRYPTION_KEY_PLACEHOLDER");
+                    database = new SQLiteAsyncConnection(new SQLiteConnectionString(newCipheredDbPath, true, "DB_ENCRYPTION_KEY_PLACEHOLDER"));
 
                     database.CreateTableAsync<MyFleetStartMoveDataBaseModel>().Wait();
 

@@ -34,7 +34,7 @@ namespace Briralix.DriverMobile.Data
             {
                 try
                 {
-                    database = new SQLiteAsyncConnection(newCipheredDbPath, true, "DB_ENCRYPTION_KEY_PLACEHOLDER");
+                    database = new SQLiteAsyncConnection(new SQLiteConnectionString(newCipheredDbPath, true, "DB_ENCRYPTION_KEY_PLACEHOLDER"));
 
                     // Set only after the first probe query succeeds, so it is true in the catch
                     // only when the second probe threw.

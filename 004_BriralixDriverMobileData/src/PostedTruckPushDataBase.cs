@@ -26,7 +26,7 @@ namespace Briralix.DriverMobile.Data
             {
                 try
                 {
-                    database = new SQLiteAsyncConnection(newCipheredDbPath, true, "<database-password>");
+                    database = new SQLiteAsyncConnection(new SQLiteConnectionString(newCipheredDbPath, true, "<database-password>"));
                     // Waits for table creation so later calls always have a table to use.
                     database.CreateTableAsync<PostedTruckPushDataBaseModel>().Wait();
                     AppConfiguration.CountDBConnection += 1;

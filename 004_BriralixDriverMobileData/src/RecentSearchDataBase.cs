@@ -31,7 +31,7 @@ namespace Briralix.DriverMobile.Data
             {
                 try
                 {
-                    database = new SQLiteAsyncConnection(newCipheredDbPath, true, "<database-password>");
+                    database = new SQLiteAsyncConnection(new SQLiteConnectionString(newCipheredDbPath, true, "<database-password>"));
                     // Blocks until the table exists so later calls never meet a missing table;
                     // CreateTableAsync also adds new model columns to an existing table.
                     database.CreateTableAsync<RecentSearchDataBaseModel>().Wait();

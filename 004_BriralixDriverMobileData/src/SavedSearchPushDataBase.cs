@@ -29,7 +29,7 @@ namespace Briralix.DriverMobile.Data
                 {
                     // The same encrypted file and password pattern as the other stores; the path
                     // passed in chooses the file.
-                    database = new SQLiteAsyncConnection(newCipheredDbPath, true, "<database-password>");
+                    database = new SQLiteAsyncConnection(new SQLiteConnectionString(newCipheredDbPath, true, "<database-password>"));
                     // Waits for table creation so the first insert or query does not race it.
                     database.CreateTableAsync<SavedSearchPushDataBaseModel>().Wait();
                     AppConfiguration.CountDBConnection += 1;

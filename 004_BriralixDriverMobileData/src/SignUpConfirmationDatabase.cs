@@ -860,7 +860,7 @@ namespace Briralix.DriverMobile.Data
                 // argument stores DateTime values as ticks. The fourth is the encryption key, and
                 // the same key must be given every time the file is opened or its contents cannot
                 // be read.
-                database = new SQLiteAsyncConnection(newCipheredDbPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true, "DB_PASSWORD_PLACEHOLDER");
+                database = new SQLiteAsyncConnection(new SQLiteConnectionString(newCipheredDbPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true, "DB_PASSWORD_PLACEHOLDER"));
                 CreateTable();
             }
             catch (Exception ex)

@@ -27,7 +27,7 @@ namespace Briralix.DriverMobile.Data
             {
                 try
                 {
-                    database = new SQLiteAsyncConnection(newCipheredDbPath, true, "<database-password>");
+                    database = new SQLiteAsyncConnection(new SQLiteConnectionString(newCipheredDbPath, true, "<database-password>"));
                     // Blocks until the table exists before any save or read.
                     database.CreateTableAsync<TrackingHistoryDataBaseModel>().Wait();
                     AppConfiguration.CountDBConnection += 1;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 
 using IdentityModel.Client;
 
-using Briralix.DriverMobile.Services.Dto.Account;
 
 namespace Briralix.DriverMobile.Common.Clients
 {
@@ -19,13 +18,13 @@ namespace Briralix.DriverMobile.Common.Clients
         /// password and scope.
         /// </summary>
         Task<TokenResponse> RequestResourceOwnerPasswordAsync(string userName, string password,
-            string scope, Dictionary<string, string> additionalValues, CancellationToken cancellationToken);
+            string scope, Dictionary<string, string> additionalValues = null, CancellationToken cancellationToken = default(CancellationToken));
 
         /// <summary>
         /// Exchanges a refresh token for new tokens, honouring cancellation.
         /// </summary>
-        Task<TokenResponse> RequestRefreshTokenAsync(string refreshToken, Dictionary<string, string> additionalValues,
-            CancellationToken cancellationToken);
+        Task<TokenResponse> RequestRefreshTokenAsync(string refreshToken, Dictionary<string, string> additionalValues = null,
+            CancellationToken cancellationToken = default(CancellationToken));
 
         Task<UserInfoResponse> GetAsync(string token);
     }

@@ -1,6 +1,5 @@
 using System;
 using Briralix.DriverMobile.Services.Dto;
-using Briralix.DriverMobile.Services.Dto.MobileComponents;
 using System.Collections.Generic;
 using System.Linq;
 using Briralix.DriverMobile.Services.Dto.Loads;

@@ -1,6 +1,5 @@
 using System;
 using Briralix.DriverMobile.Services.Dto;
-using Briralix.DriverMobile.Services.Dto.Moves;
 
 namespace Briralix.DriverMobile.Common.Models
 {

@@ -2,7 +2,6 @@ using System;
 using Briralix.DriverMobile.Common.Helpers;
 using Briralix.DriverMobile.Data.DataModels;
 using Briralix.DriverMobile.Services.Dto;
-using Briralix.DriverMobile.Services.Dto.Save;
 
 namespace Briralix.DriverMobile.Data.DataModels
 {

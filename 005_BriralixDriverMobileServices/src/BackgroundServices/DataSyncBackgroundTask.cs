@@ -103,7 +103,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
 
                             ArrivedAtOriginTask arrivedAtOrigin = new ArrivedAtOriginTask
                             {
-                                TaskType = TaskType.ArrivedAtOrigin,
+                                TaskType = TaskType.ARRIVED_AT_ORIGIN,
                                 ArrivalsRequest = arrivalsRequest,
                                 LoadIdentifier = move.loadIdentifier,
                                 Move = move,
@@ -138,7 +138,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
 
                             DepartedAtOriginTask departedAtOrigin = new DepartedAtOriginTask
                             {
-                                TaskType = TaskType.DepartedAtOrigin,
+                                TaskType = TaskType.DEPARTED_AT_ORIGIN,
                                 PickUpDeparturesRequest = pickUpDepartures,
                                 Move = move,
                                 LoadIdentifier = move.loadIdentifier,
@@ -169,7 +169,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
 
                             ArrivedAtDestinationTask arrivedAtDestination = new ArrivedAtDestinationTask
                             {
-                                TaskType = TaskType.ArrivedAtDestination,
+                                TaskType = TaskType.ARRIVED_AT_DESTINATION,
                                 ArrivalsRequest = arrivalsRequest,
                                 LoadIdentifier = move.loadIdentifier,
                                 stopNumber = service.sequence,
@@ -199,7 +199,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
 
                             DepartedAtDestinationTask departedAtDestinationTask = new DepartedAtDestinationTask
                             {
-                                TaskType = TaskType.DepartedAtDestination,
+                                TaskType = TaskType.DEPARTED_AT_DESTINATION,
                                 DepartedDestinationRequest = departedDestinationRequest,
                                 LoadIdentifier = move.loadIdentifier,
                                 stopNumber = service.sequence,

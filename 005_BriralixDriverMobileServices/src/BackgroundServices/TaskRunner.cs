@@ -76,7 +76,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
 
             switch (task.TaskType)
             {
-                case TaskType.STAR_MOVE:
+                case TaskType.START_MOVE:
 
                     StarMoveTask starMoveTask = (StarMoveTask)task;
                     //Assigned moves are to be stored in database before Start Checkcall is sent or Geo ping alert print.
@@ -454,7 +454,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
 
             switch (task.TaskType)
             {
-                case TaskType.STAR_MOVE:
+                case TaskType.START_MOVE:
 
                     StarMoveTask starMoveTask = (StarMoveTask)task;
 

@@ -22,7 +22,7 @@ namespace Briralix.DriverMobile.Services.Contracts
         /// <summary>
         /// Paged lookup by phone number, where the page number and page size choose the slice.
         /// </summary>
-        Task<LoadsList> GetAssignedLoadsAndDetailsByPhoneNumber(string phoneNumber, int pageNumber, int pageSize, string loadIdentifier = null);
+        Task<LoadsList> GetAssignedLoadsAndDetailsByPhoneNumber(string phoneNumber, int pageNumber = 1, int pageSize = 100, string loadIdentifier = null);
         /// <summary>
         /// Carrier and load identifiers default to empty strings here rather than null.
         /// </summary>

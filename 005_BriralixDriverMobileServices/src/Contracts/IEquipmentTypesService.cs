@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.Services.Models;
-using Briralix.DriverMobile.Services.Proxy;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.Common.Helpers;

@@ -88,7 +88,7 @@ namespace Briralix.DriverMobile.Services.Implementation
                     {
                         // On this path the coordinates are formatted with the current culture,
                         // unlike the invariant parsing used for caller-supplied strings.
-                        await TaskRunner.SaveTrackingHistory(string.Empty, location.Latitude.ToString(), location.Longitude.ToString(), AppConfiguration.CurrentCity, AppConfiguration.CurrentState, workOrderNumber, string.Empty, TrackingHistoryEnum.Update.ToString(), isFromThirdParty);
+                        await TaskRunner.SaveTrackingHistory(string.Empty, location.Latitude.ToString(), location.Longitude.ToString(), AppConfiguration.CurrentCity, AppConfiguration.CurrentState, workOrderNumber, string.Empty, TrackingHistoryEnum.GEOPING.ToString(), isFromThirdParty);
 
                         await SendKeyStoneEventForStart(workOrderNumber);
 
@@ -103,7 +103,7 @@ namespace Briralix.DriverMobile.Services.Implementation
                         // catch.
                         if (!(Convert.ToDouble(latitide, CultureInfo.InvariantCulture) == 0 && Convert.ToDouble(longitude, CultureInfo.InvariantCulture) == 0))
                         {
-                            await TaskRunner.SaveTrackingHistory(string.Empty, latitide, longitude, AppConfiguration.CurrentCity, AppConfiguration.CurrentState, workOrderNumber, string.Empty, TrackingHistoryEnum.Update.ToString(), isFromThirdParty);
+                            await TaskRunner.SaveTrackingHistory(string.Empty, latitide, longitude, AppConfiguration.CurrentCity, AppConfiguration.CurrentState, workOrderNumber, string.Empty, TrackingHistoryEnum.GEOPING.ToString(), isFromThirdParty);
 
                             await SendKeyStoneEventForStart(workOrderNumber);
 
@@ -170,7 +170,7 @@ namespace Briralix.DriverMobile.Services.Implementation
 
                     if (location != null)
                     {
-                        await TaskRunner.SaveTrackingHistory(string.Empty, location.Latitude.ToString(), location.Longitude.ToString(), AppConfiguration.CurrentCity, AppConfiguration.CurrentState, workOrderNumber, string.Empty, TrackingHistoryEnum.Update.ToString(), isFromThirdParty);
+                        await TaskRunner.SaveTrackingHistory(string.Empty, location.Latitude.ToString(), location.Longitude.ToString(), AppConfiguration.CurrentCity, AppConfiguration.CurrentState, workOrderNumber, string.Empty, TrackingHistoryEnum.GEOPING.ToString(), isFromThirdParty);
 
                         // KeyStone event for geo ping
                         if (location.Timestamp.UtcDateTime.Date >= DateTime.UtcNow.Date)

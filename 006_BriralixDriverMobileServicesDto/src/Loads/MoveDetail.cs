@@ -4,7 +4,6 @@ namespace Briralix.DriverMobile.Services.Dto.Loads
     using System;
     using System.Collections.Generic;
     using Xamarin.Essentials;
-    using Briralix.DriverMobile.Services.Dto.PodHandling;
     using SQLiteNetExtensions.Attributes;
 
     /// <summary>
