@@ -104,7 +104,10 @@ namespace Briralix.DriverMobile.Common
         /// </summary>
         public static string TrackALoadPhoneNumber = string.Empty;
 
-        public const string ServiceBaseUrl = "https://apiconnecteu.company.example/Briralix.DriverMobile.Apiv2";
+        /// <summary>
+        /// Read from the BRIRALIX_SERVICE_BASE_URL environment variable when it is set.
+        /// </summary>
+        public static readonly string ServiceBaseUrl = System.Environment.GetEnvironmentVariable("BRIRALIX_SERVICE_BASE_URL") ?? "https://apiconnecteu.company.example/Briralix.DriverMobile.Apiv2";
         public const string ClientId = "YOUR_CLIENT_ID";
         public const string ClientSecret = "YOUR_CLIENT_SECRET";
         public const string TokenServerBaseUrl = "https://id-eu.company.example";

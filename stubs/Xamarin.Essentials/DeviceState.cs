@@ -1,9 +1,9 @@
-// Stand-in for Xamarin.Essentials (device APIs): what the device reports about its position and
-// network, read from device.json in FileSystem.AppDataDirectory, which the phone stand-in writes
-// with `location <lat> <lon>` and `network on|off`:
-//   { "latitude": 41.8781, "longitude": -87.6298, "online": true }
+// Stand-in for Xamarin.Essentials (device APIs): what the device reports about its position,
+// network and camera, read from device.json in FileSystem.AppDataDirectory, which the phone
+// stand-in writes with `location <lat> <lon>`, `network on|off` and its picture command:
+//   { "latitude": 41.8781, "longitude": -87.6298, "online": true, "picture": "/path/to/photo.jpg" }
 // A field the file does not hold (or no file at all) takes its default: the position from
-// $BRIRALIX_LOCATION ("lat,lon"), else no position; online is true.
+// $BRIRALIX_LOCATION ("lat,lon"), else no position; online is true; no picture.
 using System;
 using System.Globalization;
 using System.IO;
@@ -47,6 +47,19 @@ namespace Xamarin.Essentials
                 return new Location { Latitude = lat, Longitude = lon, Timestamp = DateTimeOffset.UtcNow };
             }
             return null;
+        }
+
+        /// <summary>
+        /// The picture the camera hands back: the full path of the "picture" file (a relative path is
+        /// taken in the data folder), or null when none is set or the file is not there.
+        /// </summary>
+        public static string ReadPicture()
+        {
+            var picture = ReadFile()?["picture"];
+            if (picture == null || picture.Type != JTokenType.String || string.IsNullOrEmpty((string)picture))
+                return null;
+            var path = Path.Combine(FileSystem.AppDataDirectory, (string)picture);
+            return File.Exists(path) ? path : null;
         }
 
         private static JObject ReadFile()

@@ -1,5 +1,6 @@
-// Stand-in for Xamarin.Essentials (device APIs): FileSystem, the app's private data folder.
-// The folder is $BRIRALIX_DATA_DIR, else ~/.local/share/Briralix.DriverMobile; it is created on first use.
+// Stand-in for Xamarin.Essentials (device APIs): FileSystem, the app's private data folder and its
+// cache folder. The data folder is $BRIRALIX_DATA_DIR, else ~/.local/share/Briralix.DriverMobile;
+// the cache folder is its "cache" subfolder. Both are created on first use.
 using System;
 using System.IO;
 
@@ -17,6 +18,16 @@ namespace Xamarin.Essentials
                     var home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
                     dir = Path.Combine(home, ".local", "share", "Briralix.DriverMobile");
                 }
+                Directory.CreateDirectory(dir);
+                return dir;
+            }
+        }
+
+        public static string CacheDirectory
+        {
+            get
+            {
+                var dir = Path.Combine(AppDataDirectory, "cache");
                 Directory.CreateDirectory(dir);
                 return dir;
             }

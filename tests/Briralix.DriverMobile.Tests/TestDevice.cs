@@ -29,6 +29,13 @@ namespace Briralix.DriverMobile.Tests
             Device.PlatformServices = new HeadlessPlatform();
             DependencyService.Register<IFetchFiles, FetchFiles>();
             DependencyService.Register<IDeviceSettingsService, DeviceSettings>();
+            DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+        }
+
+        /// <summary>The platform's styles an Application asks for when it is made: none.</summary>
+        class SystemResources : ISystemResourcesProvider
+        {
+            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
         }
 
         class FetchFiles : IFetchFiles

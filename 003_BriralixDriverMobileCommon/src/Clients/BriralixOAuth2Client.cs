@@ -12,8 +12,10 @@ namespace Briralix.DriverMobile.Common.Clients
 	/// </summary>
 	public class BriralixOAuth2Client : IBriralixOAuth2Client
 	{
-		private const string DEFAULT_TOKEN_SERVER_PATH = "https://identity.example/connect/token";
-		private const string BRIRALIX_USER_INFO_ENDPOINT = "https://identity.example/connect/userinfo";
+		// The token server's address comes from BRIRALIX_TOKEN_SERVER_BASE_URL when it is set.
+		private static readonly string TOKEN_SERVER_BASE_URL = Environment.GetEnvironmentVariable("BRIRALIX_TOKEN_SERVER_BASE_URL")?.TrimEnd('/') ?? "https://identity.example";
+		private static readonly string DEFAULT_TOKEN_SERVER_PATH = TOKEN_SERVER_BASE_URL + "/connect/token";
+		private static readonly string BRIRALIX_USER_INFO_ENDPOINT = TOKEN_SERVER_BASE_URL + "/connect/userinfo";
 		private const string CLIENT_ID = "YOUR_CLIENT_ID";
 
 		private UserInfoClient _userInfoClient;

@@ -120,6 +120,14 @@ namespace Briralix.DriverMobile.Services.Contracts
         /// failed.
         /// </summary>
         void KeystoneSessionEvent(SessionRequest sessionEvent);
+        /// <summary>
+        /// The same event built from the session: where in the app it happened and what was done.
+        /// </summary>
+        void KeystoneSessionEvent(string page, string eventName, string action);
+        /// <summary>
+        /// As above, with the sub-page and the identifiers of the load or search involved.
+        /// </summary>
+        void KeystoneALFSessionEvent(string page, string eventName, string action, string subPage, EventIdentifiers eventIdentifiers);
         Task<BidDetailsModel> GetBidDetails(string tripCode, string orderid, string carrierCode);
         Task<CarrierRatingModel> GetCarrierRewards(string carrierCode, string Range);
         Task<LoyaltyTransactionSummary> GetRewardsTransactionSummary(string CarrierCode);
@@ -165,10 +173,19 @@ namespace Briralix.DriverMobile.Services.Contracts
         /// The count comes back as a long.
         /// </summary>
         Task<long> GetReloadsCount(AvailableReloadCountRequest availableReloadCountRequest);
+        /// <summary>
+        /// Despite the name, the number of reloads for the load; 0 when it has none.
+        /// </summary>
+        Task<int> HasReloads(string loadIdentifier);
+        Task<bool> ShouldRateYourExperinceBeDisplayed(string loadIdentifier, string carrierCode);
         Task<List<TripDocument>> GetDocuments(string tripCode, string carrierCode);
         Task<CarrierDetail> GetCarrierDetails(string PartnerIdentifier);
         Task<bool> SendTransportEvent(TransportEventRequest transportEventRequest);
         Task<Reference> GetReferenceNumbers(string loadIdentifier);
+        /// <summary>
+        /// The load's reference numbers one by one, for the carrier.
+        /// </summary>
+        Task<List<ReferenceNumberResultModel>> GetReferenceNumbers(string loadIdentifier, string carrierCode);
         /// <summary>
         /// The consolidated calls cover several stops in one request.
         /// </summary>

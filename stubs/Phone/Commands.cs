@@ -1,0 +1,166 @@
+// Part of the phone stand-in: the commands a user (or a script) gives the phone, done on the UI
+// loop as touches and typing would be, and the device settings the stand-ins read.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace Phone
+{
+    public static class Commands
+    {
+        public const string Help = "commands: tap <text> | type <field> <text> | row <n> | answer <button> | back | location <lat> <lon> | network on|off | picture <file> | quit";
+
+        public static string Run(string command)
+        {
+            var parts = command.Split(new[] { ' ' }, 2);
+            var rest = parts.Length > 1 ? parts[1].Trim() : "";
+            try
+            {
+                switch (parts[0])
+                {
+                    case "tap": return Tap(rest);
+                    case "type": return Type(rest);
+                    case "row": return Row(rest);
+                    case "answer": return Dialogs.Answer(rest) ? "" : "no such answer: " + rest;
+                    case "back": return Back();
+                    case "location": return Location(rest);
+                    case "network": return SetDevice("online", rest == "on") + "network " + rest;
+                    case "picture": return SetDevice("picture", Path.GetFullPath(rest)) + "picture " + rest;
+                    default: return Help;
+                }
+            }
+            catch (Exception ex)
+            {
+                return "error: " + ex.Message;
+            }
+        }
+
+        static Page Top => ScreenPrinter.TopPage;
+
+        /// <summary>Touches the first visible button, tappable view or switch whose text is the one given.</summary>
+        static string Tap(string text)
+        {
+            var elements = Tree.Visible(Top).ToList();
+            bool Matches(Element e) => string.Equals(Tree.Text(e)?.Trim(), text, StringComparison.OrdinalIgnoreCase);
+            var target = elements.FirstOrDefault(e => e is Button && Matches(e))
+                ?? elements.FirstOrDefault(e => Tree.Tappable(e) && Tree.Visible(e).Any(Matches))
+                ?? elements.LastOrDefault(e => Tree.Tappable(e) && Tree.Visible(e).Any(x => Tree.Text(x)?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0));
+            switch (target)
+            {
+                case Button button:
+                    ((IButtonController)button).SendClicked();
+                    return "";
+                case ImageButton image:
+                    ((IButtonController)image).SendClicked();
+                    return "";
+                case View view:
+                    foreach (var gesture in view.GestureRecognizers.OfType<TapGestureRecognizer>())
+                        typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(gesture, new object[] { view });
+                    return "";
+            }
+            var toggle = elements.OfType<Switch>().FirstOrDefault();
+            if (text == "switch" && toggle != null)
+            {
+                toggle.IsToggled = !toggle.IsToggled;
+                return "";
+            }
+            return "nothing to tap: " + text;
+        }
+
+        /// <summary>Types into the field whose placeholder is given, or into the field with that number.</summary>
+        static string Type(string rest)
+        {
+            var fields = Tree.Visible(Top).OfType<InputView>().ToList();
+            var field = fields.FirstOrDefault(f => rest.StartsWith(Placeholder(f) + " ", StringComparison.OrdinalIgnoreCase) && Placeholder(f).Length > 0);
+            string text;
+            if (field != null)
+                text = rest.Substring(Placeholder(field).Length + 1);
+            else
+            {
+                var split = rest.Split(new[] { ' ' }, 2);
+                if (!int.TryParse(split[0], out var number) || number < 1 || number > fields.Count)
+                    return "no such field: " + rest;
+                field = fields[number - 1];
+                text = split.Length > 1 ? split[1] : "";
+            }
+            field.Text = text;
+            if (field is Entry entry)
+                ((IEntryController)entry).SendCompleted();
+            return "";
+        }
+
+        static string Placeholder(InputView field) => (field as Entry)?.Placeholder ?? (field as Editor)?.Placeholder ?? (field as SearchBar)?.Placeholder ?? "";
+
+        /// <summary>Picks row n (from 1) of the first list on the page.</summary>
+        static string Row(string rest)
+        {
+            if (!int.TryParse(rest, out var n) || n < 1)
+                return "row <n>";
+            var list = Tree.Visible(Top).FirstOrDefault(e => e is ListView || e is CollectionView);
+            switch (list)
+            {
+                case ListView listView:
+                    var cells = Tree.Rows(listView);
+                    if (n > cells.Count) return "no row " + n;
+                    listView.NotifyRowTapped(0, n - 1, cells[n - 1]);
+                    return "";
+                case CollectionView collection:
+                    var item = collection.ItemsSource?.Cast<object>().Skip(n - 1).FirstOrDefault();
+                    if (item == null) return "no row " + n;
+                    collection.SelectedItem = item;
+                    return "";
+                default:
+                    return "no list on this page";
+            }
+        }
+
+        /// <summary>The back button: the page may handle it; else the popup, modal page or pushed page goes.</summary>
+        static string Back()
+        {
+            var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
+            if (popup != null)
+            {
+                if (!popup.SendBackButtonPressed())
+                    PopupNavigation.Instance.PopAsync();
+                return "";
+            }
+            var application = Screen.Application;
+            var modal = application.MainPage.Navigation.ModalStack.LastOrDefault();
+            if (modal != null)
+            {
+                if (!modal.SendBackButtonPressed())
+                    application.MainPage.Navigation.PopModalAsync();
+                return "";
+            }
+            return application.MainPage.SendBackButtonPressed() ? "" : "(the app would close)";
+        }
+
+        static string Location(string rest)
+        {
+            var split = rest.Split(' ');
+            if (split.Length != 2 || !double.TryParse(split[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var latitude)
+                || !double.TryParse(split[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var longitude))
+                return "location <lat> <lon>";
+            SetDevice("latitude", latitude);
+            return SetDevice("longitude", longitude) + $"location {latitude} {longitude}";
+        }
+
+        /// <summary>Writes one value of device.json, which the device stand-ins read.</summary>
+        static string SetDevice(string key, JToken value)
+        {
+            var path = Path.Combine(FileSystem.AppDataDirectory, "device.json");
+            var state = File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
+            state[key] = value;
+            File.WriteAllText(path + ".tmp", state.ToString());
+            File.Move(path + ".tmp", path, true);
+            return "";
+        }
+    }
+}

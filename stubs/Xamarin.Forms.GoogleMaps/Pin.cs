@@ -1,0 +1,28 @@
+// Stand-in for Xamarin.Forms.GoogleMaps' Pin: a marker the app puts into Map.Pins, with the
+// app's own Tag and an optional icon.
+namespace Xamarin.Forms.GoogleMaps
+{
+    public enum PinType
+    {
+        Generic,
+        Place
+    }
+
+    public class Pin
+    {
+        public PinType Type { get; set; }
+
+        public Position Position { get; set; }
+
+        public string Label { get; set; }
+
+        public string Address { get; set; }
+
+        public object Tag { get; set; }
+
+        public bool IsVisible { get; set; } = true;
+
+        /// <summary>Null draws the default marker.</summary>
+        public BitmapDescriptor Icon { get; set; }
+    }
+}

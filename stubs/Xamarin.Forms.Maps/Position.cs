@@ -1,0 +1,16 @@
+// Stand-in for Xamarin.Forms.Maps' Position: a latitude and longitude in degrees.
+namespace Xamarin.Forms.Maps
+{
+    public struct Position
+    {
+        public Position(double latitude, double longitude)
+        {
+            Latitude = latitude;
+            Longitude = longitude;
+        }
+
+        public double Latitude { get; }
+
+        public double Longitude { get; }
+    }
+}
