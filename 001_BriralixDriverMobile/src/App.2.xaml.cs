@@ -1,6 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using Prism.Autofac;
+using Prism;
+using Prism.Ioc;
+using Prism.Navigation;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Common.Helpers;
+using Briralix.DriverMobile.Common.Models;
+using Briralix.DriverMobile.Data;
+using Briralix.DriverMobile.Services.BackgroundServices;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
 
 namespace Briralix.DriverMobile {
     public partial class App : PrismApplication {
+        public App(IPlatformInitializer initializer = null) : base(initializer) { }
+
+        /// <summary>The launch screen, inside a navigation page.</summary>
+        protected override async void OnInitialized()
+        {
+            InitializeComponent();
+            MessagingCenter.Subscribe<NavigationMessage, NavigationParameters>(this, "Navigate To Modal", NavigateToMoveDetailsPage);
+            MessagingCenter.Subscribe<NavigationMoveDeatailsMessage, Dictionary<string, object>>(this, "NavigateToStartMove", NavigateToStartMove);
+            MessagingCenter.Subscribe<GPSTrackingMessage, NavigationParameters>(this, "AddEnTrackingViewOnMainPage", AddEnTrackingViewOnMainPage);
+            MessagingCenter.Subscribe<NavigationTrackingMessage, TrackingInfo?>(this, "NavigateToTrackingReminder", HandleTrackingTimeout);
+            await NavigationService.NavigateAsync("NavigationPage/LaunchingPage");
+        }
+
+        /// <summary>Each page for navigation with its view model, and the services the view models take.</summary>
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            var brokerageService = new BrokerageService();
+            DependencyService.RegisterSingleton<IBrokerageService>(brokerageService);
+            containerRegistry.RegisterInstance<IBrokerageService>(brokerageService);
+            containerRegistry.RegisterInstance(DependencyService.Get<Common.Contracts.IDeviceSettingsService>());
+            containerRegistry.RegisterForNavigation<NavigationPage>();
+            containerRegistry.RegisterForNavigation<LaunchingPage, LaunchingPageViewModel>();
+        }
+
+        /// <summary>
+        /// Tracking goes on after a break: the driver is driving again from where the device is now.
+        /// </summary>
+        private static async Task SaveTrackingInfoInDB(Location currentLocation)
+        {
+            var trackingInfo = await DatabaseInstance.SignUpDatabase.GetTrackingInfo() ?? new TrackingInfo();
+            trackingInfo.LastUpdatedTrackingStatus = CommonUtilities.GpsBannerStatus.Driving;
+            trackingInfo.LastKnownTrackingTimeByDriveUtc = DateTime.UtcNow;
+            trackingInfo.LastKnownTrackingLattitude = currentLocation?.Latitude;
+            trackingInfo.LastKnownTrackingLongitude = currentLocation?.Longitude;
+            trackingInfo.TrackingReminderExpiryUtc = null;
+            await DatabaseInstance.SignUpDatabase.SaveTrackingInfo(trackingInfo);
+        }
+
+        public static bool IsInternetOn() => Connectivity.NetworkAccess == NetworkAccess.Internet;
+
+        /// <summary>A driver has signed in (not a guest).</summary>
+        public static bool IsUserLoggedIn => AppConfiguration.User != null && !AppConfiguration.User.isGuest;
+
+        public static string CurrencyCode => AppConfiguration.UserPreference?.preferredCurrencyCode;
+
+        public static bool VoiceCommandOptionInSettings { get; set; }
+
+        public static bool NavigateToLoadboardForDeepLink { get; set; }
+
+        public static string PostedTruckIdFromDeepLink { get; set; } = string.Empty;
     }
 }

@@ -263,7 +263,7 @@ namespace BrokerageServer
         {
             var levelName = rewards.loyalty?.loyaltySummary?.currentLoyaltyLevelName;
             var level = rewards.loyalty?.loyaltyLevels?.FirstOrDefault(l => BrokerageData.Same(l.loyaltyLevelName, levelName));
-            string Text(decimal? value) => value?.ToString(CultureInfo.InvariantCulture);
+            string Text(decimal? value) => value?.ToString("0.##", CultureInfo.InvariantCulture);
             return level == null || BrokerageData.Same(levelName, knownLevelName) ? null : new LoyaltyTierUpgradeResponse
             {
                 CurrentLoyaltyLevelName = level.loyaltyLevelName,

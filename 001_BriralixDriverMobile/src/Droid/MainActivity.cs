@@ -3,7 +3,6 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using Android.Runtime;
 using Android.OS;
 
 using FFImageLoading.Forms.Platform;
@@ -53,6 +52,7 @@ namespace Briralix.DriverMobile.Droid
 			Xamarin.Essentials.Platform.Init(this, savedInstanceState);
 			global::Xamarin.Forms.Forms.SetFlags("FastRenderers_Experimental", "Expander_Experimental", "RadioButton_Experimental");
 			global::Xamarin.Forms.Forms.Init(this, savedInstanceState);
+			LoadApplication(new App());
 			FirebasePushNotificationManager.ProcessIntent(this, Intent);
 			// Runtime permission requests exist only from API 23. The request is made only when
 			// both fine and coarse location are missing, so holding either one is enough to skip
@@ -104,7 +104,7 @@ namespace Briralix.DriverMobile.Droid
 					// Subscribers are told location is off before the logged-in user is sent to
 					// the profile page.
 					MessagingCenter.Send<object, bool>(this, AppConstant.LocationStatusMsg, false);
-					if (App.IsLoggedIn)
+					if (App.IsUserLoggedIn)
 					{
 						await Prism.PrismApplicationBase.Current.NavigationService.NavigateAsync("ProfileMainPage");
 						await DependencyService.Get<IAlertService>().ShowSuccessAsync("You can change this setting later in access settings in your phone");

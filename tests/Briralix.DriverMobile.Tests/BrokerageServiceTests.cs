@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Common.Clients;
+using Briralix.DriverMobile.Services.Dto;
+using Briralix.DriverMobile.Services.Dto.WebserviceModels;
+using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.Services.Models;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    /// <summary>
+    /// The stand-in brokerage server, started once for the class on the port TestSettings chose.
+    /// </summary>
+    public class BrokerageServerFixture : IAsyncLifetime
+    {
+        WebApplication server;
+
+        public async Task InitializeAsync()
+        {
+            (server, _) = await BrokerageServer.Program.StartAsync(TestSettings.ServerPort, Path.Combine(AppContext.BaseDirectory, "data.json"));
+        }
+
+        public async Task DisposeAsync()
+        {
+            await server.DisposeAsync();
+        }
+    }
+
+    /// <summary>
+    /// The app's sign-in client and BrokerageService against the stand-in server, on the users and
+    /// loads of its data file.
+    /// </summary>
+    public class BrokerageServiceTests : IClassFixture<BrokerageServerFixture>
+    {
+        class Token : IBearerTokenProvider
+        {
+            public string Value;
+            public string GetBearerToken() => Value;
+            public Task RenewBearerToken() => Task.CompletedTask;
+        }
+
+        static async Task<BrokerageService> SignIn(string username, string password)
+        {
+            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync(username, password, "openid");
+            var provider = new Token { Value = token.AccessToken };
+            return new BrokerageService(new BriralixHttpClient(provider), provider);
+        }
+
+        [Fact]
+        public async Task A_password_login_gives_a_token_and_a_wrong_password_is_refused()
+        {
+            var client = new BriralixOAuth2Client();
+
+            var signedIn = await client.RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
+            var refused = await client.RequestResourceOwnerPasswordAsync("jdriver", "Driver#2025", "openid");
+
+            Assert.False(signedIn.IsError);
+            Assert.False(string.IsNullOrEmpty(signedIn.AccessToken));
+            Assert.True(refused.IsError);
+            Assert.Equal("invalid_grant", refused.Error);
+        }
+
+        [Fact]
+        public async Task The_load_search_answers_only_matching_loads_sorted_with_their_total()
+        {
+            var service = await SignIn("jdriver", "Driver#2026");
+
+            var reefersFromTennessee = await service.GetAvailableLoads(new Dictionary<string, object>
+            {
+                ["PICKUP_STATE"] = "TN",
+                ["EQUIPMENT"] = new[] { "R" },
+                ["SORT_EXPRESSIONS"] = new[] { new SortExpression { Column = "ratePerMile", IsDescendingSort = true } },
+                ["PAGENO"] = 1,
+            }, "C100");
+            var secondPageOfAll = await service.GetAvailableLoads(new Dictionary<string, object> { ["PAGENO"] = 2 }, "C100");
+
+            Assert.Equal(2, reefersFromTennessee.totalItemCount);
+            Assert.Equal(new[] { "4501006", "4501010" }, reefersFromTennessee.items.Select(l => l.loadIdentifier));
+            Assert.All(reefersFromTennessee.items, l => Assert.Equal(("TN", "R"), (l.pickupState, l.equipmentCategoryCode)));
+            Assert.True(secondPageOfAll.totalItemCount > secondPageOfAll.items.Count);
+        }
+
+        [Fact]
+        public async Task A_bid_and_an_answer_to_a_counter_offer_read_back_as_their_tender_status()
+        {
+            var driver = await SignIn("jdriver", "Driver#2026");
+            var owner = await SignIn("towner", "Owner#2026");
+
+            var bid = await driver.SubmitBid(new SubmittingBidRequest { loadId = "4501005", carrierId = "C100", amount = 700m, comments = "Can load early" });
+            var bids = await driver.PopulateBidResultsAsync(new BidsRequest { carrierId = "C100", pageNumber = 1, pageSize = 20, bidStatus = new List<string> { "BIDREVIEW" } });
+            var accepted = await owner.SubmitBid(new SubmittingBidRequest { loadId = "T-4501008", carrierId = "C200", tenderStatus = "CounterOffer", offerStatus = "Accepted" });
+
+            Assert.True(bid.IsSuccess);
+            Assert.Equal((int)BidStatus.BIDREVIEW, await driver.GetTenderStatus(bid.CreatedId));
+            Assert.Contains(bids.items, b => b.tenderId == bid.CreatedId && b.offerTransactionAmount == 700);
+            Assert.Equal((int)BidStatus.ACCEPTEDCO, await owner.GetTenderStatus(accepted.CreatedId));
+        }
+
+        [Fact]
+        public async Task An_arrival_is_recorded_on_its_stop_and_shows_in_the_assigned_load()
+        {
+            var service = await SignIn("jdriver", "Driver#2026");
+
+            var recorded = await service.Arrivals(new ArrivalsRequest { workOrderIdentifier = "L-100001", stopNumber = 1, arrivalTime = new DateTime(2026, 12, 16, 8, 5, 0), comments = "At dock 4" });
+            var unknown = await service.Arrivals(new ArrivalsRequest { workOrderIdentifier = "L-999999", stopNumber = 1, arrivalTime = DateTime.Now });
+            var load = (await service.GetAssignedLoadsAndDetails("jdriver", "TRK-101", "C100", "L-100001")).Single();
+
+            Assert.True(recorded);
+            Assert.False(unknown);
+            Assert.Equal("2026-12-16T08:05:00", load.services[0].actualArrival);
+            Assert.Equal("2026-12-16T08:05:00", load.pickupActualArrival);
+            Assert.Null(load.services[1].actualArrival);
+            Assert.Equal("Dispatched", load.status);
+        }
+    }
+}
