@@ -16,6 +16,8 @@ using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views;
+using Briralix.DriverMobile.Views.CustomViewCells;
+using Styles = Briralix.DriverMobile.Views.ControlTemplates.Styles;
 
 namespace Briralix.DriverMobile {
     public partial class App : PrismApplication {
@@ -25,6 +27,10 @@ namespace Briralix.DriverMobile {
         protected override async void OnInitialized()
         {
             InitializeComponent();
+            AppConfiguration.AppVersion = AppInfo.VersionString;
+            Resources.MergedDictionaries.Add(new Styles.GpsBannerView());
+            Resources.MergedDictionaries.Add(new Styles.GuidanceView());
+            Resources.MergedDictionaries.Add(new Styles.SegmentedControl());
             MessagingCenter.Subscribe<NavigationMessage, NavigationParameters>(this, "Navigate To Modal", NavigateToMoveDetailsPage);
             MessagingCenter.Subscribe<NavigationMoveDeatailsMessage, Dictionary<string, object>>(this, "NavigateToStartMove", NavigateToStartMove);
             MessagingCenter.Subscribe<GPSTrackingMessage, NavigationParameters>(this, "AddEnTrackingViewOnMainPage", AddEnTrackingViewOnMainPage);
@@ -42,6 +48,14 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<LaunchingPage, LaunchingPageViewModel>();
         }
+
+        private static object CreateLoadsCard() => new LoadsCard();
+
+        private static object CreateLoadsRecommendedCard() => new LoadsCard();
+
+        private static object CreateLoadsCardForAvailableLoads() => new LoadsCardForAvailableLoads();
+
+        private static object CreateLoadsCardForAvailableLoadsWithPostATruck() => new LoadsCardForAvailableLoadsWithPostATruck();
 
         /// <summary>
         /// Tracking goes on after a break: the driver is driving again from where the device is now.

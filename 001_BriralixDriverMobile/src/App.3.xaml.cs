@@ -7,13 +7,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 using Briralix.DriverMobile.Common;
-using Briralix.DriverMobile.Core;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views;
 using static Briralix.DriverMobile.App;
-using static Briralix.DriverMobile.Core.Enums;
 
 namespace Briralix.DriverMobile;
 

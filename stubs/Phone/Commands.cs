@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
@@ -60,9 +59,8 @@ namespace Phone
                     ((IButtonController)image).SendClicked();
                     return "";
                 case View view:
-                    foreach (var gesture in view.GestureRecognizers.OfType<TapGestureRecognizer>())
-                        typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)
-                            .Invoke(gesture, new object[] { view });
+                    foreach (var gesture in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                        gesture.SendTapped(view);
                     return "";
             }
             var toggle = elements.OfType<Switch>().FirstOrDefault();

@@ -3,6 +3,7 @@
 // commands on standard input (see Commands.Help). It works with piped input and ends on `quit`
 // or the end of input.
 using System;
+using System.Globalization;
 using System.Threading;
 using Briralix.DriverMobile.Droid;
 using Xamarin.Forms.Platform.Android;
@@ -16,6 +17,9 @@ namespace Phone
 
         public static int Main()
         {
+            // The device's language, as Android hands it to the app.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture =
+                new CultureInfo(Environment.GetEnvironmentVariable("BRIRALIX_LOCALE") ?? "en-US");
             var quit = new CancellationTokenSource();
             var lastActivity = DateTime.UtcNow;
             MainLoop.Idle += () => lastActivity = DateTime.UtcNow;
@@ -23,7 +27,7 @@ namespace Phone
             var reader = new Thread(() =>
             {
                 WaitQuiet(() => lastActivity);
-                MainLoop.Post(() => Console.WriteLine(ScreenPrinter.Print()));
+                Console.WriteLine(OnLoop(ScreenPrinter.Print));
                 string line;
                 while (!quit.IsCancellationRequested && (line = Console.ReadLine()) != null)
                 {
@@ -33,9 +37,11 @@ namespace Phone
                     Console.WriteLine("> " + command);
                     if (command == "quit")
                         break;
-                    MainLoop.Post(() => Console.WriteLine(Commands.Run(command)));
+                    var answer = OnLoop(() => Commands.Run(command));
+                    if (answer.Length > 0)
+                        Console.WriteLine(answer);
                     WaitQuiet(() => lastActivity);
-                    MainLoop.Post(() => Console.WriteLine(ScreenPrinter.Print()));
+                    Console.WriteLine(OnLoop(ScreenPrinter.Print));
                 }
                 MainLoop.Post(quit.Cancel);
             }) { IsBackground = true };
@@ -43,6 +49,18 @@ namespace Phone
 
             MainLoop.Run(() => new MainActivity().Launch(), quit.Token);
             return 0;
+        }
+
+        /// <summary>Runs the work on the UI loop and waits for its answer.</summary>
+        static string OnLoop(Func<string> work)
+        {
+            string answer = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                MainLoop.Post(() => { try { answer = work(); } finally { done.Set(); } });
+                done.Wait();
+            }
+            return answer;
         }
 
         /// <summary>Waits until nothing has run on the UI loop for the settle time (at most ten seconds).</summary>

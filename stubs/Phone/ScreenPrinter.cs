@@ -27,10 +27,12 @@ namespace Phone
             text.AppendLine($"==== {kind}{page.GetType().Name}{(string.IsNullOrEmpty(page.Title) ? "" : ": " + page.Title)} ====");
             foreach (var line in Tree.Lines(page))
                 text.AppendLine(line);
+            if (Briralix.DriverMobile.Droid.LoadingPageService.IsShowing)
+                text.AppendLine("(loading)");
             switch (Dialogs.Current)
             {
                 case AlertArguments alert:
-                    text.AppendLine($"!! alert: {alert.Title} | {alert.Message} | [{alert.Accept}]{(alert.Cancel == null ? "" : " [" + alert.Cancel + "]")}");
+                    text.AppendLine($"!! alert: {alert.Title} | {alert.Message} |{(alert.Accept == null ? "" : " [" + alert.Accept + "]")}{(alert.Cancel == null ? "" : " [" + alert.Cancel + "]")}");
                     break;
                 case ActionSheetArguments sheet:
                     text.AppendLine($"!! choose: {sheet.Title} | {string.Join(" ", sheet.Buttons.Select(b => "[" + b + "]"))}{(sheet.Cancel == null ? "" : " [" + sheet.Cancel + "]")}");

@@ -15,6 +15,9 @@ namespace Plugin.LatestVersion
     {
         public string InstalledVersionNumber => AppInfo.VersionString;
 
+        /// <summary>The store country whose listing the version is read from.</summary>
+        public string CountryCode { get; set; }
+
         public Task<string> GetLatestVersionNumber() => Task.FromResult(AppInfo.VersionString);
 
         public async Task<bool> IsUsingLatestVersion() => await GetLatestVersionNumber() == InstalledVersionNumber;

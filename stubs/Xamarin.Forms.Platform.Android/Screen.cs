@@ -3,14 +3,11 @@
 // when they appear and disappear, each time the UI loop has run what was posted to it.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace Xamarin.Forms.Platform.Android
 {
     public static class Screen
     {
-        private static readonly PropertyInfo isPlatformEnabled =
-            typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic);
         private static List<Page> shown = new List<Page>();
 
         public static Application Application { get; private set; }
@@ -62,7 +59,7 @@ namespace Xamarin.Forms.Platform.Android
         private static void Enable(Element element)
         {
             if (element is VisualElement visual)
-                isPlatformEnabled?.SetValue(visual, true);
+                visual.IsPlatformEnabled = true;
             foreach (var child in element.LogicalChildren.ToList())
                 Enable(child);
         }

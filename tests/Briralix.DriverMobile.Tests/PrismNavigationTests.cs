@@ -27,9 +27,8 @@ namespace Briralix.DriverMobile.Tests
         }
 
         [Fact]
-        public async Task A_query_reaches_the_new_page_and_going_back_hands_its_parameters_to_the_page_below()
+        public void A_query_reaches_the_new_page_and_going_back_hands_its_parameters_to_the_page_below() => TestDevice.OnUiLoop(async () =>
         {
-            TestDevice.Start();
             var app = new TestApp();
 
             Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/HomePage")).Success);
@@ -65,12 +64,11 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal("NavigatedTo", back.Name);
             Assert.Equal("L-1", back.Parameters.GetValue<string>("picked"));
             Assert.Equal(NavigationMode.Back, back.Parameters.GetNavigationMode());
-        }
+        });
 
         [Fact]
-        public async Task A_modal_page_is_pushed_modally_and_going_back_closes_it()
+        public void A_modal_page_is_pushed_modally_and_going_back_closes_it() => TestDevice.OnUiLoop(async () =>
         {
-            TestDevice.Start();
             var app = new TestApp();
             await app.NavigationService.NavigateAsync("/HomePage");
             var home = Assert.IsType<HomePage>(app.MainPage);
@@ -89,7 +87,7 @@ namespace Briralix.DriverMobile.Tests
             Assert.True(result.Success, result.Exception?.ToString());
             Assert.Empty(app.MainPage.Navigation.ModalStack);
             Assert.Equal("NavigatedTo", Assert.Single(homeViewModel.Calls).Name);
-        }
+        });
     }
 }
 

@@ -10,8 +10,6 @@ using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views;
 using Briralix.DriverMobile.Data;
 using Briralix.DriverMobile.Services.Dto;
-using Briralix.DriverMobile.Views.Popups.GeneralInformation;
-using Briralix.DriverMobile.Views.MakeAMove;
 
 namespace Briralix.DriverMobile.Helper
 {

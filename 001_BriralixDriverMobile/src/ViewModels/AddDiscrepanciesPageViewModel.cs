@@ -16,7 +16,6 @@ using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.Services.Dto.Loads;
 using Briralix.DriverMobile.Services.Models;
 using Briralix.DriverMobile.Utilities;
-using static Briralix.DriverMobile.Services.Constants;
 
 namespace Briralix.DriverMobile.ViewModels
 {

@@ -1,12 +1,8 @@
 #pragma warning disable CS0105
 using Prism.Autofac;
 using System;
-using Briralix.DriverMobile.Common.AppNavigation;
 using Briralix.DriverMobile.Services.Dto.Loads;
 using Briralix.DriverMobile.Services.Contracts;
-using Briralix.DriverMobile.Common.Behaviors;
-using Briralix.DriverMobile.Views.Pages;
-using Briralix.DriverMobile.ApplicationResource;
 using Briralix.DriverMobile.Common.Helpers;
 using Prism.Ioc;
 using Xamarin.Auth;
@@ -14,28 +10,15 @@ using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using System.Diagnostics;
 using Prism.Navigation;
-using Briralix.DriverMobile.Resources;
-using Briralix.DriverMobile.Services.Dto.HazmatLocation;
 using Prism.Services.Dialogs;
-using Briralix.DriverMobile.Common.Extensions;
-using Briralix.DriverMobile.Repository.Sqlite;
-using Briralix.DriverMobile.Views.Dialogs;
 using System.Globalization;
-using Briralix.DriverMobile.Services.Dto.BreakInformation;
 using Briralix.DriverMobile.Common.Models;
-using Briralix.DriverMobile.Services.Dto.HoldLocation;
-using Briralix.DriverMobile.Common.Dialog;
-using Briralix.DriverMobile.Services.Dto.AdditionalStops;
 using FFImageLoading.Forms;
 using GeoTimeZone;
 using Briralix.DriverMobile.Services.Dto;
 using System.Timers;
-using Briralix.DriverMobile.Repository;
-using Briralix.DriverMobile.Services.Dto.ConsolidatedAppointment;
 using Briralix.DriverMobile.Common;
-using Briralix.DriverMobile.Services.Dto.AdditionalStopsCheckcall;
 using Xamarin.Essentials;
-using Briralix.DriverMobile.Common.AppCenter;
 using Prism.Navigation.Xaml;
 
 namespace Briralix.DriverMobile.ViewModels

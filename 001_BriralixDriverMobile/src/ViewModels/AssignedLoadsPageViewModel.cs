@@ -14,14 +14,11 @@ using Briralix.DriverMobile.Models;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Dto.Loads;
 using Briralix.DriverMobile.Services.Models;
-using Briralix.DriverMobile.Utilities.Messengers;
 using Briralix.DriverMobile.Utilities;
 
 using Xamarin.Forms;
 using Briralix.DriverMobile.Services.Dto;
-using Briralix.DriverMobile.Events;
 using Prism.Navigation;
-using Briralix.DriverMobile.Utilities.Helpers;
 
 namespace Briralix.DriverMobile.ViewModels
 {

@@ -1,4 +1,3 @@
-using Config;
 using Prism;
 using Prism.Commands;
 using Prism.Events;
@@ -12,7 +11,6 @@ using System;
 using System.Windows.Input;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Common.Helpers;
-using Briralix.DriverMobile.Data.Entities;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.Extensions;

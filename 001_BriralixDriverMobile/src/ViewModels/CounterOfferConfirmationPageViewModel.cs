@@ -1,4 +1,3 @@
-using Config;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Navigation;
@@ -14,7 +13,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Common.Helpers;
-using Briralix.DriverMobile.Data.Entities;
 using Briralix.DriverMobile.Extensions;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Contracts;

@@ -15,7 +15,6 @@ using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.Services.Models;
-using Briralix.DriverMobile.Services.Models.SavedSearchDTOs;
 using Briralix.DriverMobile.Utilities;
 
 namespace Briralix.DriverMobile.ViewModels

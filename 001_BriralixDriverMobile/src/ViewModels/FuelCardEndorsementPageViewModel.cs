@@ -3,7 +3,6 @@ using Prism.Services;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Briralix.DriverMobile.Services.Contracts;
-using Briralix.DriverMobile.Services.Dto.UserProfile;
 using Briralix.DriverMobile.Utilities;
 
 namespace Briralix.DriverMobile.ViewModels

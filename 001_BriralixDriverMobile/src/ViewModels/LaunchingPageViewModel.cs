@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Utilities;
-using Briralix.DriverMobile.Services.Base;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Common.Models;
 using Xamarin.Forms;
@@ -631,6 +630,14 @@ namespace Briralix.DriverMobile.ViewModels
                 TranslateExtension.ResetCultureInfo();
                 LanuageText = TranslateExtension.CultureInfo.NativeName;
             }
+        }
+
+        /// <summary>
+        /// The store is asked for the version of the device's own country.
+        /// </summary>
+        private void SetCountryCodeForUpadte()
+        {
+            CrossLatestVersion.Current.CountryCode = RegionInfo.CurrentRegion.TwoLetterISORegionName;
         }
 
         public void OnNavigatedFrom(NavigationParameters parameters) { }

@@ -13,20 +13,14 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Runtime.CompilerServices;
 using Briralix.DriverMobile.Services.Contracts;
-using Briralix.DriverMobile.Services.ApiMethods;
 using Briralix.DriverMobile.Common.Contracts;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.Data;
-using Briralix.DriverMobile.Data.Entities;
 using Briralix.DriverMobile.Services.Models;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Services.BackgroundServices;
-using Person = Briralix.DriverMobile.Services.Dto.Person;
 using Briralix.DriverMobile.Common.Helpers;
-using Location = Briralix.DriverMobile.Services.Dto.Location;
-using Message = Briralix.DriverMobile.Data.Entities.Message;
-using Briralix.DriverMobile.Services.Implementation.ApiMethodImplementation;
 
 namespace Briralix.DriverMobile.ViewModels
 {

@@ -7,22 +7,19 @@ using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Common.Contracts;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Utilities;
-using Briralix.DriverMobile.FeatureTour.Contracts;
 using Briralix.DriverMobile.PresentationModels;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Dto;
-using Briralix.DriverMobile.Services.Implementation.BrokerageService;
+using static Briralix.DriverMobile.Services.Implementation.BrokerageService;
 using Briralix.DriverMobile.Services.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Briralix.DriverMobile.Services.Implementation;
-using Briralix.DriverMobile.Services.Requests;
 using Rg.Plugins.Popup.Services;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.CommunityToolkit.UI.Views.Options;
 using System.Diagnostics;
 using Briralix.DriverMobile.Extensions;
-using Briralix.DriverMobile.Services.Dto.Requests;
 using Microsoft.AppCenter.Crashes;
 using System.Globalization;
 using Newtonsoft.Json.Linq;
@@ -33,7 +30,6 @@ using Prism.Navigation;
 using Briralix.DriverMobile.APIAIVoiceAssistant.Entities;
 using Briralix.DriverMobile.APIAIVoiceAssistant.Implementation;
 using Briralix.DriverMobile.APIAIVoiceAssistant.Interface;
-using Briralix.DriverMobile.Services.Assets;
 
 namespace Briralix.DriverMobile.ViewModels
 {

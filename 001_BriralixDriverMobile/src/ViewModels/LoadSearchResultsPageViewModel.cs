@@ -12,14 +12,13 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Common.Contracts;
-using Briralix.DriverMobile.Common.Filters;
 using Briralix.DriverMobile.Common.Models;
 using Briralix.DriverMobile.Data;
 using Briralix.DriverMobile.PresentationModels;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Dto;
-using Briralix.DriverMobile.Services.Implementation.BrokerageService;
+using static Briralix.DriverMobile.Services.Implementation.BrokerageService;
 using Briralix.DriverMobile.Services.Models;
 
 namespace Briralix.DriverMobile.ViewModels

@@ -1,4 +1,3 @@
-using APIAIVoiceAssistant.GoogleActions.UserInterface.Services;
 using Newtonsoft.Json;
 using Prism.Commands;
 using Prism.Navigation;
@@ -14,16 +13,11 @@ using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
-using Briralix.DriverMobile.Abstraction.Services;
-using Briralix.DriverMobile.AndroidApp.Fonts;
 using Briralix.DriverMobile.APIAIVoiceAssistant;
-using Briralix.DriverMobile.Authorization;
 using Briralix.DriverMobile.Common;
-using Briralix.DriverMobile.Common.Constants;
 using Briralix.DriverMobile.Common.Contracts;
 using Briralix.DriverMobile.Common.Helpers;
 using Briralix.DriverMobile.Common.Models;
-using Briralix.DriverMobile.Data.Tables.StaticData.DatabaseModels;
 using Briralix.DriverMobile.Models;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.BackgroundServices;
@@ -31,12 +25,7 @@ using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.Services.Dto.Loads;
 using Briralix.DriverMobile.Services.Models;
-using Briralix.DriverMobile.Services.Rest;
-using Briralix.DriverMobile.ViewModels.ModalityPageViewModel;
 using Briralix.DriverMobile.Views;
-using Briralix.DriverMobile.Views.ModalityPage;
-using Briralix.DriverMobile.Views.Modals;
-using Briralix.DriverMobile.Views.Popups;
 
 namespace Briralix.DriverMobile.ViewModels
 {

@@ -9,16 +9,11 @@ using Prism.Navigation;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Briralix.DriverMobile.Common.Helpers;
-using Briralix.DriverMobile.Common.Resources;
 using Briralix.DriverMobile.Data.DataModels;
-using Briralix.DriverMobile.Data.DataTransferObject.Common;
-using Briralix.DriverMobile.Data.DataTransferObject.OptimizeLoadModel;
 using Briralix.DriverMobile.Models;
 using Briralix.DriverMobile.Services.BackgroundServices;
-using Briralix.DriverMobile.Services.Constants;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Dto.Loads;
-using Briralix.DriverMobile.Services.Interfaces;
 namespace Briralix.DriverMobile.ViewModels
 {
     public partial class MoveDetailsPageViewModel : BindableBase, INavigationAware

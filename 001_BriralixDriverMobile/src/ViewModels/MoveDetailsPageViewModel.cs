@@ -14,19 +14,13 @@ using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Briralix.DriverMobile.Common.Models;
 using Briralix.DriverMobile.PresentationModels;
-using Briralix.DriverMobile.Resources;
 using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.Services.Dto.Loads;
 using Briralix.DriverMobile.Services;
-using Briralix.DriverMobile.Services.Dto.OSMLocation;
-using Briralix.DriverMobile.Services.Dto.TMSHealth;
 using Briralix.DriverMobile.Views;
 using Briralix.DriverMobile;
 using Briralix.DriverMobile.Common;
-using Briralix.DriverMobile.Common.Constants;
 using Briralix.DriverMobile.ViewModels;
-using Briralix.DriverMobile.Services.Dto.Document;
-using Briralix.DriverMobile.Services.Dto.AppUpgrade;
 using static Briralix.DriverMobile.Common.Helpers.Constants;
 
 namespace Briralix.DriverMobile.ViewModels

@@ -12,7 +12,6 @@ using Briralix.DriverMobile.Common.Helpers;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Models;
 using Briralix.DriverMobile.Utilities;
-using Briralix.DriverMobile.Views.MultiStop;
 using Xamarin.Forms;
 
 namespace Briralix.DriverMobile.ViewModels

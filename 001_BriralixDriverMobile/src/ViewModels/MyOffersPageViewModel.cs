@@ -7,7 +7,7 @@ using Briralix.DriverMobile.Utilities;
 using Xamarin.Forms;
 using System.Windows.Input;
 using Briralix.DriverMobile.Services.Contracts;
-using Briralix.DriverMobile.Services.Implementation.BrokerageService;
+using static Briralix.DriverMobile.Services.Implementation.BrokerageService;
 using Briralix.DriverMobile.APIAIVoiceAssistant.Implementation;
 using Briralix.DriverMobile.APIAIVoiceAssistant.Interface;
 using Briralix.DriverMobile.APIAIVoiceAssistant.Entities;

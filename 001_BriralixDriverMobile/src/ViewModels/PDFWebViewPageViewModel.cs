@@ -8,7 +8,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Briralix.DriverMobile.Common.Contracts;
 using Briralix.DriverMobile.Common.Models;
-using Briralix.DriverMobile.Resources.Strings;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Models;
 using Briralix.DriverMobile.Utilities;

@@ -4,10 +4,8 @@ using System;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Briralix.DriverMobile.Contracts;
 using Briralix.DriverMobile.Data;
 using Briralix.DriverMobile.Services.Dto.Loads;
-using Briralix.Logistics.Common.Entities;
 
 namespace Briralix.DriverMobile.ViewModels
 {

@@ -13,10 +13,8 @@ using Briralix.DriverMobile.Common.Contracts;
 using Briralix.DriverMobile.Common.Helpers;
 using Briralix.DriverMobile.Models;
 using Briralix.DriverMobile.PresentationModels;
-using Briralix.DriverMobile.Resources;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Dto;
-using Briralix.DriverMobile.Services.Extensions;
 using Briralix.DriverMobile.Services.Models;
 using Briralix.DriverMobile.Utilities;
 using Briralix.DriverMobile.Views;
@@ -25,7 +23,6 @@ using Xamarin.Forms;
 using static Briralix.DriverMobile.PresentationModels.LoadSearchResultPresentationModel;
 using System.Threading.Tasks;
 using System.Globalization;
-using Briralix.DriverMobile.Utilities.WS;
 
 namespace Briralix.DriverMobile.ViewModels
 {

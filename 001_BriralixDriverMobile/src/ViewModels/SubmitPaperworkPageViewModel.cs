@@ -10,11 +10,8 @@ namespace Briralix.DriverMobile.ViewModels
     using Prism.Navigation;
     using Prism.Commands;
     using Briralix.DriverMobile.Services.Contracts;
-    using System.Drawing.Imaging;
     using System.Linq;
     using System;
-    using Briralix.DriverMobile.Services.TenantConfiguration;
-    using Briralix.DriverMobile.DataAccess;
     using Briralix.DriverMobile.Utilities;
     using Briralix.DriverMobile.Common.Contracts;
 

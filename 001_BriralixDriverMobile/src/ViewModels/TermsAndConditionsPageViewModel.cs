@@ -4,7 +4,7 @@ using Xamarin.Forms;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Data;
 using Briralix.DriverMobile.Services;
-using Briralix.DriverMobile.Services.BackgroundServices.DatabaseInstance;
+using static Briralix.DriverMobile.Services.BackgroundServices.DatabaseInstance;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Models;
 using static Briralix.DriverMobile.Services.Models.Carriers;

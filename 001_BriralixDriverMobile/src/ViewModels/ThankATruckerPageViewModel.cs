@@ -4,7 +4,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Prism.Navigation;
 using Briralix.DriverMobile.Services.Contracts;
-using Briralix.DriverMobile.Services.BackgroundServices.DatabaseInstance;
+using static Briralix.DriverMobile.Services.BackgroundServices.DatabaseInstance;
 using Briralix.DriverMobile.Extensions;
 using Briralix.DriverMobile.Utilities;
 

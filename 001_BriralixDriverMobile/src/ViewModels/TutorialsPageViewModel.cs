@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Briralix.DriverMobile.Common.Helpers;
 using Briralix.DriverMobile.Services.BackgroundServices;
 using Briralix.DriverMobile.Services.Contracts;
-using Briralix.DriverMobile.Services.Contracts.DependencyServices;
 
 
 namespace Briralix.DriverMobile.ViewModels

@@ -3,15 +3,12 @@ using System;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Prism.Services;
-using Briralix.DriverMobile.Common.Contracts.Services;
 using Briralix.DriverMobile.Common.Helpers;
 using Briralix.DriverMobile.Data;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.BackgroundServices;
 using Briralix.DriverMobile.Services.Contracts;
-using Briralix.DriverMobile.Services.Contracts.DependencyServices;
 using FFImageLoading.Svg.Forms;
-using Briralix.DriverMobile.Common.Enums;
 using Xamarin.Essentials;
 
 namespace Briralix.DriverMobile.ViewModels

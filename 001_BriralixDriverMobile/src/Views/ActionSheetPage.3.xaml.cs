@@ -1,16 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using com.briralix.freightui.DriverMobile.Services.DTO;
-using static Briralix.DriverMobile.DataService.Common.Enums;
-using Briralix.DriverMobile.Common.Constants;
-using Briralix.DriverMobile.Contracts.States;
 using Briralix.DriverMobile.Common;
-using Briralix.DriverMobile.DataService.Models;
 using Briralix.DriverMobile.Data;
 using Rg.Plugins.Popup.Pages;
 using Briralix.DriverMobile.ViewModels;
-using Briralix.DriverMobile.Common.HelperClasses;
-using Briralix.DriverMobile.DataService.Common;
 
 namespace Briralix.DriverMobile.Views
 {

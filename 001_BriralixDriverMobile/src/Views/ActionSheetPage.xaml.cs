@@ -1,7 +1,6 @@
 using Prism.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Briralix.DriverMobile.Common.Constants;
 using Briralix.DriverMobile.Common.Models;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views.CustomPages;

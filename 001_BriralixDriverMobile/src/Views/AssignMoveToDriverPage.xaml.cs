@@ -6,7 +6,6 @@ using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.CustomElements;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views.CustomPages;
-using static Briralix.DriverMobile.Common.Enums;
 
 namespace Briralix.DriverMobile.Views
 {

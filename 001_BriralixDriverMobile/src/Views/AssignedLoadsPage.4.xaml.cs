@@ -1,11 +1,8 @@
 using System.Collections.ObjectModel;
 using Prism.Navigation;
 using Briralix.DriverMobile.Common.Helpers;
-using Briralix.DriverMobile.Data.Filter.DataSource;
-using Briralix.DriverMobile.Helpers;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views.CustomPages;
-using Briralix.DriverMobile.Views.CustomPages.Popup;
 using Xamarin.CommunityToolkit.Extensions;
 using static Briralix.DriverMobile.Common.Helpers.Settings;
 using Briralix.DriverMobile.Models;
@@ -17,7 +14,6 @@ namespace Briralix.DriverMobile.Views
     using System;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
-    using Briralix.DriverMobile.Common.Extensions;
 
 
     [XamlFilePath("Views/AssignedLoadsPage.xaml")]

@@ -4,7 +4,6 @@ using Briralix.DriverMobile.CustomElements;
 using Briralix.DriverMobile.Common.Models;
 using Briralix.DriverMobile.Services.Dto.Loads;
 using Briralix.DriverMobile.Common;
-using Briralix.DriverMobile.Views.Behaviors;
 using Briralix.DriverMobile.Views.CustomPages;
 
 namespace Briralix.DriverMobile.Views

@@ -4,23 +4,12 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using XamarinEssentials = Xamarin.Essentials;
-using BriralixMobile;
 using Briralix.DriverMobile.ViewModels;
 using Prism;
 using Briralix.DriverMobile.CustomElements;
-using Briralix.DriverMobile.CustomElements.SearchResultsLists;
-using Briralix.DriverMobile.Domain;
 using Briralix.DriverMobile.Services;
-using Briralix.DriverMobile.Common.Enums;
 using Prism.Services;
-using Briralix.DriverMobile.Services.Exceptions;
-using Briralix.DriverMobile.Dto.MapBoxGeocodingApi.SearchAPI;
-using Briralix.DriverMobile.Dto;
-using Briralix.DriverMobile.Dto.MapBoxGeocodingApi.BatchGeocodingAPI;
-using Briralix.DriverMobile.Services.Exceptions.APIAIVoiceCommandsEntities;
 using Briralix.DriverMobile.APIAIVoiceAssistant;
-using Briralix.DriverMobile.Dto.Exceptions;
-using Briralix.DriverMobile.Dto.Requests;
 
 namespace Briralix.DriverMobile.Views
 {

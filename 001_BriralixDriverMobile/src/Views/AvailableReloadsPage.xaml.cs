@@ -13,7 +13,6 @@ using Briralix.DriverMobile.PresentationModels;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views.CustomPages;
 using Briralix.DriverMobile.Views.CustomViewCells;
-using Briralix.DriverMobile.Views.CustomViews;
 using Distance = Xamarin.Forms.Maps.Distance;
 
 using  XamarinLocation = Xamarin.Essentials.Location;

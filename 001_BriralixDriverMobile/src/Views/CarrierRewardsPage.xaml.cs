@@ -1,6 +1,5 @@
 using Briralix.DriverMobile.Views.CustomPages;
 using Prism.Navigation;
-using Briralix.DriverMobile.Common.Enums;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.ViewModels;

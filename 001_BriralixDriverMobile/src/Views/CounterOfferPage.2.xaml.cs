@@ -5,11 +5,8 @@ using Xamarin.Auth.Presenters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Briralix.DriverMobile.Common.Converters;
 using Briralix.DriverMobile.Common.Models;
-using Briralix.DriverMobile.Common.Prefs;
 using Briralix.DriverMobile.CustomElements;
-using Briralix.DriverMobile.Helpers;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Views.CustomPages;
 

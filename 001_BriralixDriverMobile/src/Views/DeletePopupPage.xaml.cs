@@ -2,7 +2,6 @@ using Prism.Commands;
 using Rg.Plugins.Popup.Animations;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Briralix.DriverMobile.Resx;
 using Briralix.DriverMobile.Views.CustomPages;
 
 namespace Briralix.DriverMobile.Views

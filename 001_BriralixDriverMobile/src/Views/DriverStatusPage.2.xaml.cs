@@ -1,13 +1,9 @@
 using FFImageLoading.Svg.Forms;
 using Prism.Navigation;
 using Xamarin.Forms;
-using Briralix.DriverMobile.Common.Resources;
-using Briralix.DriverMobile.Core;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.Views.CustomPages;
-using Briralix.DriverMobile.Views.Popups;
-using Briralix.DriverMobile.Views.Popups.NotificationPopupPage;
 
 namespace Briralix.DriverMobile.Views
 {

@@ -1,13 +1,8 @@
 using Prism.Navigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Briralix.DriverMobile.Common.Constants;
-using Briralix.DriverMobile.Common.Enums;
 using Briralix.DriverMobile.Common.Events;
 using Briralix.DriverMobile.Common.Helpers;
-using Briralix.DriverMobile.Common.Utilities;
-using Briralix.DriverMobile.Services.Dto.Responses;
-using Briralix.DriverMobile.Views.CustomElements;
 using Briralix.DriverMobile.Views.CustomPages;
 
 namespace Briralix.DriverMobile.Views

@@ -6,22 +6,16 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Briralix.DriverMobile.Common;
-using Briralix.DriverMobile.CommunicationsMgr;
 using Briralix.DriverMobile.CustomElements;
 using Briralix.DriverMobile.Data;
-using Briralix.DriverMobile.ErrorHandling;
-using Briralix.DriverMobile.UserSessionMgr;
 using Newtonsoft.Json;
-using BriralixDriverMobile.Common;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.PresentationModels;
 using Briralix.DriverMobile.ViewModels;
 using Rg.Plugins.Popup.Extensions;
-using CustomPopupReport;
 using Rg.Plugins.Popup.Services;
 using FFImageLoading.Forms;
-using static Briralix.DriverMobile.Common.AppEnums;
 
 namespace Briralix.DriverMobile.Views
 {

@@ -5,7 +5,6 @@ using Prism;
 using Prism.Services;
 using Prism.Common;
 using Prism.Events;
-using Briralix.DriverMobile.Common.Core;
 using Prism.Behaviors;
 
 namespace Briralix.DriverMobile.Views

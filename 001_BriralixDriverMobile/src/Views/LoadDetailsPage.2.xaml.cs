@@ -1,5 +1,3 @@
-using Briralix.DriverMobile.Data.Enums;
-using Briralix.DriverMobile.Services.Dto.MVVMOData;
 using Briralix.DriverMobile.Views.CustomPages;
 using FFImageLoading.Svg.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,11 +1,8 @@
-using _ = Briralix.DriverMobile.Languages.AppResources;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Briralix.DriverMobile.Common;
-using Briralix.DriverMobile.Data.Models;
-using Briralix.DriverMobile.Helpers;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views.CustomPages;

@@ -11,7 +11,7 @@ using Briralix.DriverMobile.PresentationModels;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Dto;
-using Briralix.DriverMobile.Services.Implementation.GPSTrackingService;
+using static Briralix.DriverMobile.Services.Implementation.GPSTrackingService;
 using Briralix.DriverMobile.Utilities;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views.ControlTemplates;

@@ -4,7 +4,6 @@ using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
-using Briralix.DriverMobile.APIAIVoiceAssistant.Interfaces;
 using Briralix.DriverMobile.CustomElements;
 using Briralix.DriverMobile.Views.CustomPages;
 

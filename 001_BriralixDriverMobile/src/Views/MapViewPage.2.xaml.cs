@@ -4,11 +4,7 @@ using System;
 using System.Linq;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.CustomElements;
-using Briralix.DriverMobile.Helpers;
-using Briralix.DriverMobile.ViewModels.CustomPages;
 using Briralix.DriverMobile.Models;
-using Briralix.DriverMobile.Common.Dto;
-using Briralix.DriverMobile.Common.Dto.FuelCardEnrollment;
 using Briralix.DriverMobile.Views.CustomPages;
 using Briralix.DriverMobile.Views.ControlTemplates;
 using Xamarin.Forms.GoogleMaps;
@@ -16,10 +12,7 @@ using Xamarin.Essentials;
 using FFImageLoading.Svg.Forms;
 using Prism.Mvvm;
 using Prism.Navigation;
-using Briralix.DriverMobile.Services.Request;
-using Briralix.DriverMobile.Services.Response;
 using Map = Xamarin.Forms.GoogleMaps.Map;
-using Briralix.DriverMobile.Services.Response.FuelCardWebsite;
 
 
 namespace Briralix.DriverMobile.Views

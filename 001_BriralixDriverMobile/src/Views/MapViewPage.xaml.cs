@@ -4,9 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using Xamarin.Forms.Xaml;
 using Briralix.DriverMobile.CustomElements;
-using Briralix.DriverMobile.Extras;
-using Briralix.DriverMobile.Resx;
-using Briralix.DriverMobile.Services.Dto.Services.Response;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views.CustomPages;
 

@@ -1,8 +1,6 @@
 using Xamarin.Forms;
 using Briralix.DriverMobile.Views.CustomPages;
 using Briralix.DriverMobile.Services.Dto;
-using Briralix.DriverMobile.Resources.Strings;
-using Briralix.DriverMobile.ViewModels.Move;
 using Briralix.DriverMobile.Extensions;
 using Briralix.DriverMobile.Services;
 using Prism.Services;

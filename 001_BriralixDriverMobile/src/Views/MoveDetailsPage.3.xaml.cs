@@ -1,4 +1,3 @@
-using Briralix.DriverMobile.Resources.Strings;
 using Briralix.DriverMobile.Views.CustomPages;
 using Xamarin.Forms;
 

@@ -1,5 +1,3 @@
-using Briralix.DriverMobile.Resources.Strings;
-using Briralix.DriverMobile.Utils;
 using Briralix.DriverMobile.Views.CustomPages;
 using Briralix.DriverMobile.CustomElements;
 using Xamarin.Essentials;
@@ -7,10 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Briralix.DriverMobile.Data;
 using Briralix.DriverMobile.Services;
-using Briralix.DriverMobile.PrismForms;
 using SkiaSharp;
 using Prism.Services;
-using Briralix.DriverMobile.ViewModels.Pages;
 using CarouselView.FormsPlugin.Abstractions;
 using Briralix.DriverMobile.Views.ControlTemplates;
 using static Briralix.DriverMobile.Views.CustomPages.CustomContentPage;

@@ -2,8 +2,6 @@ using Briralix.DriverMobile.Views.CustomPages;
 using Prism.Navigation;
 using Briralix.DriverMobile.ViewModels;
 using Xamarin.Forms.Xaml;
-using Briralix.DriverMobile.Containers;
-using Briralix.DriverMobile.Resources.Strings;
 using Xamarin.Forms;
 using Briralix.DriverMobile.CustomElements;
 using Briralix.DriverMobile.Models;
@@ -14,8 +12,6 @@ namespace Briralix.DriverMobile.Views
 	using Prism.Navigation;
 	using Briralix.DriverMobile.ViewModels;
 	using Xamarin.Forms.Xaml;
-	using Briralix.DriverMobile.Containers;
-	using Briralix.DriverMobile.Resources.Strings;
 	using Xamarin.Forms;
 	using Briralix.DriverMobile.CustomElements;
 	using Briralix.DriverMobile.Models;

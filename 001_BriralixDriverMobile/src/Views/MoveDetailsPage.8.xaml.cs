@@ -4,7 +4,6 @@ using Xamarin.CommunityToolkit.UI.Views.Options;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Briralix.DriverMobile.CustomElements;
-using Briralix.DriverMobile.Domain;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views.CustomPages;
 

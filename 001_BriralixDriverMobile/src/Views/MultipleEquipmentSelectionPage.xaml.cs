@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Briralix.DriverMobile.Helpers;
 
 namespace Briralix.DriverMobile.Views
 {

@@ -3,7 +3,6 @@ using Briralix.DriverMobile.Views.CustomPages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Briralix.DriverMobile.Common.ViewModels;
 
 using Prism.Navigation;
 

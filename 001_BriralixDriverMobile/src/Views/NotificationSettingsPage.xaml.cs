@@ -4,8 +4,6 @@ namespace Briralix.DriverMobile.Views
     using Prism.Navigation;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
-    using Briralix.DriverMobile.Common.CustomEventArgs;
-    using Briralix.DriverMobile.Helpers;
     using Briralix.DriverMobile.Services.Dto;
     using Briralix.DriverMobile.Views.CustomPages;
 

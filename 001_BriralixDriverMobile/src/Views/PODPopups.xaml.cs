@@ -1,11 +1,8 @@
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Briralix.DriverMobile.Views.DeliveryScreens;
 
 using Briralix.DriverMobile.Services;
-using Briralix.DriverMobile.Services.DtoServices;
-using Briralix.DriverMobile.Services.Dto.DeliveryScreens;
 
 namespace Briralix.DriverMobile.Views
 {

@@ -2,7 +2,6 @@ using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Common.Contracts;
 using Briralix.DriverMobile.Common.Models;
 using Briralix.DriverMobile.CustomElements;
-using Briralix.DriverMobile.OrderBy.Helpers;
 using Briralix.DriverMobile.PresentationModels;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Utilities;

@@ -3,17 +3,12 @@ using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Data;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Briralix.DriverMobile.Common.Constants;
 using Prism.Common;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views.CustomPages;
-using ProgressRingControl.Forms.Plugin;
-using Briralix.DriverMobile.Services.Kuiper;
 using Briralix.DriverMobile.Services;
 using Prism.Navigation;
-using Briralix.DriverMobile.ViewModels.Settings;
 using Briralix.DriverMobile.CustomElements;
-using Briralix.DriverMobile.Services.Kuiper.Dto;
 using Prism.Ioc;
 
 namespace Briralix.DriverMobile.Views {

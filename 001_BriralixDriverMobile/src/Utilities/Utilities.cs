@@ -1,0 +1,40 @@
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Briralix.DriverMobile.Services.BackgroundServices;
+using Briralix.DriverMobile.Services.Contracts;
+
+namespace Briralix.DriverMobile.Utilities
+{
+    /// <summary>
+    /// Small device tasks the pages share.
+    /// </summary>
+    public static class Utilities
+    {
+        /// <summary>
+        /// The geo-ping interval, in seconds, used while the driver has set none.
+        /// </summary>
+        public const double DefaultGeoPingIntervalSeconds = 600d;
+
+        /// <summary>
+        /// Opens the store page of another app, such as "transflo" or "drivexpo", on the device's
+        /// own store.
+        /// </summary>
+        public static void OpenAppropriateApp(string appName)
+        {
+            DependencyService.Get<IOpenApp>()?.OpenAppstoreApp(appName);
+        }
+
+        /// <summary>
+        /// Starts the geo pings of the active moves at the driver's saved interval, or at the
+        /// default one while no preferences are saved; a saved interval of 0 sends none.
+        /// </summary>
+        public static async Task SendGeoPingIntervalAsync(IGPSTrackingService gpsTrackingService)
+        {
+            var preferences = await DatabaseInstance.SignUpDatabase.GetUserPreferences();
+            if (preferences == null)
+                gpsTrackingService?.StartGeoPingWithInterval(DefaultGeoPingIntervalSeconds);
+            else if (preferences.PreferredGeoPingInterval > 0)
+                gpsTrackingService?.StartGeoPingWithInterval(preferences.PreferredGeoPingInterval);
+        }
+    }
+}

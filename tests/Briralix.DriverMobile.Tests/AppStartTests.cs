@@ -1,0 +1,24 @@
+using System;
+using Briralix.DriverMobile.Droid;
+using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    public class AppStartTests
+    {
+        [Fact]
+        public void The_app_starts_through_MainActivity_on_the_launch_screen()
+        {
+            TestDevice.Start();
+
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+
+            var page = Assert.IsType<LaunchingPage>(Screen.TopPage);
+            Assert.IsType<LaunchingPageViewModel>(page.BindingContext);
+        }
+    }
+}
