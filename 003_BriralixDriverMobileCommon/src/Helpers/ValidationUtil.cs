@@ -150,7 +150,7 @@ namespace Briralix.DriverMobile.Common.Helpers
             }
         }
 
-        public static decimal? DecimalRoundOff(decimal? value, int places)
+        public static decimal? DecimalRoundOff(this decimal? value, int places)
         {
             if (!value.HasValue)
             {
