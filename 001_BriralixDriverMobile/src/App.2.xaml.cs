@@ -41,12 +41,54 @@ namespace Briralix.DriverMobile {
         /// <summary>Each page for navigation with its view model, and the services the view models take.</summary>
         protected override void RegisterTypes(IContainerRegistry containerRegistry)
         {
+            containerRegistry.RegisterForNavigation<SearchPlacesPage, SearchPlacesPageViewModel>();
+            containerRegistry.RegisterForNavigation<SearchPlacesFilterPage, SearchPlacesFilterPageViewModel>();
+            containerRegistry.RegisterForNavigation<PlacesDetailPage, PlacesDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<FuelStationsPage, FuelStationsPageViewModel>();
+            containerRegistry.RegisterForNavigation<FuelStationsFilterPage, FuelStationsFilterPageViewModel>();
+            containerRegistry.RegisterForNavigation<FuelStationsDetailPage, FuelStationsDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<FuelCardProgram, FuelCardProgramViewModel>();
+            containerRegistry.RegisterForNavigation<MapGuidancePage, MapGuidancePageViewModel>();
+            containerRegistry.RegisterForNavigation<FacilitiesListPage, FacilitiesListPageViewModel>();
+            containerRegistry.RegisterInstance(DependencyService.Get<ICheckApplicationInstallationStatus>());
             var brokerageService = new BrokerageService();
             DependencyService.RegisterSingleton<IBrokerageService>(brokerageService);
             containerRegistry.RegisterInstance<IBrokerageService>(brokerageService);
             containerRegistry.RegisterInstance(DependencyService.Get<Common.Contracts.IDeviceSettingsService>());
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<LaunchingPage, LaunchingPageViewModel>();
+            // My loads (issue 8): TaskRunner starts the auto-start-move manager after each online task.
+            DependencyService.Register<ITaskManagerAutoStartMove, TaskManagerAutoStartMovesService>();
+            containerRegistry.RegisterForNavigation<AssignedLoadsPage, AssignedLoadsPageViewModel>();
+            containerRegistry.RegisterForNavigation<ArrivedAtOriginPage, ArrivedAtOriginPageViewModel>();
+            containerRegistry.RegisterForNavigation<DepartedOriginPage, DepartedOriginPageViewModel>();
+            containerRegistry.RegisterForNavigation<ArrivedAtDestinationPage, ArrivedAtDestinationPageViewModel>();
+            containerRegistry.RegisterForNavigation<DepartedDestinationPage, DepartedDestinationPageViewModel>();
+            // Starting a move pings the device's position (GPSTrackingService over the device's location).
+            DependencyService.Register<Common.Contracts.IEssentialsGeoLocationService, EssentialsGeoLocationService>();
+            DependencyService.Register<Common.Contracts.IGeolocatorService, Geolocator>();
+            containerRegistry.RegisterSingleton<IGPSTrackingService, GPSTrackingService>();
+            containerRegistry.RegisterForNavigation<StartMovePage, StartMovePageViewModel>();
+            containerRegistry.RegisterForNavigation<AddNewDriversResultPage, AddNewDriversResultPageViewModel>();
+            containerRegistry.RegisterForNavigation<CheckCallsPopUpPage, CheckCallsPopUpPageViewModel>();
+            // Sign-in (issue 7): the login provider, the stored credentials and the pages to the home tabs.
+            containerRegistry.RegisterInstance(DependencyService.Get<ICredentialsService>());
+            containerRegistry.Register<Common.ILoginProvider, Services.LoginProvider>();
+            containerRegistry.RegisterForNavigation<LoginView, LoginViewModel>();
+            containerRegistry.RegisterForNavigation<LoginPopUp, LoginPopUpViewModel>();
+            containerRegistry.RegisterForNavigation<ForgotPasswordWebPage, ForgotPasswordWebPageViewModel>();
+            containerRegistry.RegisterForNavigation<TermsAndConditionsPage, TermsAndConditionsPageViewModel>();
+            containerRegistry.RegisterForNavigation<PrivacyPolicyPage, PrivacyPolicyPageViewModel>();
+            containerRegistry.RegisterForNavigation<CarrierSelectionPage, CarrierSelectionPageViewModel>();
+            containerRegistry.RegisterForNavigation<BackgroundLocationDisclosurePage, BackgroundLocationDisclosurePageViewModel>();
+            containerRegistry.RegisterForNavigation<BrokerageTabbedPage>();
+            containerRegistry.RegisterForNavigation<TrackALoadPage, TrackALoadPageViewModel>();
+            containerRegistry.RegisterForNavigation<LocationServicePage, LocationServicePageViewModel>();
+            containerRegistry.RegisterForNavigation<TutorialsWelcomePage, TutorialsWelcomePageViewModel>();
+            containerRegistry.RegisterForNavigation<TutorialsPage, TutorialsPageViewModel>();
+            containerRegistry.RegisterForNavigation<SignUpPage, SignUpPageViewModel>();
+            containerRegistry.RegisterForNavigation<SignUpConfirmationPage, SignUpConfirmationPageViewModel>();
+            containerRegistry.RegisterForNavigation<LoadSearchByPlateNumberPage, LoadSearchByPlateNumberPageViewModel>();
         }
 
         private static object CreateLoadsCard() => new LoadsCard();

@@ -15,10 +15,10 @@ namespace BrokerageServer
     {
         static void MapLoadRoutes(WebApplication app, BrokerageStore store)
         {
-            // Assigned loads: by carrier (fleet), by driver phone, by driver or truck.
+            // Assigned loads: by carrier (fleet), by driver phone (open to a guest tracking a load), by driver or truck.
             app.MapGet("/api/loads/assigned/fleet", (HttpContext c) => JsonBody.Result(store.Read(d => LoadQueries.AssignedLoads(d, Q(c, "carrierIdentifier"), Q(c, "loadIdentifier")))));
             app.MapGet("/api/loads/assigned/byphone", (HttpContext c) => JsonBody.Result(store.Read(d => LoadQueries.ToList(LoadQueries.AssignedLoads(d, null, Q(c, "loadIdentifier"), phone: Q(c, "phoneNumber") ?? "")
-                .Skip((Int(c, "pageNumber", 1) - 1) * Int(c, "pageSize", 100)).Take(Int(c, "pageSize", 100))))));
+                .Skip((Int(c, "pageNumber", 1) - 1) * Int(c, "pageSize", 100)).Take(Int(c, "pageSize", 100)))))).AllowAnonymous();
             app.MapGet("/api/loads/assigned", (HttpContext c) => JsonBody.Result(store.Read(d => LoadQueries.AssignedLoads(d, Q(c, "carrierIdentifier"), Q(c, "loadIdentifier"), Q(c, "username"), Q(c, "licensePlateNumber")))));
             app.MapGet("/api/loads/assigned/ratecon", (HttpContext c) => JsonBody.Result(store.Read(d => LoadQueries.RateCon(d, Q(c, "guid"), Q(c, "carrierIdentifier")))));
             app.MapPost("/api/loads/assignments", async (HttpContext c) => { var r = await Body<AssignMoveToDriverRequest>(c); return Answer(store.Write(d => LoadQueries.AssignDriver(d, r))); });

@@ -13,7 +13,7 @@ namespace Phone
 {
     public static class Commands
     {
-        public const string Help = "commands: tap <text> | type <field> <text> | row <n> | answer <button> | back | location <lat> <lon> | network on|off | picture <file> | quit";
+        public const string Help = "commands: tap <text> | type <field> <text> | type date|time <value> | row <n> | answer <button> | back | location <lat> <lon> | network on|off | picture <file> | quit";
 
         public static string Run(string command)
         {
@@ -75,6 +75,17 @@ namespace Phone
         /// <summary>Types into the field whose placeholder is given, or into the field with that number.</summary>
         static string Type(string rest)
         {
+            // "type date 2026-12-13" and "type time 14:30" set the first date or time picker shown.
+            if (rest.StartsWith("date ") && Tree.Visible(Top).OfType<DatePicker>().FirstOrDefault() is DatePicker datePicker)
+            {
+                datePicker.Date = DateTime.Parse(rest.Substring(5), System.Globalization.CultureInfo.InvariantCulture);
+                return "";
+            }
+            if (rest.StartsWith("time ") && Tree.Visible(Top).OfType<TimePicker>().FirstOrDefault() is TimePicker timePicker)
+            {
+                timePicker.Time = TimeSpan.Parse(rest.Substring(5), System.Globalization.CultureInfo.InvariantCulture);
+                return "";
+            }
             var fields = Tree.Visible(Top).OfType<InputView>().ToList();
             var field = fields.FirstOrDefault(f => rest.StartsWith(Placeholder(f) + " ", StringComparison.OrdinalIgnoreCase) && Placeholder(f).Length > 0);
             string text;

@@ -1,4 +1,3 @@
-using System;
 using Briralix.DriverMobile.Droid;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views;
@@ -10,15 +9,13 @@ namespace Briralix.DriverMobile.Tests
     public class AppStartTests
     {
         [Fact]
-        public void The_app_starts_through_MainActivity_on_the_launch_screen()
+        public void The_app_starts_through_MainActivity_on_the_launch_screen() => TestDevice.OnUiLoop(async () =>
         {
-            TestDevice.Start();
-
             new MainActivity().Launch();
-            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            await TestDevice.Until(() => Screen.TopPage is LaunchingPage);
 
             var page = Assert.IsType<LaunchingPage>(Screen.TopPage);
             Assert.IsType<LaunchingPageViewModel>(page.BindingContext);
-        }
+        });
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Droid;
 using Xamarin.Essentials;
@@ -26,6 +27,10 @@ namespace Briralix.DriverMobile.Tests
             // The Droid assembly holds the platform services DependencyService finds.
             _ = typeof(MainActivity).Assembly;
             Xamarin.Forms.Forms.Init(null, null);
+            // The phone's UI thread, for all the tests: what one test leaves on it runs there, not in the next test.
+            var running = new ManualResetEventSlim();
+            new Thread(() => MainLoop.Run(running.Set, CancellationToken.None)) { IsBackground = true, Name = "UI loop" }.Start();
+            running.Wait();
         }
 
         /// <summary>
@@ -34,10 +39,17 @@ namespace Briralix.DriverMobile.Tests
         public static void OnUiLoop(Func<Task> body)
         {
             Start();
-            Task task = null;
-            MainLoop.Post(() => task = body());
-            Assert.True(MainLoop.RunUntil(() => task != null && task.IsCompleted, TimeSpan.FromSeconds(30)), "the UI loop did not finish the test");
-            task.GetAwaiter().GetResult();
+            var task = new TaskCompletionSource<Task>();
+            MainLoop.Post(() => task.SetResult(body()));
+            Assert.True(task.Task.Wait(TimeSpan.FromSeconds(30)) && task.Task.Result.Wait(TimeSpan.FromSeconds(30)), "the UI loop did not finish the test");
+            task.Task.Result.GetAwaiter().GetResult();
+        }
+
+        /// <summary>Waits, on the UI loop, until the condition holds (at most twenty seconds).</summary>
+        public static async Task Until(Func<bool> condition)
+        {
+            for (var waited = 0; !condition() && waited < 20000; waited += 50)
+                await Task.Delay(50);
         }
 
         /// <summary>What the device reports as its network, as the phone's `network on|off` sets it.</summary>

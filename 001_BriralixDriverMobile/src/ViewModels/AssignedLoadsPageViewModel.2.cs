@@ -1,4 +1,5 @@
 #pragma warning disable CS0105
+using Prism;
 using Prism.Autofac;
 using System;
 using Briralix.DriverMobile.Services.Dto.Loads;

@@ -59,6 +59,12 @@ namespace Briralix.DriverMobile.ViewModels
             set { hum = value; }
         }
 
+        /// <summary>The platform actions (the oops message) the view models call.</summary>
+        public static Utilities.Context platformActions { get; } = new Utilities.Context();
+
+        /// <summary>The pages of paperwork cropped so far, each under its order's display number.</summary>
+        public static List<Models.PODPreviewModel> CroppedImagesList { get; } = new List<Models.PODPreviewModel>();
+
         /// <summary>The text of a translation key in the app's culture; the key where there is none.</summary>
         public static string Translate(string key) => key.GetTranslation(TranslateExtension.CultureInfo);
 

@@ -5,7 +5,7 @@ using Xamarin.Forms;
 
 namespace Briralix.DriverMobile.ViewModels
 {
-    public class FuelStationsFilterPageViewModel : BindableBase, INavigationAware
+    public partial class FuelStationsFilterPageViewModel : BindableBase, INavigationAware
     {
         INavigationService _navigationService;
         public ICommand CancelCommand { get; set; }

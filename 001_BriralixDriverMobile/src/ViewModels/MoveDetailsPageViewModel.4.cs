@@ -157,7 +157,7 @@ namespace Briralix.DriverMobile.ViewModels
 
                     // Dispatch is offered only for truck loads, and only when the load is in the
                     // Assigned tab or the start-move step has not been done.
-                    CanVisibleDispatch = (selectedLoadsStatusTab == MyLoadsStatusTab.Assigned || IsStartMovePerformed == false) && selectedLoadCategoryTab == MyLoadsCategoryTab.TruckLoads;
+                    CanVisibleDispatch = (selectedLoadsStatusTab == MyLoadsStatusTab.Upcoming || IsStartMovePerformed == false) && selectedLoadCategoryTab == MyLoadsCategoryTab.TruckLoads;
                     OnPropertyChanged(nameof(CanVisibleDispatch));
                 }
 

@@ -230,7 +230,7 @@ namespace Briralix.DriverMobile.ViewModels
                     TaskRunner.ProcessTask(startMoveTask, true);
 
                 }
-                else if (LoadCategoryTab == MyLoadsCategoryTab.MyFleet)
+                else if (LoadCategoryTab == MyLoadsCategoryTab.MyFleets)
                 {
                     var myFleetStartMoveOrderModel = new MyFleetStartMoveDataBaseModel()
                     {

@@ -103,7 +103,7 @@ namespace Briralix.DriverMobile.Views
                     ((BindableObject)stopTypeLabel).SetBinding(Label.TextProperty, stopTypeTextBinding);
                     ((BindableObject)stopTypeLabel).SetBinding(Label.TextColorProperty, stopTypeColorBinding);
                     StackLayout stopInfoLayout;
-                    ((BindableObject)(stopInfoLayout = new StackLayout())).SetValue(Layout.PaddingProperty, new Thickness(0.0, 0.0, 0.0, 0.0));
+                    ((BindableObject)(stopInfoLayout = new StackLayout())).SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0.0, 0.0, 0.0, 0.0));
                     ((BindableObject)stopInfoLayout).SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
                     ((BindableObject)stopInfoLayout).SetValue(StackLayout.OrientationProperty, StackOrientation.Vertical);
                     ((BindableObject)stopInfoLayout).SetValue(StackLayout.SpacingProperty, 4.0);

@@ -5,13 +5,8 @@ using Briralix.DriverMobile.CustomElements;
 
 namespace Briralix.DriverMobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssignedLoadsPage : CustomPages.NavigableContentPage
     {
-        public AssignedLoadsPage()
-        {
-
-        }
 
         /// <summary>
         /// Builds one list cell and returns a new view tree on every call, so rows never share

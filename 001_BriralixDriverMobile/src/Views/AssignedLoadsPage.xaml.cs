@@ -14,7 +14,17 @@ namespace Briralix.DriverMobile.Views
 
         public AssignedLoadsPage()
         {
+            // The stop rows of a card (LoadDataTemplate) are built in code (the nested bg.bh
+            // piece); the card's XAML finds them as a static resource.
+            Resources = new ResourceDictionary
+            {
+                { "LoadDataTemplate", new DataTemplate(() => new bg.bh().LoadDataTemplate()) }
+            };
             InitializeComponent();
+            // Upcoming and active loads share the card written in the XAML; completed loads get
+            // the completed card built in code.
+            ActiveMovesListView.ItemTemplate = AssignedMovesListView.ItemTemplate;
+            CompletedMovesListView.ItemTemplate = new DataTemplate(LoadAssignedMoveTemplate);
             message = new AssignedLoadsMessage();
 
             NavigationPage.SetHasNavigationBar(this, false);
@@ -57,7 +67,7 @@ namespace Briralix.DriverMobile.Views
 
                         switch (myLoadsStatusTab)
                         {
-                            case MyLoadsStatusTab.Assigned:
+                            case MyLoadsStatusTab.Upcoming:
                                 AssignedMovesListView.ScrollTo(presentationModel, ScrollToPosition.Start, false);
                                 break;
                             case MyLoadsStatusTab.Active:

@@ -10,7 +10,6 @@ using Briralix.DriverMobile.Views.CustomPages;
 namespace Briralix.DriverMobile.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/DepartedDestinationPage.xaml")]
     public partial class DepartedDestinationPage : CustomContentPage
 	{
 		/***
@@ -19,6 +18,7 @@ namespace Briralix.DriverMobile.Views
 		public DepartedDestinationPage ()
 		{
 			InitializeComponent ();
+			BindableLayout.SetItemTemplate(DeliveryPointsLayout, CreateDepartedStopTemplate());
 		}
 
 		/// <summary>

@@ -25,7 +25,7 @@ namespace Briralix.DriverMobile.Views
 
         private void InitializeComponent()
         {
-            SetBinding(TitleProperty, "Name");
+            this.SetBinding(TitleProperty, "Name");
             SetValue(ViewModelLocator.AutowireViewModelProperty, true);
             AutomationId = "LoadDetailsPage";
             Padding = Device.RuntimePlatform == Device.iOS ? new Thickness(0, 40, 0, 0) : new Thickness(0);

@@ -7,7 +7,6 @@ using Briralix.DriverMobile.Views.CustomPages;
 
 namespace Briralix.DriverMobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FuelStationsPage
     {
         public FuelStationsPage()

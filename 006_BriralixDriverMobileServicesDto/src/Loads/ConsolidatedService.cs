@@ -8,5 +8,7 @@ namespace Briralix.DriverMobile.Services.Dto.Loads
         public long loadStopId { get; set; }
 
         public int mappingId { get; set; }
+
+        public int serviceOrder { get; set; }
     }
 }

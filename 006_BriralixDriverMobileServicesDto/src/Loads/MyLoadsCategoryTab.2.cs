@@ -6,6 +6,8 @@ namespace Briralix.DriverMobile.Services.Dto.Loads
     public enum MyLoadsCategoryTab
     {
         MyLoads = 0,
-        MyFleets = 1
+        MyFleets = 1,
+        Active = 2,
+        LoadTaskList = 3
     }
 }

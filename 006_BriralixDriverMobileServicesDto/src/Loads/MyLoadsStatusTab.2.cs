@@ -7,6 +7,9 @@ namespace Briralix.DriverMobile.Services.Dto.Loads
     {
         Upcoming = 0,
         Active = 1,
-        Completed = 2
+        Completed = 2,
+        Reload = 3,
+        // Handed back by the start-move page when no list is meant in particular.
+        MyLoadsStatus = 4
     }
 }

@@ -27,6 +27,12 @@ namespace Briralix.DriverMobile.Views.CustomPages
             
         }
         public NavigationPage NavigationPage { set; get; }
+
+        /// <summary>
+        /// The show and hide animation a page written as a popup sets (PrivacyPolicyPage); a
+        /// pushed page keeps it as a value.
+        /// </summary>
+        public Rg.Plugins.Popup.Animations.ScaleAnimation Animation { set; get; }
         protected override void OnAppearing()
         {
             base.OnAppearing();

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Common.Clients;
+using Briralix.DriverMobile.Services.BackgroundServices;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Dto;
+using Briralix.DriverMobile.Services.Dto.Loads;
+using Briralix.DriverMobile.Services.Dto.WebserviceModels;
+using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
+using Briralix.DriverMobile.Droid;
+using Xamarin.Forms.Platform.Android;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    /// <summary>
+    /// My Loads and its check calls, as the signed-in driver jdriver, against the stand-in server.
+    /// </summary>
+    public class MyLoadsTests : IClassFixture<BrokerageServerFixture>
+    {
+        class Token : IBearerTokenProvider
+        {
+            public string Value;
+            public string GetBearerToken() => Value;
+            public Task RenewBearerToken() => Task.CompletedTask;
+        }
+
+        /// <summary>TaskRunner starts this after each online task; nothing to start here.</summary>
+        class NoAutoStartMove : ITaskManagerAutoStartMove
+        {
+            public void Start() { }
+            public void Stop() { }
+            public bool Isrunning() => false;
+        }
+
+        public MyLoadsTests()
+        {
+            TestDevice.Start();
+            TestDevice.Online = true;
+            AppConfiguration.User = LocalDatabaseTests.Driver;
+            AppConfiguration.LicensePlateNumber = "TRK-101";
+            AppConfiguration.CarrierCode = "C100";
+            DependencyService.Register<ITaskManagerAutoStartMove, NoAutoStartMove>();
+        }
+
+        static async Task<IBrokerageService> SignInAsDriver()
+        {
+            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
+            var provider = new Token { Value = token.AccessToken };
+            var service = new BrokerageService(new BriralixHttpClient(provider), provider);
+            DependencyService.RegisterSingleton<IBrokerageService>(service);
+            return service;
+        }
+
+        [Fact]
+        public async Task A_check_call_recorded_through_TaskRunner_reaches_the_server_and_the_local_database()
+        {
+            var service = await SignInAsDriver();
+            var fetched = await TaskRunner.ProcessTask(new GetAssignedMovesTask(), false);
+            Assert.Contains((List<MoveDetail>)fetched.ReturnData, m => m.loadIdentifier == "L-100001");
+            // The database writes the fetched moves without being awaited; wait for the row.
+            MoveDetail move = null;
+            for (int attempt = 0; attempt < 50 && move == null; attempt++)
+            {
+                move = (await DatabaseInstance.MoveDetailsDatabase.GetAssignedMovesAsync("L-100001")).FirstOrDefault();
+                if (move == null) await Task.Delay(20);
+            }
+            Assert.NotNull(move);
+
+            var arrival = new DateTime(2026, 12, 13, 8, 5, 0);
+            var result = await TaskRunner.ProcessTask(new ArrivedAtOriginTask
+            {
+                LoadIdentifier = "L-100001",
+                Move = move,
+                stopNumber = 1,
+                arrivedAtOriginlTime = arrival,
+                arrivedAtOriginComments = "at the dock",
+                ArrivalsRequest = new ArrivalsRequest { workOrderIdentifier = "L-100001", stopNumber = 1, arrivalTime = arrival, comments = "at the dock" },
+            }, false);
+
+            Assert.True(result.TaskExecutionStatus);
+            var onServer = (await service.GetAssignedLoadsAndDetails("", "", "C100", "L-100001")).Single();
+            Assert.Equal("Dispatched", onServer.status);
+            Assert.StartsWith("2026-12-13T08:05", onServer.services[0].actualArrival);
+            var stored = (await DatabaseInstance.MoveDetailsDatabase.GetAssignedMovesAsync("L-100001")).Single();
+            Assert.StartsWith("2026-12-13T08:05", stored.services[0].actualArrival);
+            Assert.Equal("Dispatched", stored.status);
+        }
+
+        [Fact]
+        public async Task My_loads_lists_the_drivers_loads_by_status()
+        {
+            var service = await SignInAsDriver();
+            var viewModel = new AssignedLoadsPageViewModel(null, null, service);
+
+            await viewModel.RefreshAsync();
+
+            Assert.Contains(viewModel.AssignedMoves.Concat(viewModel.ActiveMoves), m => m.loadIdentifier == "L-100001");
+            var active = Assert.Single(viewModel.ActiveMoves, m => m.loadIdentifier == "L-100002");
+            Assert.True(active.CheckCallsButtonVisibility);
+            Assert.StartsWith("Nashville, ", active.PickupLocationText);
+            Assert.StartsWith("Atlanta, ", active.DeliveryLocationText);
+            Assert.Equal(2, active.Stops.Count);
+            Assert.Empty(viewModel.CompletedMoves);
+        }
+    
+        [Fact]
+        public void The_My_Loads_page_shows_each_load_as_a_card_in_its_status_list() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            await SignInAsDriver();
+            var app = (App)Application.Current;
+
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/AssignedLoadsPage")).Success);
+            var page = Assert.IsType<AssignedLoadsPage>(((NavigationPage)app.MainPage).CurrentPage);
+            var viewModel = Assert.IsType<AssignedLoadsPageViewModel>(page.BindingContext);
+            // Arriving on the page starts the refresh.
+            for (int i = 0; i < 100 && (viewModel.IsRefreshing || viewModel.ActiveMoves.Count == 0); i++)
+                await Task.Delay(50);
+            viewModel.SelectedLoadStatusTab = Services.Dto.Loads.MyLoadsStatusTab.Active;
+
+            var list = page.FindByName<ListView>("ActiveMovesListView");
+            Assert.True(list.IsVisible);
+            var card = (ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Cell>().Single(c => ((AssignedLoadsPageViewModel.AssignedLoadPresentationModel)c.BindingContext).loadIdentifier == "L-100002");
+            var texts = Texts(card.View).ToList();
+            Assert.Contains("100002", texts);
+            Assert.Contains(texts, t => t.StartsWith("Nashville, "));
+            Assert.Contains(texts, t => t.StartsWith("Atlanta, "));
+        });
+
+        static IEnumerable<string> Texts(Element element)
+        {
+            if (element is Label label && (label.Text ?? label.FormattedText?.ToString()) is string text)
+                yield return text;
+            if (element is Button button && button.Text != null)
+                yield return button.Text;
+            foreach (var child in element.LogicalChildren)
+                foreach (var t in Texts(child))
+                    yield return t;
+        }
+        [Fact]
+        public async Task An_arrival_in_the_future_shows_the_red_message_and_records_nothing()
+        {
+            var service = await SignInAsDriver();
+            var move = await LocalDatabaseTests.SaveAndReadBack(LocalDatabaseTests.NewMove("L-300"));
+            var viewModel = new ArrivedAtOriginPageViewModel(null, null, service)
+            {
+                LoadIdentifier = "L-300",
+                Move = move,
+                ArrivedOriginDate = DateTime.Today.AddDays(1),
+                ArrivedOriginTime = new TimeSpan(9, 0, 0),
+            };
+
+            await viewModel.OnConfirm();
+
+            Assert.True(viewModel.IsFutureTimeErrorVisible);
+            Assert.Equal(ArrivedAtOriginPageViewModel.FUTURE_TIME_MESSAGE_KEY, viewModel.CheckcallsMessageText);
+            var stored = (await DatabaseInstance.MoveDetailsDatabase.GetAssignedMovesAsync("L-300")).Single();
+            Assert.Null(stored.services[0].actualArrival);
+            Assert.False(stored.arrivedAtOriginPending);
+
+            viewModel.ArrivedOriginDate = DateTime.Today.AddDays(-1);
+            Assert.True(viewModel.TimeValidation());
+            Assert.False(viewModel.IsFutureTimeErrorVisible);
+        }
+    }
+}

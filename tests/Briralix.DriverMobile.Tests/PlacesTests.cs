@@ -1,0 +1,54 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Common.Clients;
+using Briralix.DriverMobile.Common.Helpers;
+using Briralix.DriverMobile.PresentationModels;
+using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.ViewModels;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    /// <summary>
+    /// Places near a position, as the places search asks for them as a guest, and its filter.
+    /// </summary>
+    public class PlacesTests : IClassFixture<BrokerageServerFixture>
+    {
+        class Token : IBearerTokenProvider
+        {
+            public string Value;
+            public string GetBearerToken() => Value;
+            public Task RenewBearerToken() => Task.CompletedTask;
+        }
+
+        [Fact]
+        public async Task Fuel_stations_near_Louisville_come_nearest_first_and_the_TA_filter_keeps_the_TA_one()
+        {
+            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
+            var provider = new Token { Value = token.AccessToken };
+            var service = new BrokerageService(new BriralixHttpClient(provider), provider);
+
+            var found = await service.GetFuelStationList(new FuelStationPositions { Latitude = 38.25, Longitude = -85.76 });
+            var stations = found.Select(s => new AmenitiesPresentationModel(s)).ToList();
+
+            Assert.Equal(new[] { "Love's Travel Stop #455", "TA Travel Center", "Pilot Travel Center #312" }, stations.Select(s => s.name));
+            Assert.Equal(3.86m, stations[0].PumpPriceValue);
+            Assert.Equal(new[] { "TA Travel Center" }, FuelStationsPageViewModel.Filter(stations, true, null).Select(s => s.name));
+            Assert.Equal(new[] { "Pilot Travel Center #312" }, FuelStationsPageViewModel.Filter(stations, false, "columbus").Select(s => s.name));
+        }
+
+        [Fact]
+        public async Task Rest_areas_near_Columbus_come_nearest_first_and_the_parking_filter_keeps_those_with_parking()
+        {
+            TestDevice.Start();
+            var found = await new BrokerageService().GetAmenitiesList(new UserPosition { Latitude = 39.96, Longitude = -83.0 }, 1, true);
+            var places = found.Select(r => new AmenitiesPresentationModel(r)).ToList();
+
+            Assert.Equal(new[] { "Rest Area I-71 SB MM 119", "Rest Area I-70 EB MM 131" }, places.Select(p => p.name));
+            Assert.Equal(new[] { "Rest Area I-70 EB MM 131" }, SearchPlacesPageViewModel.Filter(places, true, false, false).Select(p => p.name));
+            Assert.Empty(SearchPlacesPageViewModel.Filter(places, false, true, false));
+            Assert.Equal(2, SearchPlacesPageViewModel.Filter(places, false, false, false).Count());
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Services;
+using Briralix.DriverMobile.Services.BackgroundServices;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.Services.Models;
+using Briralix.DriverMobile.ViewModels;
+using Prism.Navigation;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    /// <summary>
+    /// Sign-in through the app's login provider against the stand-in server, and where accepting
+    /// the terms leads.
+    /// </summary>
+    public class SignInTests : IClassFixture<BrokerageServerFixture>
+    {
+        /// <summary>Keeps the names navigated to.</summary>
+        class Navigation : INavigationService
+        {
+            public readonly List<string> Names = new List<string>();
+            Task<INavigationResult> Done(string name)
+            {
+                Names.Add(name);
+                return Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
+            }
+            public Task<INavigationResult> GoBackAsync() => Done("back");
+            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done("back");
+            public Task<INavigationResult> NavigateAsync(Uri uri) => Done(uri.ToString());
+            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done(uri.ToString());
+            public Task<INavigationResult> NavigateAsync(string name) => Done(name);
+            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done(name);
+            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done(name);
+        }
+
+        static (LoginProvider Provider, BrokerageService Service, ICredentialsService Credentials) App()
+        {
+            var credentials = DependencyService.Get<ICredentialsService>();
+            var service = new BrokerageService();
+            return (new LoginProvider(service, credentials), service, credentials);
+        }
+
+        [Fact]
+        public void A_driver_signs_in_with_the_right_password_and_is_refused_with_a_wrong_one() => TestDevice.OnUiLoop(async () =>
+        {
+            var (provider, _, credentials) = App();
+
+            var refused = await provider.Login("jdriver", "Driver#2025", null);
+            Assert.Equal(LoginProvider.Failed, refused.Status);
+            Assert.Equal("invalid_grant", refused.message);
+
+            var signedIn = await provider.Login("jdriver", "Driver#2026", null);
+            Assert.Equal(LoginProvider.Success, signedIn.Status);
+            Assert.False(string.IsNullOrEmpty(credentials.BearerToken));
+            Assert.Equal("jake.dorsey@ridgeline.example", AppConfiguration.User.name);
+            Assert.Equal(new[] { "C100" }, Carriers.CarrierIdList);
+            Assert.Equal(new[] { "Ridgeline Freight LLC" }, Carriers.CarrierNameList);
+            Assert.Equal("Jake Dorsey", AppConfiguration.DriverUsername);
+            credentials.Logout();
+        });
+
+        [Theory]
+        [InlineData("mdispatch", "Dispatch#2026", "CarrierSelectionPage")]
+        [InlineData("towner", "Owner#2026", "BrokerageTabbedPage")]
+        public void Accepting_the_terms_leads_to_the_carrier_pick_for_two_carriers_and_home_for_one(string user, string password, string next) => TestDevice.OnUiLoop(async () =>
+        {
+            var (provider, service, credentials) = App();
+            Assert.Equal(LoginProvider.Success, (await provider.Login(user, password, null)).Status);
+            await DatabaseInstance.SignUpDatabase.SaveLocationDisclosureShownFlag(true);
+            var navigation = new Navigation();
+            var terms = new TermsAndConditionsPageViewModel(navigation, service, credentials);
+            terms.OnNavigatingTo(new NavigationParameters { { "TermsOfService", await service.GetTermsOfServices(credentials.BearerToken) }, { "IsTermsOfUseAccepted", false } });
+
+            terms.OnAcceptPressed();
+            for (var waited = 0; navigation.Names.Count == 0 && waited < 100; waited++)
+                await Task.Delay(100);
+
+            Assert.Equal(new[] { next }, navigation.Names);
+            credentials.Logout();
+        });
+    }
+}
