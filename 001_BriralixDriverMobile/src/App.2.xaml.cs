@@ -89,6 +89,20 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<SignUpPage, SignUpPageViewModel>();
             containerRegistry.RegisterForNavigation<SignUpConfirmationPage, SignUpConfirmationPageViewModel>();
             containerRegistry.RegisterForNavigation<LoadSearchByPlateNumberPage, LoadSearchByPlateNumberPageViewModel>();
+            containerRegistry.RegisterForNavigation<ActionSheetPage, ActionSheetPageViewModel>();
+            containerRegistry.RegisterForNavigation<ProfileMainPage, ProfileMainPageViewModel>();
+            containerRegistry.RegisterForNavigation<SettingsPage, SettingsPageViewModel>();
+            containerRegistry.RegisterForNavigation<EditUserProfilePage, EditUserProfilePageViewModel>();
+            containerRegistry.RegisterForNavigation<EditProfileSuccessPage, EditProfileSuccessPageViewModel>();
+            containerRegistry.RegisterForNavigation<ContactSupportPage, ContactSupportPageViewModel>();
+            containerRegistry.RegisterForNavigation<ContactSupportSuccessPage, ContactSupportSuccessPageViewModel>();
+            containerRegistry.RegisterForNavigation<CurrencySelectionPage, CurrencySelectionPageViewModel>();
+            containerRegistry.RegisterForNavigation<ManageMyFleetPage, ManageMyFleetPageViewModel>();
+            containerRegistry.RegisterForNavigation<DeleteDriverConfirmationPage, DeleteDriverConfirmationPageViewModel>();
+            containerRegistry.RegisterForNavigation<AddNewDriversPage, AddNewDriversPageViewModel>();
+            containerRegistry.RegisterForNavigation<LiveChatPage, LiveChatPageViewModel>();
+            containerRegistry.RegisterForNavigation<DeletePopupPage, DeletePopupPageViewModel>();
+            containerRegistry.RegisterForNavigation<DriverIncompleteLoadErrorPage, DriverIncompleteLoadErrorPageViewModel>();
         }
 
         private static object CreateLoadsCard() => new LoadsCard();

@@ -13,7 +13,7 @@ namespace Phone
 {
     public static class Commands
     {
-        public const string Help = "commands: tap <text> | type <field> <text> | type date|time <value> | row <n> | answer <button> | back | location <lat> <lon> | network on|off | picture <file> | quit";
+        public const string Help = "commands: tap <text or image file> | type <field> <text> | type date|time <value> | row <n> | tab <title> | pick <item> | answer <button> | back | location <lat> <lon> | network on|off | picture <file> | quit";
 
         public static string Run(string command)
         {
@@ -26,6 +26,8 @@ namespace Phone
                     case "tap": return Tap(rest);
                     case "type": return Type(rest);
                     case "row": return Row(rest);
+                    case "tab": return Tab(rest);
+                    case "pick": return Pick(rest);
                     case "answer": return Dialogs.Answer(rest) ? "" : "no such answer: " + rest;
                     case "back": return Back();
                     case "location": return Location(rest);
@@ -106,6 +108,39 @@ namespace Phone
         }
 
         static string Placeholder(InputView field) => (field as Entry)?.Placeholder ?? (field as Editor)?.Placeholder ?? (field as SearchBar)?.Placeholder ?? "";
+
+        /// <summary>Switches the tabs shown to the one with that title.</summary>
+        static string Tab(string title)
+        {
+            var tabs = Screen.Shown.OfType<TabbedPage>().LastOrDefault();
+            var page = tabs?.Children.FirstOrDefault(c => string.Equals(c.Title, title, StringComparison.OrdinalIgnoreCase));
+            if (page == null)
+                return "no tab " + title;
+            tabs.CurrentPage = page;
+            return "";
+        }
+
+        /// <summary>Chooses the item shown with that text in the first picker on the page.</summary>
+        static string Pick(string item)
+        {
+            var picker = Tree.Visible(Top).OfType<Picker>().FirstOrDefault();
+            var items = picker?.ItemsSource?.Cast<object>() ?? picker?.Items.Cast<object>();
+            var choice = items?.FirstOrDefault(i => string.Equals(picker.ItemDisplayBinding == null ? i?.ToString() : DisplayOf(picker, i), item, StringComparison.OrdinalIgnoreCase));
+            if (choice == null)
+                return "nothing to pick: " + item;
+            if (picker.ItemsSource == null)
+                picker.SelectedIndex = picker.Items.IndexOf((string)choice);
+            else
+                picker.SelectedItem = choice;
+            return "";
+        }
+
+        static string DisplayOf(Picker picker, object item)
+        {
+            var label = new Label { BindingContext = item };
+            label.SetBinding(Label.TextProperty, picker.ItemDisplayBinding);
+            return label.Text;
+        }
 
         /// <summary>Picks row n (from 1) of the first list on the page.</summary>
         static string Row(string rest)

@@ -25,6 +25,9 @@ namespace Phone
                 return "(no page)";
             var kind = PopupNavigation.Instance.PopupStack.Count > 0 ? "popup " : "";
             text.AppendLine($"==== {kind}{page.GetType().Name}{(string.IsNullOrEmpty(page.Title) ? "" : ": " + page.Title)} ====");
+            var tabs = Screen.Shown.OfType<TabbedPage>().LastOrDefault();
+            if (tabs != null && kind.Length == 0)
+                text.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select(c => c == tabs.CurrentPage ? "[" + c.Title + "]" : c.Title)));
             foreach (var line in Tree.Lines(page))
                 text.AppendLine(line);
             if (Briralix.DriverMobile.Droid.LoadingPageService.IsShowing)
@@ -104,6 +107,7 @@ namespace Phone
                 case Button button: return button.Text;
                 case TextCell cell: return cell.Text + (string.IsNullOrEmpty(cell.Detail) ? "" : " " + cell.Detail);
                 case Span span: return span.Text;
+                case Image image when Tappable(image): return Name(image.Source);
                 default: return null;
             }
         }

@@ -1,3 +1,4 @@
+using Prism;
 using Prism.Navigation;
 using Prism.Services;
 using System;

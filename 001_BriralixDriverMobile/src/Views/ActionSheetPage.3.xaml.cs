@@ -7,14 +7,8 @@ using Briralix.DriverMobile.ViewModels;
 
 namespace Briralix.DriverMobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ActionSheetPage : CustomPages.CustomPopupPage
     {
-        public ActionSheetPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateDistanceItemTemplate()
         {
             // The factory runs once per row, so each row gets its own views rather than sharing

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Briralix.DriverMobile.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ActionSheetPage : Briralix.DriverMobile.Views.CustomPages.CustomPopupPage
 	{
 		private DataTemplate CreateServiceCellTemplate()

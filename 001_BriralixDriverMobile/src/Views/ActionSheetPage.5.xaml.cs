@@ -9,15 +9,9 @@ using Briralix.DriverMobile.Views.CustomPages;
 
 namespace Briralix.DriverMobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ActionSheetPage : CustomPopupPage
     {
-        private void InitializeComponent()
-        {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(ActionSheetPage));
-        }
-
-        private DataTemplate CreateServiceCellTemplate()
+        private DataTemplate CreateOrderCellTemplate()
         {
             // The factory runs once for each cell the list creates, so every binding below
             // resolves against that row's BindingContext.

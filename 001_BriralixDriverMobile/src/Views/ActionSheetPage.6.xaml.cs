@@ -11,10 +11,5 @@ namespace Briralix.DriverMobile.Views
 {
     public partial class ActionSheetPage : CustomPopupPage
     {
-        public ActionSheetPage()
-        {
-            // Builds the XAML layout; named elements such as mytest are null before this runs.
-            InitializeComponent();
-        }
     }
 }

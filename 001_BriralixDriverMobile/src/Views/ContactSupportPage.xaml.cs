@@ -17,13 +17,13 @@ namespace Briralix.DriverMobile.Views
         public ContactSupportPage()
         {
             InitializeComponent();
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             // An empty title makes the back button on pages pushed from here show no text.
-            NavigationPage.SetBackButtonTitle(this, "");
+            Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, "");
             // The back button is hidden only on Android; other platforms keep it.
             if (Device.RuntimePlatform == "Android")
             {
-                NavigationPage.SetHasBackButton(this, false);
+                Xamarin.Forms.NavigationPage.SetHasBackButton(this, false);
             }
             if (BindingContext != null)
             {

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Services;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.ViewModels;
+using Prism.Navigation;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    /// <summary>
+    /// The profile pages' view models against the stand-in server: edit profile and log out.
+    /// </summary>
+    public class ProfileTests : IClassFixture<BrokerageServerFixture>
+    {
+        /// <summary>Keeps the names navigated to.</summary>
+        class Navigation : INavigationService
+        {
+            public readonly List<string> Names = new List<string>();
+            Task<INavigationResult> Done(string name)
+            {
+                Names.Add(name);
+                return Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
+            }
+            public Task<INavigationResult> GoBackAsync() => Done("back");
+            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done("back");
+            public Task<INavigationResult> NavigateAsync(Uri uri) => Done(uri.ToString());
+            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done(uri.ToString());
+            public Task<INavigationResult> NavigateAsync(string name) => Done(name);
+            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done(name);
+            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done(name);
+        }
+
+        static async Task<(BrokerageService Service, ICredentialsService Credentials)> SignIn()
+        {
+            var credentials = DependencyService.Get<ICredentialsService>();
+            var service = new BrokerageService();
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, credentials).Login("jdriver", "Driver#2026", null)).Status);
+            AppConfiguration.UserPreference = null;
+            // The home sets the carrier once the terms are accepted; jdriver drives for C100 only.
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("C100", "Ridgeline Freight LLC");
+            return (service, credentials);
+        }
+
+        [Fact]
+        public void The_profile_needs_a_first_name_and_a_valid_one_reaches_the_server() => TestDevice.OnUiLoop(async () =>
+        {
+            var (service, credentials) = await SignIn();
+            var navigation = new Navigation();
+            var profile = new EditUserProfilePageViewModel(navigation, service, null);
+            await profile.LoadProfile();
+            Assert.Equal("jake.dorsey@ridgeline.example", profile.Email);
+
+            profile.FirstName = " ";
+            profile.LastName = "Dorsey";
+            profile.Phone = "3125550101";
+            Assert.False(await profile.Save());
+            Assert.True(profile.FirstNameErrorVisible);
+            Assert.False(profile.LastNameErrorVisible);
+            Assert.Empty(navigation.Names);
+
+            profile.FirstName = "Jacob";
+            Assert.True(await profile.Save());
+            Assert.False(profile.FirstNameErrorVisible);
+            Assert.Equal(new[] { "EditProfileSuccessPage" }, navigation.Names);
+            var stored = (await service.GetUserProfile(profile.Email)).userPreference;
+            Assert.Equal(("Jacob", "Dorsey", "3125550101"), (stored.firstName, stored.lastName, stored.phoneNumber));
+            credentials.Logout();
+        });
+
+        [Fact]
+        public void Log_out_forgets_the_user_and_opens_the_launch_screen() => TestDevice.OnUiLoop(async () =>
+        {
+            var (service, credentials) = await SignIn();
+            var navigation = new Navigation();
+            var settings = new SettingsPageViewModel(navigation, service, credentials);
+
+            await settings.Logout();
+
+            Assert.True(string.IsNullOrEmpty(credentials.BearerToken));
+            Assert.True(string.IsNullOrEmpty(credentials.UserName));
+            Assert.Null(AppConfiguration.User);
+            Assert.Equal(new[] { "/NavigationPage/LaunchingPage" }, navigation.Names);
+        });
+        [Fact]
+        public void A_driver_with_a_valid_email_is_created_listed_in_the_fleet_and_deleted() => TestDevice.OnUiLoop(async () =>
+        {
+            var (service, credentials) = await SignIn();
+            var added = new Navigation();
+            var newDriver = new AddNewDriversPageViewModel(added, service, null) { FirstName = "Ann", LastName = "Reyes", Phone = "6145550199", Email = "ann.reyes@" };
+            Assert.False(await newDriver.Create());
+            Assert.True(newDriver.EmailErrorVisible);
+            newDriver.Email = "ann.reyes@ridgeline.com";
+            Assert.True(await newDriver.Create());
+            Assert.Equal(new[] { "back" }, added.Names);
+
+            var fleet = new ManageMyFleetPageViewModel(new Navigation(), service);
+            await fleet.PopulateDriverDetails();
+            var row = Assert.Single(fleet.DisplayedSearchResults, d => d.Name == "Ann Reyes");
+            Assert.Equal("ann.reyes@ridgeline.com", row.Email);
+
+            var navigation = new Navigation();
+            var confirmation = new DeleteDriverConfirmationPageViewModel(navigation, service);
+            confirmation.OnNavigatedTo(new NavigationParameters { { "Driver", row.Driver } });
+            Assert.True(await confirmation.Delete());
+            Assert.Equal(new[] { "back" }, navigation.Names);
+
+            await fleet.PopulateDriverDetails();
+            Assert.DoesNotContain(fleet.DisplayedSearchResults, d => d.Name == "Ann Reyes");
+            credentials.Logout();
+        });
+    }
+}
