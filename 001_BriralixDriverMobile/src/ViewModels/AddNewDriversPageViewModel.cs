@@ -63,12 +63,10 @@ namespace Briralix.DriverMobile.ViewModels
         public bool PhoneErrorVisible { get => _phoneErrorVisible; set { SetProperty(ref _phoneErrorVisible, value); RaiseErrorColours(); } }
         public bool EmailErrorVisible { get => _emailErrorVisible; set { SetProperty(ref _emailErrorVisible, value); RaiseErrorColours(); } }
 
-        public Color FirstNameBorder => Border(FirstNameErrorVisible);
-        public Color LastNameBorder => Border(LastNameErrorVisible);
-        public Color PhoneBorder => Border(PhoneErrorVisible);
-        public Color EmailBorder => Border(EmailErrorVisible);
-
-        private static Color Border(bool error) => Color.FromHex(error ? ERROR_COLOR : DEFAULT_BORDER_COLOR);
+        public Color FirstNameBorder => FieldBorder(FirstNameErrorVisible);
+        public Color LastNameBorder => FieldBorder(LastNameErrorVisible);
+        public Color PhoneBorder => FieldBorder(PhoneErrorVisible);
+        public Color EmailBorder => FieldBorder(EmailErrorVisible);
 
         private void RaiseErrorColours()
         {

@@ -34,6 +34,9 @@ namespace Briralix.DriverMobile.ViewModels
         public const string ERROR_COLOR = "#D50000";
         public const string SELECTED_TAB_BUTTON_TEXT_COLOR = "#333333";
 
+        /// <summary>A field's border: red while its message shows, else the default grey.</summary>
+        protected static Color FieldBorder(bool error) => Color.FromHex(error ? ERROR_COLOR : DEFAULT_BORDER_COLOR);
+
         private const string BackArrowImage = "resource://Briralix.DriverMobile.Resources.back_navigation_arrow.svg";
 
         /// <summary>The page dialog service; view models set it from the one they are given.</summary>

@@ -90,8 +90,8 @@ namespace Briralix.DriverMobile.ViewModels
             set => SetProperty(ref checkcallsMessageText, value);
         }
 
-        public Color DateBoxBorderColor => Color.FromHex(IsFutureTimeErrorVisible ? ERROR_COLOR : DEFAULT_BORDER_COLOR);
-        public Color TimeBoxBorderColor => Color.FromHex(IsFutureTimeErrorVisible ? ERROR_COLOR : DEFAULT_BORDER_COLOR);
+        public Color DateBoxBorderColor => FieldBorder(IsFutureTimeErrorVisible);
+        public Color TimeBoxBorderColor => FieldBorder(IsFutureTimeErrorVisible);
 
         public virtual void OnNavigatingTo(NavigationParameters parameters)
         {

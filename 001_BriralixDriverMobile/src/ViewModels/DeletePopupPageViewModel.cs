@@ -25,14 +25,14 @@ namespace Briralix.DriverMobile.ViewModels
         public ICommand CloseCommand { get; }
         public ICommand OpenEmail { get; }
 
-        public string TitleText => Translate("success");
+        public virtual string TitleText => Translate("success");
         public string TitleImage => "delete";
         public string Description_Text1 { get => _driverName; private set => SetProperty(ref _driverName, value); }
-        public string Description_Text2 => Translate("driverDeletedText");
-        public string Description_Text3 => Translate("questionsText");
-        public string Description_Text4 => AppConfiguration.SupportEmail;
-        public string Description_Text5 => string.Empty;
-        public Color Description_Text_Color => Color.FromHex("#333333");
+        public virtual string Description_Text2 => Translate("driverDeletedText");
+        public virtual string Description_Text3 => Translate("questionsText");
+        public virtual string Description_Text4 => AppConfiguration.SupportEmail;
+        public virtual string Description_Text5 => string.Empty;
+        public virtual Color Description_Text_Color => Color.FromHex("#333333");
         public Color Description_Body_Color => Color.FromHex(TEXT_BLUE_COLOR);
         public bool IsProfileUpdated => false;
         public Thickness ButtonMargin => new Thickness(0, 0, 0, 20);

@@ -76,11 +76,9 @@ namespace Briralix.DriverMobile.ViewModels
             set { SetProperty(ref _phoneErrorVisible, value); RaiseErrorColours(); }
         }
 
-        public Color FirstNameBorder => Border(FirstNameErrorVisible);
-        public Color LastNameBorder => Border(LastNameErrorVisible);
-        public Color PhoneBorder => Border(PhoneErrorVisible);
-
-        private static Color Border(bool error) => Color.FromHex(error ? ERROR_COLOR : DEFAULT_BORDER_COLOR);
+        public Color FirstNameBorder => FieldBorder(FirstNameErrorVisible);
+        public Color LastNameBorder => FieldBorder(LastNameErrorVisible);
+        public Color PhoneBorder => FieldBorder(PhoneErrorVisible);
 
         private void RaiseErrorColours()
         {
