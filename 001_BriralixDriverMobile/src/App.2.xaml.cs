@@ -71,6 +71,7 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<StartMovePage, StartMovePageViewModel>();
             containerRegistry.RegisterForNavigation<AddNewDriversResultPage, AddNewDriversResultPageViewModel>();
             containerRegistry.RegisterForNavigation<CheckCallsPopUpPage, CheckCallsPopUpPageViewModel>();
+            containerRegistry.RegisterForNavigation<MoveDetailsPage, MoveDetailsPageViewModel>();
             // Sign-in (issue 7): the login provider, the stored credentials and the pages to the home tabs.
             containerRegistry.RegisterInstance(DependencyService.Get<ICredentialsService>());
             containerRegistry.Register<Common.ILoginProvider, Services.LoginProvider>();
@@ -82,6 +83,8 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<CarrierSelectionPage, CarrierSelectionPageViewModel>();
             containerRegistry.RegisterForNavigation<BackgroundLocationDisclosurePage, BackgroundLocationDisclosurePageViewModel>();
             containerRegistry.RegisterForNavigation<BrokerageTabbedPage>();
+            // The tracking notification's taps (MainActivity.OnNewIntent) open the signed-in home by this name.
+            containerRegistry.RegisterForNavigation<BrokerageTabbedPage>("MainNavigationPage");
             containerRegistry.RegisterForNavigation<TrackALoadPage, TrackALoadPageViewModel>();
             containerRegistry.RegisterForNavigation<LocationServicePage, LocationServicePageViewModel>();
             containerRegistry.RegisterForNavigation<TutorialsWelcomePage, TutorialsWelcomePageViewModel>();
@@ -103,6 +106,85 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<LiveChatPage, LiveChatPageViewModel>();
             containerRegistry.RegisterForNavigation<DeletePopupPage, DeletePopupPageViewModel>();
             containerRegistry.RegisterForNavigation<DriverIncompleteLoadErrorPage, DriverIncompleteLoadErrorPageViewModel>();
+            // load search (issue #11): results, its popup and guidance; the guest's tabs (issue #7)
+            containerRegistry.RegisterForNavigation<LoadSearchResultsPage, LoadSearchResultsPageViewModel>();
+            containerRegistry.RegisterForNavigation<LoadSearchResultsPopUpPage, LoadSearchResultsPopUpPageViewModel>();
+            containerRegistry.RegisterForNavigation<LoadSearchGuidancePage, LoadSearchGuidancePageViewModel>();
+            containerRegistry.RegisterForNavigation<ContinueAsGuestTabbedPage, ContinueAsGuestTabbedPageViewModel>();
+            // Tracking (issue 9): TaskRunner starts the offline replay once online; MainActivity.OnResume the reminder check.
+            DependencyService.Register<ITaskManagerService, TaskManagerOfflineService>();
+            DependencyService.Register<ITrackingReminderService, TrackingReminderService>();
+            containerRegistry.RegisterForNavigation<DriverStatusPage, DriverStatusPageViewModel>();
+            containerRegistry.RegisterForNavigation<TrackingPopupPage, TrackingPopupPageViewModel>();
+            containerRegistry.RegisterForNavigation<LocationTrackingPage, LocationTrackingPageViewModel>();
+            containerRegistry.RegisterForNavigation<ShareLocationTrackingPage, ShareLocationTrackingPageViewModel>();
+            containerRegistry.RegisterForNavigation<GuidancePage, GuidancePageViewModel>();
+            // Paperwork (issue 10): POD photos, crop, preview, upload result, eBOL signature, discrepancy.
+            containerRegistry.RegisterInstance(DependencyService.Get<IEmailClientService>());
+            containerRegistry.RegisterForNavigation<SubmitPaperworkPage, SubmitPaperworkPageViewModel>();
+            containerRegistry.RegisterForNavigation<SubmitPaperworkPageForNA, SubmitPaperworkPageForNAViewModel>();
+            containerRegistry.RegisterForNavigation<SubmitPaperworkAlertPage, SubmitPaperworkAlertPageViewModel>();
+            containerRegistry.RegisterForNavigation<PhotoCroppingPage, PhotoCroppingPageViewModel>();
+            containerRegistry.RegisterForNavigation<PODPreviewPage, PODPreviewPageViewModel>();
+            containerRegistry.RegisterForNavigation<ToastPage>();
+            containerRegistry.RegisterForNavigation<PODPopups, PODPopupsViewModel>();
+            containerRegistry.RegisterForNavigation<RequesteBolESignaturePage, RequesteBolESignaturePageViewModel>();
+            containerRegistry.RegisterForNavigation<EBolSuccessAndErrorPopUpPage, EBolSuccessAndErrorPopUpPageViewModel>();
+            containerRegistry.RegisterForNavigation<AddDiscrepanciesPage, AddDiscrepanciesPageViewModel>();
+            containerRegistry.RegisterForNavigation<PDFWebViewPage, PDFWebViewPageViewModel>();
+            containerRegistry.RegisterForNavigation<RateConErrorPopup, RateConErrorPopupViewModel>();
+            containerRegistry.RegisterForNavigation<RateYourExperiencePage, RateYourExperiencePageViewModel>();
+            containerRegistry.RegisterForNavigation<ThankATruckerPage, ThankATruckerPageViewModel>();
+            containerRegistry.RegisterForNavigation<AddDispatchPage, AddDispatchPageViewModel>();
+            containerRegistry.RegisterForNavigation<AssignMoveToDriverPage, AssignMoveToDriverPageViewModel>();
+            // rewards and voice (issue #16)
+            containerRegistry.RegisterForNavigation<CarrierRewardsPage, CarrierRewardsPageViewModel>();
+            containerRegistry.RegisterForNavigation<CarrierScorePage, CarrierScorePageViewModel>();
+            containerRegistry.RegisterForNavigation<CarrierRewardsTransactionsSummaryPage, CarrierRewardsTransactionsSummaryPageViewModel>();
+            containerRegistry.RegisterForNavigation<CongratulationsPage, CongratulationsPageViewModel>();
+            containerRegistry.RegisterForNavigation<TermsAndConditionsCarrierRewardsPage, TermsAndConditionsCarrierRewardsPageViewModel>();
+            containerRegistry.RegisterForNavigation<ListeningToVoicePage, ListeningToVoicePageViewModel>();
+            containerRegistry.RegisterForNavigation<KeywordsPage, KeywordsPageViewModel>();
+            containerRegistry.RegisterForNavigation<LanguageSelectionPage, LanguageSelectionPageViewModel>();
+            containerRegistry.RegisterForNavigation<LanguagePopupPage, LanguagePopupPageViewModel>();
+            // end rewards and voice
+            // booking (issue #12)
+            containerRegistry.RegisterForNavigation<LoadBoardPlaceBidPage, LoadBoardPlaceBidPageViewModel>();
+            containerRegistry.RegisterForNavigation<LoadboardBuyNowPage, LoadboardBuyNowPageViewModel>();
+            containerRegistry.RegisterForNavigation<PlaceBidSuccessModal, PlaceBidSuccessModalViewModel>();
+            containerRegistry.RegisterForNavigation<BidBuyConfirmationPage, BidBuyConfirmationPageViewModel>();
+            containerRegistry.RegisterForNavigation<LoadBoardPopUpsPage, LoadBoardPopUpsPageViewModel>();
+            containerRegistry.RegisterForNavigation<CounterOfferConfirmationPage, CounterOfferConfirmationPageViewModel>();
+            containerRegistry.RegisterForNavigation<CounterOfferAcceptRejectConfirmationPage, CounterOfferAcceptRejectConfirmationPageViewModel>();
+            containerRegistry.RegisterForNavigation<CounterOfferPage, CounterOfferPageViewModel>();
+            containerRegistry.RegisterForNavigation<BidFilterPage, BidFilterPageViewModel>();
+            containerRegistry.RegisterForNavigation<RoundTripRatingPopupPage, RoundTripRatingPopupPageViewModel>();
+            containerRegistry.RegisterForNavigation<MyOffersPage, MyOffersPageViewModel>();
+            // end booking
+            // load board (issue #11)
+            containerRegistry.RegisterForNavigation<MultipleEquipmentSelectionPage, MultipleEquipmentSelectionPageViewModel>();
+            containerRegistry.RegisterForNavigation<AutoSuggestLocationPage, AutoSuggestLocationPageViewModel>();
+            containerRegistry.RegisterForNavigation<SavedSearchPage, SavedSearchPageViewModel>();
+            containerRegistry.RegisterForNavigation<EditSavedSearchPage, EditSavedSearchPageViewModel>();
+            containerRegistry.RegisterForNavigation<LoadDetailsPage, LoadDetailsPageViewModel>();
+            containerRegistry.RegisterForNavigation<LoadDetailsMapPage, LoadDetailsMapPageViewModel>();
+            containerRegistry.RegisterInstance(DependencyService.Get<ITaskManagerAutoStartMove>());
+            containerRegistry.RegisterForNavigation<MultiStopPage, MultiStopPageViewModel>();
+            containerRegistry.RegisterForNavigation<RequestEmailPopUpPage, RequestEmailPopUpPageViewModel>();
+            containerRegistry.RegisterForNavigation<EmailConfirmationPopUpPage, EmailConfirmationPopUpPageViewModel>();
+            containerRegistry.RegisterForNavigation<HomePreferencesPage, HomePreferencesPageViewModel>();
+            containerRegistry.RegisterForNavigation<EquipmentSelectionPage, EquipmentSelectionPageViewModel>();
+            containerRegistry.RegisterForNavigation<HaulSelectionPage, HaulSelectionPageViewModel>();
+            // end load board
+            // trucks (issue #13)
+            containerRegistry.RegisterForNavigation<PostATruckPage, PostATruckPageViewModel>();
+            containerRegistry.RegisterForNavigation<PostATruckSuccessPopupPage, PostATruckSuccessPopupPageViewModel>();
+            containerRegistry.RegisterForNavigation<PostedTrucksPage, PostedTrucksPageViewModel>();
+            containerRegistry.RegisterForNavigation<NotificationSettingsPage, NotificationSettingsPageViewModel>();
+            containerRegistry.RegisterForNavigation<RequestLoadsLandingPage, RequestLoadsLandingPageViewModel>();
+            containerRegistry.RegisterForNavigation<LoadAvailabilityRequestDetailsPage, LoadAvailabilityRequestDetailsPageViewModel>();
+            containerRegistry.RegisterForNavigation<LoadAvailabilityConfirmationPage, LoadAvailabilityConfirmationPageViewModel>();
+            // end trucks
         }
 
         private static object CreateLoadsCard() => new LoadsCard();

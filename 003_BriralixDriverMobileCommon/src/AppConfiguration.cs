@@ -186,6 +186,17 @@ namespace Briralix.DriverMobile.Common
             public static string TEFCarrierName { get; set; } = "2-2-XPOLBUMI";
             
             public static bool HasAcceptedTermsAndConditionsCarrierRewards = false;
+
+            /// <summary>
+            /// The load board's own mark that the carrier's terms were accepted; while it is false
+            /// the board reads the carrier's acceptance once a session.
+            /// </summary>
+            public static bool HasAcceptedTermsAndConditions = false;
+
+            /// <summary>
+            /// True while a spoken command is being carried out.
+            /// </summary>
+            public static bool VoiceCommandIsBusy { get; set; }
         
         #endregion
 

@@ -94,6 +94,22 @@ namespace Briralix.DriverMobile.Services.Dto
         public Color outBoundBgColor { get; set; } = Color.FromHex("#0091EA");
         public Color buttonTextColor { get; set; } = Color.White;
 
+        /// <summary>
+        /// UI state of a round trip's outbound and inbound buttons: how often the load was picked
+        /// on each leg and how its buttons look.
+        /// </summary>
+        public int outboundCount { get; set; }
+        public int inboundCount { get; set; }
+        public int inboundCountNumber { get; set; }
+        public string outBoundImagePath { get; set; }
+        public string outboundImgSource { get; set; }
+        public Color outBoundButtonColor { get; set; }
+        public Color outBoundCountButtonColor { get; set; }
+        public string inboundBtnText { get; set; }
+        public string inboundBtnImgPath { get; set; }
+        public Color inboundBtnColor { get; set; }
+        public Color inboundCountBtnColor { get; set; }
+
         public bool IsValidationRequired { get; set; }
 
         public bool IsValidationComplete { get; set; }

@@ -256,12 +256,15 @@ namespace BrokerageServer
         }
 
         /// <summary>
-        /// The carrier's current loyalty level, when it is not the level the app knows; null
-        /// when there is nothing to announce.
+        /// The carrier's current loyalty level, when it is not the level the app knows (an app
+        /// that knows none: the carrier's previous level, if it has moved); null when there is
+        /// nothing to announce.
         /// </summary>
         public static LoyaltyTierUpgradeResponse TierUpgrade(CarrierRewards rewards, string knownLevelName)
         {
             var levelName = rewards.loyalty?.loyaltySummary?.currentLoyaltyLevelName;
+            if (string.IsNullOrEmpty(knownLevelName))
+                knownLevelName = rewards.previousLoyaltyLevelName ?? levelName;
             var level = rewards.loyalty?.loyaltyLevels?.FirstOrDefault(l => BrokerageData.Same(l.loyaltyLevelName, levelName));
             string Text(decimal? value) => value?.ToString("0.##", CultureInfo.InvariantCulture);
             return level == null || BrokerageData.Same(levelName, knownLevelName) ? null : new LoyaltyTierUpgradeResponse

@@ -197,6 +197,12 @@ namespace BrokerageServer
         public GlobalFuelSaving fuelSaving { get; set; }
 
         /// <summary>
+        /// The tier the carrier held before its current one, which a device that knows no tier
+        /// yet is told the carrier moved up from; none when it has not moved.
+        /// </summary>
+        public string previousLoyaltyLevelName { get; set; }
+
+        /// <summary>
         /// Credits applied to trips, by trip id.
         /// </summary>
         public Dictionary<string, int> redemptions { get; set; } = new Dictionary<string, int>();

@@ -253,6 +253,8 @@ namespace BrokerageServer
             {
                 var request = await JsonBody.ReadAsync<DocumentUploadRequest>(c.Request);
                 var carrierCode = request?.carrierId ?? c.CurrentUser().carrierCodes.FirstOrDefault();
+                // The app may send only the last part of its carrier code ("2-2-C100" as "C100").
+                carrierCode = c.CurrentUser().carrierCodes.FirstOrDefault(x => BrokerageData.Same(x.Substring(x.LastIndexOf('-') + 1), carrierCode)) ?? carrierCode;
                 if (request == null || !c.Serves(carrierCode))
                 {
                     return request == null ? BadRequest("body") : NotFound();

@@ -72,7 +72,7 @@ namespace BrokerageServer
             app.MapGet("/api/tenders/status", (HttpContext c) => Answer(store.Read(d => d.bids.FirstOrDefault(b => b.tenderId == Int(c, "createdId", 0))?.responseStatusId)));
 
             // Tracking: positions, check calls on a load's stops, transport events, reviews.
-            app.MapPost("/api/geopings", async (HttpContext c) => { var r = await Body<GeoPosition>(c); return Answer(store.Write(d => LoadQueries.Ping(d, r))); });
+            app.MapPost("/api/geopings", async (HttpContext c) => { var r = await Body<GeoPosition>(c); System.Console.WriteLine($"geoping {r?.workOrderNumber} {r?.timeStamp}"); return Answer(store.Write(d => LoadQueries.Ping(d, r))); });
             app.MapPost("/api/checkcalls/arrivals", async (HttpContext c) => { var r = await Body<ArrivalsRequest>(c); return Answer(store.Write(d => LoadQueries.Arrive(d, r))); });
             app.MapPost("/api/checkcalls/pickupdepartures", async (HttpContext c) => { var r = await Body<PickUpDeparturesRequest>(c); return Answer(store.Write(d => LoadQueries.DepartPickup(d, r))); });
             app.MapPost("/api/checkcalls/destinationdepartures", async (HttpContext c) => { var r = await Body<DepartedDestinationRequest>(c); return Answer(store.Write(d => LoadQueries.DepartDelivery(d, r))); });

@@ -4,6 +4,8 @@ using System;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
+using Briralix.DriverMobile.Droid;
+using Briralix.DriverMobile.Services.Contracts;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -13,7 +15,7 @@ namespace Phone
 {
     public static class Commands
     {
-        public const string Help = "commands: tap <text or image file> | type <field> <text> | type date|time <value> | row <n> | tab <title> | pick <item> | answer <button> | back | location <lat> <lon> | network on|off | picture <file> | quit";
+        public const string Help = "commands: tap <text or image file> | type <field> <text> | type date|time <value> | row <n> | tab <title> | pick <item> | answer <button> | back | location <lat> <lon> | network on|off | picture <file> | say <words> | quit";
 
         public static string Run(string command)
         {
@@ -33,6 +35,7 @@ namespace Phone
                     case "location": return Location(rest);
                     case "network": return SetDevice("online", rest == "on") + "network " + rest;
                     case "picture": return SetDevice("picture", Path.GetFullPath(rest)) + "picture " + rest;
+                    case "say": return Say(rest);
                     default: return Help;
                 }
             }
@@ -184,6 +187,12 @@ namespace Phone
                 return "";
             }
             return application.MainPage.SendBackButtonPressed() ? "" : "(the app would close)";
+        }
+
+        /// <summary>Speaks the words to the device's speech recognizer, which hears them while it listens.</summary>
+        static string Say(string words)
+        {
+            return DependencyService.Get<ISpeechToText>() is SpeechToText speech && speech.Hear(words) ? "" : "nobody is listening";
         }
 
         static string Location(string rest)

@@ -27,7 +27,7 @@ namespace Plugin.Geolocator.Abstractions
         public Position Position { get; }
     }
 
-    /// <summary>The app names this in a handler it never attaches; this stand-in never raises errors.</summary>
+    /// <summary>What PositionError carries; this stand-in never raises errors.</summary>
     public class PositionErrorEventArgs : EventArgs
     {
     }

@@ -27,6 +27,9 @@ namespace Plugin.Geolocator
 
         public event EventHandler<PositionEventArgs> PositionChanged;
 
+        /// <summary>The device stand-in has no failing provider, so this is never raised.</summary>
+        public event EventHandler<PositionErrorEventArgs> PositionError;
+
         // The stand-in phone always has a location provider, switched on; whether it has a
         // position yet is up to the phone's `location` command.
         public bool IsGeolocationAvailable => true;

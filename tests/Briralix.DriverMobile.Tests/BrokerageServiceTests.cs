@@ -77,8 +77,8 @@ namespace Briralix.DriverMobile.Tests
                 ["EQUIPMENT"] = new[] { "R" },
                 ["SORT_EXPRESSIONS"] = new[] { new SortExpression { Column = "ratePerMile", IsDescendingSort = true } },
                 ["PAGENO"] = 1,
-            }, "C100");
-            var secondPageOfAll = await service.GetAvailableLoads(new Dictionary<string, object> { ["PAGENO"] = 2 }, "C100");
+            }, "2-2-C100");
+            var secondPageOfAll = await service.GetAvailableLoads(new Dictionary<string, object> { ["PAGENO"] = 2 }, "2-2-C100");
 
             Assert.Equal(2, reefersFromTennessee.totalItemCount);
             Assert.Equal(new[] { "4501006", "4501010" }, reefersFromTennessee.items.Select(l => l.loadIdentifier));
@@ -92,9 +92,9 @@ namespace Briralix.DriverMobile.Tests
             var driver = await SignIn("jdriver", "Driver#2026");
             var owner = await SignIn("towner", "Owner#2026");
 
-            var bid = await driver.SubmitBid(new SubmittingBidRequest { loadId = "4501005", carrierId = "C100", amount = 700m, comments = "Can load early" });
-            var bids = await driver.PopulateBidResultsAsync(new BidsRequest { carrierId = "C100", pageNumber = 1, pageSize = 20, bidStatus = new List<string> { "BIDREVIEW" } });
-            var accepted = await owner.SubmitBid(new SubmittingBidRequest { loadId = "T-4501008", carrierId = "C200", tenderStatus = "CounterOffer", offerStatus = "Accepted" });
+            var bid = await driver.SubmitBid(new SubmittingBidRequest { loadId = "4501005", carrierId = "2-2-C100", amount = 700m, comments = "Can load early" });
+            var bids = await driver.PopulateBidResultsAsync(new BidsRequest { carrierId = "2-2-C100", pageNumber = 1, pageSize = 20, bidStatus = new List<string> { "BIDREVIEW" } });
+            var accepted = await owner.SubmitBid(new SubmittingBidRequest { loadId = "T-4501008", carrierId = "2-2-C200", tenderStatus = "CounterOffer", offerStatus = "Accepted" });
 
             Assert.True(bid.IsSuccess);
             Assert.Equal((int)BidStatus.BIDREVIEW, await driver.GetTenderStatus(bid.CreatedId));
@@ -109,7 +109,7 @@ namespace Briralix.DriverMobile.Tests
 
             var recorded = await service.Arrivals(new ArrivalsRequest { workOrderIdentifier = "L-100001", stopNumber = 1, arrivalTime = new DateTime(2026, 12, 16, 8, 5, 0), comments = "At dock 4" });
             var unknown = await service.Arrivals(new ArrivalsRequest { workOrderIdentifier = "L-999999", stopNumber = 1, arrivalTime = DateTime.Now });
-            var load = (await service.GetAssignedLoadsAndDetails("jdriver", "TRK-101", "C100", "L-100001")).Single();
+            var load = (await service.GetAssignedLoadsAndDetails("jdriver", "TRK-101", "2-2-C100", "L-100001")).Single();
 
             Assert.True(recorded);
             Assert.False(unknown);

@@ -45,7 +45,7 @@ namespace Briralix.DriverMobile.Tests
             TestDevice.Online = true;
             AppConfiguration.User = LocalDatabaseTests.Driver;
             AppConfiguration.LicensePlateNumber = "TRK-101";
-            AppConfiguration.CarrierCode = "C100";
+            AppConfiguration.CarrierCode = "2-2-C100";
             DependencyService.Register<ITaskManagerAutoStartMove, NoAutoStartMove>();
         }
 
@@ -85,7 +85,7 @@ namespace Briralix.DriverMobile.Tests
             }, false);
 
             Assert.True(result.TaskExecutionStatus);
-            var onServer = (await service.GetAssignedLoadsAndDetails("", "", "C100", "L-100001")).Single();
+            var onServer = (await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", "L-100001")).Single();
             Assert.Equal("Dispatched", onServer.status);
             Assert.StartsWith("2026-12-13T08:05", onServer.services[0].actualArrival);
             var stored = (await DatabaseInstance.MoveDetailsDatabase.GetAssignedMovesAsync("L-100001")).Single();

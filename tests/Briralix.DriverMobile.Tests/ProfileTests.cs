@@ -41,8 +41,8 @@ namespace Briralix.DriverMobile.Tests
             var service = new BrokerageService();
             Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, credentials).Login("jdriver", "Driver#2026", null)).Status);
             AppConfiguration.UserPreference = null;
-            // The home sets the carrier once the terms are accepted; jdriver drives for C100 only.
-            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("C100", "Ridgeline Freight LLC");
+            // The home sets the carrier once the terms are accepted; jdriver drives for 2-2-C100 only.
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
             return (service, credentials);
         }
 

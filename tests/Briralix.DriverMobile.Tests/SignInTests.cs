@@ -58,7 +58,7 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal(LoginProvider.Success, signedIn.Status);
             Assert.False(string.IsNullOrEmpty(credentials.BearerToken));
             Assert.Equal("jake.dorsey@ridgeline.example", AppConfiguration.User.name);
-            Assert.Equal(new[] { "C100" }, Carriers.CarrierIdList);
+            Assert.Equal(new[] { "2-2-C100" }, Carriers.CarrierIdList);
             Assert.Equal(new[] { "Ridgeline Freight LLC" }, Carriers.CarrierNameList);
             Assert.Equal("Jake Dorsey", AppConfiguration.DriverUsername);
             credentials.Logout();

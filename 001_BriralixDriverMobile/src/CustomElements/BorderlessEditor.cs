@@ -6,10 +6,13 @@ namespace Briralix.DriverMobile.CustomElements
 {
 
     /// <summary>
-    /// Adds no members to Editor, so it behaves as a plain Editor unless handled elsewhere.
+    /// A plain Editor (its border is left to the platform), with the cursor position the pages set.
     /// </summary>
     public class BorderlessEditor : Editor
     {
         public BorderlessEditor() { }
+
+        /// <summary>Where the cursor stands in the text, as Entry has it.</summary>
+        public int CursorPosition { get; set; }
     }
 }

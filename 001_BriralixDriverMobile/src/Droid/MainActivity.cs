@@ -73,7 +73,8 @@ namespace Briralix.DriverMobile.Droid
 		protected override void OnResume()
 		{
 			base.OnResume();
-
+			// The reminder check runs while the app is open, to prompt when a break or delay ends.
+			DependencyService.Get<Briralix.DriverMobile.Services.Contracts.ITrackingReminderService>()?.Start();
 		}
 
 		// Only the first result decides granted or denied. When three results come back, the third

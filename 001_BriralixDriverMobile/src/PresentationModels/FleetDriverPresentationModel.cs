@@ -9,11 +9,12 @@ namespace Briralix.DriverMobile.PresentationModels
     /// </summary>
     public class FleetDriverPresentationModel
     {
-        public FleetDriverPresentationModel(DriverResult driver, string carrierName, ICommand deleteDriverCommand)
+        public FleetDriverPresentationModel(DriverResult driver, string carrierName, ICommand deleteDriverCommand, ICommand editDriverCommand)
         {
             Driver = driver;
             CarrierName = carrierName;
             DeleteDriverCommand = new Command(() => deleteDriverCommand.Execute(this));
+            EditDriverCommand = new Command(() => editDriverCommand.Execute(this));
         }
 
         public DriverResult Driver { get; }
@@ -28,5 +29,6 @@ namespace Briralix.DriverMobile.PresentationModels
         public string EmailText => ViewModels.BindableBase.Translate("email");
         public string Email => Driver.emailAddress;
         public ICommand DeleteDriverCommand { get; }
+        public ICommand EditDriverCommand { get; }
     }
 }

@@ -137,6 +137,28 @@ namespace Briralix.DriverMobile.PresentationModels
 
         public int RecommendationType { get; set; }
         public bool IsRecommendedType { get; set; }
+
+        public Color OutboundBgColor { get; set; }
+
+        public Color ButtonTextColor { get; set; }
+
+        /// <summary>
+        /// The message the load cards send (PULL_TO_REFRESH) for the list to be searched again.
+        /// </summary>
+        public class PageNavigationMessage
+        {
+        }
+
+        public LoadSearchResultPresentationModel()
+        {
+        }
+
+        public LoadSearchResultPresentationModel(IDeviceService deviceService, IPageDialogService pageDialogService, LoadSearchResult load, INavigationService navigationService,
+            string pageName, ICredentialsService credentialsService, IBrokerageService brokerageService, string savedSearchName = null,
+            bool isReload = false, bool isRecommended = false, bool isRoundTrip = false)
+        {
+            SetupLoadSearchResultPresentationModel(deviceService, pageDialogService, load, navigationService, pageName, credentialsService, brokerageService, savedSearchName, isReload, isRecommended, isRoundTrip);
+        }
         #region Public metohds
 
         /// <summary>

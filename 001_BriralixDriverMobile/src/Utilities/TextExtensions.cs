@@ -20,6 +20,14 @@ namespace Briralix.DriverMobile.Utilities
         }
 
         /// <summary>
+        /// The text cut to at most maxLength characters.
+        /// </summary>
+        public static string GetTruncatedString(this string text, int maxLength)
+        {
+            return text == null || text.Length <= maxLength ? text : text.Substring(0, maxLength);
+        }
+
+        /// <summary>
         /// The text with its first letter in capitals.
         /// </summary>
         public static string ToUpperFirstLetter(this string text)

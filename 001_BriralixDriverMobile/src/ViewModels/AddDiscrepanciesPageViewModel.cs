@@ -45,7 +45,7 @@ namespace Briralix.DriverMobile.ViewModels
         public int StopNumber;
 
         MoveDetail _moveDetail { get; set; }
-        List<PODPreviewModel> ImagesList { get; set; } = new List<PODPreviewModel>();
+        List<Models.PODPreviewModel> ImagesList { get; set; } = new List<Models.PODPreviewModel>();
 
         public string TitleText => BindableBase.Translate("reportIncid472");
 
@@ -416,7 +416,7 @@ namespace Briralix.DriverMobile.ViewModels
 
             if (parameters.ContainsKey("Podimagelist"))
             {
-                ImagesList = parameters.GetValue<List<PODPreviewModel>>("Podimagelist");
+                ImagesList = parameters.GetValue<List<Models.PODPreviewModel>>("Podimagelist");
                 DisplayImageView();
             }
         }

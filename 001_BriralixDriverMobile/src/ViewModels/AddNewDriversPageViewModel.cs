@@ -13,15 +13,17 @@ namespace Briralix.DriverMobile.ViewModels
 {
     /// <summary>
     /// A new driver of the carrier: names, phone and a valid e-mail are required; create adds him
-    /// on the server and goes back to the fleet, which reads its list again.
+    /// on the server and goes back to the fleet, which reads its list again. Opened with a fleet
+    /// driver ("Driver"), the page changes that driver instead.
     /// </summary>
-    public class AddNewDriversPageViewModel : BindableBase
+    public class AddNewDriversPageViewModel : BindableBase, INavigatedAware
     {
         private readonly INavigationService _navigationService;
         private readonly IBrokerageService _brokerageService;
         private string _firstName, _lastName, _phone, _email;
         private bool _firstNameErrorVisible, _lastNameErrorVisible, _phoneErrorVisible, _emailErrorVisible;
         private string _emailRequiredText;
+        private Services.Dto.DriverResult _driver;
 
         public AddNewDriversPageViewModel(INavigationService navigationService, IBrokerageService brokerageService, IPageDialogService pageDialogService) : base(navigationService)
         {
@@ -35,7 +37,7 @@ namespace Briralix.DriverMobile.ViewModels
         public ICommand CreateCommand { get; }
         public ICommand GoBackCommand { get; }
 
-        public string TitleText => Translate("addDriver");
+        public string TitleText => Translate(_driver == null ? "addDriver" : "editDriver");
         public string AllFieldsRequiredText => Translate("allFieldsRequired");
         public Color AllFieldsRequiredTextColor => FirstNameErrorVisible || LastNameErrorVisible || PhoneErrorVisible || EmailErrorVisible ? Color.FromHex(ERROR_COLOR) : Color.FromHex("#333333");
         public string FirstNameText => Translate("firstName");
@@ -45,7 +47,7 @@ namespace Briralix.DriverMobile.ViewModels
         public string EmailText => Translate("email");
         public string RequiredText => Translate("requiredText");
         public string PhoneRequiredText => Translate("phoneRequiredText");
-        public string CreateText => Translate("create").ToUpper();
+        public string CreateText => Translate(_driver == null ? "create" : "save").ToUpper();
         public string CountryCode => "+1";
         public bool CountryCodeErrorVisible => false;
         public Color CountryCodeBorder => Color.FromHex(DEFAULT_BORDER_COLOR);
@@ -93,6 +95,9 @@ namespace Briralix.DriverMobile.ViewModels
             if (!await ShouldProceedIfNoInternet())
                 return false;
 
+            if (_driver != null)
+                return await Update();
+
             var details = new DriverUpsertDetails
             {
                 firstName = FirstName.Trim(),
@@ -121,6 +126,53 @@ namespace Briralix.DriverMobile.ViewModels
             }
             await _navigationService.GoBackAsync(new NavigationParameters { { "DriverAdded", true } });
             return true;
+        }
+
+        /// <summary>Sends the changed names, phone and e-mail of the driver the page was opened with.</summary>
+        private async Task<bool> Update()
+        {
+            // The request carries every field of the driver, so it starts from the driver as listed.
+            var changes = Newtonsoft.Json.JsonConvert.DeserializeObject<DriverUpsertRequest>(Newtonsoft.Json.JsonConvert.SerializeObject(_driver));
+            changes.firstName = FirstName.Trim();
+            changes.lastName = LastName.Trim();
+            changes.mobilePhoneNumber = Phone.Trim();
+            changes.emailAddress = Email.Trim();
+            changes.requestedBy = AppConfiguration.User?.name;
+            bool updated;
+            try
+            {
+                updated = await _brokerageService.UpsertDriverInformation(changes, _driver.driverId) == _driver.driverId;
+            }
+            catch (Exception)
+            {
+                updated = false;
+            }
+            if (!updated)
+            {
+                if (hum != null)
+                    await hum.DisplayAlertAsync(Translate("error"), Translate("updateDriverFailed"), Translate("Dismiss_Text"));
+                return false;
+            }
+            await _navigationService.GoBackAsync(new NavigationParameters { { "DriverUpdated", true } });
+            return true;
+        }
+
+        public void OnNavigatedFrom(NavigationParameters parameters)
+        {
+        }
+
+        public void OnNavigatedTo(NavigationParameters parameters)
+        {
+            if (parameters == null || !parameters.ContainsKey("Driver"))
+                return;
+            _driver = parameters.GetValue<Services.Dto.DriverResult>("Driver");
+            FirstName = _driver.firstName;
+            LastName = _driver.lastName;
+            Phone = _driver.mobilePhoneNumber;
+            Email = _driver.emailAddress;
+            NavigationTitle = TitleText;
+            RaisePropertyChanged(nameof(TitleText));
+            RaisePropertyChanged(nameof(CreateText));
         }
     }
 }

@@ -256,7 +256,7 @@ namespace Briralix.DriverMobile.ViewModels
             set { SetProperty(ref lastKnownCityState, value); }
         }
 
-        /// <summary>Tapping the GPS banner opens the location tracking preferences.</summary>
+        /// <summary>Tapping the GPS banner opens the driver status during a move, else the location tracking preferences.</summary>
         public ICommand GPSBannerCommand { get; set; }
 
         /// <summary>Opens the live chat with support.</summary>
@@ -296,7 +296,9 @@ namespace Briralix.DriverMobile.ViewModels
             AppConfiguration.IsGPSNavigating = true;
             try
             {
-                await NavigationService.NavigateAsync("LocationTrackingPage");
+                // During a move the driver's status is set there; otherwise the sharing settings.
+                var trackedMove = AppConfiguration.ActiveMoveIds.Any() && CurrentGPSBannerStatus != CommonUtilities.GpsBannerStatus.GhostMode;
+                await NavigationService.NavigateAsync(trackedMove ? "DriverStatusPage" : "LocationTrackingPage");
             }
             finally
             {
@@ -480,6 +482,44 @@ namespace Briralix.DriverMobile.ViewModels
                 }
                 return Convert.ToBase64String(content.ToArray());
             }
+        }
+
+        /// <summary>
+        /// Uploads a photo of a move's POD (base64) as the order's POD document and opens the
+        /// result pop-up (PODPopups) with its outcome: uploaded, refused (poor quality, not a
+        /// document, failed) or, offline, not sent.
+        /// </summary>
+        public async Task SubmitPOD(string base64Image, string displayNumber, string tripId, string loadIdentifier, MoveDetail moveDetail)
+        {
+            string result;
+            if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+            {
+                result = "Podntwkfailure";
+            }
+            else
+            {
+                var response = await DependencyService.Get<IBrokerageService>().UploadDocument(new Services.Models.DocumentUploadRequest
+                {
+                    base64FileContent = base64Image,
+                    documentName = Path.GetFileName(PhotoPath?.Item2 ?? displayNumber + ".jpg"),
+                    carrierId = AppConfiguration.CarrierCode,
+                    orderCode = displayNumber,
+                    tripCode = tripId,
+                    documentTypeCode = "POD",
+                    isIberianLoad = moveDetail?.isIberianTrip == true,
+                    userName = AppConfiguration.User?.name
+                });
+                result = !response.IsError ? "Podsuccess"
+                    : response.ImageRatingResult?.IsDefinitionSufficient == false ? "Podpoorqualitydoc"
+                    : response.ImageRatingResult?.IsDocument == false ? "Poddocinvalid"
+                    : "Podfailure";
+            }
+            await NavigationService.NavigateAsync("PODPopups", new NavigationParameters
+            {
+                { "PoUploadResult", result },
+                { "PodImagesCount", 1 },
+                { "MoveDetail", moveDetail }
+            });
         }
 
         /// <summary>

@@ -32,6 +32,7 @@ namespace Briralix.DriverMobile.ViewModels
         bool _isClearIconVisible;
         bool _isErrorVisible;
         string _errorMessage;
+        Color _saveSearchBorderColor;
         public const string ERROR_TITLE = "Error";
         public const string SERVER_ERROR_MESSAGE = "Sorry, a server error occurred. If the issue persists, please contact support@company.example.";
         public string PlaceholderValue

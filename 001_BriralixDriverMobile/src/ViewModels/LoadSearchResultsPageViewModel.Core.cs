@@ -1,3 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Prism.Navigation;
+using Prism.Services;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.CustomElements;
+using Briralix.DriverMobile.Data;
+using Briralix.DriverMobile.Services.BackgroundServices;
+using Briralix.DriverMobile.PresentationModels;
+using Briralix.DriverMobile.Services;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Dto;
+using Briralix.DriverMobile.Services.Models;
+using Briralix.DriverMobile.Utilities;
+using static Briralix.DriverMobile.Services.Implementation.BrokerageService;
+
 namespace Briralix.DriverMobile.ViewModels
 {
     /// <summary>
@@ -9,5 +31,553 @@ namespace Briralix.DriverMobile.ViewModels
         /// Set when the load board opens anew (sign-in, sign-up, guest), so it starts from its default search.
         /// </summary>
         public static bool IsFirst { get; set; }
+
+        /// <summary>
+        /// The page sends it with the map's pins ("customPinMessage") once they are drawn.
+        /// </summary>
+        public class PinMessage
+        {
+        }
+
+        /// <summary>
+        /// Navigation parameter keys named through nameof.
+        /// </summary>
+        public enum AppParameterKey
+        {
+            PostedTrucksPage
+        }
+
+        private const string BACK_BUTTON = "BACK_BUTTON";
+        private const string dateTimeDisplayFormat = "MM/dd/yyyy hh:mm tt";
+        private const int PageSize = 20;
+
+        /// <summary>
+        /// Cleared when the page goes back from the guest's load board (timers of the e-mail request prompt).
+        /// </summary>
+        public static bool StopTimer;
+        public static bool StopTimerRE;
+
+        /// <summary>
+        /// The searches run from a filter (newest first) that the recent-search rows show.
+        /// </summary>
+        public static List<Dictionary<string, object>> RecentSearches { get; } = new List<Dictionary<string, object>>();
+
+        private readonly INavigationService _navigationService;
+        private readonly IBrokerageService _brokerageService;
+        private readonly ICarrierLoyaltyService _carrierLoyaltyService;
+
+        private LoadsSearchData availableLoads;
+        private bool _isActive;
+        private string selectedTab;
+        private bool permissionPrompted;
+        private bool emailIdSent;
+        private bool navigateFromSignUp;
+        private bool popUpShown;
+        private bool isEquipmentSelected;
+        private string previousSelectedOutboundLoadIdentifier;
+        private string previousSelectedInboundLoadIdentifier;
+        private int currentSelectedSavedSearchFilterID;
+        private SavedSearchList currentSelectedSavedSearchModel;
+
+        public LoadSearchResultsPageViewModel(INavigationService navigationService, IBrokerageService brokerageService) : base(navigationService)
+        {
+            _navigationService = navigationService;
+            _brokerageService = brokerageService;
+            _carrierLoyaltyService = new CarrierLoyaltyService(brokerageService);
+            IsGuestMode = AppConfiguration.User == null || AppConfiguration.User.isGuest;
+            HasLoadboardAccess = IsGuestMode || (DependencyService.Get<ICredentialsService>()?.Permissions ?? string.Empty).Contains("loadboard_view", StringComparison.OrdinalIgnoreCase);
+            SortOptions = Enum.GetNames(typeof(SortSelected)).ToList();
+            _selectedSortOption = nameof(SortSelected.PickupTime);
+            RefreshCommand = new Command(async () =>
+            {
+                await OnRefreshCommand(false);
+                IsRefreshing = false;
+                OnPropertyChanged(nameof(IsRefreshing));
+            });
+            ResetRoundTripValues();
+        }
+
+        public CustomMap customMap { get; set; }
+
+        public Location UserLocation { get; set; } = new Location();
+
+        public ObservableCollection<LoadSearchResultPresentationModel> DisplayedSearchResults { get; } = new ObservableCollection<LoadSearchResultPresentationModel>();
+
+        public Dictionary<string, object> LoadSearchQueryParameters { get; set; }
+
+        public List<SavedSearchList> SavedSearches { get; private set; } = new List<SavedSearchList>();
+
+        public ICommand RefreshCommand { get; }
+
+        public bool IsRefreshing { get; set; }
+
+        public List<string> SortOptions { get; }
+
+        private string _selectedSortOption;
+
+        /// <summary>
+        /// One of SortSelected's names; picking another searches again in that order.
+        /// </summary>
+        public string SelectedSortOption
+        {
+            get => _selectedSortOption;
+            set
+            {
+                if (SetProperty(ref _selectedSortOption, value) && availableLoads != null)
+                {
+                    CurrentPage = 1;
+                    OnRefreshCommand(false);
+                }
+            }
+        }
+
+        #region state of the list and its tabs
+
+        public bool IsActive
+        {
+            get => _isActive;
+            set
+            {
+                if (SetProperty(ref _isActive, value))
+                {
+                    OnIsActiveChanged();
+                    // The first time the tab shows (or the board opens anew) it runs its default search.
+                    if (value && (IsFirst || availableLoads == null))
+                    {
+                        IsFirst = false;
+                        OpenLoadBoard();
+                    }
+                }
+            }
+        }
+
+        public event EventHandler IsActiveChanged;
+
+        public string PageName { get; set; }
+        public bool IsGuestMode { get; set; }
+        public bool HasLoadboardAccess { get; set; }
+        public bool IsRoundTrip { get; set; }
+        public bool IsReload { get; set; }
+        public bool IsClusterView { get; set; }
+        public bool MapViewVisible { get; set; }
+        public bool CanRefreshList { get; set; }
+        public bool IsFirstTimeFilterSearch { get; set; }
+        public bool UserSearchedAllEquipments { get; set; }
+        public bool IsLocationCheckInsideMarked { get; set; }
+        public bool IsAppearingFirstTime { get; set; } = true;
+        public DateTime LastNavigatedTime { get; set; }
+        public bool SendKeyStone { get; set; }
+        public bool IsVoiceCommandVisible { get; set; }
+        public bool IsSavedSearchAvailable { get; set; }
+        public string SavedSearchName { get; set; }
+        public List<string> Equipments { get; set; }
+        public List<EquipmentListPresentationModel> EquipmentResponseList { get; set; }
+
+        public int CurrentPage { get; set; } = 1;
+        public int CurrentOutboundPage { get; set; } = 1;
+        public int CurrentInboundPage { get; set; } = 1;
+
+        private int _totalItemsCount;
+        public int TotalItemsCount { get => _totalItemsCount; set => SetProperty(ref _totalItemsCount, value); }
+
+        private string _lastRefreshed;
+        public string LastRefreshed { get => _lastRefreshed; set => SetProperty(ref _lastRefreshed, value); }
+
+        private string _noLoadsText = Translate("noLoads");
+        public string NoLoadsText { get => _noLoadsText; set => SetProperty(ref _noLoadsText, value); }
+
+        public bool IsNoAvailableLoads { get; set; }
+        public bool NoLoadsMode { get; set; }
+        public bool IsSortDropDownVisible { get; set; }
+        public bool InsuranceExpiredErrorVisible { get; set; }
+        public bool NotActiveCarrier { get; set; }
+        public bool IsRequestInsurancePopupVisible { get; set; }
+        public bool IsRequestLoadsPopupVisible { get; set; }
+        public bool IsHomeLocationAvailable { get; set; }
+        public string PageTitle { get; set; }
+
+        public string ExpiryAmount { get; set; }
+        public string OfYourRewardsText { get; set; }
+        public string ExpiryDate { get; set; }
+        public bool ShowNotification { get; set; }
+
+        #endregion
+
+        #region filters
+
+        public string PickupCityStateFilterText { get; set; }
+        public string DeliverCityStateFilterText { get; set; }
+        public string EquipmentTypes { get; set; }
+        public string SelectedOutboundEquipment { get; set; }
+        public string[] SelectedEquipmentsFromSearch { get; set; }
+        public string SelectOutboundMaxWeight { get; set; }
+        public string OutboundDestibation { get; set; }
+        public RangeFilterRequest<string> OutboundPickupRange { get; set; }
+        public RangeFilterRequest<string> SelectedOutboundPickupRange { get; set; }
+        public RangeFilterRequest<string> SelectedReturnRange { get; set; }
+
+        #endregion
+
+        #region round trip
+
+        public string CurrentSelectedtab { get; set; }
+        public LoadSearchResultPresentationModel SelectedOutboundLoad { get; set; }
+        public LoadSearchResultPresentationModel SelectedInboundLoad { get; set; }
+        public string SelectedOutboundOrder { get; set; }
+        public string SelectedInboundOrder { get; set; }
+
+        private string _outboundTabText;
+        public string OutboundTabText { get => _outboundTabText; set => SetProperty(ref _outboundTabText, value); }
+        private string _inboundTabText;
+        public string InboundTabText { get => _inboundTabText; set => SetProperty(ref _inboundTabText, value); }
+        private Color _outboundTextColor;
+        public Color OutboundTextColor { get => _outboundTextColor; set => SetProperty(ref _outboundTextColor, value); }
+        private Color _inboundTextColor;
+        public Color InboundTextColor { get => _inboundTextColor; set => SetProperty(ref _inboundTextColor, value); }
+        private Color _outboundBoxColor;
+        public Color OutboundBoxColor { get => _outboundBoxColor; set => SetProperty(ref _outboundBoxColor, value); }
+        private Color _inboundBoxColor;
+        public Color InboundBoxColor { get => _inboundBoxColor; set => SetProperty(ref _inboundBoxColor, value); }
+        private int _outboundBoxWidth;
+        public int OutboundBoxWidth { get => _outboundBoxWidth; set => SetProperty(ref _outboundBoxWidth, value); }
+        private int _inboundBoxWidth;
+        public int InboundBoxWidth { get => _inboundBoxWidth; set => SetProperty(ref _inboundBoxWidth, value); }
+        private bool _inboundEnabled;
+        public bool InboundEnabled { get => _inboundEnabled; set => SetProperty(ref _inboundEnabled, value); }
+
+        #endregion
+
+        /// <summary>
+        /// The first search of the board, then (signed in) its guidance once.
+        /// </summary>
+        private async void OpenLoadBoard()
+        {
+            await InitializePage();
+            if (!IsGuestMode)
+            {
+                try
+                {
+                    await ShowLoadSearchGuidance();
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.Message);
+                }
+            }
+        }
+
+        public void OnNavigatedFrom(NavigationParameters parameters)
+        {
+        }
+
+        /// <summary>
+        /// Called by the page when it disappears: the next appearance counts as a later one.
+        /// </summary>
+        public void OnDisappearing()
+        {
+            IsAppearingFirstTime = false;
+        }
+
+        /// <summary>
+        /// Leaves the cluster view of a map pin for the whole list again.
+        /// </summary>
+        public async void ReturnToMapView()
+        {
+            IsClusterView = false;
+            await PopulateSearchResults(availableLoads?.items, SavedSearchName);
+        }
+
+        /// <summary>
+        /// The loads of the current query; null when the server cannot be reached or refuses.
+        /// </summary>
+        public async Task<LoadsSearchData> GetAvailableLoads()
+        {
+            try
+            {
+                return await FetchAvailableLoads();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The default search: page 1 of every load, in the chosen order.
+        /// </summary>
+        public async Task PerformDefaultSearch()
+        {
+            IsGuestMode = AppConfiguration.User == null || AppConfiguration.User.isGuest;
+            LoadSearchQueryParameters = null;
+            CurrentPage = 1;
+            SavedSearchName = string.Empty;
+            IsSavedSearchAvailable = false;
+            PopulateSearchFilters();
+            await OnRefreshCommand(false);
+        }
+
+        public async Task PerformDefaultSearchForGuest()
+        {
+            await PerformDefaultSearch();
+            IsGuestMode = true;
+        }
+
+        /// <summary>
+        /// The loads matching one of the carrier's posted trucks (a deep link names the truck).
+        /// </summary>
+        private async Task PerformSearchForPostedTruck(string truckPostingId)
+        {
+            var trucks = await _brokerageService.GetRequestedLoads(AppConfiguration.CarrierCode, AppConfiguration.User?.name);
+            var truck = trucks?.FirstOrDefault(t => t.TruckPostingId.ToString() == truckPostingId);
+            if (truck == null)
+            {
+                await PerformDefaultSearch();
+                return;
+            }
+            CurrentPage = 1;
+            LoadSearchQueryParameters = QueryParametersHepler.PopulatePostedTruckQueryParameters(QueryParametersHepler.BuildPostedTruckPresentationModel(truck));
+            UpdateSearchFilter(LoadSearchQueryParameters);
+            await OnRefreshCommand(false);
+        }
+
+        private void CreateDefaultQueryParameters()
+        {
+            LoadSearchQueryParameters = new Dictionary<string, object>
+            {
+                { "PAGENO", CurrentPage },
+                { "PAGESIZE", PageSize }
+            };
+        }
+
+        /// <summary>
+        /// The inbound leg of a round trip starts where the outbound load delivers and returns to
+        /// where it picks up.
+        /// </summary>
+        private void CreateInboundSearchQueryParams()
+        {
+            if (SelectedOutboundLoad == null || CurrentSelectedtab != "inbound")
+            {
+                return;
+            }
+            if (LoadSearchQueryParameters == null)
+            {
+                CreateDefaultQueryParameters();
+            }
+            LoadSearchQueryParameters["PICKUP_CITY"] = SelectedOutboundLoad.deliveryCity;
+            LoadSearchQueryParameters["PICKUP_STATE"] = SelectedOutboundLoad.deliveryState;
+            LoadSearchQueryParameters["DESTINATION_CITY"] = SelectedOutboundLoad.pickupCity;
+            LoadSearchQueryParameters["DESTINATION_STATE"] = SelectedOutboundLoad.pickupState;
+        }
+
+        /// <summary>
+        /// Puts the sort expressions of the option into the query (pickup time when none is chosen).
+        /// </summary>
+        private Task SortList(string sortOption)
+        {
+            if (LoadSearchQueryParameters == null)
+            {
+                return Task.CompletedTask;
+            }
+            SortExpression sort;
+            switch (sortOption)
+            {
+                case nameof(SortSelected.Deadhead):
+                    sort = new SortExpression { IsGeoDistanceSort = true, Latitude = UserLocation?.Latitude ?? 0, Longitude = UserLocation?.Longitude ?? 0, DistanceUnit = "mi" };
+                    break;
+                case nameof(SortSelected.Shortest_Distance):
+                    sort = new SortExpression { Column = "distance" };
+                    break;
+                case nameof(SortSelected.Longest_Distance):
+                    sort = new SortExpression { Column = "distance", IsDescendingSort = true };
+                    break;
+                default:
+                    sort = new SortExpression { Column = "originPickupDateTimeInUTC" };
+                    break;
+            }
+            LoadSearchQueryParameters["SORT_EXPRESSIONS"] = new[] { sort };
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// The signed-in user's saved searches.
+        /// </summary>
+        private async Task GetSaveSearchList()
+        {
+            var saved = await _brokerageService.FetchSaveSearchList(new ViewSavedSearchQuery { Search = string.Empty, Username = AppConfiguration.User?.name });
+            SavedSearches = saved?.items ?? new List<SavedSearchList>();
+            OnPropertyChanged(nameof(SavedSearches));
+        }
+
+        /// <summary>
+        /// Shows the loads as cards and sends their pins to the map ("pinMessage").
+        /// </summary>
+        private Task PopulateSearchResults(List<LoadSearchResult> items, string savedSearchName = null)
+        {
+            var cards = (items ?? new List<LoadSearchResult>())
+                .Select(load => new LoadSearchResultPresentationModel(DependencyService.Get<IDeviceService>(), pageDialogService, load, _navigationService, "LoadSearchResultsPage",
+                    DependencyService.Get<ICredentialsService>(), _brokerageService, savedSearchName, IsReload, false, IsRoundTrip))
+                .ToList();
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                DisplayedSearchResults.Clear();
+                foreach (var card in cards)
+                {
+                    DisplayedSearchResults.Add(card);
+                }
+                MessagingCenter.Send(this, "pinMessage", cards.Where(c => c.pickupLatitude != null && c.pickupLongitude != null).ToList());
+                DisplayComponentsBasedOnLoadAvailability();
+            });
+            return Task.CompletedTask;
+        }
+
+        private void DisplayComponentsBasedOnLoadAvailability()
+        {
+            IsNoAvailableLoads = DisplayedSearchResults.Count == 0 && TotalItemsCount == 0;
+            IsSortDropDownVisible = !IsNoAvailableLoads;
+            OnPropertyChanged(nameof(IsNoAvailableLoads));
+            OnPropertyChanged(nameof(IsSortDropDownVisible));
+        }
+
+        private async void OnToggleLoadsTab(string tab, bool refresh)
+        {
+            selectedTab = tab;
+            if (refresh)
+            {
+                await OnRefreshCommand(false);
+            }
+            else
+            {
+                await PopulateSearchResults(availableLoads?.items, SavedSearchName);
+            }
+        }
+
+        /// <summary>
+        /// The filter bar shows the stored query (or the default search's "anywhere").
+        /// </summary>
+        private void PopulateSearchFilters()
+        {
+            UpdateSearchFilter(LoadSearchQueryParameters ?? new Dictionary<string, object>());
+        }
+
+        private void UpdateSearchFilter(Dictionary<string, object> query)
+        {
+            PickupCityStateFilterText = CityState(query, "PICKUP_CITY", "PICKUP_STATE");
+            DeliverCityStateFilterText = CityState(query, "DESTINATION_CITY", "DESTINATION_STATE");
+            EquipmentTypes = query.TryGetValue("EQUIPMENT", out var equipment) && equipment is IEnumerable<string> names && names.Any()
+                ? string.Join(", ", names) : Translate("allEquipmen5259");
+            OnPropertyChanged(nameof(PickupCityStateFilterText));
+            OnPropertyChanged(nameof(DeliverCityStateFilterText));
+            OnPropertyChanged(nameof(EquipmentTypes));
+        }
+
+        private static string CityState(Dictionary<string, object> query, string cityKey, string stateKey)
+        {
+            var parts = new[] { cityKey, stateKey }.Where(query.ContainsKey).Select(k => query[k]?.ToString()).Where(p => !string.IsNullOrEmpty(p)).ToList();
+            return parts.Count == 0 ? Translate("anywhere") : string.Join(", ", parts);
+        }
+
+        private void UpdatePickerValues()
+        {
+            SelectedOutboundEquipment = SelectedEquipmentsFromSearch != null && SelectedEquipmentsFromSearch.Any()
+                ? string.Join(", ", SelectedEquipmentsFromSearch) : Translate("allEquipmen5259");
+            OnPropertyChanged(nameof(SelectedOutboundEquipment));
+        }
+
+        private void UpdateRecentSearch(Dictionary<string, object> query)
+        {
+            RecentSearches.Remove(query);
+            RecentSearches.Insert(0, query);
+            if (RecentSearches.Count > 5)
+            {
+                RecentSearches.RemoveAt(RecentSearches.Count - 1);
+            }
+        }
+
+        private void UpdatePageTitle()
+        {
+            PageTitle = IsRoundTrip ? Translate("roundTrip") : Translate("Loads_Text");
+            OnPropertyChanged(nameof(PageTitle));
+        }
+
+        private async void CheckPermissions()
+        {
+            var granted = await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>() == PermissionStatus.Granted;
+            if (customMap != null)
+            {
+                customMap.IsShowingUser = granted && !AppConfiguration.IsGhostModeEnabled && AppConfiguration.IsLocationEnabled;
+            }
+        }
+
+        private async void CheckHomeLocationAvailable()
+        {
+            var preferences = IsGuestMode ? null : await DatabaseInstance.SignUpDatabase.GetUserPreferences(AppConfiguration.User?.name);
+            IsHomeLocationAvailable = !string.IsNullOrEmpty(preferences?.HomeCity);
+            OnPropertyChanged(nameof(IsHomeLocationAvailable));
+        }
+
+        /// <summary>
+        /// True once: the first time a round trip is searched.
+        /// </summary>
+        private Task<bool> CheckIfFirstTime()
+        {
+            if (!IsRoundTrip || Preferences.Get("RoundTripFirstTimeShown", false))
+            {
+                return Task.FromResult(false);
+            }
+            Preferences.Set("RoundTripFirstTimeShown", true);
+            return Task.FromResult(true);
+        }
+
+        private Task CheckIfLoadsAvailable()
+        {
+            IsNoAvailableLoads = availableLoads?.items == null || availableLoads.items.Count == 0;
+            OnPropertyChanged(nameof(IsNoAvailableLoads));
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// A deep link to a posted truck that came while the board was open is searched once.
+        /// </summary>
+        private async Task HandleDeepLink()
+        {
+            if (App.NavigateToLoadboardForDeepLink)
+            {
+                App.NavigateToLoadboardForDeepLink = false;
+                var truckPostingId = App.PostedTruckIdFromDeepLink;
+                App.PostedTruckIdFromDeepLink = string.Empty;
+                await PerformSearchForPostedTruck(truckPostingId);
+            }
+        }
+
+        private void SendKeyStoneForRTFailure(LoadsSearchData loads)
+        {
+            if (loads?.items == null || loads.items.Count == 0)
+            {
+                AnalyticsHelper.KeystoneSessionEvent(_brokerageService, "Available Loads", CurrentSelectedtab, "RoundTripNoLoads");
+            }
+        }
+
+        private void ShowRequestInsurancePopupPermanently()
+        {
+            IsRequestInsurancePopupVisible = true;
+            OnPropertyChanged(nameof(IsRequestInsurancePopupVisible));
+        }
+
+        private void ShowRequestLoadsPopupPermanantly()
+        {
+            IsRequestLoadsPopupVisible = true;
+            OnPropertyChanged(nameof(IsRequestLoadsPopupVisible));
+        }
+
+        private async Task<bool> IsLoadSearchGuidanceShown()
+        {
+            return (await DatabaseInstance.SignUpDatabase.GetUserPreferences(AppConfiguration.User?.name))?.LoadSearchGuidanceShown ?? false;
+        }
+
+        private async Task<bool> IsGpsGuidanceShown()
+        {
+            return (await DatabaseInstance.SignUpDatabase.GetUserPreferences(AppConfiguration.User?.name))?.GpsGuidanceShown ?? false;
+        }
     }
 }

@@ -13,7 +13,8 @@ namespace Briralix.DriverMobile.ViewModels
 {
     /// <summary>
     /// The carrier's drivers, a page at a time; the add button opens the new-driver page, and a
-    /// driver of the app can be deleted (after the confirmation pop-up).
+    /// driver of the app can be changed (on the same page) or deleted (after the confirmation
+    /// pop-up).
     /// </summary>
     public class ManageMyFleetPageViewModel : BindableBase, INavigationAware
     {
@@ -35,12 +36,15 @@ namespace Briralix.DriverMobile.ViewModels
             RightBarButtonCommand = new Command(async () => await _navigationService.NavigateAsync("AddNewDriversPage"));
             DeleteDriverCommand = new Command<FleetDriverPresentationModel>(async row =>
                 await _navigationService.NavigateAsync("DeleteDriverConfirmationPage", new NavigationParameters { { "Driver", row.Driver } }));
+            EditDriverCommand = new Command<FleetDriverPresentationModel>(async row =>
+                await _navigationService.NavigateAsync("AddNewDriversPage", new NavigationParameters { { "Driver", row.Driver } }));
         }
 
         public ICommand GoBackCommand { get; }
         public ICommand NavigatePreviousCommand { get; }
         public ICommand NavigateNextCommand { get; }
         public ICommand DeleteDriverCommand { get; }
+        public ICommand EditDriverCommand { get; }
 
         public List<FleetDriverPresentationModel> DisplayedSearchResults
         {
@@ -102,7 +106,7 @@ namespace Briralix.DriverMobile.ViewModels
                     return;
                 }
                 DisplayedSearchResults = (result?.items ?? new List<Services.Dto.DriverResult>())
-                    .Select(d => new FleetDriverPresentationModel(d, AppConfiguration.CarrierName, DeleteDriverCommand))
+                    .Select(d => new FleetDriverPresentationModel(d, AppConfiguration.CarrierName, DeleteDriverCommand, EditDriverCommand))
                     .ToList();
             }
             catch (Exception)

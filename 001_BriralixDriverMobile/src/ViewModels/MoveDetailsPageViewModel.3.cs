@@ -87,7 +87,7 @@ namespace Briralix.DriverMobile.ViewModels
         /// Copies the service detail into a display model and adds formatted, bindable strings for
         /// the details page.
         /// </summary>
-        public class LoadDetailPresentationModel : MoveDetail
+        public partial class LoadDetailPresentationModel : MoveDetail
         {
             public LoadDetailPresentationModel(MoveDetail loadDetail)
             {

@@ -36,7 +36,7 @@ namespace Briralix.DriverMobile.ViewModels
         /// on one piece of state, so callers pass only the keys they need. Being async void, any
         /// exception that escapes the try block cannot be awaited by the caller.
         /// </summary>
-        public async void OnNavigatedTo(Prism.Navigation.INavigationParameters parameters)
+        public async void OnNavigatedTo(Prism.Navigation.NavigationParameters parameters)
         {
             // This is fire-and-forget, so the flag may still be unset when the steps below run.
             _ = Task.Run(() =>
@@ -152,7 +152,7 @@ namespace Briralix.DriverMobile.ViewModels
                         // The cached fleet-user move wins over the parameter, so a stale cache
                         // hides a newer MoveDetail passed in.
                         var MoveDetailforupdate = MoveDetailsForFleetUser is null ? parameters.GetValue<MoveDetail>("MoveDetail") : MoveDetailsForFleetUser;
-                        IsStartMovePerformed = MoveDetailforupdate?.status != Constants.START_LOAD;
+                        IsStartMovePerformed = MoveDetailforupdate?.status != Common.Helpers.Constants.START_LOAD;
                     }
 
                     // Dispatch is offered only for truck loads, and only when the load is in the
@@ -284,7 +284,7 @@ namespace Briralix.DriverMobile.ViewModels
                             default:
                                 // When no modal is named, the start-move modal opens only when the
                                 // load is still in the START_LOAD status.
-                                if (moveDetail != null && Constants.START_LOAD.Equals(moveDetail.status))
+                                if (moveDetail != null && Common.Helpers.Constants.START_LOAD.Equals(moveDetail.status))
                                 {
                                     await NavigateToStartMoveModalFromNotification();
                                 }

@@ -213,7 +213,7 @@ namespace Briralix.DriverMobile.ViewModels
                                .Select(s =>
                                {
 
-                                   return s.noteType == "LOADUNLOAD_UNLOADING" ? s : null;
+                                   return s.NoteType == "LOADUNLOAD_UNLOADING" ? s : null;
                                }).ToList();
                         unloadNoteList = unloadNoteList.Where(s => s != null).ToList();
 
@@ -221,7 +221,7 @@ namespace Briralix.DriverMobile.ViewModels
                            .Select(s =>
                            {
 
-                               return s.noteType == "LOADUNLOAD_LOADING" ? s : null;
+                               return s.NoteType == "LOADUNLOAD_LOADING" ? s : null;
                            }).ToList();
                         loadNoteList = loadNoteList.Where(s => s != null).ToList();
 
@@ -488,7 +488,7 @@ namespace Briralix.DriverMobile.ViewModels
                                .Select(s =>
                                {
 
-                                   return s.noteType == "LOADUNLOAD_UNLOADING" ? s : null;
+                                   return s.NoteType == "LOADUNLOAD_UNLOADING" ? s : null;
                                }).ToList();
 
                         unloadingNotes = unloadingNotes.FindAll(s => s != null).ToList();
@@ -497,7 +497,7 @@ namespace Briralix.DriverMobile.ViewModels
                            .Select(s =>
                            {
 
-                               return s.noteType == "LOADUNLOAD_LOADING" ? s : null;
+                               return s.NoteType == "LOADUNLOAD_LOADING" ? s : null;
                            }).ToList();
 
                         loadingNotes = loadingNotes.FindAll(s => s != null).ToList();
@@ -557,13 +557,13 @@ namespace Briralix.DriverMobile.ViewModels
                         loadingnotesList = unloadingNotes?.Count > 0 ? unloadingNotes.ToList() : loadDetail.loadNotes.Select(s =>
      {
 
-         return s.noteType == "LOADUNLOAD_UNLOADING" ? s : null;
+         return s.NoteType == "LOADUNLOAD_UNLOADING" ? s : null;
      }).ToList().FindAll(s => s != null);
 
                         unloadingnotesList = loadingNotes?.Count > 0 ? loadingNotes.ToList() : loadDetail.loadNotes.Select(s =>
                       {
 
-                          return s.noteType == "LOADUNLOAD_LOADING" ? s : null;
+                          return s.NoteType == "LOADUNLOAD_LOADING" ? s : null;
                       }).ToList().FindAll(s => s != null);
 
 
@@ -591,7 +591,7 @@ namespace Briralix.DriverMobile.ViewModels
                                   .Select(s =>
                                   {
 
-                                      return s.noteType == "LOADUNLOAD_UNLOADING" && s.loadStopLineItemIds.Contains(service.loadStopLineItemId.Value) ? s : null;
+                                      return s.NoteType == "LOADUNLOAD_UNLOADING" && s.loadStopLineItemIds.Contains(service.loadStopLineItemId.Value) ? s : null;
                                   }).ToList();
                             loadingnotesList = loadingnotesList.FindAll(s => s != null).ToList();
 
@@ -599,7 +599,7 @@ namespace Briralix.DriverMobile.ViewModels
                              .Select(s =>
                              {
 
-                                 return s.noteType == "LOADUNLOAD_LOADING" && s.loadStopLineItemIds.Contains(service.loadStopLineItemId.Value) ? s : null;
+                                 return s.NoteType == "LOADUNLOAD_LOADING" && s.loadStopLineItemIds.Contains(service.loadStopLineItemId.Value) ? s : null;
                              }).ToList();
                             unloadingnotesList = unloadingnotesList.FindAll(s => s != null).ToList();
 

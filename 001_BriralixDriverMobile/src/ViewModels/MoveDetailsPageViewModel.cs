@@ -109,7 +109,7 @@ namespace Briralix.DriverMobile.ViewModels
             // below are still raised.
             if (result.status.Equals(IN_PROGRESS_LOAD))
             {
-                DisplayStartMoveButton = (SelectedMyLoadsCategoryTab.Equals(MyLoadsCategoryTab.AssignedDriverMoves) && selectedLoadsStatusTab.Equals(MyLoadsStatusTab.ActiveMoves)) ? ((!IsValidationRequired && !IsStartMovePerformed) ? true : false) : false;
+                DisplayStartMoveButton = (SelectedMyLoadsCategoryTab.Equals(MyLoadsCategoryTab.AssignedDriverMoves) && selectedLoadsStatusTab.Equals(MyLoadsStatusTab.Active)) ? ((!IsValidationRequired && !IsStartMovePerformed) ? true : false) : false;
                 IsAssignedDriverLayoutVisible = SelectedMyLoadsCategoryTab.Equals(MyLoadsCategoryTab.AssignedDriverMoves);
                 IsAssignedDriverInProgress = false;
                 IsAssignedDriverInProgress = false;
@@ -129,7 +129,7 @@ namespace Briralix.DriverMobile.ViewModels
                 IsAssignedDriverCompleted = true;
                 // Unlike the in-progress and start branches, IsStartMovePerformed does not hide
                 // the button here. Only the tab pair and validation decide it.
-                DisplayStartMoveButton = (SelectedMyLoadsCategoryTab.Equals(MyLoadsCategoryTab.AssignedDriverMoves) && selectedLoadsStatusTab.Equals(MyLoadsStatusTab.ActiveMoves)) ? (!IsValidationRequired ? true : false) : false;
+                DisplayStartMoveButton = (SelectedMyLoadsCategoryTab.Equals(MyLoadsCategoryTab.AssignedDriverMoves) && selectedLoadsStatusTab.Equals(MyLoadsStatusTab.Active)) ? (!IsValidationRequired ? true : false) : false;
 
                 // Paperwork is offered only for non-travel orders seen outside the assigned-driver
                 // tab.
@@ -267,7 +267,7 @@ namespace Briralix.DriverMobile.ViewModels
 
             // Outside the completed-moves tab, both reference tabs are hidden and the existing
             // list is left untouched.
-            if (selectedLoadsStatusTab != MyLoadsStatusTab.CompletedMoves)
+            if (selectedLoadsStatusTab != MyLoadsStatusTab.Completed)
             {
                 ReferenceTabVisiblity = false;
                 OnPropertyChanged("ReferenceTabVisiblity");

@@ -164,7 +164,7 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 partnerIdentifier = AppConfiguration.CarrierCode
             };
-            MyMatches = null;
+            MyMatches = await _brokerageService.GetMyMatches(myMatchRequest);
             if (MyMatches != null && MyMatches.items != null && MyMatches.items.Count != 0)
             {
                 PopulateSearchResults(MyMatches.items);

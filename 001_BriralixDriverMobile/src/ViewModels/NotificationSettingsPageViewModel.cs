@@ -21,7 +21,7 @@ namespace Briralix.DriverMobile.ViewModels
     /// Save is enabled only while at least one truck's flags differ from the values loaded from the
     /// service.
     /// </summary>
-    public class NotificationSettingsPageViewModel : BindableBase
+    public partial class NotificationSettingsPageViewModel : BindableBase
     {
         private ObservableCollection<PostedTruckPresentationModel> _PostedTruckList;
         private bool _IsPostATrcuk;

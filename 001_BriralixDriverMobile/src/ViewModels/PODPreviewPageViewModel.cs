@@ -19,7 +19,7 @@ namespace Briralix.DriverMobile.ViewModels
     /// </summary>
     public class PODPreviewPageViewModel : BindableBase, INavigationAware, INavigatedAware, INavigatingAware
     {
-        public List<PODPreviewModel> ImagesList { get; set; } = new List<PODPreviewModel>();
+        public List<Models.PODPreviewModel> ImagesList { get; set; } = new List<Models.PODPreviewModel>();
 
         IBrokerageService _brokerageService;
         INavigationService _navigationService;

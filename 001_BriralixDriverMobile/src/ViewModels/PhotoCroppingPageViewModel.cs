@@ -72,7 +72,7 @@ namespace Briralix.DriverMobile.ViewModels
         }
         public void SaveImagesToList(SKBitmap croppedBitmap)
         {            // Creates an instance of "PODPreviewModel" and stores the newly cropped image and the original bitmap.
-            CroppedImagesList.Add(new PODPreviewModel(DisplayNumber, croppedBitmap, (SKBitmapImageSource)croppedBitmap, null));
+            CroppedImagesList.Add(new Models.PODPreviewModel(DisplayNumber, croppedBitmap, (SKBitmapImageSource)croppedBitmap, null));
         }
         public void OnNavigatedFrom(NavigationParameters parameters)
         {

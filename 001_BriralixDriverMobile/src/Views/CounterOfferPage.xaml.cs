@@ -1,6 +1,8 @@
     #pragma warning disable
 namespace Briralix.DriverMobile.Views
 {
+	using Xamarin.Forms;
+
 	public partial class CounterOfferPage : global::Briralix.DriverMobile.Views.CustomPages.CustomContentPage
 	{
 		/// <summary>

@@ -9,11 +9,6 @@ namespace Briralix.DriverMobile.Views
 {
     public partial class DriverStatusPage : CustomContentPage
     {
-        public DriverStatusPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateDriverStatusItemTemplate()
         {
             // The factory runs once per realized item, so every entry gets its own views and

@@ -19,6 +19,9 @@ namespace Briralix.DriverMobile.Views
         private BorderlessEditor DelayDescription;
         private StackLayout TrackingHistory;
 
+        /// <summary>Whether the driver has written a break or delay description.</summary>
+        private bool ContainsAnyContent => !string.IsNullOrEmpty(OnBreakDescription.Text) || !string.IsNullOrEmpty(DelayDescription.Text);
+
         public DriverStatusPage()
         {
             // Must run before the safe-area call so the page content already exists.
@@ -202,7 +205,7 @@ namespace Briralix.DriverMobile.Views
             };
             TrackingHistory = new StackLayout();
             TrackingHistory.SetBinding(BindableLayout.ItemsSourceProperty, "TrackingHistory");
-            BindableLayout.SetItemTemplate(TrackingHistory, new DataTemplate(LoadTrackingHistoryItem));
+            BindableLayout.SetItemTemplate(TrackingHistory, CreateDriverStatusItemTemplate());
             trackingHistoryContainer.Children.Add(TrackingHistory);
 
             var scrollContent = new StackLayout

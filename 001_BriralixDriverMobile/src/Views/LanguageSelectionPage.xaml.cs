@@ -12,7 +12,7 @@ namespace Briralix.DriverMobile.Views
         {
             InitializeComponent();
 
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         /// <summary>

@@ -12,18 +12,18 @@ namespace Briralix.DriverMobile.Views
     {
         public ListeningToVoicePage()
         {
-            NavigationPage.SetBackButtonTitle(this, "");
+            Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, "");
 
             if (Device.RuntimePlatform == Device.Android)
             {
-                NavigationPage.SetHasBackButton(this, false);
+                Xamarin.Forms.NavigationPage.SetHasBackButton(this, false);
             }
             InitializeComponent();
 
             // Keeps that custom title bar clear of the iOS status bar.
             On<iOS>().SetUseSafeArea(true);
             // The XAML draws its own title bar, whose close icon is bound to GoBackCommand.
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
         }
     }

@@ -5,8 +5,13 @@ using Xamarin.Forms;
 
 namespace Briralix.DriverMobile.Views
 {
-	public class LoadBoardPlaceBidPage : CustomContentPage
+	public partial class LoadBoardPlaceBidPage : CustomContentPage
 	{
+		public LoadBoardPlaceBidPage()
+		{
+			InitializeComponent();
+		}
+
 		private DataTemplate LoadDataTemplate()
 		{
 			// The factory runs once per list item, so every item gets its own views.

@@ -7,7 +7,6 @@ namespace Briralix.DriverMobile.Views
     using Xamarin.Forms.Xaml;
     using Briralix.DriverMobile.Views.CustomPages;
 
-    [XamlFilePath("Views/LoadBoardPopUpsPage.xaml")]
     public partial class LoadBoardPopUpsPage : CustomPopupPage
     {
         public LoadBoardPopUpsPage()

@@ -9,16 +9,15 @@ using Briralix.DriverMobile.Views.CustomPages;
 
 namespace Briralix.DriverMobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoadSearchResultsPage : CustomContentPage
     {
-        public LoadSearchResultsPage()
-        {
-            InitializeComponent();
-        }
-
         private sealed partial class db
         {
+            /// <summary>
+            /// The row's ancestors, nearest first (the template, its list, ..., the page).
+            /// </summary>
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one saved-search row as a DataTemplate body; each call returns a new,
             /// unshared view tree, so every list cell gets its own gesture recognizers and

@@ -4,7 +4,6 @@ using Briralix.DriverMobile.Views.CustomPages;
 
 namespace Briralix.DriverMobile.Views
 {
-    [XamlFilePath("Views/LoadSearchResultsPopUpPage.xaml")]
     public partial class LoadSearchResultsPopUpPage : CustomPopupPage
     {
         public LoadSearchResultsPopUpPage()

@@ -35,6 +35,11 @@ namespace Briralix.DriverMobile.Views
         Label ConfirmationMessageAppointmentConfirmationOnlyText;
 #pragma warning restore CS0169
 
+        public LoadboardBuyNowPage()
+        {
+            InitializeComponent();
+        }
+
         DataTemplate CreateLoadRequirementHeaderTemplate()
         {
             // Header rows are white with 10 units of padding above and below the bound

@@ -6,6 +6,7 @@ using Briralix.DriverMobile.ViewModels;
 using FFImageLoading.Svg.Forms;
 using Prism.Mvvm;
 using Xamarin.Forms;
+using BackgroundServices = Briralix.DriverMobile.Services.BackgroundServices;
 
 namespace Briralix.DriverMobile.Views
 {
@@ -27,6 +28,9 @@ namespace Briralix.DriverMobile.Views
 
             GhostModeSwitch.IsToggled = Common.AppConfiguration.IsGhostModeEnabled;
             ShareMyLocationSwitch.IsToggled = Common.AppConfiguration.IsLocationEnabled;
+            // Attached once the switches show the saved settings, so only the driver's toggles run them.
+            ShareMyLocationSwitch.Toggled += async (sender, e) => await ShareMyLocationSwitch_Toggled(sender, e);
+            GhostModeSwitch.Toggled += async (sender, e) => await GhostModeSwitch_Toggled(sender, e);
         }
         public async Task ShareMyLocationSwitch_Toggled(object sender, ToggledEventArgs e)
         {

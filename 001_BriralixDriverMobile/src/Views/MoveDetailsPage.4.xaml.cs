@@ -13,7 +13,6 @@ using static Briralix.DriverMobile.Views.CustomPages.CustomContentPage;
 
 namespace Briralix.DriverMobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MoveDetailsPage : CustomContentPage
     {
         /// <summary>

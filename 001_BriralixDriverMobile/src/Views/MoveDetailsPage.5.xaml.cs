@@ -17,7 +17,6 @@ namespace Briralix.DriverMobile.Views
 	using Briralix.DriverMobile.Models;
 	
 	
-	[global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views/MoveDetailsPage.xaml")]
 	public partial class MoveDetailsPage : CustomContentPage
 	{
 		

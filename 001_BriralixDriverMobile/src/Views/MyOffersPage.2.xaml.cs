@@ -13,15 +13,6 @@ namespace Briralix.DriverMobile.Views
     public partial class MyOffersPage : NavigableContentPage
     {
         /// <summary>
-        /// Builds the whole layout in code. The page's bindings resolve against the view model
-        /// wired by ViewModelLocator, so binding paths must match that view model's property names.
-        /// </summary>
-        public MyOffersPage()
-        {
-            InitializeComponent();
-        }
-
-        /// <summary>
         /// The voice stack shares row 0 with the main stack and is added after it, so it draws on
         /// top at the bottom-right corner.
         /// </summary>

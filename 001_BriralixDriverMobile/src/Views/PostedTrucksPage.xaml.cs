@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
 namespace Briralix.DriverMobile.Views
 {
-	[XamlFilePath("Views/PostedTrucksPage.xaml")]
 	public partial class PostedTrucksPage : CustomContentPage
 	{
 		/// <summary>

@@ -18,7 +18,7 @@ namespace Briralix.DriverMobile.Views
         public RateYourExperiencePage()
         {
             InitializeComponent();
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         /// <summary>

@@ -102,6 +102,12 @@ namespace Briralix.DriverMobile.Common.Models
 
         public string TimeZoneCode { get; set; }
 
+        // The stop as the truck-empty card of the move details page names it.
+        public string ServiceDateTime => AppointmentWindowStart;
+        public string LocationName => AddressLine1;
+        public string LocationCity => City;
+        public string LocationState => State;
+
 
 
         /// <summary>

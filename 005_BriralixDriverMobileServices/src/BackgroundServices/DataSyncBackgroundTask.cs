@@ -82,7 +82,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                         while (starMoveTask.ExecutionTimes <= 2)
                         {
                             starMoveTask.ExecutionTimes++;
-                            if ((await TaskRunner.ProcessTaskOnlineAsync(starMoveTask)).TaskExecutionStatus)
+                            if ((await TaskRunner.ProcessTaskOnlineAsync(starMoveTask, false)).TaskExecutionStatus)
                                 break;
                         }
                     }
@@ -114,7 +114,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                             while (arrivedAtOrigin.ExecutionTimes <= 2)
                             {
                                 arrivedAtOrigin.ExecutionTimes++;
-                                if ((await TaskRunner.ProcessTaskOnlineAsync(arrivedAtOrigin)).TaskExecutionStatus)
+                                if ((await TaskRunner.ProcessTaskOnlineAsync(arrivedAtOrigin, false)).TaskExecutionStatus)
                                     break;
                             }
                             // The pending flag is cleared even when all three attempts failed, so
@@ -151,7 +151,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                             while (departedAtOrigin.ExecutionTimes <= 2)
                             {
                                 departedAtOrigin.ExecutionTimes++;
-                                if ((await TaskRunner.ProcessTaskOnlineAsync(departedAtOrigin)).TaskExecutionStatus)
+                                if ((await TaskRunner.ProcessTaskOnlineAsync(departedAtOrigin, false)).TaskExecutionStatus)
                                     break;
                             }
                             service.departedStopPendingOffline = false;
@@ -180,7 +180,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                             while (arrivedAtDestination.ExecutionTimes <= 2)
                             {
                                 arrivedAtDestination.ExecutionTimes++;
-                                if ((await TaskRunner.ProcessTaskOnlineAsync(arrivedAtDestination)).TaskExecutionStatus)
+                                if ((await TaskRunner.ProcessTaskOnlineAsync(arrivedAtDestination, false)).TaskExecutionStatus)
                                     break;
                             }
                             service.arrivedAtStopPendingOffline = false;
@@ -212,7 +212,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                             while (departedAtDestinationTask.ExecutionTimes <= 2)
                             {
                                 departedAtDestinationTask.ExecutionTimes++;
-                                if ((await TaskRunner.ProcessTaskOnlineAsync(departedAtDestinationTask)).TaskExecutionStatus)
+                                if ((await TaskRunner.ProcessTaskOnlineAsync(departedAtDestinationTask, false)).TaskExecutionStatus)
                                     break;
                             }
                             service.departedStopPendingOffline = false;

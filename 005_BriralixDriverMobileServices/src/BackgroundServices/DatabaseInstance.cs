@@ -22,6 +22,9 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
         private static readonly object _lock = new object();
         private static readonly object _podlock = new object();
 
+        /// <summary>Whether the next equipment details download refreshes the stored download time; the move details page clears it.</summary>
+        public static bool UpdateDownloadTimeAfterGetEquipmentDetails { get; set; }
+
         public static MoveDetailsDatabase MoveDetailsDatabase
         {
             get

@@ -286,6 +286,15 @@ namespace Briralix.DriverMobile.Services.Implementation
                     if (!String.IsNullOrEmpty(activeMoveItem))
                     {
                         var shipmentDetail = await _brokerageService.ZenteVexDetail(activeMoveItem);
+                        // The stops of the active move are watched as geofences, measured at each
+                        // position the device reports.
+                        shipmentDetail?.services?.ForEach(service => MonitorRegion(shipmentDetail, service));
+                        CrossGeolocator.Current.PositionChanged -= PositionChanged;
+                        CrossGeolocator.Current.PositionChanged += PositionChanged;
+                        CrossGeolocator.Current.PositionError -= PositionError;
+                        CrossGeolocator.Current.PositionError += PositionError;
+                        if (!CrossGeolocator.Current.IsListening)
+                            await CrossGeolocator.Current.StartListeningAsync(TimeSpan.FromSeconds(100), 10, true);
                     }
                 }
                 else

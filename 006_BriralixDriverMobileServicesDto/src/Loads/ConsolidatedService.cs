@@ -10,5 +10,9 @@ namespace Briralix.DriverMobile.Services.Dto.Loads
         public int mappingId { get; set; }
 
         public int serviceOrder { get; set; }
+
+        public long? serviceId { get; set; }
+
+        public string serviceCoordinateKey { get; set; }
     }
 }

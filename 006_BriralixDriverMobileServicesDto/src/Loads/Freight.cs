@@ -34,5 +34,7 @@ namespace Briralix.DriverMobile.Services.Dto.Loads
         public string unitTypeCode { get; set; }
 
         public bool isTravelOrder { get; set; }
+
+        public System.Collections.Generic.List<long> stopLineItemIds { get; set; }
     }
 }

@@ -229,6 +229,10 @@ namespace Briralix.DriverMobile.Services.Dto.Loads
 
         public bool IsValidationComplete { get; set; }
 
+        /// <summary>Changes to the load still waiting for approval; not kept in the local database.</summary>
+        [Ignore]
+        public PendingChanges PendingChanges { get; set; }
+
         public bool HasLoyaltyRedemption { get; set; }
 
         public DateTime? trackingStartDateTime { get; set; }

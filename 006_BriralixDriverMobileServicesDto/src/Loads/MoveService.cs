@@ -122,5 +122,15 @@ namespace Briralix.DriverMobile.Services.Dto.Loads
 
         public List<long?> tripNoteIds { get; set; }
 
+        public long? loadStopLineItemId { get; set; }
+
+        public long? serviceId { get; set; }
+
+        public int? consolidatedServiceId { get; set; }
+
+        public string serviceCoordinateKey { get; set; }
+
+        public int? mappingId { get; set; }
+
     }
 }

@@ -8,6 +8,11 @@ namespace Briralix.DriverMobile.Services.Dto.Loads
         MyLoads = 0,
         MyFleets = 1,
         Active = 2,
-        LoadTaskList = 3
+        LoadTaskList = 3,
+        // The move details page's own tab names.
+        AssignedDriverMoves = 4,
+        TruckLoads = 5,
+        Started = 6,
+        Booked = 7
     }
 }

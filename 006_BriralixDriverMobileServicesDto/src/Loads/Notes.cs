@@ -18,5 +18,7 @@ namespace Briralix.DriverMobile.Services.Dto.Loads
         public string NoteType { get; set; }
 
         public long? TripStopNoteId { get; set; }
+
+        public System.Collections.Generic.List<long> loadStopLineItemIds { get; set; }
     }
 }

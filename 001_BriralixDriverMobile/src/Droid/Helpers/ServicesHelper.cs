@@ -1,6 +1,9 @@
 using Android.App;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Common.Events;
+using Briralix.DriverMobile.Services.Helpers;
+using Briralix.DriverMobile.Services.Implementation;
+using Plugin.Geofence;
 using Prism;
 using Prism.Events;
 using Prism.Ioc;
@@ -13,14 +16,19 @@ namespace Briralix.DriverMobile.Droid
     public static class ServicesHelper
     {
         /// <summary>
-        /// What the location service does on Android: listens to the device's position and
-        /// publishes each fix to the app as a GeoPositionChangedEvent.
+        /// What the location service does on Android: gives the geofence plugin the app's
+        /// listener, and starts tracking, which listens to the device's position and publishes
+        /// each fix to the app as a GeoPositionChangedEvent.
         /// </summary>
         public static void StartLocationTrackingService(Activity activity)
         {
+            CrossGeofence.Initialize<CrossGeofenceListener>();
             var events = PrismApplicationBase.Current?.Container?.Resolve<IEventAggregator>();
             if (events != null)
-                _ = new GeoLocationConfiguration(events.GetEvent<GeoPositionChangedEvent>()).StartOrUpdate();
+            {
+                var positionEvent = events.GetEvent<GeoPositionChangedEvent>();
+                _ = new TrackingService(new GeoLocationConfiguration(positionEvent), positionEvent).StartOrUpdateTracking();
+            }
         }
     }
 }

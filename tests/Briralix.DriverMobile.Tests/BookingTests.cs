@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Common.Clients;
+using Briralix.DriverMobile.Droid;
+using Briralix.DriverMobile.Services;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Dto;
+using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.Services.Models;
+using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
+using Prism.Navigation;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    /// <summary>
+    /// Bids and buy now on load board loads, as the carrier 2-2-C100 (jdriver), through the pages the
+    /// load cards open, against the stand-in server.
+    /// </summary>
+    public class BookingTests : IClassFixture<BrokerageServerFixture>
+    {
+        class Token : IBearerTokenProvider
+        {
+            public string Value;
+            public string GetBearerToken() => Value;
+            public Task RenewBearerToken() => Task.CompletedTask;
+        }
+
+        public BookingTests()
+        {
+            TestDevice.Start();
+            TestDevice.Online = true;
+            AppConfiguration.User = LocalDatabaseTests.Driver;
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
+        }
+
+        static async Task<IBrokerageService> SignIn(string username, string password)
+        {
+            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync(username, password, "openid");
+            var provider = new Token { Value = token.AccessToken };
+            return new BrokerageService(new BriralixHttpClient(provider), provider);
+        }
+
+        /// <summary>The app started and signed in as jdriver, on the page a load card opens for the load (its parameters).</summary>
+        static async Task<TViewModel> OpenFromLoadCard<TViewModel>(string page, string action, string loadId, string displayNumber, decimal price)
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            // Signed in as the app signs in: the app's own BrokerageService sends the stored token.
+            var app = (App)Application.Current;
+            var service = DependencyService.Get<IBrokerageService>();
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
+            var parameters = new NavigationParameters
+            {
+                { "pickup", "Columbus, OH" }, { "delivery", "Harrisburg, PA" }, { "loadId", loadId }, { "DisplayNumber", displayNumber },
+                { "dmp", (decimal?)price }, { "equipments", "Van" }, { "BidBuyAction", action }, { "Eligibility", true },
+                { "briralixContactEmail", "dana.whitfield@brokerage.example" }, { "briralixContactName", "Dana Whitfield" },
+                { "BRIRALIX_REP_CONTACTNUMBER", "8005550190" }, { "IsValidationRequired", false }, { "tefPrice", price },
+            };
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/AssignedLoadsPage")).Success);
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/AssignedLoadsPage/" + page, parameters)).Success);
+            return Assert.IsType<TViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
+        }
+
+        [Fact]
+        public void A_bid_placed_on_a_load_reaches_the_server_under_review() => TestDevice.OnUiLoop(async () =>
+        {
+            var bid = await OpenFromLoadCard<LoadBoardPlaceBidPageViewModel>("LoadBoardPlaceBidPage", "Bid", "4501009", "4501009", 974.1m);
+            Assert.Equal("4501009", bid.DisplayNumber);
+
+            bid.BidAmount = "";
+            await bid.SubmitBid();
+            Assert.True(bid.IsAmountErrorVisible);
+            Assert.Null(bid.Response);
+
+            bid.BidAmount = "1200";
+            bid.Comments = "Can load early";
+            await bid.SubmitBid();
+
+            Assert.False(bid.IsAmountErrorVisible);
+            Assert.IsType<PlaceBidSuccessModal>(PopupNavigation.Instance.PopupStack.Last());
+            var service = DependencyService.Get<IBrokerageService>();
+            Assert.Equal((int)BidStatus.BIDREVIEW, await service.GetTenderStatus(bid.Response.CreatedId));
+            var mine = (await service.PopulateBidResultsAsync(new BidsRequest { carrierId = "2-2-C100", pageNumber = 1, pageSize = 20 })).items;
+            var placed = Assert.Single(mine, b => b.tenderId == bid.Response.CreatedId);
+            Assert.Equal(1200.0, placed.offerTransactionAmount);
+            Assert.Equal("T-4501009", placed.tripCode);
+            await PopupNavigation.Instance.PopAllAsync();
+        });
+
+        [Fact]
+        public void Buy_now_on_a_load_booked_meanwhile_shows_the_already_booked_pop_up_and_books_nothing() => TestDevice.OnUiLoop(async () =>
+        {
+            var buy = await OpenFromLoadCard<LoadboardBuyNowPageViewModel>("LoadboardBuyNowPage", "Buy", "4501010", "4501010", 1046.4m);
+            // Another carrier books the load while the page is open.
+            var other = await SignIn("towner", "Owner#2026");
+            Assert.NotNull(await other.SubmitBuyLoad(new BuyLoadNowRequest { workOrderIdentifier = "4501010", CarrierId = "2-2-C200" }));
+
+            await buy.BuyNow();
+
+            Assert.Null(buy.Response);
+            var popup = Assert.IsType<LoadBoardPopUpsPage>(PopupNavigation.Instance.PopupStack.Last());
+            Assert.StartsWith("Unfortunately this load is already booked", ((LoadBoardPopUpsPageViewModel)popup.BindingContext).Description_Text1);
+            var service = DependencyService.Get<IBrokerageService>();
+            Assert.DoesNotContain(await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", "4501010"), m => m.PartnerIdentifier == "2-2-C100");
+            await PopupNavigation.Instance.PopAllAsync();
+        });
+    }
+}

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Models;
+using Briralix.DriverMobile.Services;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Dto;
+using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.Services.Models;
+using Briralix.DriverMobile.ViewModels;
+using Prism.Navigation;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    /// <summary>
+    /// The load board's pages (load details, the place picker, saved searches) through their view
+    /// models against the stand-in server, as jdriver of carrier 2-2-C100.
+    /// </summary>
+    public class LoadBoardTests : IClassFixture<BrokerageServerFixture>
+    {
+        /// <summary>Keeps the pages navigated to, with their parameters.</summary>
+        class Navigation : INavigationService
+        {
+            public readonly List<(string Name, INavigationParameters Parameters)> Pages = new List<(string, INavigationParameters)>();
+            Task<INavigationResult> Done(string name, INavigationParameters parameters = null)
+            {
+                Pages.Add((name, parameters));
+                return Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
+            }
+            public Task<INavigationResult> GoBackAsync() => Done("back");
+            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done("back", parameters);
+            public Task<INavigationResult> NavigateAsync(Uri uri) => Done(uri.ToString());
+            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done(uri.ToString(), parameters);
+            public Task<INavigationResult> NavigateAsync(string name) => Done(name);
+            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done(name, parameters);
+            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done(name, parameters);
+        }
+
+        static async Task<BrokerageService> SignIn()
+        {
+            TestDevice.Start();
+            TestDevice.Online = true;
+            var service = new BrokerageService();
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
+            return service;
+        }
+
+        [Fact]
+        public void A_loads_details_show_its_lane_and_open_its_stops() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            var load = (await service.GetAvailableLoads(new Dictionary<string, object>(), "2-2-C100")).items.Single(l => l.loadIdentifier == "4501002");
+            var navigation = new Navigation();
+            var details = new LoadDetailsPageViewModel(navigation);
+            details.OnNavigatedTo(new NavigationParameters { { "LOAD_SEARCH_RESULTS", load } });
+
+            Assert.Equal("Chicago, IL", details.Origin);
+            Assert.Equal("Atlanta, GA", details.Destination);
+            Assert.Equal("Reefer", details.Equipment);
+            Assert.True(details.IsMultiStop);
+            details.ViewStopsCommand.Execute(null);
+            await TestDevice.Until(() => navigation.Pages.Count > 0);
+            var stops = navigation.Pages.Single();
+            Assert.Equal("MultiStopPage", stops.Name);
+            Assert.Equal(new[] { "Chicago", "Nashville", "Atlanta" }, stops.Parameters.GetValue<List<Services.Models.LoadStop>>("stopRequirements").Select(s => s.cityName));
+        });
+
+        [Fact]
+        public void The_place_picker_suggests_the_servers_cities_and_hands_back_the_chosen_one() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            var navigation = new Navigation();
+            var picker = new AutoSuggestLocationPageViewModel(navigation, service);
+            picker.OnNavigatedTo(new NavigationParameters { { "LocationType", "Origin" } });
+            picker.SearchText = "Nash";
+            await picker.SearchAsync();
+
+            var nashville = Assert.Single(picker.FilteredLocationsList);
+            Assert.Equal("Nashville, TN", nashville.CitySuggested);
+            picker.SelectedItemCommand.Execute(nashville);
+            await TestDevice.Until(() => navigation.Pages.Count > 0);
+            var back = navigation.Pages.Single();
+            Assert.Equal("back", back.Name);
+            var city = back.Parameters.GetValue<City>("SelectedLocation");
+            Assert.Equal(("Nashville", "TN"), (city.CityName, city.StateCode));
+            Assert.Equal("Origin", back.Parameters.GetValue<string>("LocationType"));
+        });
+
+        [Fact]
+        public void A_saved_search_cannot_take_a_name_in_use_and_is_renamed_on_the_server() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            var created = await service.CreateSaveSearch(new SavedSearch
+            {
+                Name = "Chicago reefers", UserName = "jdriver", PartnerIdentifier = "2-2-C100",
+                JsonFilter = new SavedSearchLoadFilter { EquipmentCategory = new[] { "R" } },
+                JsonUIFilter = new LoadSavedSearchFilter { OriginRadius = 100, LaneFilter = new Services.Models.LaneFilter { Origin = "Chicago, IL", OriginLatitude = 41.8781, OriginLongitude = -87.6298 } }
+            });
+            var saved = new SavedSearchPageViewModel(new Navigation(), service);
+            await saved.GetSaveSearchList();
+            var search = saved.SaveSearchList.Single(s => s.FilterId == created.FilterId);
+            Assert.Equal("Chicago", search.LoadSearchQueryParameters["PICKUP_CITY"]);
+
+            var navigation = new Navigation();
+            var edit = new EditSavedSearchPageViewModel(navigation, service, null);
+            var parameters = new NavigationParameters { { "Savesearchmodel", search }, { "savesearchname", search.SaveSearchName }, { "savesearchfilterID", search.FilterId } };
+            edit.OnNavigatingTo(parameters);
+            edit.OnNavigatedTo(parameters);
+
+            edit.NameOfSaveSearch = "midwest VANS ";
+            edit.UpdateSavedSearch.Execute();
+            await TestDevice.Until(() => edit.IsErrorVisible);
+            Assert.True(edit.IsErrorVisible);
+            Assert.Empty(navigation.Pages);
+
+            edit.NameOfSaveSearch = "Chicago to the south";
+            edit.UpdateSavedSearch.Execute();
+            await TestDevice.Until(() => navigation.Pages.Count > 0);
+            Assert.Equal("Chicago to the south", navigation.Pages.Single().Parameters.GetValue<string>("savesearchname"));
+            SavedSearchList stored = null;
+            for (int i = 0; i < 100 && stored?.SavedSearchName != "Chicago to the south"; i++)
+            {
+                await Task.Delay(50);
+                stored = (await service.FetchSaveSearchList(new ViewSavedSearchQuery { Username = "jdriver" })).items.Single(s => s.FilterId == created.FilterId);
+            }
+            Assert.Equal("Chicago to the south", stored.SavedSearchName);
+            Assert.Contains("Chicago, IL", stored.JsonUIFilter);
+        });
+    }
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Common.Clients;
+using Briralix.DriverMobile.Droid;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
+using Prism.Navigation;
+using Rg.Plugins.Popup.Services;
+using SkiaSharp;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    /// <summary>
+    /// Paperwork as the signed-in driver jdriver, on the stand-in server: a POD photo taken,
+    /// cropped and uploaded; an eBOL sent for an eSignature; a delivery discrepancy reported.
+    /// </summary>
+    public class PaperworkTests : IClassFixture<BrokerageServerFixture>
+    {
+        public PaperworkTests()
+        {
+            TestDevice.Start();
+            TestDevice.Online = true;
+            AppConfiguration.User = LocalDatabaseTests.Driver;
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
+        }
+
+        /// <summary>The app started and signed in as jdriver, on My Loads, then on the page named (with its callers' parameters).</summary>
+        static async Task<Page> Open(string page = null, NavigationParameters parameters = null)
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
+            // Signed in as the app keeps it: its own BrokerageService sends this token.
+            DependencyService.Get<ICredentialsService>().SaveCredentials("jdriver", false, token.AccessToken, token.RefreshToken);
+            var app = (App)Application.Current;
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/AssignedLoadsPage" + (page == null ? "" : "/" + page), parameters)).Success);
+            return ((NavigationPage)app.MainPage).CurrentPage;
+        }
+
+        /// <summary>What the phone's camera hands back, as the phone's `picture` sets it.</summary>
+        static void Picture(byte[] content)
+        {
+            File.WriteAllBytes(Path.Combine(FileSystem.AppDataDirectory, "pod.jpg"), content);
+            File.WriteAllText(Path.Combine(FileSystem.AppDataDirectory, "device.json"), "{ \"online\": true, \"picture\": \"pod.jpg\" }");
+        }
+
+        static byte[] Photo()
+        {
+            using (var bitmap = new SKBitmap(40, 30))
+            {
+                bitmap.Erase(SKColors.Beige);
+                return SKImage.FromBitmap(bitmap).Encode(SKEncodedImageFormat.Jpeg, 90).ToArray();
+            }
+        }
+
+        /// <summary>
+        /// My Loads' view model takes the photo, the crop page submits it, and the upload runs as
+        /// the move's details run it (SubmitPOD with the photo); answers the result pop-up's text.
+        /// </summary>
+        static async Task<string> TakeCropAndSubmitPod()
+        {
+            var myLoads = (BindableBase)(await Open()).BindingContext;
+            await myLoads.OpenCameraAsync("Pod", "100002", "T-700002", "L-100002");
+            await TestDevice.Until(() => Screen.TopPage is PhotoCroppingPage);
+            var crop = Assert.IsType<PhotoCroppingPage>(Screen.TopPage);
+            ((IButtonController)crop.FindByName<Button>("SubmitButton")).SendClicked();
+            await TestDevice.Until(() => Screen.TopPage is AssignedLoadsPage);
+
+            await myLoads.SubmitPOD(BindableBase.Base64ofImage, "100002", "T-700002", "L-100002", null);
+
+            var popup = Assert.IsType<PODPopups>(PopupNavigation.Instance.PopupStack.Last());
+            var text = ((PODPopupsViewModel)popup.BindingContext).Description_Text1;
+            await PopupNavigation.Instance.PopAllAsync();
+            return text;
+        }
+
+        static async Task<int> PodsOnServer() =>
+            (await DependencyService.Get<IBrokerageService>().GetDocuments("T-700002", "2-2-C100")).Count(d => d.DocumentTypeCode == "POD" && d.OrderCode == "100002");
+
+        [Fact]
+        public void A_POD_photo_taken_and_cropped_is_kept_by_the_server_and_the_pop_up_says_so() => TestDevice.OnUiLoop(async () =>
+        {
+            Picture(Photo());
+
+            var text = await TakeCropAndSubmitPod();
+
+            Assert.Equal("You have successfully uploaded your POD.", text);
+            Assert.Equal(1, await PodsOnServer());
+            Assert.Contains(BindableBase.CroppedImagesList, page => page.OrderID == "100002" && page.BitmapImageSource.Width == 40);
+        });
+
+        [Fact]
+        public void A_POD_the_server_refuses_shows_the_failure_text() => TestDevice.OnUiLoop(async () =>
+        {
+            Picture(new byte[0]);
+            var before = await PodsOnServer();
+
+            var text = await TakeCropAndSubmitPod();
+
+            Assert.Equal("Your POD could not be uploaded at this time.", text);
+            Assert.Equal(before, await PodsOnServer());
+        });
+
+        [Fact]
+        public void The_eBOL_signature_request_goes_to_a_valid_address_and_shows_its_result() => TestDevice.OnUiLoop(async () =>
+        {
+            var pages = new List<Models.PODPreviewModel> { new Models.PODPreviewModel("100002", new SKBitmap(20, 20), null) };
+            var page = await Open("RequesteBolESignaturePage", new NavigationParameters { { "Podimagelist", pages }, { "DisplayNumber", "100002" } });
+            var request = Assert.IsType<RequesteBolESignaturePageViewModel>(page.BindingContext);
+
+            request.EmailAddress = "a@b";
+            request.OnEmailTextChanged();
+            Assert.False(request.IsSendButtonEnabled);
+            await request.SendAsync();
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+
+            request.EmailAddress = "a@b.com";
+            request.OnEmailTextChanged();
+            await request.SendAsync();
+
+            var popup = Assert.IsType<EBolSuccessAndErrorPopUpPage>(PopupNavigation.Instance.PopupStack.Last());
+            var result = (EBolSuccessAndErrorPopUpPageViewModel)popup.BindingContext;
+            Assert.Equal("Your eSignature request has been sent.", result.Description_Text1);
+            Assert.Equal("a@b.com", result.MailId);
+            Assert.Equal("100002", result.DisplayText);
+            await PopupNavigation.Instance.PopAllAsync();
+        });
+
+        [Fact]
+        public void A_discrepancy_is_sent_only_with_a_description_and_is_recorded_as_a_transport_event() => TestDevice.OnUiLoop(async () =>
+        {
+            await Open();
+            var service = DependencyService.Get<IBrokerageService>();
+            async Task<List<Services.Dto.Loads.TripEvents>> Events() => (await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", "L-100002")).Single().tripEvents;
+            var move = (await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", "L-100002")).Single();
+            Assert.True((await ((App)Application.Current).NavigationService.NavigateAsync("AddDiscrepanciesPage", new NavigationParameters { { "MoveDetail", move }, { "StopNumber", 2 } })).Success);
+            var report = Assert.IsType<AddDiscrepanciesPageViewModel>(((NavigationPage)Application.Current.MainPage).CurrentPage.BindingContext);
+            var before = (await Events()).Count;
+
+            report.Description = "   ";
+            report.TextChangedCommand.Execute(null);
+            Assert.False(report.SendEnabled);
+            report.SendCommand.Execute(null);
+            await Task.Delay(200);
+            Assert.Equal(before, (await Events()).Count);
+
+            report.Description = "Broken seal";
+            report.TextChangedCommand.Execute(null);
+            Assert.True(report.SendEnabled);
+            report.SendCommand.Execute(null);
+            await TestDevice.Until(() => Screen.TopPage is AssignedLoadsPage);
+
+            var recorded = (await Events()).Last();
+            Assert.Equal("TRANSPORT_EVENT", recorded.type);
+            Assert.Equal("Delivery: Broken seal", recorded.description);
+        });
+    }
+}

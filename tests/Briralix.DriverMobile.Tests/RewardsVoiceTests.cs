@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Briralix.DriverMobile.APIAIVoiceAssistant.Entities;
+using Briralix.DriverMobile.APIAIVoiceAssistant.Implementation;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Droid;
+using Briralix.DriverMobile.Services;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.ViewModels;
+using Prism.Navigation;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    /// <summary>
+    /// The carrier rewards against the stand-in server, and a voice command from the device's
+    /// speech recognizer to the page it names.
+    /// </summary>
+    public class RewardsVoiceTests : IClassFixture<BrokerageServerFixture>
+    {
+        /// <summary>Keeps the names navigated to, and the parameters of the last navigation.</summary>
+        class Navigation : INavigationService
+        {
+            public readonly List<string> Names = new List<string>();
+            public INavigationParameters Parameters;
+            Task<INavigationResult> Done(string name, INavigationParameters parameters = null)
+            {
+                Names.Add(name);
+                Parameters = parameters;
+                return Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
+            }
+            public Task<INavigationResult> GoBackAsync() => Done("back");
+            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done("back", parameters);
+            public Task<INavigationResult> NavigateAsync(Uri uri) => Done(uri.ToString());
+            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done(uri.ToString(), parameters);
+            public Task<INavigationResult> NavigateAsync(string name) => Done(name);
+            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done(name, parameters);
+            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done(name, parameters);
+        }
+
+        [Fact]
+        public void The_rewards_show_the_tier_of_the_carriers_status_and_tell_of_an_upgrade_once() => TestDevice.OnUiLoop(async () =>
+        {
+            var credentials = DependencyService.Get<ICredentialsService>();
+            var service = new BrokerageService();
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, credentials).Login("towner", "Owner#2026", null)).Status);
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C200", "Blue Mesa Transport Inc");
+
+            var navigation = new Navigation();
+            var rewards = new CarrierRewardsPageViewModel(navigation, service);
+            string drawn = null;
+            rewards.ActionToUpdateUI = () => drawn = rewards.CurrentStatus;
+            await rewards.LoadRewards();
+
+            // 2-2-C200 is a Gold carrier, moved up from Silver: the gold section is its own, Platinum is next.
+            Assert.Equal("GOLD", drawn);
+            Assert.True(rewards.IsGoldCurrent);
+            Assert.False(rewards.IsSilverCurrent);
+            Assert.Equal("PLATINUM", rewards.NextLoyaltyStatus);
+            Assert.Equal("8", rewards.LoadsReqforNextLevel);
+            Assert.Equal(new[] { "CongratulationsPage" }, navigation.Names);
+            Assert.Equal("Gold", ((Services.Models.LoyaltyTierUpgradeResponse)navigation.Parameters["LoyaltyTierUpgrade"]).CurrentLoyaltyLevelName);
+
+            var again = new Navigation();
+            await new CarrierRewardsPageViewModel(again, service).LoadRewards();
+            Assert.Empty(again.Names);
+            credentials.Logout();
+        });
+
+        [Fact]
+        public void A_spoken_phrase_goes_back_from_the_listening_page_and_opens_its_page() => TestDevice.OnUiLoop(async () =>
+        {
+            var listening = new Navigation();
+            var listener = new ListeningToVoicePageViewModel(listening, null);
+            listener.OnNavigatedTo(new NavigationParameters { { "VoiceCommand", true } });
+            var speech = (SpeechToText)DependencyService.Get<ISpeechToText>();
+            Assert.True(speech.Hear("find fuel"));
+            await TestDevice.Until(() => listening.Names.Count > 0);
+            Assert.Equal(new[] { "back" }, listening.Names);
+            var spoken = (string)listening.Parameters["VoiceComments"];
+            Assert.Equal("find fuel", spoken);
+            Assert.False(speech.Hear("find fuel"));
+
+            var navigation = new Navigation();
+            var home = new ProfileMainPageViewModel(navigation);
+            home.ProcessVoiceCommand((NavigableIntent)new VoiceAssistant().GetIntent(spoken));
+            await TestDevice.Until(() => navigation.Names.Count > 0);
+            Assert.Equal(new[] { "FuelStationsPage" }, navigation.Names);
+            Assert.Equal("FuelStationsPage", navigation.Parameters["FuelStationsPage"]);
+        });
+    }
+}

@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Common.Clients;
+using Briralix.DriverMobile.Common.Contracts;
+using Briralix.DriverMobile.Common.Helpers;
+using Briralix.DriverMobile.Common.Models;
+using Briralix.DriverMobile.Data;
+using Briralix.DriverMobile.Droid;
+using Briralix.DriverMobile.Services.BackgroundServices;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Dto;
+using Briralix.DriverMobile.Services.Dto.Loads;
+using Briralix.DriverMobile.Services.Dto.WebserviceModels;
+using Briralix.DriverMobile.Services.Helpers;
+using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
+using Plugin.Geolocator;
+using Prism.Navigation;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    /// <summary>
+    /// Tracking as the signed-in driver jdriver, against the stand-in server: geo pings, the
+    /// offline replay of check calls, geofences, the driver status and its expiry.
+    /// </summary>
+    public class TrackingTests : IClassFixture<BrokerageServerFixture>
+    {
+        class Token : IBearerTokenProvider
+        {
+            public string Value;
+            public string GetBearerToken() => Value;
+            public Task RenewBearerToken() => Task.CompletedTask;
+        }
+
+        class NoAutoStartMove : ITaskManagerAutoStartMove
+        {
+            public void Start() { }
+            public void Stop() { }
+            public bool Isrunning() => false;
+        }
+
+        // Nashville, the pickup of the dispatched load L-100002.
+        const double NashvilleLatitude = 36.1627, NashvilleLongitude = -86.7816;
+
+        public TrackingTests()
+        {
+            TestDevice.Start();
+            TestDevice.Online = true;
+            AppConfiguration.User = LocalDatabaseTests.Driver;
+            AppConfiguration.LicensePlateNumber = "TRK-101";
+            AppConfiguration.CarrierCode = "2-2-C100";
+            AppConfiguration.CurrentCity = null;
+            AppConfiguration.CurrentState = null;
+            AppConfiguration.IsLocationEnabled = true;
+            AppConfiguration.IsGhostModeEnabled = false;
+            DependencyService.Register<ITaskManagerAutoStartMove, NoAutoStartMove>();
+            DependencyService.Register<IEssentialsGeoLocationService, EssentialsGeoLocationService>();
+            DependencyService.Register<IGeolocatorService, Geolocator>();
+        }
+
+        static void DeviceAt(double latitude, double longitude, bool online = true)
+        {
+            File.WriteAllText(Path.Combine(FileSystem.AppDataDirectory, "device.json"),
+                FormattableString.Invariant($"{{ \"latitude\": {latitude}, \"longitude\": {longitude}, \"online\": {(online ? "true" : "false")} }}"));
+        }
+
+        static async Task<IBrokerageService> SignInAsDriver()
+        {
+            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
+            var provider = new Token { Value = token.AccessToken };
+            var service = new BrokerageService(new BriralixHttpClient(provider), provider);
+            DependencyService.RegisterSingleton<IBrokerageService>(service);
+            return service;
+        }
+
+        static void ActiveMove(string loadId)
+        {
+            AppConfiguration.ApplicationDictionary["activeMoveId"] = loadId;
+            AppConfiguration.ActiveMoveIds = new List<string> { loadId };
+        }
+
+        static async Task<MoveDetail> OnServer(IBrokerageService service, string loadId)
+            => (await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", loadId)).Single();
+
+        [Fact]
+        public async Task A_geo_ping_goes_to_each_dispatched_load_with_the_device_position()
+        {
+            var service = await SignInAsDriver();
+            DeviceAt(NashvilleLatitude, NashvilleLongitude);
+            ActiveMove("L-100002");
+
+            ((IGPSTrackingService)new GPSTrackingService()).SendGeoPingForTheActiveLoads();
+
+            MoveDetail pinged = null;
+            for (int i = 0; i < 100 && pinged?.recentTripEvent == null; i++)
+            {
+                await Task.Delay(50);
+                pinged = await OnServer(service, "L-100002");
+            }
+            Assert.NotNull(pinged.recentTripEvent);
+            // Only dispatched loads are pinged: the accepted one is not under way.
+            Assert.Equal("Accepted", (await OnServer(service, "L-100001")).status);
+            // The ping's history entry is placed by the device's position.
+            List<Data.DataModels.TrackingHistoryDataBaseModel> history = null;
+            for (int i = 0; i < 100 && history?.Any(h => h.OrderNumber == "L-100002" && h.TrackingEvent == "GEOPING") != true; i++)
+            {
+                await Task.Delay(50);
+                history = await DatabaseInstance.TrackingHistoryDatabase.GetTrackingHistoryData();
+            }
+            Assert.Contains(history, h => h.OrderNumber == "L-100002" && h.TrackingEvent == "GEOPING" && h.City == "Nashville");
+        }
+
+        [Fact]
+        public async Task A_check_call_made_offline_reaches_the_server_once_online()
+        {
+            var service = await SignInAsDriver();
+            DependencyService.Register<ITaskManagerService, TaskManagerOfflineService>();
+            await TaskRunner.ProcessTask(new GetAssignedMovesTask(), false);
+            MoveDetail move = null;
+            for (int i = 0; i < 50 && move == null; i++)
+            {
+                move = (await DatabaseInstance.MoveDetailsDatabase.GetAssignedMovesAsync("L-100002")).FirstOrDefault();
+                if (move == null) await Task.Delay(20);
+            }
+            Assert.NotNull(move);
+
+            TestDevice.Online = false;
+            var arrival = new DateTime(2026, 12, 13, 9, 30, 0);
+            await TaskRunner.ProcessTask(new ArrivedAtDestinationTask
+            {
+                LoadIdentifier = "L-100002",
+                Move = move,
+                stopNumber = 2,
+                arrivedAtDestinationTime = arrival,
+                comments = "offline at the dock",
+            });
+            Assert.Null((await OnServer(service, "L-100002")).services[1].actualArrival);
+
+            TestDevice.Online = true;
+            // The next task done online starts the replay of what is pending.
+            await TaskRunner.ProcessTask(new GetAssignedMovesTask(), false);
+
+            MoveDetail onServer = null;
+            for (int i = 0; i < 100 && onServer?.services[1].actualArrival == null; i++)
+            {
+                await Task.Delay(50);
+                onServer = await OnServer(service, "L-100002");
+            }
+            Assert.StartsWith("2026-12-13T09:30", onServer.services[1].actualArrival);
+        }
+
+        [Fact]
+        public async Task Entering_a_pickup_geofence_opens_its_arrival_check_call()
+        {
+            await SignInAsDriver();
+            var opened = new TaskCompletionSource<NavigationParameters>();
+            var receiver = new object();
+            MessagingCenter.Subscribe<NavigationMessage, NavigationParameters>(receiver, "Navigate To Modal", (_, p) => opened.TrySetResult(p));
+            try
+            {
+                ServicesHelper.StartLocationTrackingService(null);
+                // The geofence navigation listens with this test's signed-in service.
+                GeofenceNavigation.StopListeningForGeofenceNavigation();
+                await CrossGeolocator.Current.StopListeningAsync();
+                DeviceAt(NashvilleLatitude, NashvilleLongitude);
+                ActiveMove("L-100002");
+
+                // A move under way watches its stops; the device's first position is at the pickup.
+                ((IGPSTrackingService)new GPSTrackingService()).StartGeoPingWithInterval(600);
+
+                Assert.True(await Task.WhenAny(opened.Task, Task.Delay(10000)) == opened.Task, "no check call was opened");
+                var parameters = opened.Task.Result;
+                Assert.Equal("ArrivedAtOriginPage", parameters.GetValue<string>("ModalToDisplay"));
+                Assert.Equal("L-100002", parameters.GetValue<string>("loadId"));
+                Assert.Equal("L-100002|1|Entered", parameters.GetValue<string>("RegionId"));
+            }
+            finally
+            {
+                MessagingCenter.Unsubscribe<NavigationMessage, NavigationParameters>(receiver, "Navigate To Modal");
+                await CrossGeolocator.Current.StopListeningAsync();
+            }
+        }
+
+        [Fact]
+        public async Task A_break_set_on_the_driver_status_page_is_saved_with_its_length_and_reason()
+        {
+            await SignInAsDriver();
+            DeviceAt(NashvilleLatitude, NashvilleLongitude);
+            ActiveMove("L-100002");
+            var viewModel = new DriverStatusPageViewModel(null, null);
+            viewModel.SelectStatusCommand.Execute(DriverStatusPageViewModel.ON_BREAK);
+            viewModel.SelectedBreakIntervalIndex = 1;
+            viewModel.Reason = DriverStatusPageViewModel.BreakReasons[1];
+
+            await viewModel.SendDriverStatus();
+
+            var saved = (await DatabaseInstance.SignUpDatabase.GetTrackingInfo()).Value;
+            Assert.Equal(CommonUtilities.GpsBannerStatus.TrackingOnBreak, saved.LastUpdatedTrackingStatus);
+            Assert.Equal(30 * 60, saved.LastKnownBreakIntervalTimeInSeconds);
+            Assert.Equal(DriverStatusPageViewModel.BreakReasons[1], saved.LastEnteredComment);
+            Assert.InRange(saved.TrackingReminderExpiryUtc.Value, DateTime.UtcNow.AddMinutes(29), DateTime.UtcNow.AddMinutes(31));
+            Assert.Equal(NashvilleLatitude, saved.LastKnownTrackingLattitude);
+            Assert.Contains(viewModel.TrackingHistory, h => h.DriverStatus.Contains(DriverStatusPageViewModel.BreakReasons[1]));
+        }
+
+        [Fact]
+        public void When_a_break_runs_out_tracking_goes_on_as_driving_and_the_tracking_popup_opens() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            await SignInAsDriver();
+            DeviceAt(NashvilleLatitude, NashvilleLongitude);
+            await DatabaseInstance.SignUpDatabase.SaveTrackingInfo(new TrackingInfo
+            {
+                LastUpdatedTrackingStatus = CommonUtilities.GpsBannerStatus.TrackingOnBreak,
+                LastKnownBreakIntervalTimeInSeconds = 15 * 60,
+                TrackingReminderExpiryUtc = DateTime.UtcNow.AddSeconds(-1),
+            });
+            AppConfiguration.IsTrackingReminderOpen = false;
+
+            // One run of the reminder check, as its service does every minute.
+            await TrackingReminderTask.InitTask().ExecuteTasks(default);
+
+            await TestDevice.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is TrackingPopupPage);
+            var popup = Assert.IsType<TrackingPopupPage>(PopupNavigation.Instance.PopupStack.Last());
+            var viewModel = Assert.IsType<TrackingPopupPageViewModel>(popup.BindingContext);
+            Assert.True(viewModel.IsBreakExpiry);
+            Assert.EndsWith("15 min", viewModel.MessageText);
+            var saved = (await DatabaseInstance.SignUpDatabase.GetTrackingInfo()).Value;
+            Assert.Equal(CommonUtilities.GpsBannerStatus.Driving, saved.LastUpdatedTrackingStatus);
+            Assert.Null(saved.TrackingReminderExpiryUtc);
+            await PopupNavigation.Instance.PopAllAsync();
+            AppConfiguration.IsTrackingReminderOpen = false;
+        });
+    }
+}

@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.PresentationModels;
+using Briralix.DriverMobile.Services;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.Services.Models;
+using Briralix.DriverMobile.ViewModels;
+using Prism.Navigation;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Briralix.DriverMobile.Tests
+{
+    /// <summary>
+    /// Posted trucks, their alerts and load requests, through the pages' view models against the
+    /// stand-in server, as jdriver of carrier 2-2-C100.
+    /// </summary>
+    public class TrucksTests : IClassFixture<BrokerageServerFixture>
+    {
+        /// <summary>Keeps the pages navigated to, with their parameters.</summary>
+        class Navigation : INavigationService
+        {
+            public readonly List<(string Name, INavigationParameters Parameters)> Pages = new List<(string, INavigationParameters)>();
+            Task<INavigationResult> Done(string name, INavigationParameters parameters = null)
+            {
+                Pages.Add((name, parameters));
+                return Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
+            }
+            public Task<INavigationResult> GoBackAsync() => Done("back");
+            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done("back", parameters);
+            public Task<INavigationResult> NavigateAsync(Uri uri) => Done(uri.ToString());
+            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done(uri.ToString(), parameters);
+            public Task<INavigationResult> NavigateAsync(string name) => Done(name);
+            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done(name, parameters);
+            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done(name, parameters);
+        }
+
+        /// <summary>The app's BrokerageService, keeping the load requests it is asked to send.</summary>
+        public class Recording : DispatchProxy
+        {
+            public IBrokerageService Service;
+            public readonly List<RequestLoadsModal> Requests = new List<RequestLoadsModal>();
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name == nameof(IBrokerageService.RequestLoadAvailability)) Requests.Add((RequestLoadsModal)args[0]);
+                return method.Invoke(Service, args);
+            }
+        }
+
+        static async Task<BrokerageService> SignIn()
+        {
+            TestDevice.Start();
+            TestDevice.Online = true;
+            var service = new BrokerageService();
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
+            return service;
+        }
+
+        static Task<bool> Post(IBrokerageService service, string city, string state, int daysAhead) => service.RequestLoadAvailability(new RequestLoadsModal
+        {
+            IsAvailable = true, CarrierId = "2-2-C100", PickUpCity = city, PickUpState = state, DeliveryState = "TX",
+            PickUpStart = DateTime.Today.AddDays(daysAhead), PickUpEnd = DateTime.Today.AddDays(daysAhead + 1), EquipmentCategory = "V",
+        });
+
+        [Fact]
+        public void A_truck_posted_on_the_post_a_truck_page_is_kept_by_the_server_and_listed() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            var navigation = new Navigation();
+            var post = new PostATruckPageViewModel(navigation, service)
+            {
+                OriginText = "Columbus, OH",
+                DestinationText = "Chicago, IL",
+                PickUpStartDate = DateTime.Today.AddDays(2),
+                PickUpEndDate = DateTime.Today.AddDays(3),
+            };
+            Assert.False(await post.PostTruck());
+            Assert.True(post.IsErrorVisible);
+
+            // The equipment page, in posted-truck mode, hands back its rows with Van chosen.
+            await post.OpenEquipment();
+            var (name, parameters) = navigation.Pages.Last();
+            Assert.Equal("MultipleEquipmentSelectionPage", name);
+            Assert.True(parameters.GetValue<bool>("PostATruckPage"));
+            var rows = parameters.GetValue<List<EquipmentListPresentationModel>>("EquipmentFilterList");
+            rows.Single(r => r.Description == "Van").isSelected = true;
+            post.OnNavigatedTo(new NavigationParameters { { "EquipmentFilterList", rows } });
+            Assert.Equal("Van", post.EquipmentText);
+
+            Assert.True(await post.PostTruck());
+            Assert.Equal("PostATruckSuccessPopupPage", navigation.Pages.Last().Name);
+            var kept = (await service.GetRequestedLoads("2-2-C100", "jdriver")).Single(t => t.PickUpCity == "Columbus");
+            Assert.Equal(("OH", "Chicago", "IL", "V"), (kept.PickUpState, kept.DeliveryCity, kept.DeliveryState, kept.EquipmentCategory));
+            Assert.Equal(DateTime.Today.AddDays(2), kept.PickUpStart);
+
+            var posted = new PostedTrucksPageViewModel(navigation, service);
+            await posted.SetupUI();
+            var card = posted.PostedTruckList.Single(t => t.ReqLoad.TruckId == kept.TruckId);
+            Assert.Equal(("Van", "Columbus, OH", "Chicago, IL"), (card.VehicleType, card.Origin, card.Destination));
+        });
+
+        [Fact]
+        public void A_posted_truck_opened_for_editing_can_be_deleted() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            Assert.True(await Post(service, "Dayton", "OH", 4));
+            var navigation = new Navigation();
+            var posted = new PostedTrucksPageViewModel(navigation, service);
+            await posted.SetupUI();
+            posted.EditPostedTruckCommand.Execute(posted.PostedTruckList.Single(t => t.Origin == "Dayton, OH"));
+            var edit = new PostATruckPageViewModel(navigation, service);
+            edit.OnNavigatedTo((NavigationParameters)navigation.Pages.Last().Parameters);
+            Assert.True(edit.IsEdit);
+
+            Assert.True(await edit.DeleteTruck());
+            Assert.DoesNotContain(await service.GetRequestedLoads("2-2-C100", "jdriver"), t => t.PickUpCity == "Dayton");
+        });
+
+        [Fact]
+        public void Saving_the_alert_settings_sends_only_the_trucks_whose_alerts_changed() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            Assert.True(await Post(service, "Toledo", "OH", 5));
+            Assert.True(await Post(service, "Akron", "OH", 6));
+            var recording = DispatchProxy.Create<IBrokerageService, Recording>();
+            ((Recording)(object)recording).Service = service;
+            var settings = new NotificationSettingsPageViewModel(new Navigation(), recording);
+            await TestDevice.Until(() => settings.PostedTruckList?.Count(t => t.Origin == "Toledo, OH" || t.Origin == "Akron, OH") == 2);
+            var toledo = settings.PostedTruckList.Single(t => t.Origin == "Toledo, OH");
+            var akron = settings.PostedTruckList.Single(t => t.Origin == "Akron, OH");
+            Assert.False(settings.IsSaveEnabled);
+
+            settings.EmailToggleCommand.Execute(toledo);
+            settings.PushToggleCommand.Execute(akron);
+            settings.PushToggleCommand.Execute(akron);
+            Assert.True(settings.IsSaveEnabled);
+            Assert.Equal(PostedTruckPresentationModel.SwitchOnImage, toledo.EmailImage);
+
+            var sent = ((Recording)(object)recording).Requests;
+            settings.SaveCommand.Execute();
+            await TestDevice.Until(() => !settings.IsSaveEnabled);
+            var request = Assert.Single(sent);
+            Assert.Equal(toledo.ReqLoad.TruckId, request.TruckPostingId);
+            var onServer = await service.GetRequestedLoads("2-2-C100", "jdriver");
+            Assert.True(onServer.Single(t => t.PickUpCity == "Toledo").IsEmail);
+            Assert.False(onServer.Single(t => t.PickUpCity == "Akron").IsEmail);
+            Assert.Equal(2, onServer.Count(t => t.PickUpCity == "Toledo" || t.PickUpCity == "Akron"));
+        });
+
+        [Fact]
+        public void A_load_request_tells_how_many_loads_of_the_board_match_its_lane() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            var navigation = new Navigation();
+            var request = new LoadAvailabilityRequestDetailsPageViewModel(navigation, service);
+            await TestDevice.Until(() => request.EquipmentList?.Count > 0);
+            request.SelectedEquipment = request.EquipmentList.Single(e => e.Description == "Van");
+            request.PickupCity = "Chicago, IL";
+            request.PickUpDate = new DateTime(2026, 12, 15);
+            Assert.True(await request.RequestLoads());
+
+            var (name, parameters) = navigation.Pages.Last();
+            Assert.Equal("LoadAvailabilityConfirmationPage", name);
+            var confirmation = new LoadAvailabilityConfirmationPageViewModel(navigation);
+            confirmation.OnNavigatingTo((NavigationParameters)parameters);
+            Assert.True(confirmation.LoadAvailableFlag);
+            Assert.Equal("We found 1 loads that match your request.", confirmation.LoadAvailableLabelText);
+            Assert.Contains(await service.GetRequestedLoads("2-2-C100", "jdriver"), t => t.PickUpCity == "Chicago" && t.PickUpStart == new DateTime(2026, 12, 15));
+
+            request.PickupCity = "Boise, ID";
+            Assert.True(await request.RequestLoads());
+            var none = new LoadAvailabilityConfirmationPageViewModel(navigation);
+            none.OnNavigatingTo((NavigationParameters)navigation.Pages.Last().Parameters);
+            Assert.Equal("0", none.LoadCount);
+            Assert.True(none.NoLoadFlag);
+            Assert.False(none.LoadAvailableFlag);
+        });
+    }
+}
