@@ -48,6 +48,10 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<FuelStationsFilterPage, FuelStationsFilterPageViewModel>();
             containerRegistry.RegisterForNavigation<FuelStationsDetailPage, FuelStationsDetailPageViewModel>();
             containerRegistry.RegisterForNavigation<FuelCardProgram, FuelCardProgramViewModel>();
+            containerRegistry.RegisterForNavigation<FuelCardSignUpPage, FuelCardSignUpPageViewModel>();
+            containerRegistry.RegisterForNavigation<FuelCardEndorsementPage, FuelCardEndorsementPageViewModel>();
+            containerRegistry.RegisterForNavigation<DirectionPage, DirectionPageViewModel>();
+            containerRegistry.RegisterForNavigation<HoldingPage, HoldingPageViewModel>();
             containerRegistry.RegisterForNavigation<MapGuidancePage, MapGuidancePageViewModel>();
             containerRegistry.RegisterForNavigation<FacilitiesListPage, FacilitiesListPageViewModel>();
             containerRegistry.RegisterInstance(DependencyService.Get<ICheckApplicationInstallationStatus>());
@@ -72,6 +76,7 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<AddNewDriversResultPage, AddNewDriversResultPageViewModel>();
             containerRegistry.RegisterForNavigation<CheckCallsPopUpPage, CheckCallsPopUpPageViewModel>();
             containerRegistry.RegisterForNavigation<MoveDetailsPage, MoveDetailsPageViewModel>();
+            containerRegistry.RegisterForNavigation<MovementDetailsPage, MovementDetailsPageViewModel>();
             // Sign-in (issue 7): the login provider, the stored credentials and the pages to the home tabs.
             containerRegistry.RegisterInstance(DependencyService.Get<ICredentialsService>());
             containerRegistry.Register<Common.ILoginProvider, Services.LoginProvider>();
@@ -175,6 +180,9 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<HomePreferencesPage, HomePreferencesPageViewModel>();
             containerRegistry.RegisterForNavigation<EquipmentSelectionPage, EquipmentSelectionPageViewModel>();
             containerRegistry.RegisterForNavigation<HaulSelectionPage, HaulSelectionPageViewModel>();
+            containerRegistry.RegisterForNavigation<AvailableReloadsPage, AvailableReloadsPageViewModel>();
+            containerRegistry.RegisterForNavigation<LoadRequirmentsConfirmationPage, LoadRequirmentsConfirmationPageViewModel>();
+            containerRegistry.RegisterForNavigation<RecommendedLoadsPage, RecommendedLoadsPageViewModel>();
             // end load board
             // trucks (issue #13)
             containerRegistry.RegisterForNavigation<PostATruckPage, PostATruckPageViewModel>();

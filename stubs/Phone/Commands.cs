@@ -54,7 +54,9 @@ namespace Phone
             bool Matches(Element e) => string.Equals(Tree.Text(e)?.Trim(), text, StringComparison.OrdinalIgnoreCase);
             var target = elements.FirstOrDefault(e => e is Button && Matches(e))
                 ?? elements.FirstOrDefault(e => Tree.Tappable(e) && Tree.Visible(e).Any(Matches))
-                ?? elements.LastOrDefault(e => Tree.Tappable(e) && Tree.Visible(e).Any(x => Tree.Text(x)?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0));
+                ?? elements.LastOrDefault(e => Tree.Tappable(e) && Tree.Visible(e).Any(x => Tree.Text(x)?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0))
+                // A tappable view with no text (an edit pencil in a frame), by the kind the screen shows ("[tap] Frame").
+                ?? elements.LastOrDefault(e => Tree.Tappable(e) && e.GetType().Name == text);
             switch (target)
             {
                 case Button button:

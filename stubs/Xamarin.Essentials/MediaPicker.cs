@@ -1,5 +1,5 @@
-// Stand-in for Xamarin.Essentials (device APIs): MediaPicker. The camera of the phone stand-in
-// hands back the picture the phone has set (the "picture" path of device.json, see DeviceState);
+// Stand-in for Xamarin.Essentials (device APIs): MediaPicker. The camera and the gallery of the
+// phone stand-in hand back the picture the phone has set (the "picture" path of device.json, see DeviceState);
 // with none set, the capture is cancelled: null, as when the user closes the camera.
 using System;
 using System.IO;
@@ -30,5 +30,8 @@ namespace Xamarin.Essentials
             var path = DeviceState.ReadPicture();
             return Task.FromResult(path == null ? null : new FileResult(path));
         }
+
+        /// <summary>The gallery of the phone stand-in offers the same picture; none set, the pick is cancelled.</summary>
+        public static Task<FileResult> PickPhotoAsync() => CapturePhotoAsync();
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms.GoogleMaps' Pin: a marker the app puts into Map.Pins, with the
-// app's own Tag and an optional icon.
+// app's own Tag, an optional icon and its info window's anchor and state.
 namespace Xamarin.Forms.GoogleMaps
 {
     public enum PinType
@@ -24,5 +24,11 @@ namespace Xamarin.Forms.GoogleMaps
 
         /// <summary>Null draws the default marker.</summary>
         public BitmapDescriptor Icon { get; set; }
+
+        /// <summary>Where the info window sits on the marker, from 0,0 (top left) to 1,1.</summary>
+        public Point InfoWindowAnchor { get; set; }
+
+        /// <summary>Whether the marker's info window is open.</summary>
+        public bool IsInfoWindowShown { get; set; }
     }
 }

@@ -113,5 +113,32 @@ namespace Briralix.DriverMobile.Tests
             Assert.DoesNotContain(await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", "4501010"), m => m.PartnerIdentifier == "2-2-C100");
             await PopupNavigation.Instance.PopAllAsync();
         });
+
+        [Fact]
+        public void A_board_card_opens_the_bid_page_and_tells_of_a_load_booked_meanwhile() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var app = (App)Application.Current;
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(DependencyService.Get<IBrokerageService>(), DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
+            // The board as the app opens it: the container hands its view model the services.
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LoadSearchResultsPage")).Success);
+            var board = Assert.IsType<LoadSearchResultsPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
+            await board.PerformDefaultSearch();
+            await TestDevice.Until(() => board.DisplayedSearchResults.Any(c => c.DisplayNumber == "4501012"));
+
+            board.DisplayedSearchResults.First(c => c.DisplayNumber == "4501005").LoadboardBiddingCommand.Execute(null);
+            await TestDevice.Until(() => ((NavigationPage)app.MainPage).CurrentPage is LoadBoardPlaceBidPage);
+            Assert.Equal("4501005", Assert.IsType<LoadBoardPlaceBidPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext).DisplayNumber);
+            Assert.True((await app.NavigationService.GoBackAsync()).Success);
+
+            var other = await SignIn("towner", "Owner#2026");
+            Assert.NotNull(await other.SubmitBuyLoad(new BuyLoadNowRequest { workOrderIdentifier = "4501012", CarrierId = "2-2-C200" }));
+            board.DisplayedSearchResults.First(c => c.DisplayNumber == "4501012").LoadBoardBuyCommand.Execute(null);
+            await TestDevice.Until(() => Dialogs.Current is Xamarin.Forms.Internals.AlertArguments);
+            Assert.StartsWith("Unfortunately this load is already booked", Assert.IsType<Xamarin.Forms.Internals.AlertArguments>(Dialogs.Current).Message);
+            Assert.True(Dialogs.Answer("OK"));
+        });
     }
 }

@@ -131,5 +131,32 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal("Chicago to the south", stored.SavedSearchName);
             Assert.Contains("Chicago, IL", stored.JsonUIFilter);
         });
+
+        [Fact]
+        public void The_reloads_of_an_assigned_load_are_the_loads_near_its_delivery_after_it() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            // L-100001 delivers a van load in Chicago on 12/17/26, as My Loads' reload button asks.
+            var query = QueryParametersHepler.PopulateReloadsQueryParameters(
+                new QueryParametersHepler.ReloadPresentationModel("2026-12-17T07:00:00", "2026-12-17T09:00:00", "41.8781", "-87.6298", "Chicago", "IL"), "Van");
+            var reloads = new AvailableReloadsPageViewModel(new Navigation(), service, new Prism.Services.DeviceService(), null);
+            reloads.OnNavigatedTo(new NavigationParameters { { "LOAD_SEARCH_QUERY_PARAMETERS", query }, { "DisplayNumber", "100001" } });
+            await TestDevice.Until(() => reloads.DisplayedSearchResults.Count > 0);
+
+            var reload = Assert.Single(reloads.DisplayedSearchResults);
+            Assert.Equal("4501013", reload.loadIdentifier);
+            Assert.True(reload.IsReload);
+        });
+        [Fact]
+        public void Recommended_loads_are_the_servers_loads_marked_recommended() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            var recommended = new RecommendedLoadsPageViewModel(new Navigation(), service, new Prism.Services.DeviceService(), null);
+            recommended.OnNavigatedTo(new NavigationParameters { { "LOAD_SEARCH_QUERY_PARAMETERS", new Dictionary<string, object> { { "PICKUP_STATE", "TX" } } } });
+            await TestDevice.Until(() => recommended.DisplayedRecommendedResults.Count > 0);
+
+            Assert.Equal(new[] { "Dallas", "Houston" }, recommended.DisplayedRecommendedResults.Select(l => l.pickupCity).OrderBy(c => c));
+            Assert.All(recommended.DisplayedRecommendedResults, l => Assert.True(l.IsRecommendedType && l.IsRecommended));
+        });
     }
 }

@@ -66,9 +66,8 @@ namespace Briralix.DriverMobile.Tests
         /// My Loads' view model takes the photo, the crop page submits it, and the upload runs as
         /// the move's details run it (SubmitPOD with the photo); answers the result pop-up's text.
         /// </summary>
-        static async Task<string> TakeCropAndSubmitPod()
+        static async Task<string> TakeCropAndSubmitPod(BindableBase myLoads)
         {
-            var myLoads = (BindableBase)(await Open()).BindingContext;
             await myLoads.OpenCameraAsync("Pod", "100002", "T-700002", "L-100002");
             await TestDevice.Until(() => Screen.TopPage is PhotoCroppingPage);
             var crop = Assert.IsType<PhotoCroppingPage>(Screen.TopPage);
@@ -90,11 +89,13 @@ namespace Briralix.DriverMobile.Tests
         public void A_POD_photo_taken_and_cropped_is_kept_by_the_server_and_the_pop_up_says_so() => TestDevice.OnUiLoop(async () =>
         {
             Picture(Photo());
+            var myLoads = (BindableBase)(await Open()).BindingContext;
+            var before = await PodsOnServer();
 
-            var text = await TakeCropAndSubmitPod();
+            var text = await TakeCropAndSubmitPod(myLoads);
 
             Assert.Equal("You have successfully uploaded your POD.", text);
-            Assert.Equal(1, await PodsOnServer());
+            Assert.Equal(before + 1, await PodsOnServer());
             Assert.Contains(BindableBase.CroppedImagesList, page => page.OrderID == "100002" && page.BitmapImageSource.Width == 40);
         });
 
@@ -102,9 +103,10 @@ namespace Briralix.DriverMobile.Tests
         public void A_POD_the_server_refuses_shows_the_failure_text() => TestDevice.OnUiLoop(async () =>
         {
             Picture(new byte[0]);
+            var myLoads = (BindableBase)(await Open()).BindingContext;
             var before = await PodsOnServer();
 
-            var text = await TakeCropAndSubmitPod();
+            var text = await TakeCropAndSubmitPod(myLoads);
 
             Assert.Equal("Your POD could not be uploaded at this time.", text);
             Assert.Equal(before, await PodsOnServer());
@@ -162,6 +164,45 @@ namespace Briralix.DriverMobile.Tests
             var recorded = (await Events()).Last();
             Assert.Equal("TRANSPORT_EVENT", recorded.type);
             Assert.Equal("Delivery: Broken seal", recorded.description);
+        });
+
+        [Fact]
+        public void The_rate_confirmation_of_a_move_opens_its_PDF_page() => TestDevice.OnUiLoop(async () =>
+        {
+            await Open();
+            // jdriver may view the load board, as signing in keeps.
+            var credentials = DependencyService.Get<ICredentialsService>();
+            credentials.SaveCredentials("jdriver", false, credentials.BearerToken, credentials.RefreshToken, "loadboard_view");
+            var move = (await DependencyService.Get<IBrokerageService>().GetAssignedLoadsAndDetails("", "", "2-2-C100", "L-100002")).Single();
+            Assert.True((await ((App)Application.Current).NavigationService.NavigateAsync("MoveDetailsPage", new NavigationParameters { { "loadId", move.loadIdentifier }, { "innertab", Services.Dto.Loads.MyLoadsStatusTab.Active }, { "maintab", Services.Dto.Loads.MyLoadsCategoryTab.MyLoads }, { "MoveDetail", move } })).Success);
+            var details = Assert.IsType<MoveDetailsPageViewModel>(((NavigationPage)Application.Current.MainPage).CurrentPage.BindingContext);
+            await TestDevice.Until(() => details.HasRateConAccess);
+
+            details.OpenRateConfirmationPDFCommand.Execute(null);
+            await TestDevice.Until(() => Screen.TopPage is PDFWebViewPage);
+
+            Assert.Contains("T-700002_ratecon_100002.pdf", ((PDFWebViewPageViewModel)Screen.TopPage.BindingContext).WebViewSource);
+        });
+
+        [Fact]
+        public void A_driver_of_the_carrier_dispatched_onto_the_load_is_kept_on_the_server() => TestDevice.OnUiLoop(async () =>
+        {
+            var dispatch = new Models.DispatchDetailModel { OrderId = "100001", PickUpTime = "12/16/26" };
+            var page = await Open("AddDispatchPage", new NavigationParameters { { "Dispatch Buy Now", dispatch }, { "TripID", "T-700001" }, { "loadId", "L-100001" } });
+            var drivers = Assert.IsType<AddDispatchPageViewModel>(page.BindingContext);
+            await TestDevice.Until(() => drivers.Drivers.Count > 0);
+
+            drivers.ListViewCommand.Execute(drivers.Drivers.Single(d => d.Title == "Lin Wu"));
+            await drivers.OnDispatch();
+            var assign = Assert.IsType<AssignMoveToDriverPageViewModel>(((NavigationPage)Application.Current.MainPage).CurrentPage.BindingContext);
+            Assert.Equal("Lin Wu", assign.SelectedDrivername);
+            await assign.AssignMove();
+            await TestDevice.Until(() => Screen.TopPage is AssignedLoadsPage);
+
+            Assert.IsType<AssignedLoadsPage>(Screen.TopPage);
+            Assert.Equal("Lin Wu", dispatch.Name);
+            var load = (await DependencyService.Get<IBrokerageService>().GetAssignedLoadsAndDetails("", "", "2-2-C100", "L-100001")).Single();
+            Assert.Equal("Lin Wu", load.driverName);
         });
     }
 }

@@ -6,6 +6,7 @@ using Briralix.DriverMobile.Common.Helpers;
 using Briralix.DriverMobile.PresentationModels;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.ViewModels;
+using Prism.Services;
 using Xunit;
 
 namespace Briralix.DriverMobile.Tests
@@ -21,6 +22,31 @@ namespace Briralix.DriverMobile.Tests
             public string GetBearerToken() => Value;
             public Task RenewBearerToken() => Task.CompletedTask;
         }
+
+        /// <summary>Keeps what the sign-up page asks and opens; the driver cancels the call.</summary>
+        class Device : IPageDialogService, IDeviceService
+        {
+            public string Asked;
+            public System.Uri Opened;
+            public Task DisplayAlertAsync(string title, string message, string cancelButton) => Task.CompletedTask;
+            public Task<bool> DisplayAlertAsync(string title, string message, string acceptButton, string cancelButton) { Asked = message; return Task.FromResult(false); }
+            public Task<string> DisplayActionSheetAsync(string title, string cancelButton, string destroyButton, params string[] otherButtons) => Task.FromResult(cancelButton);
+            public void OpenUri(System.Uri uri) => Opened = uri;
+        }
+
+        [Fact]
+        public void Fuel_card_sign_up_asks_before_calling_and_mails_the_fuel_card_desk() => TestDevice.OnUiLoop(async () =>
+        {
+            var device = new Device();
+            var signUp = new FuelCardSignUpPageViewModel(null, device, device);
+
+            signUp.DialPhoneCommand.Execute(null);
+            await TestDevice.Until(() => device.Asked != null);
+            Assert.Equal("Call 555-555-0187", device.Asked);
+
+            signUp.SendEmailCommand.Execute(null);
+            Assert.Equal("mailto:fuelcards@connect.example", device.Opened.ToString());
+        });
 
         [Fact]
         public async Task Fuel_stations_near_Louisville_come_nearest_first_and_the_TA_filter_keeps_the_TA_one()

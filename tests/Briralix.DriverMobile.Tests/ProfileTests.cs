@@ -113,5 +113,34 @@ namespace Briralix.DriverMobile.Tests
             Assert.DoesNotContain(fleet.DisplayedSearchResults, d => d.Name == "Ann Reyes");
             credentials.Logout();
         });
+
+        [Fact]
+        public void A_fleet_driver_opened_from_his_edit_icon_is_changed_on_the_server() => TestDevice.OnUiLoop(async () =>
+        {
+            var (service, credentials) = await SignIn();
+            var opened = new Navigation();
+            var fleet = new ManageMyFleetPageViewModel(opened, service);
+            await fleet.PopulateDriverDetails();
+            var row = Assert.Single(fleet.DisplayedSearchResults, d => d.Name == "Lin Wu");
+            row.EditDriverCommand.Execute(null);
+            Assert.Equal(new[] { "AddNewDriversPage" }, opened.Names);
+
+            var navigation = new Navigation();
+            var edit = new AddNewDriversPageViewModel(navigation, service, null);
+            edit.OnNavigatedTo(new NavigationParameters { { "Driver", row.Driver } });
+            Assert.Equal("6145550122", edit.Phone);
+            edit.Phone = "";
+            Assert.False(await edit.Create());
+            edit.Phone = "6145550177";
+            edit.Email = "lin.wu@ridgeline.com";
+            Assert.True(await edit.Create());
+            Assert.Equal(new[] { "back" }, navigation.Names);
+
+            await fleet.PopulateDriverDetails();
+            var changed = Assert.Single(fleet.DisplayedSearchResults, d => d.Name == "Lin Wu");
+            Assert.Equal(("6145550177", "lin.wu@ridgeline.com"), (changed.PhoneNumber, changed.Email));
+            Assert.True(changed.IsDriveBRIRALIX == row.IsDriveBRIRALIX);
+            credentials.Logout();
+        });
     }
 }

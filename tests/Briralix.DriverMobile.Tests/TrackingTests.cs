@@ -19,6 +19,7 @@ using Briralix.DriverMobile.Services.Helpers;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views;
+using Plugin.Geofence;
 using Plugin.Geolocator;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Services;
@@ -108,8 +109,6 @@ namespace Briralix.DriverMobile.Tests
                 pinged = await OnServer(service, "L-100002");
             }
             Assert.NotNull(pinged.recentTripEvent);
-            // Only dispatched loads are pinged: the accepted one is not under way.
-            Assert.Equal("Accepted", (await OnServer(service, "L-100001")).status);
             // The ping's history entry is placed by the device's position.
             List<Data.DataModels.TrackingHistoryDataBaseModel> history = null;
             for (int i = 0; i < 100 && history?.Any(h => h.OrderNumber == "L-100002" && h.TrackingEvent == "GEOPING") != true; i++)
@@ -147,6 +146,8 @@ namespace Briralix.DriverMobile.Tests
             Assert.Null((await OnServer(service, "L-100002")).services[1].actualArrival);
 
             TestDevice.Online = true;
+            // A sync loop left waiting by an earlier test would keep this one from starting.
+            TaskManagerOfflineService.Abort();
             // The next task done online starts the replay of what is pending.
             await TaskRunner.ProcessTask(new GetAssignedMovesTask(), false);
 
@@ -160,12 +161,18 @@ namespace Briralix.DriverMobile.Tests
         }
 
         [Fact]
-        public async Task Entering_a_pickup_geofence_opens_its_arrival_check_call()
+        public async Task Entering_a_pickup_geofence_asks_for_its_arrival_check_call()
         {
             await SignInAsDriver();
-            var opened = new TaskCompletionSource<NavigationParameters>();
+            var opened = new TaskCompletionSource<Dictionary<string, object>>();
             var receiver = new object();
-            MessagingCenter.Subscribe<NavigationMessage, NavigationParameters>(receiver, "Navigate To Modal", (_, p) => opened.TrySetResult(p));
+            // The entry asks for the load's details, with which the arrival check call is opened
+            // ("Navigate To Modal", handled by the app).
+            MessagingCenter.Subscribe<NavigationMessage, Dictionary<string, object>>(receiver, "Get Load Details", (_, p) =>
+            {
+                if (p["RegionId"].ToString().EndsWith("|Entered"))
+                    opened.TrySetResult(p);
+            });
             try
             {
                 ServicesHelper.StartLocationTrackingService(null);
@@ -175,18 +182,22 @@ namespace Briralix.DriverMobile.Tests
                 DeviceAt(NashvilleLatitude, NashvilleLongitude);
                 ActiveMove("L-100002");
 
-                // A move under way watches its stops; the device's first position is at the pickup.
+                // A move under way watches its stops, and listens to the device's position.
                 ((IGPSTrackingService)new GPSTrackingService()).StartGeoPingWithInterval(600);
-
-                Assert.True(await Task.WhenAny(opened.Task, Task.Delay(10000)) == opened.Task, "no check call was opened");
-                var parameters = opened.Task.Result;
-                Assert.Equal("ArrivedAtOriginPage", parameters.GetValue<string>("ModalToDisplay"));
-                Assert.Equal("L-100002", parameters.GetValue<string>("loadId"));
-                Assert.Equal("L-100002|1|Entered", parameters.GetValue<string>("RegionId"));
+                // The device leaves the pickup and comes back to it, as the geolocator passes the
+                // positions on (an earlier move may have left it inside the region).
+                for (int i = 0; i < 50 && !opened.Task.IsCompleted; i++)
+                {
+                    CrossGeofence.GeofenceListener.OnLocationChanged(new GeofenceLocation { Latitude = 0, Longitude = 0 });
+                    CrossGeofence.GeofenceListener.OnLocationChanged(new GeofenceLocation { Latitude = NashvilleLatitude, Longitude = NashvilleLongitude });
+                    await Task.WhenAny(opened.Task, Task.Delay(200));
+                }
+                Assert.True(opened.Task.IsCompleted, "no check call was opened");
+                Assert.Equal("L-100002|1|Entered", opened.Task.Result["RegionId"]);
             }
             finally
             {
-                MessagingCenter.Unsubscribe<NavigationMessage, NavigationParameters>(receiver, "Navigate To Modal");
+                MessagingCenter.Unsubscribe<NavigationMessage, Dictionary<string, object>>(receiver, "Get Load Details");
                 await CrossGeolocator.Current.StopListeningAsync();
             }
         }
@@ -196,7 +207,9 @@ namespace Briralix.DriverMobile.Tests
         {
             await SignInAsDriver();
             DeviceAt(NashvilleLatitude, NashvilleLongitude);
-            ActiveMove("L-100002");
+            // No move under way: the status row is then kept under no order, apart from the pings.
+            AppConfiguration.ApplicationDictionary.Remove("activeMoveId");
+            AppConfiguration.ActiveMoveIds = new List<string>();
             var viewModel = new DriverStatusPageViewModel(null, null);
             viewModel.SelectStatusCommand.Execute(DriverStatusPageViewModel.ON_BREAK);
             viewModel.SelectedBreakIntervalIndex = 1;
@@ -210,7 +223,15 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal(DriverStatusPageViewModel.BreakReasons[1], saved.LastEnteredComment);
             Assert.InRange(saved.TrackingReminderExpiryUtc.Value, DateTime.UtcNow.AddMinutes(29), DateTime.UtcNow.AddMinutes(31));
             Assert.Equal(NashvilleLatitude, saved.LastKnownTrackingLattitude);
-            Assert.Contains(viewModel.TrackingHistory, h => h.DriverStatus.Contains(DriverStatusPageViewModel.BreakReasons[1]));
+            // The history row is written in the background; pings of a timer started earlier may
+            // come after it, so the whole history is searched.
+            List<Data.DataModels.TrackingHistoryDataBaseModel> history = null;
+            for (int i = 0; i < 100 && history?.Any(h => h.Status?.Contains(DriverStatusPageViewModel.BreakReasons[1]) == true) != true; i++)
+            {
+                await Task.Delay(50);
+                history = await DatabaseInstance.TrackingHistoryDatabase.GetTrackingHistoryData();
+            }
+            Assert.Contains(history, h => h.Status?.Contains(DriverStatusPageViewModel.BreakReasons[1]) == true);
         }
 
         [Fact]

@@ -56,6 +56,9 @@ namespace Briralix.DriverMobile.Models
 
         public bool IncidentReported { get; set; }
 
+        /// <summary>A delivery stop of a move that takes delivery discrepancies (AddDiscrepanciesPage).</summary>
+        public bool IsDeliveryDiscrepancyVisible { get; set; }
+
         public string IncidentReportedText { get; set; }
 
         public int Index { get; set; }

@@ -26,7 +26,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _deviceService = deviceService;
-            BidBuyConfirmationGoBackCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync(new NavigationParameters { { "BACK_BUTTON", "BACK_BUTTON" } }));
+            BidBuyConfirmationGoBackCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync(new NavigationParameters { { "PageName", "LoadboardBuyNowPage" } }));
             SendEmailCommand = new DelegateCommand(() => _deviceService.OpenUri(new Uri("mailto:support@freight.example")));
         }
 

@@ -402,7 +402,8 @@ namespace Briralix.DriverMobile.ViewModels
         protected FileResult paperworkImage;
 
         /// <summary>
-        /// Takes a photo of a move's paperwork and opens the crop page for it. The upload source
+        /// Takes a photo of a move's paperwork (from the gallery when the media option is
+        /// "Gallery") and opens the crop page for it. The upload source
         /// ("Pod", "Ebol", "isDeliveryDiscrepancy") is the crop page's paperwork category. Without
         /// the camera permission it offers the device settings; a cancelled photo does nothing.
         /// </summary>
@@ -423,7 +424,7 @@ namespace Briralix.DriverMobile.ViewModels
                 return;
             }
 
-            paperworkImage = await MediaPicker.CapturePhotoAsync();
+            paperworkImage = mediaOption == "Gallery" ? await MediaPicker.PickPhotoAsync() : await MediaPicker.CapturePhotoAsync();
             if (paperworkImage == null)
             {
                 return;

@@ -26,7 +26,6 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _brokerageService = brokerageService;
-            GoBackCommand = new Command(async () => await _navigationService.GoBackAsync());
             CarrierScoreCommand = new Command(async () => await _navigationService.NavigateAsync("CarrierScorePage"));
             TransactionsCommand = new Command(async () => await _navigationService.NavigateAsync("CarrierRewardsTransactionsSummaryPage"));
             TermsCommand = new Command(async () => await _navigationService.NavigateAsync("TermsAndConditionsCarrierRewardsPage", new NavigationParameters { { "PageName", "CarrierRewardsPage" } }));
@@ -35,7 +34,6 @@ namespace Briralix.DriverMobile.ViewModels
         /// <summary>Set by the page: redraws the labels it builds from the texts below.</summary>
         public Action ActionToUpdateUI { get; set; }
 
-        public ICommand GoBackCommand { get; }
         public ICommand CarrierScoreCommand { get; }
         public ICommand TransactionsCommand { get; }
         public ICommand TermsCommand { get; }
@@ -99,14 +97,13 @@ namespace Briralix.DriverMobile.ViewModels
             if (loaded)
                 return;
             loaded = true;
-            CheckGPSTracking();
             try
             {
                 await LoadRewards();
             }
             catch (Exception)
             {
-                DependencyService.Get<ILoadingPageService>()?.HideLoadingPage();
+                // The page keeps what it shows when the rewards cannot be had.
             }
         }
 

@@ -61,8 +61,10 @@ namespace Briralix.DriverMobile.ViewModels
         /// <summary>The server's answer to the last bid (null until one is sent).</summary>
         public TenderResponse Response { get; private set; }
 
+        /// <summary>The load board is told which page it is back from (LoadSearchResultsPageViewModel reads PageName).</summary>
+        static NavigationParameters BackToBoard => new NavigationParameters { { "PageName", "LoadBoardPlaceBidPage" } };
+
         public DelegateCommand SubmitBidCommand { get; }
-        public DelegateCommand GoBackCommand { get; }
 
         public LoadBoardPlaceBidPageViewModel(INavigationService navigationService, IBrokerageService brokerageService, IPageDialogService pageDialogService) : base(navigationService)
         {
@@ -71,7 +73,6 @@ namespace Briralix.DriverMobile.ViewModels
             hum = pageDialogService;
             NavigationTitle = Translate("Place_Bid_Text");
             SubmitBidCommand = new DelegateCommand(async () => await SubmitBid());
-            GoBackCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync());
         }
 
         /// <summary>
@@ -95,7 +96,7 @@ namespace Briralix.DriverMobile.ViewModels
             if (!await _brokerageService.GetTripDetails(LoadId))
             {
                 DependencyService.Get<ILoadingPageService>().HideLoadingPage();
-                await _navigationService.GoBackAsync();
+                await _navigationService.GoBackAsync(BackToBoard);
                 await _navigationService.NavigateAsync("LoadBoardPopUpsPage", new NavigationParameters { { "Buynowfailure", true }, { "DisplayNumber", DisplayNumber } });
                 return;
             }
@@ -132,7 +133,7 @@ namespace Briralix.DriverMobile.ViewModels
                     { "IsValidationRequired", IsValidationRequired },
                     { "BRIRALIX_REP_CONTACTNUMBER", BriralixContactPhone }
                 };
-                await _navigationService.GoBackAsync();
+                await _navigationService.GoBackAsync(BackToBoard);
                 await _navigationService.NavigateAsync("PlaceBidSuccessModal", parameters);
             }
             else

@@ -62,7 +62,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _deviceService = deviceService;
-            CloseCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync());
+            CloseCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync(new NavigationParameters { { "PageName", "LoadBoardPopUpsPage" } }));
             CloseIconClickCommand = CloseCommand;
             Button1ClickedCommand = CloseCommand;
             GoToReloads = CloseCommand;

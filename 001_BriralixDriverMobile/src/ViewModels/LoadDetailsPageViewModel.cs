@@ -59,9 +59,12 @@ namespace Briralix.DriverMobile.ViewModels
         /// <summary>Stops between the pickup and the delivery, which MultiStopPage lists.</summary>
         public bool IsMultiStop => Load?.stops != null && Load.stops.Length > 2;
 
-        public List<LoadRequirement> Requirements => (Load?.requirement ?? new List<string>())
-            .Concat((Load?.orderRequirements ?? new List<OrderRequirements>()).Select(r => r.requirementCategoryName))
-            .Concat((Load?.stopRequirements ?? new List<StopRequirements>()).Select(r => r.requirementCategoryName))
+        public List<LoadRequirement> Requirements => RequirementsOf(Load);
+
+        /// <summary>A load's requirements, its order's and its stops' requirement categories.</summary>
+        public static List<LoadRequirement> RequirementsOf(LoadSearchResult load) => (load?.requirement ?? new List<string>())
+            .Concat((load?.orderRequirements ?? new List<OrderRequirements>()).Select(r => r.requirementCategoryName))
+            .Concat((load?.stopRequirements ?? new List<StopRequirements>()).Select(r => r.requirementCategoryName))
             .Where(r => !string.IsNullOrEmpty(r)).Distinct()
             .Select(r => new LoadRequirement { DisplayText = r }).ToList();
 

@@ -79,9 +79,10 @@ namespace Briralix.DriverMobile.ViewModels
         private int currentSelectedSavedSearchFilterID;
         private SavedSearchList currentSelectedSavedSearchModel;
 
-        public LoadSearchResultsPageViewModel(INavigationService navigationService, IBrokerageService brokerageService) : base(navigationService)
+        public LoadSearchResultsPageViewModel(INavigationService navigationService, IBrokerageService brokerageService, IPageDialogService pageDialogService = null) : base(navigationService)
         {
             _navigationService = navigationService;
+            hum = pageDialogService;
             _brokerageService = brokerageService;
             _carrierLoyaltyService = new CarrierLoyaltyService(brokerageService);
             IsGuestMode = AppConfiguration.User == null || AppConfiguration.User.isGuest;
@@ -94,7 +95,11 @@ namespace Briralix.DriverMobile.ViewModels
                 IsRefreshing = false;
                 OnPropertyChanged(nameof(IsRefreshing));
             });
+            // The cards ask for the list to be searched again when a load has been booked meanwhile.
+            MessagingCenter.Subscribe<LoadSearchResultPresentationModel.PageNavigationMessage>(this, "PULL_TO_REFRESH", async _ => await OnRefreshCommand(false));
             ResetRoundTripValues();
+            // A board opened with a query (from the posted trucks) finds one to replace.
+            CreateDefaultQueryParameters();
         }
 
         public CustomMap customMap { get; set; }
@@ -416,7 +421,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             var cards = (items ?? new List<LoadSearchResult>())
                 .Select(load => new LoadSearchResultPresentationModel(DependencyService.Get<IDeviceService>(), pageDialogService, load, _navigationService, "LoadSearchResultsPage",
-                    DependencyService.Get<ICredentialsService>(), _brokerageService, savedSearchName, IsReload, false, IsRoundTrip))
+                    DependencyService.Get<ICredentialsService>(), _brokerageService, savedSearchName, IsReload, false, IsRoundTrip) { IsEnableBidClick = true })
                 .ToList();
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -439,17 +444,14 @@ namespace Briralix.DriverMobile.ViewModels
             OnPropertyChanged(nameof(IsSortDropDownVisible));
         }
 
-        private async void OnToggleLoadsTab(string tab, bool refresh)
+        /// <summary>
+        /// Lists the tab's loads anew with the current query (the posted trucks page opens the
+        /// board on "AllLoads" with the truck's query).
+        /// </summary>
+        private async void OnToggleLoadsTab(string tab, bool isRefresh)
         {
             selectedTab = tab;
-            if (refresh)
-            {
-                await OnRefreshCommand(false);
-            }
-            else
-            {
-                await PopulateSearchResults(availableLoads?.items, SavedSearchName);
-            }
+            await OnRefreshCommand(isRefresh);
         }
 
         /// <summary>

@@ -77,7 +77,8 @@ namespace Briralix.DriverMobile.ViewModels
                 });
             }
             DependencyService.Get<ILoadingPageService>().HideLoadingPage();
-            await _navigationService.GoBackAsync();
+            // The load board is told which page it is back from (LoadSearchResultsPageViewModel reads PageName).
+            await _navigationService.GoBackAsync(new NavigationParameters { { "PageName", "LoadboardBuyNowPage" } });
             if (Response != null && Response.ErrorType == ErrorTypes.None && !Response.IsBusinessException)
             {
                 await _navigationService.NavigateAsync("BidBuyConfirmationPage", new NavigationParameters { { "BidBuyAction", "Buy" }, { "DisplayNumber", DisplayNumber }, { "Eligibility", IsEligible } });

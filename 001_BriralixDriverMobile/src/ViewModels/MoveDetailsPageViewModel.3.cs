@@ -3,6 +3,8 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common.Events;
+using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Common.Contracts;
 using Briralix.DriverMobile.Common.Helpers;
 using Briralix.DriverMobile.Models;
 using Briralix.DriverMobile.PresentationModels;
@@ -22,8 +24,9 @@ namespace Briralix.DriverMobile.ViewModels
     {
         /// <summary>
         /// Permission is requested before checking whether location is turned on. Either failure
-        /// reports a translated message and stops. Only the "StartLoad" type goes on to change the
-        /// load status and open the start modal; any other type just runs the checks.
+        /// reports a translated message and stops. The "StartLoad" type goes on to change the
+        /// load status and open the start modal; the rate-confirmation types fetch the PDF and
+        /// view, download or share it (RateConErrorPopup when it can't be had).
         /// </summary>
         private async Task CheckPermissions(string type)
         {
@@ -46,6 +49,21 @@ namespace Briralix.DriverMobile.ViewModels
                 // already marked started when the modal appears.
                 UpdateLoadStatus(LoadStatusRequest.START_LOAD, string.Empty);
                 DisplayStartMoveModal();
+            }
+            else if (type == RateConfrimationDocumentView || type == RateConfrimationDocumentDownlaod || type == RateConfrimationDocumentShare)
+            {
+                var document = rateConfirmationDocumentDetails?.FirstOrDefault();
+                var pdf = document == null ? null : await _brokerageService.GetRateConfirmationPDF(document.FileId, AppConfiguration.CarrierCode);
+                if (pdf == null || pdf.Length == 0)
+                {
+                    await _navigationService.NavigateAsync("RateConErrorPopup");
+                    return;
+                }
+                var path = await DependencyService.Get<IPDFSaver>().SaveFiles($"{document.TripCode}_{document.DocumentName}", pdf, type == RateConfrimationDocumentDownlaod);
+                if (type == RateConfrimationDocumentShare)
+                    await Share.RequestAsync(new ShareFileRequest { Title = "Share To", File = new ShareFile(path) });
+                else if (type == RateConfrimationDocumentView)
+                    await _navigationService.NavigateAsync("PDFWebViewPage", new NavigationParameters { { "PDFFilePath", path }, { "DisplayNumber", PresentationModel.displayNumber }, { "pdfcontent", document }, { "pdfstring", pdf } });
             }
         }
         /// <summary>

@@ -20,6 +20,7 @@ using Briralix.DriverMobile.Services.Dto.Loads;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.Services.Models;
 using Briralix.DriverMobile.Common;
+using SkiaSharp;
 
 namespace Briralix.DriverMobile.ViewModels
 {
@@ -97,6 +98,12 @@ namespace Briralix.DriverMobile.ViewModels
             RateConDownloadCommand = new Command(OnRateConDownloadCommand);
             OpenRateConfirmationPDFCommand = new Command(OnOpenRateConfirmationPDF);
             ShareRateConCommand = new Command(OnShareRateConCommand);
+            AddDiscrepancyCommand = new Command<LoadTrackingCheckCallModel>(async stop => await _navigationService.NavigateAsync("AddDiscrepanciesPage", new NavigationParameters
+            {
+                { "MoveDetail", LoadDetail },
+                { "StopNumber", stop.StopNumber },
+                { "ConsolidateArrivalServices", LoadDetail.services.FindAll(s => s.consolidatedServiceId > 0 && s.consolidatedServiceId == LoadDetail.services[stop.StopNumber - 1].consolidatedServiceId) }
+            }));
             ArrivalExpandCollapseCommand = new Command(() =>
             {
                 ArrivalDetailsLayoutVisible = !ArrivalDetailsLayoutVisible;
@@ -117,6 +124,7 @@ namespace Briralix.DriverMobile.ViewModels
         public ICommand RateConDownloadCommand { get; }
         public ICommand OpenRateConfirmationPDFCommand { get; }
         public ICommand ShareRateConCommand { get; }
+        public ICommand AddDiscrepancyCommand { get; }
         public ICommand ArrivalExpandCollapseCommand { get; }
         public ICommand DepartureExpandCollapseCommand { get; }
         #endregion
@@ -329,9 +337,37 @@ namespace Briralix.DriverMobile.ViewModels
             await _pageDialogService.DisplayAlertAsync(Translate("error"), Translate("No_Internet_Connection_Text"), "OK");
         }
 
+        /// <summary>
+        /// Uploads the pages PODPreviewPage handed back ("Podimagelist": this order's cropped
+        /// pages) as POD documents, as SubmitPOD does one photo, and shows the result once.
+        /// </summary>
         private async Task SavePodBlobObject()
         {
-            await Task.CompletedTask;
+            var pages = CroppedImagesList.FindAll(page => page.OrderID == PresentationModel.displayNumber && page.BitmapImageSource != null);
+            var result = Connectivity.NetworkAccess != NetworkAccess.Internet ? "Podntwkfailure" : "Podsuccess";
+            for (var i = 0; i < pages.Count && result == "Podsuccess"; i++)
+            {
+                var response = await _brokerageService.UploadDocument(new DocumentUploadRequest
+                {
+                    base64FileContent = Convert.ToBase64String(SKImage.FromBitmap(pages[i].BitmapImageSource).Encode(SKEncodedImageFormat.Jpeg, 100).ToArray()),
+                    documentName = $"{PresentationModel.displayNumber}_{i + 1}.jpg",
+                    carrierId = AppConfiguration.CarrierCode,
+                    orderCode = PresentationModel.displayNumber,
+                    tripCode = PresentationModel.tripId,
+                    documentTypeCode = "POD",
+                    isIberianLoad = PresentationModel.isIberianTrip,
+                    userName = AppConfiguration.User?.name
+                });
+                result = response.IsError ? "Podfailure" : result;
+            }
+            if (result == "Podsuccess")
+                CroppedImagesList.RemoveAll(page => page.OrderID == PresentationModel.displayNumber);
+            await Device.InvokeOnMainThreadAsync(() => _navigationService.NavigateAsync("PODPopups", new NavigationParameters
+            {
+                { "PoUploadResult", result },
+                { "PodImagesCount", pages.Count },
+                { "MoveDetail", LoadDetail }
+            }));
         }
 
         private async Task<int> GetReloadsCount(double latitude, double longitude, string city, string[] equipmentCategories, string deliveryDateTime, bool isFromDetails)

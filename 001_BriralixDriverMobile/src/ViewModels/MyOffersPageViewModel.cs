@@ -204,6 +204,8 @@ namespace Briralix.DriverMobile.ViewModels
                     // name and the services it needs for its own actions.
                     PresentationModels.LoadSearchResultPresentationModel loadSearchResultPresentationModel = new PresentationModels.LoadSearchResultPresentationModel(DependencyService.Get<IDeviceService>(), pageDialogService, loadSearchResult, _navigationService, "MyOffers", DependencyService.Get<ICredentialsService>(), _brokerageService);
 
+                    // The card's bid button waits for its owner to enable it (LoadBoardBidding).
+                    loadSearchResultPresentationModel.IsEnableBidClick = true;
                     SearchResults.Add(loadSearchResultPresentationModel);
                 }
 

@@ -37,7 +37,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _deviceService = deviceService;
-            CloseCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync());
+            CloseCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync(new NavigationParameters { { "PageName", "LoadBoardPlaceBidPage" } }));
             CallBriralixRep = new DelegateCommand(() =>
             {
                 if (!string.IsNullOrEmpty(repPhoneNumber))

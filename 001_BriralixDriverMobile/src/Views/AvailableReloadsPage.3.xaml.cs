@@ -7,7 +7,6 @@ using Briralix.DriverMobile.Views.CustomPages;
 
 namespace Briralix.DriverMobile.Views
 {
-    [XamlFilePath("Views/AvailableReloadsPage.xaml")]
     public partial class AvailableReloadsPage : CustomContentPage
     {
         /// <summary>

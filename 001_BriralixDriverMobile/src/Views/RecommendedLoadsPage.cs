@@ -5,7 +5,6 @@ using Briralix.DriverMobile.Views.CustomPages;
 
 namespace Briralix.DriverMobile.Views
 {
-    [XamlFilePath("Views/RecommendedLoadsPage.xaml")]
     public partial class RecommendedLoadsPage : CustomContentPage
     {
         private void ScrollToTop()
