@@ -45,6 +45,7 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<SearchPlacesFilterPage, SearchPlacesFilterPageViewModel>();
             containerRegistry.RegisterForNavigation<PlacesDetailPage, PlacesDetailPageViewModel>();
             containerRegistry.RegisterForNavigation<FuelStationsPage, FuelStationsPageViewModel>();
+            containerRegistry.RegisterForNavigation<MapViewPage, MapViewPageViewModel>();
             containerRegistry.RegisterForNavigation<FuelStationsFilterPage, FuelStationsFilterPageViewModel>();
             containerRegistry.RegisterForNavigation<FuelStationsDetailPage, FuelStationsDetailPageViewModel>();
             containerRegistry.RegisterForNavigation<FuelCardProgram, FuelCardProgramViewModel>();
@@ -193,6 +194,8 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<LoadAvailabilityRequestDetailsPage, LoadAvailabilityRequestDetailsPageViewModel>();
             containerRegistry.RegisterForNavigation<LoadAvailabilityConfirmationPage, LoadAvailabilityConfirmationPageViewModel>();
             // end trucks
+            // round trip (issue #12)
+            containerRegistry.RegisterForNavigation<RoundTripSummaryPage, RoundTripSummaryPageViewModel>();
         }
 
         private static object CreateLoadsCard() => new LoadsCard();

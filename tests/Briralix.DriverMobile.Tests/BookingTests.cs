@@ -140,5 +140,35 @@ namespace Briralix.DriverMobile.Tests
             Assert.StartsWith("Unfortunately this load is already booked", Assert.IsType<Xamarin.Forms.Internals.AlertArguments>(Dialogs.Current).Message);
             Assert.True(Dialogs.Answer("OK"));
         });
+
+        [Fact]
+        public void The_round_trip_summary_shows_the_outbound_and_the_inbound_load() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var app = (App)Application.Current;
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(DependencyService.Get<IBrokerageService>(), DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LoadSearchResultsPage")).Success);
+            var board = Assert.IsType<LoadSearchResultsPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
+            await board.PerformDefaultSearch();
+            await TestDevice.Until(() => board.DisplayedSearchResults.Any(c => c.DisplayNumber == "4501006"));
+            var loads = new List<Briralix.DriverMobile.PresentationModels.LoadSearchResultPresentationModel>
+            {
+                board.DisplayedSearchResults.First(c => c.DisplayNumber == "4501001"),
+                board.DisplayedSearchResults.First(c => c.DisplayNumber == "4501006"),
+            };
+            // A round-trip search prices the pair on its inbound load.
+            loads[1].TotalRoundTripPrice = 3614m;
+
+            Assert.True((await app.NavigationService.NavigateAsync("RoundTripSummaryPage", new NavigationParameters { { "RoundTripSummaryPage", loads } })).Success);
+
+            var page = Assert.IsType<RoundTripSummaryPage>(((NavigationPage)app.MainPage).CurrentPage);
+            var summary = page.FindByName<Briralix.DriverMobile.CustomElements.RoundTripSummaryFrame>("loadSummaryFrame");
+            await TestDevice.Until(() => summary.SecondLoad.DisplayNumber.Text == "4501006");
+            Assert.Equal("4501001", summary.FirstLoad.DisplayNumber.Text);
+            Assert.Equal(loads[0].PickupLocationText, summary.FirstLoad.OriginAddress.Text);
+            Assert.Equal(3614m, Assert.IsType<RoundTripSummaryPageViewModel>(page.BindingContext).LoadMaxPayAmount);
+        });
     }
 }

@@ -65,6 +65,27 @@ namespace Briralix.DriverMobile.Tests
         }
 
         [Fact]
+        public async Task Fuel_map_near_Louisville_selects_the_nearest_station_with_its_route_and_the_carriers_savings()
+        {
+            TestDevice.Start();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "device.json"), "{ \"latitude\": 38.25, \"longitude\": -85.76, \"online\": true }");
+            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
+            var provider = new Token { Value = token.AccessToken };
+            var map = new MapViewPageViewModel(null, new BrokerageService(new BriralixHttpClient(provider), provider));
+            AppConfiguration.CarrierCode = "2-2-C100";
+
+            await map.LoadFuelSavingAsync();
+            await map.LoadFuelStationsInMapAcitity();
+            var route = await map.LoadRoutes();
+
+            Assert.Equal(0.24m, map.FuelSaving.GlobalFuelAverage);
+            Assert.False(map.IsFuelCardSectionVisible);
+            Assert.Equal("Love's Travel Stop #455", map.SelectedStation.Name);
+            Assert.Equal(38.25, route.First().Latitude, 3);
+            Assert.Equal(map.SelectedStation.Latitude, route.Last().Latitude, 3);
+        }
+
+        [Fact]
         public async Task Rest_areas_near_Columbus_come_nearest_first_and_the_parking_filter_keeps_those_with_parking()
         {
             TestDevice.Start();

@@ -92,7 +92,7 @@ namespace Briralix.DriverMobile.ViewModels
             foreach (var driver in drivers?.items ?? Enumerable.Empty<DriverResult>())
             {
                 var item = new DriverItem { Driver = driver };
-                item.Selected = Dispatch?.SelectedDriverid == driver.driverId.ToString() || (Dispatch?.SelectedDriverid == null && !string.IsNullOrEmpty(Dispatch?.Name) && Dispatch.Name == item.Title);
+                item.Selected = (Dispatch != null && Dispatch.SelectedDriverid == driver.driverId) || (Dispatch?.SelectedDriverid == 0 && !string.IsNullOrEmpty(Dispatch?.Name) && Dispatch.Name == item.Title);
                 Drivers.Add(item);
             }
             OnPropertyChanged(nameof(IsDriverSelected));

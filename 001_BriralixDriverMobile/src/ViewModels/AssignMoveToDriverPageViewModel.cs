@@ -77,7 +77,7 @@ namespace Briralix.DriverMobile.ViewModels
             dispatch = dispatch ?? new DispatchDetailModel();
             dispatch.IsEditDispatch = true;
             dispatch.Name = SelectedDrivername;
-            dispatch.SelectedDriverid = driver.driverId.ToString();
+            dispatch.SelectedDriverid = driver.driverId;
             dispatch.IsAssignedToDriver = driver.userName != AppConfiguration.DriverUsername;
             await _navigationService.GoBackAsync(new NavigationParameters
             {

@@ -255,7 +255,7 @@ namespace Briralix.DriverMobile.ViewModels
         public bool IsDispatchDetailsNotAdded { get; set; } = true;
         public string DispatchDetailsText { get; set; }
         public string DispatchValidationIcon { get; set; }
-        public string SelectedDriverId { get; set; }
+        public int SelectedDriverId { get; set; }
         public bool IsTrackingStatusLayoutVisible { get; set; }
         public string DriverAndTrackingLayoutHeight { get; set; }
         public string TrackingStatus { get; set; }

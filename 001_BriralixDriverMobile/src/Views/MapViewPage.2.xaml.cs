@@ -68,7 +68,7 @@ namespace Briralix.DriverMobile.Views
         {
             var moveDetailsTabStyle = new Style(typeof(StackLayout));
             moveDetailsTabStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(5, 20, 5, 20) });
-            moveDetailsTabStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+            moveDetailsTabStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0) });
 
             Resources = new ResourceDictionary
             {

@@ -14,10 +14,6 @@ namespace Briralix.DriverMobile.Views
     public partial class MapViewPage : CustomContentPage
     {
         private static readonly double Delta = Device.RuntimePlatform == "iOS"? 0.00018: 1.00036;
-        public MapViewPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// These tap handlers also require BindingContext to be a MapViewPageViewModel.

@@ -19,6 +19,8 @@ namespace Briralix.DriverMobile.Views
             // The named elements used below are only created here, so every binding must come
             // after this call.
             InitializeComponent();
+            // Prism's own view model (autowiring is off in the XAML) would be another instance.
+            BindingContext = viewmodel;
            
             gpsBanner.SetBinding(
                             Briralix.DriverMobile.CustomElements.State.Grid.StateProperty,
