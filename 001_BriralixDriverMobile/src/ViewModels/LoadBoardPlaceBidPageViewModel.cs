@@ -17,25 +17,13 @@ namespace Briralix.DriverMobile.ViewModels
     /// carrier types an amount and comments, the bid goes to the server (SubmitBid) and the success
     /// pop-up shows; a load booked meanwhile gets the load board's failure pop-up.
     /// </summary>
-    public class LoadBoardPlaceBidPageViewModel : BindableBase, INavigatedAware
+    public class LoadBoardPlaceBidPageViewModel : LoadCardActionViewModel
     {
-        readonly INavigationService _navigationService;
-        readonly IBrokerageService _brokerageService;
-
-        public string LoadId { get; set; }
-        public string DisplayNumber { get; set; }
-        public string Pickup { get; set; }
-        public string Delivery { get; set; }
-        public string PickupTime { get; set; }
-        public string Equipment { get; set; }
         public decimal Dmp { get; set; }
         public string DmpText => "$" + Dmp.ToString("0.00", CultureInfo.InvariantCulture);
-        public string BriralixContactEmail { get; set; }
         public string BriralixContactName { get; set; }
         public string BriralixContactPhone { get; set; }
-        public bool IsEligible { get; set; } = true;
         public bool IsValidationRequired { get; set; }
-        public string WtpEntityId { get; set; }
 
         string bidAmount;
         public string BidAmount
@@ -66,12 +54,9 @@ namespace Briralix.DriverMobile.ViewModels
 
         public DelegateCommand SubmitBidCommand { get; }
 
-        public LoadBoardPlaceBidPageViewModel(INavigationService navigationService, IBrokerageService brokerageService, IPageDialogService pageDialogService) : base(navigationService)
+        public LoadBoardPlaceBidPageViewModel(INavigationService navigationService, IBrokerageService brokerageService, IPageDialogService pageDialogService)
+            : base(navigationService, brokerageService, pageDialogService, "Place_Bid_Text")
         {
-            _navigationService = navigationService;
-            _brokerageService = brokerageService;
-            hum = pageDialogService;
-            NavigationTitle = Translate("Place_Bid_Text");
             SubmitBidCommand = new DelegateCommand(async () => await SubmitBid());
         }
 
@@ -142,33 +127,12 @@ namespace Briralix.DriverMobile.ViewModels
             }
         }
 
-        public void OnNavigatedFrom(NavigationParameters parameters)
+        protected override void ReadPageParameters(NavigationParameters parameters)
         {
-        }
-
-        /// <summary>
-        /// The load card's parameters (LoadSearchResultPresentationModel.GenerateNavigationParametersForBidAndBuy).
-        /// </summary>
-        public void OnNavigatedTo(NavigationParameters parameters)
-        {
-            if (!parameters.ContainsKey("loadId"))
-            {
-                return;
-            }
-            LoadId = parameters.GetValue<string>("loadId");
-            DisplayNumber = parameters.GetValue<string>("DisplayNumber");
-            Pickup = parameters.GetValue<string>("pickup");
-            Delivery = parameters.GetValue<string>("delivery");
-            PickupTime = parameters.GetValue<string>("pickuptime");
-            Equipment = parameters.GetValue<string>("equipments");
             Dmp = parameters.GetValue<decimal?>("dmp") ?? 0;
-            BriralixContactEmail = parameters.GetValue<string>("briralixContactEmail");
             BriralixContactName = parameters.GetValue<string>("briralixContactName");
             BriralixContactPhone = parameters.GetValue<string>("BRIRALIX_REP_CONTACTNUMBER");
-            IsEligible = !parameters.ContainsKey("Eligibility") || parameters.GetValue<bool>("Eligibility");
             IsValidationRequired = parameters.ContainsKey("IsValidationRequired") && parameters.GetValue<bool>("IsValidationRequired");
-            WtpEntityId = parameters.GetValue<string>("WtpEntityId");
-            RaisePropertyChanged(null);
         }
     }
 }

@@ -17,35 +17,20 @@ namespace Briralix.DriverMobile.ViewModels
     /// the carrier confirms, the booking goes to the server (SubmitBuyLoad) and the confirmation
     /// pop-up shows; a load booked meanwhile gets the load board's failure pop-up.
     /// </summary>
-    public class LoadboardBuyNowPageViewModel : BindableBase, INavigatedAware
+    public class LoadboardBuyNowPageViewModel : LoadCardActionViewModel
     {
-        readonly INavigationService _navigationService;
-        readonly IBrokerageService _brokerageService;
-
-        public string LoadId { get; set; }
-        public string DisplayNumber { get; set; }
-        public string Pickup { get; set; }
-        public string Delivery { get; set; }
-        public string PickupTime { get; set; }
         public string DeliveryTime { get; set; }
-        public string Equipment { get; set; }
         public decimal Price { get; set; }
         public string PriceText => "$" + Price.ToString("0.00", CultureInfo.InvariantCulture);
-        public string BriralixContactEmail { get; set; }
-        public bool IsEligible { get; set; } = true;
-        public string WtpEntityId { get; set; }
 
         /// <summary>The server's answer to the last booking (null until one is sent or when refused).</summary>
         public TenderResponse Response { get; private set; }
 
         public DelegateCommand BuyNowCommand { get; }
 
-        public LoadboardBuyNowPageViewModel(INavigationService navigationService, IBrokerageService brokerageService, IPageDialogService pageDialogService) : base(navigationService)
+        public LoadboardBuyNowPageViewModel(INavigationService navigationService, IBrokerageService brokerageService, IPageDialogService pageDialogService)
+            : base(navigationService, brokerageService, pageDialogService, "Buy_Now_Text")
         {
-            _navigationService = navigationService;
-            _brokerageService = brokerageService;
-            hum = pageDialogService;
-            NavigationTitle = Translate("Buy_Now_Text");
             BuyNowCommand = new DelegateCommand(async () => await BuyNow());
         }
 
@@ -89,31 +74,10 @@ namespace Briralix.DriverMobile.ViewModels
             }
         }
 
-        public void OnNavigatedFrom(NavigationParameters parameters)
+        protected override void ReadPageParameters(NavigationParameters parameters)
         {
-        }
-
-        /// <summary>
-        /// The load card's parameters (LoadSearchResultPresentationModel.GenerateNavigationParametersForBidAndBuy).
-        /// </summary>
-        public void OnNavigatedTo(NavigationParameters parameters)
-        {
-            if (!parameters.ContainsKey("loadId"))
-            {
-                return;
-            }
-            LoadId = parameters.GetValue<string>("loadId");
-            DisplayNumber = parameters.GetValue<string>("DisplayNumber");
-            Pickup = parameters.GetValue<string>("pickup");
-            Delivery = parameters.GetValue<string>("delivery");
-            PickupTime = parameters.GetValue<string>("pickuptime");
             DeliveryTime = parameters.GetValue<string>("deliverytime");
-            Equipment = parameters.GetValue<string>("equipments");
             Price = parameters.GetValue<decimal?>("tefPrice") ?? 0;
-            BriralixContactEmail = parameters.GetValue<string>("briralixContactEmail");
-            IsEligible = !parameters.ContainsKey("Eligibility") || parameters.GetValue<bool>("Eligibility");
-            WtpEntityId = parameters.GetValue<string>("WtpEntityId");
-            RaisePropertyChanged(null);
         }
     }
 }
