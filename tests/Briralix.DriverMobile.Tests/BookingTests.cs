@@ -26,13 +26,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class BookingTests : IClassFixture<BrokerageServerFixture>
     {
-        class Token : IBearerTokenProvider
-        {
-            public string Value;
-            public string GetBearerToken() => Value;
-            public Task RenewBearerToken() => Task.CompletedTask;
-        }
-
         public BookingTests()
         {
             TestDevice.Start();
@@ -44,7 +37,7 @@ namespace Briralix.DriverMobile.Tests
         static async Task<IBrokerageService> SignIn(string username, string password)
         {
             var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync(username, password, "openid");
-            var provider = new Token { Value = token.AccessToken };
+            var provider = new TestToken { Value = token.AccessToken };
             return new BrokerageService(new BriralixHttpClient(provider), provider);
         }
 

@@ -38,17 +38,10 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class BrokerageServiceTests : IClassFixture<BrokerageServerFixture>
     {
-        class Token : IBearerTokenProvider
-        {
-            public string Value;
-            public string GetBearerToken() => Value;
-            public Task RenewBearerToken() => Task.CompletedTask;
-        }
-
         static async Task<BrokerageService> SignIn(string username, string password)
         {
             var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync(username, password, "openid");
-            var provider = new Token { Value = token.AccessToken };
+            var provider = new TestToken { Value = token.AccessToken };
             return new BrokerageService(new BriralixHttpClient(provider), provider);
         }
 

@@ -22,24 +22,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class LoadBoardTests : IClassFixture<BrokerageServerFixture>
     {
-        /// <summary>Keeps the pages navigated to, with their parameters.</summary>
-        class Navigation : INavigationService
-        {
-            public readonly List<(string Name, INavigationParameters Parameters)> Pages = new List<(string, INavigationParameters)>();
-            Task<INavigationResult> Done(string name, INavigationParameters parameters = null)
-            {
-                Pages.Add((name, parameters));
-                return Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
-            }
-            public Task<INavigationResult> GoBackAsync() => Done("back");
-            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done("back", parameters);
-            public Task<INavigationResult> NavigateAsync(Uri uri) => Done(uri.ToString());
-            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done(uri.ToString(), parameters);
-            public Task<INavigationResult> NavigateAsync(string name) => Done(name);
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done(name, parameters);
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done(name, parameters);
-        }
-
         static async Task<BrokerageService> SignIn()
         {
             TestDevice.Start();
@@ -55,7 +37,7 @@ namespace Briralix.DriverMobile.Tests
         {
             var service = await SignIn();
             var load = (await service.GetAvailableLoads(new Dictionary<string, object>(), "2-2-C100")).items.Single(l => l.loadIdentifier == "4501002");
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var details = new LoadDetailsPageViewModel(navigation);
             details.OnNavigatedTo(new NavigationParameters { { "LOAD_SEARCH_RESULTS", load } });
 
@@ -74,7 +56,7 @@ namespace Briralix.DriverMobile.Tests
         public void The_place_picker_suggests_the_servers_cities_and_hands_back_the_chosen_one() => TestDevice.OnUiLoop(async () =>
         {
             var service = await SignIn();
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var picker = new AutoSuggestLocationPageViewModel(navigation, service);
             picker.OnNavigatedTo(new NavigationParameters { { "LocationType", "Origin" } });
             picker.SearchText = "Nash";
@@ -101,12 +83,12 @@ namespace Briralix.DriverMobile.Tests
                 JsonFilter = new SavedSearchLoadFilter { EquipmentCategory = new[] { "R" } },
                 JsonUIFilter = new LoadSavedSearchFilter { OriginRadius = 100, LaneFilter = new Services.Models.LaneFilter { Origin = "Chicago, IL", OriginLatitude = 41.8781, OriginLongitude = -87.6298 } }
             });
-            var saved = new SavedSearchPageViewModel(new Navigation(), service);
+            var saved = new SavedSearchPageViewModel(new RecordingNavigation(), service);
             await saved.GetSaveSearchList();
             var search = saved.SaveSearchList.Single(s => s.FilterId == created.FilterId);
             Assert.Equal("Chicago", search.LoadSearchQueryParameters["PICKUP_CITY"]);
 
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var edit = new EditSavedSearchPageViewModel(navigation, service, null);
             var parameters = new NavigationParameters { { "Savesearchmodel", search }, { "savesearchname", search.SaveSearchName }, { "savesearchfilterID", search.FilterId } };
             edit.OnNavigatingTo(parameters);
@@ -139,7 +121,7 @@ namespace Briralix.DriverMobile.Tests
             // L-100001 delivers a van load in Chicago on 12/17/26, as My Loads' reload button asks.
             var query = QueryParametersHepler.PopulateReloadsQueryParameters(
                 new QueryParametersHepler.ReloadPresentationModel("2026-12-17T07:00:00", "2026-12-17T09:00:00", "41.8781", "-87.6298", "Chicago", "IL"), "Van");
-            var reloads = new AvailableReloadsPageViewModel(new Navigation(), service, new Prism.Services.DeviceService(), null);
+            var reloads = new AvailableReloadsPageViewModel(new RecordingNavigation(), service, new Prism.Services.DeviceService(), null);
             reloads.OnNavigatedTo(new NavigationParameters { { "LOAD_SEARCH_QUERY_PARAMETERS", query }, { "DisplayNumber", "100001" } });
             await TestDevice.Until(() => reloads.DisplayedSearchResults.Count > 0);
 
@@ -151,7 +133,7 @@ namespace Briralix.DriverMobile.Tests
         public void Recommended_loads_are_the_servers_loads_marked_recommended() => TestDevice.OnUiLoop(async () =>
         {
             var service = await SignIn();
-            var recommended = new RecommendedLoadsPageViewModel(new Navigation(), service, new Prism.Services.DeviceService(), null);
+            var recommended = new RecommendedLoadsPageViewModel(new RecordingNavigation(), service, new Prism.Services.DeviceService(), null);
             recommended.OnNavigatedTo(new NavigationParameters { { "LOAD_SEARCH_QUERY_PARAMETERS", new Dictionary<string, object> { { "PICKUP_STATE", "TX" } } } });
             await TestDevice.Until(() => recommended.DisplayedRecommendedResults.Count > 0);
 

@@ -21,13 +21,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class MoveDetailsTests : IClassFixture<BrokerageServerFixture>
     {
-        class Token : IBearerTokenProvider
-        {
-            public string Value;
-            public string GetBearerToken() => Value;
-            public Task RenewBearerToken() => Task.CompletedTask;
-        }
-
         class NoAutoStartMove : ITaskManagerAutoStartMove
         {
             public void Start() { }
@@ -49,7 +42,7 @@ namespace Briralix.DriverMobile.Tests
         public void A_moves_details_and_check_calls_load_from_the_server() => TestDevice.OnUiLoop(async () =>
         {
             var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
-            var provider = new Token { Value = token.AccessToken };
+            var provider = new TestToken { Value = token.AccessToken };
             var service = new BrokerageService(new BriralixHttpClient(provider), provider);
             DependencyService.RegisterSingleton<IBrokerageService>(service);
             // As My Loads does: the driver's moves from the server through TaskRunner, then a card

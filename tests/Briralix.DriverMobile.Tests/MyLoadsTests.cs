@@ -24,13 +24,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class MyLoadsTests : IClassFixture<BrokerageServerFixture>
     {
-        class Token : IBearerTokenProvider
-        {
-            public string Value;
-            public string GetBearerToken() => Value;
-            public Task RenewBearerToken() => Task.CompletedTask;
-        }
-
         /// <summary>TaskRunner starts this after each online task; nothing to start here.</summary>
         class NoAutoStartMove : ITaskManagerAutoStartMove
         {
@@ -52,7 +45,7 @@ namespace Briralix.DriverMobile.Tests
         static async Task<IBrokerageService> SignInAsDriver()
         {
             var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
-            var provider = new Token { Value = token.AccessToken };
+            var provider = new TestToken { Value = token.AccessToken };
             var service = new BrokerageService(new BriralixHttpClient(provider), provider);
             DependencyService.RegisterSingleton<IBrokerageService>(service);
             return service;

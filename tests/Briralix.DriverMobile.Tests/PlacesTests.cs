@@ -16,13 +16,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class PlacesTests : IClassFixture<BrokerageServerFixture>
     {
-        class Token : IBearerTokenProvider
-        {
-            public string Value;
-            public string GetBearerToken() => Value;
-            public Task RenewBearerToken() => Task.CompletedTask;
-        }
-
         /// <summary>Keeps what the sign-up page asks and opens; the driver cancels the call.</summary>
         class Device : IPageDialogService, IDeviceService
         {
@@ -52,7 +45,7 @@ namespace Briralix.DriverMobile.Tests
         public async Task Fuel_stations_near_Louisville_come_nearest_first_and_the_TA_filter_keeps_the_TA_one()
         {
             var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
-            var provider = new Token { Value = token.AccessToken };
+            var provider = new TestToken { Value = token.AccessToken };
             var service = new BrokerageService(new BriralixHttpClient(provider), provider);
 
             var found = await service.GetFuelStationList(new FuelStationPositions { Latitude = 38.25, Longitude = -85.76 });
@@ -70,7 +63,7 @@ namespace Briralix.DriverMobile.Tests
             TestDevice.Start();
             System.IO.File.WriteAllText(System.IO.Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "device.json"), "{ \"latitude\": 38.25, \"longitude\": -85.76, \"online\": true }");
             var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
-            var provider = new Token { Value = token.AccessToken };
+            var provider = new TestToken { Value = token.AccessToken };
             var map = new MapViewPageViewModel(null, new BrokerageService(new BriralixHttpClient(provider), provider));
             AppConfiguration.CarrierCode = "2-2-C100";
 

@@ -36,13 +36,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class TrackingTests : IClassFixture<BrokerageServerFixture>
     {
-        class Token : IBearerTokenProvider
-        {
-            public string Value;
-            public string GetBearerToken() => Value;
-            public Task RenewBearerToken() => Task.CompletedTask;
-        }
-
         class NoAutoStartMove : ITaskManagerAutoStartMove
         {
             public void Start() { }
@@ -78,7 +71,7 @@ namespace Briralix.DriverMobile.Tests
         static async Task<IBrokerageService> SignInAsDriver()
         {
             var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
-            var provider = new Token { Value = token.AccessToken };
+            var provider = new TestToken { Value = token.AccessToken };
             var service = new BrokerageService(new BriralixHttpClient(provider), provider);
             DependencyService.RegisterSingleton<IBrokerageService>(service);
             return service;

@@ -22,24 +22,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class TrucksTests : IClassFixture<BrokerageServerFixture>
     {
-        /// <summary>Keeps the pages navigated to, with their parameters.</summary>
-        class Navigation : INavigationService
-        {
-            public readonly List<(string Name, INavigationParameters Parameters)> Pages = new List<(string, INavigationParameters)>();
-            Task<INavigationResult> Done(string name, INavigationParameters parameters = null)
-            {
-                Pages.Add((name, parameters));
-                return Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
-            }
-            public Task<INavigationResult> GoBackAsync() => Done("back");
-            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done("back", parameters);
-            public Task<INavigationResult> NavigateAsync(Uri uri) => Done(uri.ToString());
-            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done(uri.ToString(), parameters);
-            public Task<INavigationResult> NavigateAsync(string name) => Done(name);
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done(name, parameters);
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done(name, parameters);
-        }
-
         /// <summary>The app's BrokerageService, keeping the load requests it is asked to send.</summary>
         public class Recording : DispatchProxy
         {
@@ -72,7 +54,7 @@ namespace Briralix.DriverMobile.Tests
         public void A_truck_posted_on_the_post_a_truck_page_is_kept_by_the_server_and_listed() => TestDevice.OnUiLoop(async () =>
         {
             var service = await SignIn();
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var post = new PostATruckPageViewModel(navigation, service)
             {
                 OriginText = "Columbus, OH",
@@ -110,7 +92,7 @@ namespace Briralix.DriverMobile.Tests
         {
             var service = await SignIn();
             Assert.True(await Post(service, "Dayton", "OH", 4));
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var posted = new PostedTrucksPageViewModel(navigation, service);
             await posted.SetupUI();
             posted.EditPostedTruckCommand.Execute(posted.PostedTruckList.Single(t => t.Origin == "Dayton, OH"));
@@ -130,7 +112,7 @@ namespace Briralix.DriverMobile.Tests
             Assert.True(await Post(service, "Akron", "OH", 6));
             var recording = DispatchProxy.Create<IBrokerageService, Recording>();
             ((Recording)(object)recording).Service = service;
-            var settings = new NotificationSettingsPageViewModel(new Navigation(), recording);
+            var settings = new NotificationSettingsPageViewModel(new RecordingNavigation(), recording);
             await TestDevice.Until(() => settings.PostedTruckList?.Count(t => t.Origin == "Toledo, OH" || t.Origin == "Akron, OH") == 2);
             var toledo = settings.PostedTruckList.Single(t => t.Origin == "Toledo, OH");
             var akron = settings.PostedTruckList.Single(t => t.Origin == "Akron, OH");
@@ -157,7 +139,7 @@ namespace Briralix.DriverMobile.Tests
         public void A_load_request_tells_how_many_loads_of_the_board_match_its_lane() => TestDevice.OnUiLoop(async () =>
         {
             var service = await SignIn();
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var request = new LoadAvailabilityRequestDetailsPageViewModel(navigation, service);
             await TestDevice.Until(() => request.EquipmentList?.Count > 0);
             request.SelectedEquipment = request.EquipmentList.Single(e => e.Description == "Van");
