@@ -120,6 +120,8 @@ namespace Briralix.DriverMobile {
             // Tracking (issue 9): TaskRunner starts the offline replay once online; MainActivity.OnResume the reminder check.
             DependencyService.Register<ITaskManagerService, TaskManagerOfflineService>();
             DependencyService.Register<ITrackingReminderService, TrackingReminderService>();
+            // TaskRunner's start-move replay and ping timer take the tracking service from here.
+            DependencyService.Register<IGPSTrackingService, GPSTrackingService>();
             containerRegistry.RegisterForNavigation<DriverStatusPage, DriverStatusPageViewModel>();
             containerRegistry.RegisterForNavigation<TrackingPopupPage, TrackingPopupPageViewModel>();
             containerRegistry.RegisterForNavigation<LocationTrackingPage, LocationTrackingPageViewModel>();
@@ -170,6 +172,7 @@ namespace Briralix.DriverMobile {
             // load board (issue #11)
             containerRegistry.RegisterForNavigation<MultipleEquipmentSelectionPage, MultipleEquipmentSelectionPageViewModel>();
             containerRegistry.RegisterForNavigation<AutoSuggestLocationPage, AutoSuggestLocationPageViewModel>();
+            containerRegistry.RegisterForNavigation<LoadSearchPage, LoadSearchPageViewModel>();
             containerRegistry.RegisterForNavigation<SavedSearchPage, SavedSearchPageViewModel>();
             containerRegistry.RegisterForNavigation<EditSavedSearchPage, EditSavedSearchPageViewModel>();
             containerRegistry.RegisterForNavigation<LoadDetailsPage, LoadDetailsPageViewModel>();

@@ -866,8 +866,7 @@ namespace BrokerageServer
 
         /// <summary>
         /// A ping of the load's truck starts the move (under way, tracking), as the app does on its
-        /// first ping. (GeoPosition is a data contract whose members are only the work order and
-        /// time, so the position itself does not come over.)
+        /// first ping; the load keeps the position pinged.
         /// </summary>
         public static bool? Ping(BrokerageData d, GeoPosition p)
         {
@@ -877,6 +876,8 @@ namespace BrokerageServer
                 return null;
             }
             load.Timestamp = DateTimeOffset.Now;
+            load.Latitude = p.latitude;
+            load.Longitude = p.longitude;
             load.recentTripEvent = load.Timestamp;
             load.trackingStartDateTime ??= DateTime.Now;
             load.status = load.status == "Complete" ? "Complete" : "Dispatched";

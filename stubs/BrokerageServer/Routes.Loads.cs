@@ -50,8 +50,8 @@ namespace BrokerageServer
             app.MapPost("/api/reloads/count", async (HttpContext c) => { var r = await Body<AvailableReloadCountRequest>(c); return JsonBody.Result(store.Read(d => LoadQueries.ReloadsCount(d, r))); });
             app.MapGet("/api/equipmentcategories", () => JsonBody.Result(store.Read(d => d.equipmentTypes.OrderBy(e => e.SortOrder).Select(e => new { e.Code, Description = e.Name }).ToList()))).AllowAnonymous();
             app.MapGet("/api/cities", (HttpContext c) => JsonBody.Result(store.Read(d => LoadQueries.Cities(d).Where(x => x.CityName.StartsWith(Q(c, "searchString") ?? "", System.StringComparison.OrdinalIgnoreCase)
-                && (Q(c, "stateCode") == null || LoadQueries.Same(x.StateCode, Q(c, "stateCode"))) && (Q(c, "countryCode") == null || LoadQueries.Same(x.CountryCode, Q(c, "countryCode")))).ToList())));
-            app.MapPost("/api/locations/search", async (HttpContext c) => { var r = await Body<LocationSearch>(c); return JsonBody.Result(store.Read(d => LoadQueries.Locations(d, r?.searchString))); });
+                && (Q(c, "stateCode") == null || LoadQueries.Same(x.StateCode, Q(c, "stateCode"))) && (Q(c, "countryCode") == null || LoadQueries.Same(x.CountryCode, Q(c, "countryCode")))).ToList()))).AllowAnonymous();
+            app.MapPost("/api/locations/search", async (HttpContext c) => { var r = await Body<LocationSearch>(c); return JsonBody.Result(store.Read(d => LoadQueries.Locations(d, r?.searchString))); }).AllowAnonymous();
 
             // Posted trucks (the app's requested loads) and saved searches.
             app.MapGet("/api/requestedloads", (HttpContext c) => JsonBody.Result(store.Read(d => d.postedTrucks.Where(t => LoadQueries.Same(t.CarrierId, Q(c, "carrierCode") ?? c.CurrentUser().carrierCodes.FirstOrDefault())).ToList())));
@@ -72,7 +72,7 @@ namespace BrokerageServer
             app.MapGet("/api/tenders/status", (HttpContext c) => Answer(store.Read(d => d.bids.FirstOrDefault(b => b.tenderId == Int(c, "createdId", 0))?.responseStatusId)));
 
             // Tracking: positions, check calls on a load's stops, transport events, reviews.
-            app.MapPost("/api/geopings", async (HttpContext c) => { var r = await Body<GeoPosition>(c); System.Console.WriteLine($"geoping {r?.workOrderNumber} {r?.timeStamp}"); return Answer(store.Write(d => LoadQueries.Ping(d, r))); });
+            app.MapPost("/api/geopings", async (HttpContext c) => { var r = await Body<GeoPosition>(c); System.Console.WriteLine(System.FormattableString.Invariant($"geoping {r?.workOrderNumber} {r?.timeStamp} at {r?.latitude},{r?.longitude}")); return Answer(store.Write(d => LoadQueries.Ping(d, r))); });
             app.MapPost("/api/checkcalls/arrivals", async (HttpContext c) => { var r = await Body<ArrivalsRequest>(c); return Answer(store.Write(d => LoadQueries.Arrive(d, r))); });
             app.MapPost("/api/checkcalls/pickupdepartures", async (HttpContext c) => { var r = await Body<PickUpDeparturesRequest>(c); return Answer(store.Write(d => LoadQueries.DepartPickup(d, r))); });
             app.MapPost("/api/checkcalls/destinationdepartures", async (HttpContext c) => { var r = await Body<DepartedDestinationRequest>(c); return Answer(store.Write(d => LoadQueries.DepartDelivery(d, r))); });

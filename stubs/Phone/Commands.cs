@@ -47,7 +47,7 @@ namespace Phone
 
         static Page Top => ScreenPrinter.TopPage;
 
-        /// <summary>Touches the first visible button, tappable view or switch whose text is the one given.</summary>
+        /// <summary>Touches the first visible button, tappable view or switch whose text (or x:Name) is the one given.</summary>
         static string Tap(string text)
         {
             var elements = Tree.Visible(Top).ToList();
@@ -56,7 +56,9 @@ namespace Phone
                 ?? elements.FirstOrDefault(e => Tree.Tappable(e) && Tree.Visible(e).Any(Matches))
                 ?? elements.LastOrDefault(e => Tree.Tappable(e) && Tree.Visible(e).Any(x => Tree.Text(x)?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0))
                 // A tappable view with no text (an edit pencil in a frame), by the kind the screen shows ("[tap] Frame").
-                ?? elements.LastOrDefault(e => Tree.Tappable(e) && e.GetType().Name == text);
+                ?? elements.LastOrDefault(e => Tree.Tappable(e) && e.GetType().Name == text)
+                // A text-less button laid over a row, by the page's name for it (x:Name).
+                ?? elements.FirstOrDefault(e => Tree.Tappable(e) && e == Top.FindByName(text));
             switch (target)
             {
                 case Button button:

@@ -135,33 +135,43 @@ namespace Briralix.DriverMobile.Tests
         });
 
         [Fact]
-        public void The_round_trip_summary_shows_the_outbound_and_the_inbound_load() => TestDevice.OnUiLoop(async () =>
+        public void A_round_trip_books_both_loads_only_with_a_dispatched_driver() => TestDevice.OnUiLoop(async () =>
         {
             new MainActivity().Launch();
             MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
             var app = (App)Application.Current;
-            Assert.Equal(LoginProvider.Success, (await new LoginProvider(DependencyService.Get<IBrokerageService>(), DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            var service = DependencyService.Get<IBrokerageService>();
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
             (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
             Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LoadSearchResultsPage")).Success);
             var board = Assert.IsType<LoadSearchResultsPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
             await board.PerformDefaultSearch();
-            await TestDevice.Until(() => board.DisplayedSearchResults.Any(c => c.DisplayNumber == "4501006"));
+            await TestDevice.Until(() => board.DisplayedSearchResults.Any(c => c.DisplayNumber == "4501014"));
+            // Chicago - Dallas out, Dallas - Chicago back: the server prices the pair on its inbound load.
             var loads = new List<Briralix.DriverMobile.PresentationModels.LoadSearchResultPresentationModel>
             {
                 board.DisplayedSearchResults.First(c => c.DisplayNumber == "4501001"),
-                board.DisplayedSearchResults.First(c => c.DisplayNumber == "4501006"),
+                board.DisplayedSearchResults.First(c => c.DisplayNumber == "4501014"),
             };
-            // A round-trip search prices the pair on its inbound load.
-            loads[1].TotalRoundTripPrice = 3614m;
-
             Assert.True((await app.NavigationService.NavigateAsync("RoundTripSummaryPage", new NavigationParameters { { "RoundTripSummaryPage", loads } })).Success);
+            var summary = Assert.IsType<RoundTripSummaryPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
+            await TestDevice.Until(() => summary.LoadMaxPayAmount == 4080m);
 
-            var page = Assert.IsType<RoundTripSummaryPage>(((NavigationPage)app.MainPage).CurrentPage);
-            var summary = page.FindByName<Briralix.DriverMobile.CustomElements.RoundTripSummaryFrame>("loadSummaryFrame");
-            await TestDevice.Until(() => summary.SecondLoad.DisplayNumber.Text == "4501006");
-            Assert.Equal("4501001", summary.FirstLoad.DisplayNumber.Text);
-            Assert.Equal(loads[0].PickupLocationText, summary.FirstLoad.OriginAddress.Text);
-            Assert.Equal(3614m, Assert.IsType<RoundTripSummaryPageViewModel>(page.BindingContext).LoadMaxPayAmount);
+            summary.BookRoundTripCommand.Execute();
+            Assert.True(summary.IsErrorForDispatchDetailsVisible);
+
+            // The dispatch pages come back with the driver picked.
+            summary.OnNavigatedTo(new NavigationParameters { { "Dispatch Buy Now", new Briralix.DriverMobile.Models.DispatchDetailModel { IsEditDispatch = true, Name = "Jake Dorsey", SelectedDriverid = 101 } } });
+            summary.BookRoundTripCommand.Execute();
+            await TestDevice.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is LoadBoardPopUpsPage);
+
+            Assert.False(summary.IsErrorForDispatchDetailsVisible);
+            foreach (var id in new[] { "4501001", "4501014" })
+            {
+                var booked = Assert.Single(await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", id));
+                Assert.Equal("Jake Dorsey", booked.driverName);
+            }
+            await PopupNavigation.Instance.PopAllAsync();
         });
     }
 }

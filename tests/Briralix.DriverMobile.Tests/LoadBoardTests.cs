@@ -129,6 +129,29 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal("4501013", reload.loadIdentifier);
             Assert.True(reload.IsReload);
         });
+        /// <summary>TaskRunner starts this after each online task; nothing to start here.</summary>
+        class NoAutoStartMove : ITaskManagerAutoStartMove
+        {
+            public void Start() { }
+            public void Stop() { }
+            public bool Isrunning() => false;
+        }
+
+        [Fact]
+        public void An_upcoming_loads_reloads_button_shows_the_count_near_its_delivery() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            DependencyService.RegisterSingleton<IBrokerageService>(service);
+            DependencyService.Register<ITaskManagerAutoStartMove, NoAutoStartMove>();
+            AppConfiguration.LicensePlateNumber = "TRK-101";
+            var myLoads = new AssignedLoadsPageViewModel(null, null, service);
+
+            await myLoads.RefreshAsync();
+            var upcoming = Assert.Single(myLoads.AssignedMoves, m => m.loadIdentifier == "L-100001");
+            Assert.Equal(1, upcoming.ReloadsCount);
+            Assert.True(upcoming.IsReloadsSectionVisible);
+        });
+
         [Fact]
         public void Recommended_loads_are_the_servers_loads_marked_recommended() => TestDevice.OnUiLoop(async () =>
         {
@@ -137,7 +160,7 @@ namespace Briralix.DriverMobile.Tests
             recommended.OnNavigatedTo(new NavigationParameters { { "LOAD_SEARCH_QUERY_PARAMETERS", new Dictionary<string, object> { { "PICKUP_STATE", "TX" } } } });
             await TestDevice.Until(() => recommended.DisplayedRecommendedResults.Count > 0);
 
-            Assert.Equal(new[] { "Dallas", "Houston" }, recommended.DisplayedRecommendedResults.Select(l => l.pickupCity).OrderBy(c => c));
+            Assert.Equal(new[] { "Dallas", "Dallas", "Houston" }, recommended.DisplayedRecommendedResults.Select(l => l.pickupCity).OrderBy(c => c));
             Assert.All(recommended.DisplayedRecommendedResults, l => Assert.True(l.IsRecommendedType && l.IsRecommended));
         });
     }

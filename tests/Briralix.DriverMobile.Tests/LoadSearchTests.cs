@@ -4,8 +4,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Services;
+using Briralix.DriverMobile.Services.BackgroundServices;
 using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.Services.Models;
 using Briralix.DriverMobile.ViewModels;
 using Prism.Navigation;
 using Xamarin.Forms;
@@ -47,8 +50,8 @@ namespace Briralix.DriverMobile.Tests
 
             await board.PerformDefaultSearch();
             await TestDevice.Until(() => board.DisplayedSearchResults.Count > 0);
-            Assert.Equal(13, board.TotalItemsCount);
-            Assert.Equal(13, board.DisplayedSearchResults.Count);
+            Assert.Equal(14, board.TotalItemsCount);
+            Assert.Equal(14, board.DisplayedSearchResults.Count);
             Assert.Contains(board.DisplayedSearchResults, l => l.loadIdentifier == "4501001" && l.pickupCity == "Chicago");
             var pickups = board.DisplayedSearchResults.Select(l => DateTime.Parse(l.pickupWindowStart)).ToList();
             Assert.Equal(pickups.OrderBy(p => p), pickups);
@@ -60,6 +63,64 @@ namespace Briralix.DriverMobile.Tests
             var distances = board.DisplayedSearchResults.Select(l => decimal.Parse(l.distance)).ToList();
             Assert.Equal(distances.OrderByDescending(d => d), distances);
             credentials.Logout();
+        });
+
+        static async Task<BrokerageService> SignIn()
+        {
+            var service = new BrokerageService();
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            AppConfiguration.CarrierCode = "2-2-C100";
+            return service;
+        }
+
+        static readonly City Chicago = new City { CityName = "Chicago", StateCode = "IL", Latitude = 41.8781, Longitude = -87.6298 };
+
+        [Fact]
+        public void The_search_form_hands_the_board_the_servers_loads_of_its_filters() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            var navigation = new RecordingNavigation();
+            var form = new LoadSearchPageViewModel(navigation, service);
+            form.OnNavigatedTo(new NavigationParameters { { "LocationType", "Origin" }, { "SelectedLocation", Chicago } });
+            var equipment = (await service.GetEquipmentCategories()).Select(e => new PresentationModels.EquipmentListPresentationModel(e) { isSelected = e.Description == "Van" }).ToList();
+            form.OnNavigatedTo(new NavigationParameters { { "EquipmentFilterList", equipment } });
+
+            form.SearchCommand.Execute(null);
+            await TestDevice.Until(() => navigation.Pages.Count > 0);
+            var back = navigation.Pages.Single();
+            Assert.Equal("back", back.Name);
+            var query = back.Parameters.GetValue<Dictionary<string, object>>("LOAD_SEARCH_QUERY_PARAMETERS");
+            Assert.Equal(("Chicago", "IL", 100), (query["PICKUP_CITY"], query["PICKUP_STATE"], query["PICKUP_RADIUS"]));
+            Assert.Equal(new[] { "Van" }, (string[])query["EQUIPMENT"]);
+            var loads = back.Parameters.GetValue<List<LoadSearchResult>>("LOAD_SEARCH_RESULTS");
+            Assert.Equal(new[] { "4501001", "4501013" }, loads.Select(l => l.loadIdentifier).OrderBy(id => id));
+            Assert.Equal(2, back.Parameters.GetValue<int>("LOADS_COUNT"));
+            Assert.Equal("LoadSearchPage", back.Parameters.GetValue<string>("PageName"));
+            DependencyService.Get<ICredentialsService>().Logout();
+        });
+
+        [Fact]
+        public void The_default_search_is_of_the_home_base_and_equipment_preferred() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await SignIn();
+            var preferences = new HomePreferencesPageViewModel(new RecordingNavigation(), null);
+            preferences.OnNavigatedTo(new NavigationParameters { { "SelectedLocation", Chicago } });
+            preferences.OnNavigatedTo(new NavigationParameters { { "SelectedEquipment", "Van" }, { "SelectedEquipmentCode", "V" } });
+            await preferences.OnSave();
+            try
+            {
+                var board = new LoadSearchResultsPageViewModel(new Navigation(), service);
+                await board.PerformDefaultSearch();
+                await TestDevice.Until(() => board.DisplayedSearchResults.Count > 0);
+                Assert.Equal(new[] { "4501001", "4501013" }, board.DisplayedSearchResults.Select(l => l.loadIdentifier).OrderBy(id => id));
+                Assert.Equal(("Chicago, IL", "Van"), (board.PickupCityStateFilterText, board.EquipmentTypes));
+            }
+            finally
+            {
+                await DatabaseInstance.SignUpDatabase.SaveHomeLocationPreference(null, null, null, 0, 0);
+                await DatabaseInstance.SignUpDatabase.SaveEquipmentPreference(null, null);
+                DependencyService.Get<ICredentialsService>().Logout();
+            }
         });
 
         [Fact]

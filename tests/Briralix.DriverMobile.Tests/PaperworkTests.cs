@@ -187,9 +187,15 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void A_driver_of_the_carrier_dispatched_onto_the_load_is_kept_on_the_server() => TestDevice.OnUiLoop(async () =>
         {
-            var dispatch = new Models.DispatchDetailModel { OrderId = "100001", PickUpTime = "12/16/26" };
-            var page = await Open("AddDispatchPage", new NavigationParameters { { "Dispatch Buy Now", dispatch }, { "TripID", "T-700001" }, { "loadId", "L-100001" } });
-            var drivers = Assert.IsType<AddDispatchPageViewModel>(page.BindingContext);
+            // My Loads' card of the upcoming load edits its dispatch.
+            var myLoads = Assert.IsType<AssignedLoadsPageViewModel>((await Open()).BindingContext);
+            await TestDevice.Until(() => myLoads.AssignedMoves.Any(m => m.displayNumber == "100001"));
+            var card = myLoads.AssignedMoves.Single(m => m.displayNumber == "100001");
+            Assert.True(card.IsDispatchDetailsAdded);
+            card.AddOrEditDispatchCommand.Execute(null);
+            await TestDevice.Until(() => Screen.TopPage is AddDispatchPage);
+            var drivers = Assert.IsType<AddDispatchPageViewModel>(Screen.TopPage.BindingContext);
+            var dispatch = drivers.Dispatch;
             await TestDevice.Until(() => drivers.Drivers.Count > 0);
 
             drivers.ListViewCommand.Execute(drivers.Drivers.Single(d => d.Title == "Lin Wu"));
@@ -203,6 +209,31 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal("Lin Wu", dispatch.Name);
             var load = (await DependencyService.Get<IBrokerageService>().GetAssignedLoadsAndDetails("", "", "2-2-C100", "L-100001")).Single();
             Assert.Equal("Lin Wu", load.driverName);
+        });
+
+        [Fact]
+        public void A_delivered_load_back_from_the_start_move_page_offers_the_rating_that_opens_its_page() => TestDevice.OnUiLoop(async () =>
+        {
+            await Open();
+            // towner's load 100003 is delivered.
+            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("towner", "Owner#2026", "openid");
+            DependencyService.Get<ICredentialsService>().SaveCredentials("towner", false, token.AccessToken, token.RefreshToken);
+            AppConfiguration.CarrierCode = "2-2-C200";
+            var move = (await DependencyService.Get<IBrokerageService>().GetAssignedLoadsAndDetails("", "", "2-2-C200", "L-100003")).Single();
+            Assert.True((await ((App)Application.Current).NavigationService.NavigateAsync("MoveDetailsPage", new NavigationParameters { { "loadId", move.loadIdentifier }, { "innertab", Services.Dto.Loads.MyLoadsStatusTab.Completed }, { "maintab", Services.Dto.Loads.MyLoadsCategoryTab.MyLoads }, { "MoveDetail", move } })).Success);
+            var details = Assert.IsType<MoveDetailsPageViewModel>(((NavigationPage)Application.Current.MainPage).CurrentPage.BindingContext);
+            await TestDevice.Until(() => details.PresentationModel != null);
+            Assert.False(details.ShowRateYourExperienceBtn);
+
+            // What the start move page hands back when it closes.
+            details.OnNavigatedTo(new NavigationParameters { { "StartMovePage", "StartMovePage" }, { "checkcall", new Common.Models.CheckCallMessage() } });
+            await TestDevice.Until(() => details.ShowRateYourExperienceBtn);
+            Assert.True(details.ShowRateYourExperienceBtn);
+
+            details.RateYourExperienceCommand.Execute(null);
+            await TestDevice.Until(() => PopupNavigation.Instance.PopupStack.Any());
+            Assert.IsType<RateYourExperiencePage>(PopupNavigation.Instance.PopupStack.Last());
+            await PopupNavigation.Instance.PopAllAsync();
         });
     }
 }

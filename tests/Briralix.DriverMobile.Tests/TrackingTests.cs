@@ -102,6 +102,7 @@ namespace Briralix.DriverMobile.Tests
                 pinged = await OnServer(service, "L-100002");
             }
             Assert.NotNull(pinged.recentTripEvent);
+            Assert.Equal(NashvilleLatitude, pinged.Latitude);
             // The ping's history entry is placed by the device's position.
             List<Data.DataModels.TrackingHistoryDataBaseModel> history = null;
             for (int i = 0; i < 100 && history?.Any(h => h.OrderNumber == "L-100002" && h.TrackingEvent == "GEOPING") != true; i++)
@@ -194,6 +195,38 @@ namespace Briralix.DriverMobile.Tests
                 await CrossGeolocator.Current.StopListeningAsync();
             }
         }
+
+        [Fact]
+        public void A_pickup_geofence_entry_opens_the_stops_arrival_check_call() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            await TestDevice.Until(() => Screen.TopPage is LaunchingPage);
+            var service = await SignInAsDriver();
+            GeofenceNavigation.StopListeningForGeofenceNavigation();
+            GeofenceNavigation.ListenForGeofenceNavigation(service);
+
+            new EventFirer().FireEntranceEvent("L-100002|1");
+
+            await TestDevice.Until(() => Screen.TopPage is ArrivedAtOriginPage);
+            Assert.IsType<ArrivedAtOriginPage>(Screen.TopPage);
+        });
+
+        [Fact]
+        public void A_driver_going_to_sign_in_shares_the_location_and_leaves_ghost_mode() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            await TestDevice.Until(() => Screen.TopPage is LaunchingPage);
+            AppConfiguration.IsGhostModeEnabled = true;
+            AppConfiguration.IsLocationEnabled = false;
+
+            ((LaunchingPageViewModel)Screen.TopPage.BindingContext).LoginCommand.Execute(null);
+
+            Assert.False(AppConfiguration.IsGhostModeEnabled);
+            Assert.True(AppConfiguration.IsLocationEnabled);
+            // The GPS banner then shows tracking rather than ghost mode.
+            var banner = new LocationTrackingPageViewModel(null);
+            Assert.NotEqual(CommonUtilities.GpsBannerStatus.GhostMode, banner.CurrentGPSBannerStatus);
+        });
 
         [Fact]
         public async Task A_break_set_on_the_driver_status_page_is_saved_with_its_length_and_reason()

@@ -61,6 +61,7 @@ namespace Briralix.DriverMobile.Models
             if (filter?.EquipmentCategory != null && filter.EquipmentCategory.Length > 0)
             {
                 LoadSearchQueryParameters["EQUIPMENT_CATEGORIES"] = filter.EquipmentCategory.ToList();
+                LoadSearchQueryParameters["EQUIPMENT"] = filter.EquipmentCategory;
                 EquipmentName = string.Join(", ", filter.EquipmentCategory);
             }
             if (filter?.Weight != null)

@@ -26,12 +26,13 @@ namespace Briralix.DriverMobile.Utilities
 
         /// <summary>
         /// Starts the geo pings of the active moves at the driver's saved interval, or at the
-        /// default one while no preferences are saved; a saved interval of 0 sends none.
+        /// default one while none is chosen (0, as LocationTrackingPage shows it); "do not send"
+        /// (-1) sends none.
         /// </summary>
         public static async Task SendGeoPingIntervalAsync(IGPSTrackingService gpsTrackingService)
         {
             var preferences = await DatabaseInstance.SignUpDatabase.GetUserPreferences();
-            if (preferences == null)
+            if (preferences == null || preferences.PreferredGeoPingInterval == 0)
                 gpsTrackingService?.StartGeoPingWithInterval(DefaultGeoPingIntervalSeconds);
             else if (preferences.PreferredGeoPingInterval > 0)
                 gpsTrackingService?.StartGeoPingWithInterval(preferences.PreferredGeoPingInterval);

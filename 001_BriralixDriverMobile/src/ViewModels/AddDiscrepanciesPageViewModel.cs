@@ -414,6 +414,12 @@ namespace Briralix.DriverMobile.ViewModels
                     _moveDetail.tripId, _moveDetail.loadIdentifier, null, _eBolUploadOption, "AddDiscrepanciesPage");
             }
 
+            // The cropped photo is previewed; the preview hands it back as "Podimagelist".
+            if (parameters.ContainsKey("EbolSubmitOption"))
+            {
+                await _navigationService.NavigateAsync("PODPreviewPage", new NavigationParameters { { "DisplayNumber", _moveDetail.displayNumber }, { "Upload_Source", "isDeliveryDiscrepancy" }, { "ebolListofImages", true } });
+            }
+
             if (parameters.ContainsKey("Podimagelist"))
             {
                 ImagesList = parameters.GetValue<List<Models.PODPreviewModel>>("Podimagelist");

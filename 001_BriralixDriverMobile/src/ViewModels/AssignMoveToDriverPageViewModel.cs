@@ -24,6 +24,7 @@ namespace Briralix.DriverMobile.ViewModels
         private string tripId;
         private string firstPickup;
         private string finalDestination;
+        private bool beforeBooking;
 
         public string TitleText { get; } = "Assign";
         public string AssignToText { get; } = "Assign to";
@@ -54,7 +55,8 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 return;
             }
-            var result = await _brokerageService.AssignMoveToDriver(new AssignMoveToDriverRequest
+            // The round-trip summary books its loads after this and then sends them the driver: nothing to assign yet.
+            var result = beforeBooking ? null : await _brokerageService.AssignMoveToDriver(new AssignMoveToDriverRequest
             {
                 tripId = tripId,
                 tripCode = tripId,
@@ -69,7 +71,7 @@ namespace Briralix.DriverMobile.ViewModels
                 origin = firstPickup,
                 destination = finalDestination
             });
-            if (string.IsNullOrEmpty(result))
+            if (!beforeBooking && string.IsNullOrEmpty(result))
             {
                 await hum.DisplayAlertAsync(Translate("error"), Translate("wewereunabl1461"), "OK");
                 return;
@@ -96,6 +98,7 @@ namespace Briralix.DriverMobile.ViewModels
             tripId = parameters.GetValue<string>("TripID");
             firstPickup = parameters.GetValue<string>("FirstPickup");
             finalDestination = parameters.GetValue<string>("FinalDestination");
+            beforeBooking = parameters.ContainsKey("RoundTripSummaryPage");
             SelectedDrivername = driver == null ? null : (driver.firstName + " " + driver.lastName).Trim();
             OnPropertyChanged(nameof(SelectedDrivername));
         }

@@ -37,6 +37,8 @@ namespace Briralix.DriverMobile.ViewModels
         private bool isActive;
         private bool isRefreshing;
         private MyLoadsStatusTab selectedLoadStatusTab = MyLoadsStatusTab.Upcoming;
+        /// <summary>The card whose paperwork (a POD or an eBOL) is being photographed.</summary>
+        private AssignedLoadPresentationModel paperworkLoad;
 
         public int currentserviceindex;
 
@@ -113,9 +115,30 @@ namespace Briralix.DriverMobile.ViewModels
         {
         }
 
-        public void OnNavigatedTo(NavigationParameters parameters)
+        /// <summary>
+        /// Back from the media sheet a card's paperwork opened, the photo is taken; back from its
+        /// crop, a POD is uploaded and an eBOL previewed for its signature request.
+        /// </summary>
+        public async void OnNavigatedTo(NavigationParameters parameters)
         {
             RefreshCommand.Execute(null);
+            var load = paperworkLoad;
+            if (load == null)
+            {
+                return;
+            }
+            if (parameters.ContainsKey("EbolUploadOption"))
+            {
+                await OpenCameraAsync(parameters.GetValue<string>("Upload_Source"), load.displayNumber, load.tripId, load.loadIdentifier, null, parameters.GetValue<string>("EbolUploadOption"), "MOVE_DETAILS_LISTVIEW_PAGE");
+            }
+            if (parameters.ContainsKey("PODSUMBIT"))
+            {
+                await SubmitPOD(Base64ofImage, load.displayNumber, load.tripId, load.loadIdentifier, load.PresentedLoad);
+            }
+            if (parameters.ContainsKey("EbolSubmitOption"))
+            {
+                await _navigationService.NavigateAsync("PODPreviewPage", new NavigationParameters { { "DisplayNumber", load.displayNumber }, { "Upload_Source", "Ebol" }, { "ebolListofImages", true } });
+            }
         }
 
         /// <summary>
@@ -137,7 +160,7 @@ namespace Briralix.DriverMobile.ViewModels
                 {
                     moves = await DatabaseInstance.MoveDetailsDatabase.GetAssignedMovesForAUserAsync(AppConfiguration.User.name);
                 }
-                ShowMoves(moves ?? new List<MoveDetail>());
+                await ShowMoves(moves ?? new List<MoveDetail>());
             }
             catch (Exception ex)
             {
@@ -151,7 +174,7 @@ namespace Briralix.DriverMobile.ViewModels
             ScrollToLastEnteredLoad?.Invoke(SelectedLoadStatusTab);
         }
 
-        private void ShowMoves(List<MoveDetail> moves)
+        private async Task ShowMoves(List<MoveDetail> moves)
         {
             AssignedMoves.Clear();
             ActiveMoves.Clear();
@@ -161,6 +184,11 @@ namespace Briralix.DriverMobile.ViewModels
                 move.SelectedLoadStatusTab = StatusTabOf(move);
                 move.SelectedLoadCategoryTab = MyLoadsCategoryTab.MyLoads;
                 var presentationModel = new AssignedLoadPresentationModel(move, this);
+                if (move.SelectedLoadStatusTab == MyLoadsStatusTab.Upcoming)
+                {
+                    // An upcoming load's reloads button shows the count of reloads near its delivery.
+                    await presentationModel.UpdateReloadCountAsync();
+                }
                 MovesOf(move.SelectedLoadStatusTab).Add(presentationModel);
             }
         }
@@ -255,9 +283,12 @@ namespace Briralix.DriverMobile.ViewModels
                 ValidationRequiredLoads = IsValidationRequired && !IsValidationComplete;
                 ConfirmLoadReqTexts = Translate("requiresava8714");
                 IsLoyaltyRedemption = HasLoyaltyRedemption;
-                IsDispatchDetailsAdded = SelectedLoadCategoryTab == MyLoadsCategoryTab.MyFleets && !string.IsNullOrEmpty(DriverUsername);
-                IsDispatchDetailsNotAdded = SelectedLoadCategoryTab == MyLoadsCategoryTab.MyFleets && string.IsNullOrEmpty(DriverUsername);
+                // A driver is dispatched (added or edited) before the move starts.
+                IsDispatchDetailsAdded = SelectedLoadStatusTab == MyLoadsStatusTab.Upcoming && !string.IsNullOrEmpty(DriverUsername);
+                IsDispatchDetailsNotAdded = SelectedLoadStatusTab == MyLoadsStatusTab.Upcoming && string.IsNullOrEmpty(DriverUsername);
                 TrackingStatus = trackingStatusCode;
+                // Offered where the server enables eBOL; the destination steps hide it again.
+                IsEsignBOLVisible = AppConfiguration.appConfigDetails.IsEbolEnabled;
 
                 GoToMoveDetails = new Command(obj =>
                 {
@@ -268,6 +299,11 @@ namespace Briralix.DriverMobile.ViewModels
                 StartMoveCommand = new Command(() => OnstartMoveClickedAsync(this));
                 AddOrEditDispatchCommand = new Command(OnAddOrEditDispatchCommand);
                 GoToReloads = new Command(OnGoToReloads);
+                GoToeSignBOLCommand = new Command(() =>
+                {
+                    baseViewModel.paperworkLoad = this;
+                    OnGoToeSignBOLClicked();
+                });
 
                 PopulateMoveServicesList(this);
                 SetConsolidatedStopsData(this);
@@ -277,6 +313,14 @@ namespace Briralix.DriverMobile.ViewModels
                     UIForMultiStop(SelectedLoadCategoryTab, status, this);
                     DepartedDateVisible = !string.IsNullOrEmpty(MoveServicesPresentationModelList.LastOrDefault()?.ActualDeparture);
                     CheckCallsButtonVisibility = false;
+                    // As on the move's details: paperwork for a delivered load that is no travel order.
+                    IsAddPaperWorkIsVisible = !isTravelOrder;
+                    SubmitPaperworkText = Translate("submitPaperwork");
+                    SubmitPaperWorkClicked = new Command(async () =>
+                    {
+                        baseViewModel.paperworkLoad = this;
+                        await _navigationService.NavigateAsync("ActionSheetPage", new NavigationParameters { { "PageName", "MOVE_DETAILS_LISTVIEW_PAGE" }, { "Upload_Source", "Pod" } });
+                    });
                 }
                 else if (TRACKINGSTATUS_INPROGRESS.Equals(status))
                 {
@@ -301,6 +345,7 @@ namespace Briralix.DriverMobile.ViewModels
             public ICommand StartMoveCommand { get; }
             public ICommand AddOrEditDispatchCommand { get; }
             public ICommand GoToReloads { get; }
+            public ICommand GoToeSignBOLCommand { get; }
 
             public string OrderNumberText { get; set; }
             public string PickupLocationText { get; set; }
@@ -369,6 +414,8 @@ namespace Briralix.DriverMobile.ViewModels
             public string DropOffTimeWindow { get; set; }
 
             private string DepartedDestinationText => Translate("DepartedDestination_DepartedDestinationText");
+
+            internal async Task UpdateReloadCountAsync() => UpdateReloadCount(await GetReloadsTask(this));
 
             private void UpdateReloadsCountUI()
             {

@@ -385,6 +385,8 @@ namespace Briralix.DriverMobile.ViewModels
         /// </summary>
         public async void OnLoginCommandAsync()
         {
+            // A driver signing in shares the location (a guest's is set on the guest's way in).
+            SetGhostParameters();
             DependencyService.Get<ILoadingPageService>().ShowLoadingPage();
             try
             {

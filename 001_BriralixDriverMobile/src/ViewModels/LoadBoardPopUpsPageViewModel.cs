@@ -16,6 +16,7 @@ namespace Briralix.DriverMobile.ViewModels
     {
         readonly INavigationService _navigationService;
         readonly IDeviceService _deviceService;
+        readonly NavigationParameters _answer = new NavigationParameters { { "PageName", "LoadBoardPopUpsPage" } };
 
         public bool NewModalPopUp { get; set; } = true;
         public bool ErrorMessageIsVisble { get; set; } = true;
@@ -62,7 +63,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _deviceService = deviceService;
-            CloseCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync(new NavigationParameters { { "PageName", "LoadBoardPopUpsPage" } }));
+            CloseCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync(_answer));
             CloseIconClickCommand = CloseCommand;
             Button1ClickedCommand = CloseCommand;
             GoToReloads = CloseCommand;
@@ -94,6 +95,8 @@ namespace Briralix.DriverMobile.ViewModels
             else if (parameters.ContainsKey("RoundTripSuccess"))
             {
                 TitleImage = "bubble_accept";
+                // The round-trip summary, told of its success, goes back to the board.
+                _answer.Add("RoundTripSuccess", true);
                 Description_Text1 = Translate("Success_Text");
                 Description_Text3 = $"{parameters.GetValue<string>("outBoundOrder")} / {parameters.GetValue<string>("inBoundOrder")}";
             }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Prism.Navigation;
 using Xamarin.Forms;
@@ -7,14 +8,16 @@ using Briralix.DriverMobile.Services.Dto;
 namespace Briralix.DriverMobile.ViewModels
 {
     /// <summary>
-    /// A load's requirements ("LOAD_SEARCH_RESULTS"), for the driver to confirm before booking:
-    /// both answers go back with "PageName" LoadRequirmentsConfirmationPage (so the load search
-    /// does not run its arrival checks again), confirming adds "RequirementsConfirmed".
+    /// A round trip's load ("LOAD_SEARCH_RESULTS", on the tab "CurrentSelectedTab") whose
+    /// requirements the driver confirms before it is picked: both answers go back to the board
+    /// with "PageName" LoadRequirmentsConfirmationPage (so it does not run its arrival checks
+    /// again), the load ("SelectedRoundTripLoads") and whether it was confirmed ("IsLoadConfirmed").
     /// </summary>
     public class LoadRequirmentsConfirmationPageViewModel : BindableBase, INavigationAware
     {
         private readonly INavigationService _navigationService;
         private LoadSearchResult _load;
+        private string _tab;
 
         public ICommand CloseCommand { get; }
         public ICommand ConfirmCommand { get; }
@@ -27,8 +30,14 @@ namespace Briralix.DriverMobile.ViewModels
         public LoadRequirmentsConfirmationPageViewModel(INavigationService navigationService) : base(navigationService)
         {
             _navigationService = navigationService;
-            CloseCommand = new Command(async () => await _navigationService.GoBackAsync(new NavigationParameters { { "PageName", "LoadRequirmentsConfirmationPage" } }));
-            ConfirmCommand = new Command(async () => await _navigationService.GoBackAsync(new NavigationParameters { { "PageName", "LoadRequirmentsConfirmationPage" }, { "RequirementsConfirmed", true } }));
+            CloseCommand = new Command(async () => await Answer(false));
+            ConfirmCommand = new Command(async () => await Answer(true));
+        }
+
+        private Task<INavigationResult> Answer(bool confirmed)
+        {
+            return _navigationService.GoBackAsync(new NavigationParameters { { "PageName", "LoadRequirmentsConfirmationPage" }, { "IsRoundTrip", true }, { "BACK_BUTTON", true },
+                { "IsLoadConfirmed", confirmed }, { "SelectedRoundTripLoads", _load }, { "CurrentSelectedTab", _tab } });
         }
 
         public void OnNavigatedFrom(NavigationParameters parameters)
@@ -44,6 +53,7 @@ namespace Briralix.DriverMobile.ViewModels
             if (parameters.ContainsKey("LOAD_SEARCH_RESULTS"))
             {
                 _load = parameters.GetValue<LoadSearchResult>("LOAD_SEARCH_RESULTS");
+                _tab = parameters.GetValue<string>("CurrentSelectedTab");
                 OnPropertyChanged(nameof(DisplayNumber));
                 OnPropertyChanged(nameof(Requirements));
             }

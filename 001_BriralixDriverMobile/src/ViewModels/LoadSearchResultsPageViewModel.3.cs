@@ -43,6 +43,13 @@ namespace Briralix.DriverMobile.ViewModels
         {
             try
             {
+                // Back from the search form (its loads), the home preferences (the default search
+                // to run) or the guest's e-mail pop-ups, their answer is read as on arriving
+                // (OnNavigatingTo).
+                if (parameters != null && new[] { "LOAD_SEARCH_RESULTS", "performDefaultSearch", "RequestEmailPopUpPage", "EmailConfirmationPopUpPage", "DriveForUsPage" }.Any(parameters.ContainsKey))
+                {
+                    OnNavigatingTo(parameters);
+                }
                 // With no parameters the loading page is shown. It is hidden by the refresh, by
                 // the catch below, or when PostedTrucksPage is passed.
                 if (parameters == null || parameters?.Count == 0)
@@ -109,6 +116,11 @@ namespace Briralix.DriverMobile.ViewModels
                                 SelectedOutboundOrder = selectedLoad?.displayNumber;
                             }
                             ChangeListItemSelection(value);
+                            // With the inbound load picked too, the summary books both.
+                            if (value == "inbound" && SelectedOutboundLoad != null)
+                            {
+                                await _navigationService.NavigateAsync("RoundTripSummaryPage", new NavigationParameters { { "RoundTripSummaryPage", new List<LoadSearchResultPresentationModel> { SelectedOutboundLoad, SelectedInboundLoad } } });
+                            }
                         }
                         else
                         {
@@ -128,7 +140,8 @@ namespace Briralix.DriverMobile.ViewModels
                     }
                     if (parameters.ContainsKey(BACK_BUTTON))
                     {
-                        var currentSelectedtab = parameters.ContainsKey("CurrentSelectedTab") ? parameters.GetValue<string>("CurrentSelectedTab") : string.Empty;
+                        // After a load's confirmation the tab is the one its selection moved to.
+                        var currentSelectedtab = parameters.ContainsKey("IsLoadConfirmed") ? CurrentSelectedtab : parameters.ContainsKey("CurrentSelectedTab") ? parameters.GetValue<string>("CurrentSelectedTab") : string.Empty;
                         // A tab already drawn as active is refreshed directly. Otherwise the
                         // inbound query is rebuilt before refreshing.
                         if ((currentSelectedtab == "outbound" && OutboundBoxWidth == 3) || currentSelectedtab == "inbound" && InboundBoxWidth == 3)

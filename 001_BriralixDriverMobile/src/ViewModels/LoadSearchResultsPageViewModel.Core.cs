@@ -97,6 +97,11 @@ namespace Briralix.DriverMobile.ViewModels
             });
             // The cards ask for the list to be searched again when a load has been booked meanwhile.
             MessagingCenter.Subscribe<LoadSearchResultPresentationModel.PageNavigationMessage>(this, "PULL_TO_REFRESH", async _ => await OnRefreshCommand(false));
+            // A round trip's card picks its load (outbound, then inbound) once the driver confirms its requirements ("IsLoadConfirmed").
+            MessagingCenter.Subscribe<string, LoadSearchResultPresentationModel>(this, "UpdateOutboundList", async (_, load) => { if (IsRoundTrip) await _navigationService.NavigateAsync("LoadRequirmentsConfirmationPage", new NavigationParameters { { "LOAD_SEARCH_RESULTS", load }, { "CurrentSelectedTab", CurrentSelectedtab == "inbound" ? "inbound" : "outbound" } }); });
+            // The search form (LoadSearchPage) and the home preferences come back with their search.
+            SearchCommand = new Command(async () => await _navigationService.NavigateAsync("LoadSearchPage", new NavigationParameters { { "EquipmentFilterList", EquipmentResponseList } }));
+            HomePreferencesCommand = new Command(async () => await _navigationService.NavigateAsync("HomePreferencesPage"));
             ResetRoundTripValues();
             // A board opened with a query (from the posted trucks) finds one to replace.
             CreateDefaultQueryParameters();
@@ -113,6 +118,10 @@ namespace Briralix.DriverMobile.ViewModels
         public List<SavedSearchList> SavedSearches { get; private set; } = new List<SavedSearchList>();
 
         public ICommand RefreshCommand { get; }
+
+        public ICommand SearchCommand { get; }
+
+        public ICommand HomePreferencesCommand { get; }
 
         public bool IsRefreshing { get; set; }
 
@@ -309,17 +318,33 @@ namespace Briralix.DriverMobile.ViewModels
         }
 
         /// <summary>
-        /// The default search: page 1 of every load, in the chosen order.
+        /// The default search: page 1 of the loads near the driver's home base and of the
+        /// preferred equipment (HomePreferencesPage), else of every load, in the chosen order.
         /// </summary>
         public async Task PerformDefaultSearch()
         {
             IsGuestMode = AppConfiguration.User == null || AppConfiguration.User.isGuest;
-            LoadSearchQueryParameters = null;
+            LoadSearchQueryParameters = IsGuestMode ? null : PreferencesQuery(await SignUpDatabase.GetUserPreferences());
             CurrentPage = 1;
             SavedSearchName = string.Empty;
             IsSavedSearchAvailable = false;
             PopulateSearchFilters();
             await OnRefreshCommand(false);
+        }
+
+        private static Dictionary<string, object> PreferencesQuery(SignUpConfirmationRecord preferences)
+        {
+            var query = new Dictionary<string, object>();
+            if (!string.IsNullOrEmpty(preferences?.HomeState))
+            {
+                var home = new City { CityName = preferences.HomeCity, StateCode = preferences.HomeState, Latitude = preferences.Latitude, Longitude = preferences.Longitude };
+                LoadSearchPageViewModel.AddPlace(query, home, "PICKUP_CITY", "PICKUP_STATE", "PICKUP_LAT", "PICKUP_LON", "PICKUP_RADIUS", int.TryParse(preferences.HomeCityRadius, out var radius) ? radius : 100);
+            }
+            if (!string.IsNullOrEmpty(preferences?.PreferredEquipment))
+            {
+                query["EQUIPMENT"] = new[] { preferences.PreferredEquipment };
+            }
+            return query.Count == 0 ? null : query;
         }
 
         public async Task PerformDefaultSearchForGuest()

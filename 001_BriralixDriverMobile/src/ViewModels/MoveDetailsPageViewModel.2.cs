@@ -367,6 +367,7 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 var shouldBeDisplayed = await _brokerageService.ShouldRateYourExperinceBeDisplayed(PresentationModel.loadIdentifier, AppConfiguration.CarrierCode);
                 ShowRateYourExperienceBtn = shouldBeDisplayed;
+                OnPropertyChanged(nameof(ShowRateYourExperienceBtn));
             }
             catch (Exception ex)
             {

@@ -226,6 +226,8 @@ namespace Briralix.DriverMobile.ViewModels
                     }
                     if (moveDetail is not null)
                     {
+                        // PopulateLoadDetails reads the stops' rows.
+                        PopulateMoveServicesList(moveDetail);
                         await PopulateLoadDetails(moveDetail);
                     }
                     DependencyService.Get<ILoadingPageService>().HideLoadingPage();

@@ -98,6 +98,7 @@ namespace Briralix.DriverMobile.ViewModels
             RateConDownloadCommand = new Command(OnRateConDownloadCommand);
             OpenRateConfirmationPDFCommand = new Command(OnOpenRateConfirmationPDF);
             ShareRateConCommand = new Command(OnShareRateConCommand);
+            RateYourExperienceCommand = new Command(async () => await _navigationService.NavigateAsync("RateYourExperiencePage", new NavigationParameters { { "DisplayNumber", PresentationModel.displayNumber } }));
             AddDiscrepancyCommand = new Command<LoadTrackingCheckCallModel>(async stop => await _navigationService.NavigateAsync("AddDiscrepanciesPage", new NavigationParameters
             {
                 { "MoveDetail", LoadDetail },
@@ -124,6 +125,7 @@ namespace Briralix.DriverMobile.ViewModels
         public ICommand RateConDownloadCommand { get; }
         public ICommand OpenRateConfirmationPDFCommand { get; }
         public ICommand ShareRateConCommand { get; }
+        public ICommand RateYourExperienceCommand { get; }
         public ICommand AddDiscrepancyCommand { get; }
         public ICommand ArrivalExpandCollapseCommand { get; }
         public ICommand DepartureExpandCollapseCommand { get; }

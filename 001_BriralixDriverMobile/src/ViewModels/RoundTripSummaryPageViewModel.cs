@@ -880,6 +880,7 @@ namespace Briralix.DriverMobile.ViewModels
                         SetupUI();
                         OnPropertyChanged("IsLoadWithinThresholdTime");
                         OnPropertyChanged("IsLoadProcessingWithinBusinessTimings");
+                        OnPropertyChanged("LoadMaxPayAmount");
                         OnPropertyChanged("FirstLoadOriginAddress");
                         OnPropertyChanged("FirstLoadDestinationAddress");
                         OnPropertyChanged("FirstLoadOriginTime");

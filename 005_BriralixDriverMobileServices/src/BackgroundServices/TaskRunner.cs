@@ -107,7 +107,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                                 MoveDetail AssignedMovedetailDb = StarMoveTask.MergeMoveDetailsPostion(starMoveTask.MoveDetailsPosition, moveDetailDb[0]);
                                 starMoveTask.CompleteMoveDetails = AssignedMovedetailDb;
                             }
-                            await DatabaseInstance.MoveDetailsDatabase.UpdateCheckCallsTimeStamp(starMoveTask, "START_MOVE");
+                            await DatabaseInstance.MoveDetailsDatabase.UpdateCheckCallsTimeStamp(starMoveTask, "START_MOVE", false);
                             returnTaskResult.TaskExecutionStatus = true;
                         }
                         else
@@ -153,7 +153,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                     // retried later and not lost.
                     if(dataBaseUpdateOnly | isServiceCall)
                     {
-                        await DatabaseInstance.MoveDetailsDatabase.UpdateCheckCallsTimeStamp(arrivedAtOriginTask,"ARRIVED_AT_ORIGIN");
+                        await DatabaseInstance.MoveDetailsDatabase.UpdateCheckCallsTimeStamp(arrivedAtOriginTask,"ARRIVED_AT_ORIGIN", !isServiceCall);
                         returnTaskResult.TaskExecutionStatus = true;
                     }
                     else
@@ -201,7 +201,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                     }
                     if (dataBaseUpdateOnly | isServiceCall)
                     {
-                        await DatabaseInstance.MoveDetailsDatabase.UpdateCheckCallsTimeStamp(departedAtOriginTask,"DEPARTED_AT_ORIGIN");
+                        await DatabaseInstance.MoveDetailsDatabase.UpdateCheckCallsTimeStamp(departedAtOriginTask,"DEPARTED_AT_ORIGIN", !isServiceCall);
                         returnTaskResult.TaskExecutionStatus = true;
                     }
                     else
@@ -246,7 +246,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                     }
                     if (dataBaseUpdateOnly | isServiceCall)
                     {
-                        await DatabaseInstance.MoveDetailsDatabase.UpdateCheckCallsTimeStamp(arrivedAtDestinationTask, "ARRIVED_AT_DESTINATION");
+                        await DatabaseInstance.MoveDetailsDatabase.UpdateCheckCallsTimeStamp(arrivedAtDestinationTask, "ARRIVED_AT_DESTINATION", !isServiceCall);
                         returnTaskResult.TaskExecutionStatus = true;
                     }
                     else
@@ -292,7 +292,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                     }
                     if (dataBaseUpdateOnly | isServiceCall)
                     {
-                        await DatabaseInstance.MoveDetailsDatabase.UpdateCheckCallsTimeStamp(departedAtDestinationTask, "DEPARTED_AT_DESTINATION");
+                        await DatabaseInstance.MoveDetailsDatabase.UpdateCheckCallsTimeStamp(departedAtDestinationTask, "DEPARTED_AT_DESTINATION", !isServiceCall);
                         returnTaskResult.TaskExecutionStatus = true;
                     }
                     else

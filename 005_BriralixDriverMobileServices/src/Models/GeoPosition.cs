@@ -22,31 +22,37 @@ namespace Briralix.DriverMobile.Services.Models
         /// <summary>
         /// Gets Latitude
         /// </summary>
+        [DataMember]
         public double latitude { get; set; }
 
         /// <summary>
         /// Gets Longitude
         /// </summary>
+        [DataMember]
         public double longitude { get; set; }
 
         /// <summary>
         /// Gets AccuracyMeters
         /// </summary>
+        [DataMember]
         public double? accuracyMeters { get; set; }
 
         /// <summary>
         /// Gets AltitudeMeters
         /// </summary>
+        [DataMember]
         public double? altitudeMeters { get; set; }
 
         /// <summary>
         /// Gets SpeedMetersPerSecond
         /// </summary>
+        [DataMember]
         public double? speedMetersPerSecond { get; set; }
 
         /// <summary>
         /// Gets Comments
         /// </summary>
+        [DataMember]
         public string Comments { get; set; }
     }
 }
