@@ -155,6 +155,11 @@ namespace Briralix.DriverMobile.ViewModels
                 if (SetProperty(ref _isActive, value))
                 {
                     OnIsActiveChanged();
+                    // A counter-offer accepted meanwhile (CounterOfferConfirmationPage) asks for the carrier's rating.
+                    if (value && AppConfiguration.ShowRateYourExperience)
+                    {
+                        _ = _navigationService.NavigateAsync("RateYourExperiencePage");
+                    }
                     // The first time the tab shows (or the board opens anew) it runs its default search.
                     if (value && (IsFirst || availableLoads == null))
                     {
