@@ -28,7 +28,8 @@ namespace Briralix.DriverMobile.ViewModels
     /// </summary>
     public class BindableBase : Prism.Mvvm.BindableBase
     {
-        public const string BUTTON_BG_COLOR = "#333333";
+        // The active colour: the round trip's tabs are told apart by it (#0091EA).
+        public const string BUTTON_BG_COLOR = "#0091EA";
         public const string DEFAULT_BORDER_COLOR = "#dadada";
         public const string TEXT_BLUE_COLOR = "#0091EA";
         public const string ERROR_COLOR = "#D50000";
