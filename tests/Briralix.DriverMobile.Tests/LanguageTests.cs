@@ -11,27 +11,13 @@ namespace Briralix.DriverMobile.Tests
     /// <summary>The language sheet the launch screen opens.</summary>
     public class LanguageTests
     {
-        /// <summary>Keeps the parameters the sheet goes back with.</summary>
-        class Navigation : INavigationService
-        {
-            public INavigationParameters BackParameters;
-            static Task<INavigationResult> Done() => Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
-            public Task<INavigationResult> GoBackAsync() => Done();
-            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) { BackParameters = parameters; return Done(); }
-            public Task<INavigationResult> NavigateAsync(Uri uri) => Done();
-            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done();
-            public Task<INavigationResult> NavigateAsync(string name) => Done();
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done();
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done();
-        }
-
         [Fact]
         public void Picking_a_language_sets_the_culture_of_the_texts_and_hands_Lang_back() => TestDevice.OnUiLoop(async () =>
         {
             var before = TranslateExtension.CultureInfo;
             try
             {
-                var navigation = new Navigation();
+                var navigation = new RecordingNavigation();
                 var viewModel = new ActionSheetPageViewModel(navigation);
                 viewModel.OnNavigatedTo(new NavigationParameters { { "PageName", "LanguageSelectionPage" } });
                 Assert.True(viewModel.IsLanguageViewVisible);
@@ -41,7 +27,7 @@ namespace Briralix.DriverMobile.Tests
                 await Task.Delay(50);
 
                 Assert.Equal("fr", TranslateExtension.CultureInfo.Name);
-                Assert.Equal("Français", navigation.BackParameters["Lang"]);
+                Assert.Equal("Français", navigation.Pages.Single(p => p.Name == "back").Parameters["Lang"]);
             }
             finally
             {

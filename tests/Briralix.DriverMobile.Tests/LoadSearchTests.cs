@@ -21,18 +21,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class LoadSearchTests : IClassFixture<BrokerageServerFixture>
     {
-        class Navigation : INavigationService
-        {
-            static Task<INavigationResult> Done() => Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
-            public Task<INavigationResult> GoBackAsync() => Done();
-            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done();
-            public Task<INavigationResult> NavigateAsync(Uri uri) => Done();
-            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done();
-            public Task<INavigationResult> NavigateAsync(string name) => Done();
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done();
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done();
-        }
-
         public LoadSearchTests()
         {
             TestDevice.Start();
@@ -46,7 +34,7 @@ namespace Briralix.DriverMobile.Tests
             var service = new BrokerageService();
             Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, credentials).Login("jdriver", "Driver#2026", null)).Status);
             AppConfiguration.CarrierCode = "2-2-C100";
-            var board = new LoadSearchResultsPageViewModel(new Navigation(), service);
+            var board = new LoadSearchResultsPageViewModel(new RecordingNavigation(), service);
 
             await board.PerformDefaultSearch();
             await TestDevice.Until(() => board.DisplayedSearchResults.Count > 0);
@@ -109,7 +97,7 @@ namespace Briralix.DriverMobile.Tests
             await preferences.OnSave();
             try
             {
-                var board = new LoadSearchResultsPageViewModel(new Navigation(), service);
+                var board = new LoadSearchResultsPageViewModel(new RecordingNavigation(), service);
                 await board.PerformDefaultSearch();
                 await TestDevice.Until(() => board.DisplayedSearchResults.Count > 0);
                 Assert.Equal(new[] { "4501001", "4501013" }, board.DisplayedSearchResults.Select(l => l.loadIdentifier).OrderBy(id => id));
@@ -129,7 +117,7 @@ namespace Briralix.DriverMobile.Tests
             // A signed-in user whose token is gone: the server answers 401 to the search.
             DependencyService.Get<ICredentialsService>().Logout();
             AppConfiguration.User = LocalDatabaseTests.Driver;
-            var board = new LoadSearchResultsPageViewModel(new Navigation(), new BrokerageService());
+            var board = new LoadSearchResultsPageViewModel(new RecordingNavigation(), new BrokerageService());
 
             await board.PerformDefaultSearch();
             await TestDevice.Until(() => board.IsNoAvailableLoads);

@@ -17,24 +17,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class ProfileTests : IClassFixture<BrokerageServerFixture>
     {
-        /// <summary>Keeps the names navigated to.</summary>
-        class Navigation : INavigationService
-        {
-            public readonly List<string> Names = new List<string>();
-            Task<INavigationResult> Done(string name)
-            {
-                Names.Add(name);
-                return Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
-            }
-            public Task<INavigationResult> GoBackAsync() => Done("back");
-            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done("back");
-            public Task<INavigationResult> NavigateAsync(Uri uri) => Done(uri.ToString());
-            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done(uri.ToString());
-            public Task<INavigationResult> NavigateAsync(string name) => Done(name);
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done(name);
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done(name);
-        }
-
         static async Task<(BrokerageService Service, ICredentialsService Credentials)> SignIn()
         {
             var credentials = DependencyService.Get<ICredentialsService>();
@@ -50,7 +32,7 @@ namespace Briralix.DriverMobile.Tests
         public void The_profile_needs_a_first_name_and_a_valid_one_reaches_the_server() => TestDevice.OnUiLoop(async () =>
         {
             var (service, credentials) = await SignIn();
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var profile = new EditUserProfilePageViewModel(navigation, service, null);
             await profile.LoadProfile();
             Assert.Equal("jake.dorsey@ridgeline.example", profile.Email);
@@ -76,7 +58,7 @@ namespace Briralix.DriverMobile.Tests
         public void Log_out_forgets_the_user_and_opens_the_launch_screen() => TestDevice.OnUiLoop(async () =>
         {
             var (service, credentials) = await SignIn();
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var settings = new SettingsPageViewModel(navigation, service, credentials);
 
             await settings.Logout();
@@ -90,7 +72,7 @@ namespace Briralix.DriverMobile.Tests
         public void A_driver_with_a_valid_email_is_created_listed_in_the_fleet_and_deleted() => TestDevice.OnUiLoop(async () =>
         {
             var (service, credentials) = await SignIn();
-            var added = new Navigation();
+            var added = new RecordingNavigation();
             var newDriver = new AddNewDriversPageViewModel(added, service, null) { FirstName = "Ann", LastName = "Reyes", Phone = "6145550199", Email = "ann.reyes@" };
             Assert.False(await newDriver.Create());
             Assert.True(newDriver.EmailErrorVisible);
@@ -98,12 +80,12 @@ namespace Briralix.DriverMobile.Tests
             Assert.True(await newDriver.Create());
             Assert.Equal(new[] { "back" }, added.Names);
 
-            var fleet = new ManageMyFleetPageViewModel(new Navigation(), service);
+            var fleet = new ManageMyFleetPageViewModel(new RecordingNavigation(), service);
             await fleet.PopulateDriverDetails();
             var row = Assert.Single(fleet.DisplayedSearchResults, d => d.Name == "Ann Reyes");
             Assert.Equal("ann.reyes@ridgeline.com", row.Email);
 
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var confirmation = new DeleteDriverConfirmationPageViewModel(navigation, service);
             confirmation.OnNavigatedTo(new NavigationParameters { { "Driver", row.Driver } });
             Assert.True(await confirmation.Delete());
@@ -118,14 +100,14 @@ namespace Briralix.DriverMobile.Tests
         public void A_fleet_driver_opened_from_his_edit_icon_is_changed_on_the_server() => TestDevice.OnUiLoop(async () =>
         {
             var (service, credentials) = await SignIn();
-            var opened = new Navigation();
+            var opened = new RecordingNavigation();
             var fleet = new ManageMyFleetPageViewModel(opened, service);
             await fleet.PopulateDriverDetails();
             var row = Assert.Single(fleet.DisplayedSearchResults, d => d.Name == "Lin Wu");
             row.EditDriverCommand.Execute(null);
             Assert.Equal(new[] { "AddNewDriversPage" }, opened.Names);
 
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var edit = new AddNewDriversPageViewModel(navigation, service, null);
             edit.OnNavigatedTo(new NavigationParameters { { "Driver", row.Driver } });
             Assert.Equal("6145550122", edit.Phone);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.APIAIVoiceAssistant.Entities;
 using Briralix.DriverMobile.APIAIVoiceAssistant.Implementation;
@@ -21,26 +22,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class RewardsVoiceTests : IClassFixture<BrokerageServerFixture>
     {
-        /// <summary>Keeps the names navigated to, and the parameters of the last navigation.</summary>
-        class Navigation : INavigationService
-        {
-            public readonly List<string> Names = new List<string>();
-            public INavigationParameters Parameters;
-            Task<INavigationResult> Done(string name, INavigationParameters parameters = null)
-            {
-                Names.Add(name);
-                Parameters = parameters;
-                return Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
-            }
-            public Task<INavigationResult> GoBackAsync() => Done("back");
-            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done("back", parameters);
-            public Task<INavigationResult> NavigateAsync(Uri uri) => Done(uri.ToString());
-            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done(uri.ToString(), parameters);
-            public Task<INavigationResult> NavigateAsync(string name) => Done(name);
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done(name, parameters);
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done(name, parameters);
-        }
-
         [Fact]
         public void The_rewards_show_the_tier_of_the_carriers_status_and_tell_of_an_upgrade_once() => TestDevice.OnUiLoop(async () =>
         {
@@ -49,7 +30,7 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, credentials).Login("towner", "Owner#2026", null)).Status);
             (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C200", "Blue Mesa Transport Inc");
 
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var rewards = new CarrierRewardsPageViewModel(navigation, service);
             string drawn = null;
             rewards.ActionToUpdateUI = () => drawn = rewards.CurrentStatus;
@@ -62,9 +43,9 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal("PLATINUM", rewards.NextLoyaltyStatus);
             Assert.Equal("8", rewards.LoadsReqforNextLevel);
             Assert.Equal(new[] { "CongratulationsPage" }, navigation.Names);
-            Assert.Equal("Gold", ((Services.Models.LoyaltyTierUpgradeResponse)navigation.Parameters["LoyaltyTierUpgrade"]).CurrentLoyaltyLevelName);
+            Assert.Equal("Gold", ((Services.Models.LoyaltyTierUpgradeResponse)navigation.Pages.Last().Parameters["LoyaltyTierUpgrade"]).CurrentLoyaltyLevelName);
 
-            var again = new Navigation();
+            var again = new RecordingNavigation();
             await new CarrierRewardsPageViewModel(again, service).LoadRewards();
             Assert.Empty(again.Names);
             credentials.Logout();
@@ -73,23 +54,23 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void A_spoken_phrase_goes_back_from_the_listening_page_and_opens_its_page() => TestDevice.OnUiLoop(async () =>
         {
-            var listening = new Navigation();
+            var listening = new RecordingNavigation();
             var listener = new ListeningToVoicePageViewModel(listening, null);
             listener.OnNavigatedTo(new NavigationParameters { { "VoiceCommand", true } });
             var speech = (SpeechToText)DependencyService.Get<ISpeechToText>();
             Assert.True(speech.Hear("find fuel"));
             await TestDevice.Until(() => listening.Names.Count > 0);
             Assert.Equal(new[] { "back" }, listening.Names);
-            var spoken = (string)listening.Parameters["VoiceComments"];
+            var spoken = (string)listening.Pages.Last().Parameters["VoiceComments"];
             Assert.Equal("find fuel", spoken);
             Assert.False(speech.Hear("find fuel"));
 
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var home = new ProfileMainPageViewModel(navigation);
             home.ProcessVoiceCommand((NavigableIntent)new VoiceAssistant().GetIntent(spoken));
             await TestDevice.Until(() => navigation.Names.Count > 0);
             Assert.Equal(new[] { "FuelStationsPage" }, navigation.Names);
-            Assert.Equal("FuelStationsPage", navigation.Parameters["FuelStationsPage"]);
+            Assert.Equal("FuelStationsPage", navigation.Pages.Last().Parameters["FuelStationsPage"]);
         });
     }
 }

@@ -20,24 +20,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class SignInTests : IClassFixture<BrokerageServerFixture>
     {
-        /// <summary>Keeps the names navigated to.</summary>
-        class Navigation : INavigationService
-        {
-            public readonly List<string> Names = new List<string>();
-            Task<INavigationResult> Done(string name)
-            {
-                Names.Add(name);
-                return Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
-            }
-            public Task<INavigationResult> GoBackAsync() => Done("back");
-            public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done("back");
-            public Task<INavigationResult> NavigateAsync(Uri uri) => Done(uri.ToString());
-            public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters) => Done(uri.ToString());
-            public Task<INavigationResult> NavigateAsync(string name) => Done(name);
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done(name);
-            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done(name);
-        }
-
         static (LoginProvider Provider, BrokerageService Service, ICredentialsService Credentials) App()
         {
             var credentials = DependencyService.Get<ICredentialsService>();
@@ -72,7 +54,7 @@ namespace Briralix.DriverMobile.Tests
             var (provider, service, credentials) = App();
             Assert.Equal(LoginProvider.Success, (await provider.Login(user, password, null)).Status);
             await DatabaseInstance.SignUpDatabase.SaveLocationDisclosureShownFlag(true);
-            var navigation = new Navigation();
+            var navigation = new RecordingNavigation();
             var terms = new TermsAndConditionsPageViewModel(navigation, service, credentials);
             terms.OnNavigatingTo(new NavigationParameters { { "TermsOfService", await service.GetTermsOfServices(credentials.BearerToken) }, { "IsTermsOfUseAccepted", false } });
 

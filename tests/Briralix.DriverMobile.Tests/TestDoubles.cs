@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common;
 using Prism.Navigation;
@@ -23,6 +24,8 @@ namespace Briralix.DriverMobile.Tests
             Pages.Add((name, parameters));
             return Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
         }
+        /// <summary>The names alone, in order.</summary>
+        public List<string> Names => Pages.Select(p => p.Name).ToList();
         public Task<INavigationResult> GoBackAsync() => Done("back");
         public Task<INavigationResult> GoBackAsync(INavigationParameters parameters) => Done("back", parameters);
         public Task<INavigationResult> NavigateAsync(Uri uri) => Done(uri.ToString());
