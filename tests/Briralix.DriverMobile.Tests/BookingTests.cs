@@ -34,13 +34,6 @@ namespace Briralix.DriverMobile.Tests
             (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
         }
 
-        static async Task<IBrokerageService> SignIn(string username, string password)
-        {
-            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync(username, password, "openid");
-            var provider = new TestToken { Value = token.AccessToken };
-            return new BrokerageService(new BriralixHttpClient(provider), provider);
-        }
-
         /// <summary>The app started and signed in as jdriver, on the page a load card opens for the load (its parameters).</summary>
         static async Task<TViewModel> OpenFromLoadCard<TViewModel>(string page, string action, string loadId, string displayNumber, decimal price)
         {
@@ -94,7 +87,7 @@ namespace Briralix.DriverMobile.Tests
         {
             var buy = await OpenFromLoadCard<LoadboardBuyNowPageViewModel>("LoadboardBuyNowPage", "Buy", "4501010", "4501010", 1046.4m);
             // Another carrier books the load while the page is open.
-            var other = await SignIn("towner", "Owner#2026");
+            var other = await TestSignIn.Token("towner", "Owner#2026");
             Assert.NotNull(await other.SubmitBuyLoad(new BuyLoadNowRequest { workOrderIdentifier = "4501010", CarrierId = "2-2-C200" }));
 
             await buy.BuyNow();
@@ -126,7 +119,7 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal("4501005", Assert.IsType<LoadBoardPlaceBidPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext).DisplayNumber);
             Assert.True((await app.NavigationService.GoBackAsync()).Success);
 
-            var other = await SignIn("towner", "Owner#2026");
+            var other = await TestSignIn.Token("towner", "Owner#2026");
             Assert.NotNull(await other.SubmitBuyLoad(new BuyLoadNowRequest { workOrderIdentifier = "4501012", CarrierId = "2-2-C200" }));
             board.DisplayedSearchResults.First(c => c.DisplayNumber == "4501012").LoadBoardBuyCommand.Execute(null);
             await TestDevice.Until(() => Dialogs.Current is Xamarin.Forms.Internals.AlertArguments);

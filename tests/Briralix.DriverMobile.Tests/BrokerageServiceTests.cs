@@ -38,13 +38,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class BrokerageServiceTests : IClassFixture<BrokerageServerFixture>
     {
-        static async Task<BrokerageService> SignIn(string username, string password)
-        {
-            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync(username, password, "openid");
-            var provider = new TestToken { Value = token.AccessToken };
-            return new BrokerageService(new BriralixHttpClient(provider), provider);
-        }
-
         [Fact]
         public async Task A_password_login_gives_a_token_and_a_wrong_password_is_refused()
         {
@@ -62,7 +55,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public async Task The_load_search_answers_only_matching_loads_sorted_with_their_total()
         {
-            var service = await SignIn("jdriver", "Driver#2026");
+            var service = await TestSignIn.Token("jdriver", "Driver#2026");
 
             var reefersFromTennessee = await service.GetAvailableLoads(new Dictionary<string, object>
             {
@@ -82,8 +75,8 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public async Task A_bid_and_an_answer_to_a_counter_offer_read_back_as_their_tender_status()
         {
-            var driver = await SignIn("jdriver", "Driver#2026");
-            var owner = await SignIn("towner", "Owner#2026");
+            var driver = await TestSignIn.Token("jdriver", "Driver#2026");
+            var owner = await TestSignIn.Token("towner", "Owner#2026");
 
             var bid = await driver.SubmitBid(new SubmittingBidRequest { loadId = "4501005", carrierId = "2-2-C100", amount = 700m, comments = "Can load early" });
             var bids = await driver.PopulateBidResultsAsync(new BidsRequest { carrierId = "2-2-C100", pageNumber = 1, pageSize = 20, bidStatus = new List<string> { "BIDREVIEW" } });
@@ -98,7 +91,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public async Task An_arrival_is_recorded_on_its_stop_and_shows_in_the_assigned_load()
         {
-            var service = await SignIn("jdriver", "Driver#2026");
+            var service = await TestSignIn.Token("jdriver", "Driver#2026");
 
             var recorded = await service.Arrivals(new ArrivalsRequest { workOrderIdentifier = "L-100001", stopNumber = 1, arrivalTime = new DateTime(2026, 12, 16, 8, 5, 0), comments = "At dock 4" });
             var unknown = await service.Arrivals(new ArrivalsRequest { workOrderIdentifier = "L-999999", stopNumber = 1, arrivalTime = DateTime.Now });

@@ -22,20 +22,10 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class LoadBoardTests : IClassFixture<BrokerageServerFixture>
     {
-        static async Task<BrokerageService> SignIn()
-        {
-            TestDevice.Start();
-            TestDevice.Online = true;
-            var service = new BrokerageService();
-            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
-            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
-            return service;
-        }
-
         [Fact]
         public void A_loads_details_show_its_lane_and_open_its_stops() => TestDevice.OnUiLoop(async () =>
         {
-            var service = await SignIn();
+            var service = await TestSignIn.AsCarrier();
             var load = (await service.GetAvailableLoads(new Dictionary<string, object>(), "2-2-C100")).items.Single(l => l.loadIdentifier == "4501002");
             var navigation = new RecordingNavigation();
             var details = new LoadDetailsPageViewModel(navigation);
@@ -55,7 +45,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void The_place_picker_suggests_the_servers_cities_and_hands_back_the_chosen_one() => TestDevice.OnUiLoop(async () =>
         {
-            var service = await SignIn();
+            var service = await TestSignIn.AsCarrier();
             var navigation = new RecordingNavigation();
             var picker = new AutoSuggestLocationPageViewModel(navigation, service);
             picker.OnNavigatedTo(new NavigationParameters { { "LocationType", "Origin" } });
@@ -76,7 +66,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void A_saved_search_cannot_take_a_name_in_use_and_is_renamed_on_the_server() => TestDevice.OnUiLoop(async () =>
         {
-            var service = await SignIn();
+            var service = await TestSignIn.AsCarrier();
             var created = await service.CreateSaveSearch(new SavedSearch
             {
                 Name = "Chicago reefers", UserName = "jdriver", PartnerIdentifier = "2-2-C100",
@@ -117,7 +107,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void The_reloads_of_an_assigned_load_are_the_loads_near_its_delivery_after_it() => TestDevice.OnUiLoop(async () =>
         {
-            var service = await SignIn();
+            var service = await TestSignIn.AsCarrier();
             // L-100001 delivers a van load in Chicago on 12/17/26, as My Loads' reload button asks.
             var query = QueryParametersHepler.PopulateReloadsQueryParameters(
                 new QueryParametersHepler.ReloadPresentationModel("2026-12-17T07:00:00", "2026-12-17T09:00:00", "41.8781", "-87.6298", "Chicago", "IL"), "Van");
@@ -129,18 +119,10 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal("4501013", reload.loadIdentifier);
             Assert.True(reload.IsReload);
         });
-        /// <summary>TaskRunner starts this after each online task; nothing to start here.</summary>
-        class NoAutoStartMove : ITaskManagerAutoStartMove
-        {
-            public void Start() { }
-            public void Stop() { }
-            public bool Isrunning() => false;
-        }
-
         [Fact]
         public void An_upcoming_loads_reloads_button_shows_the_count_near_its_delivery() => TestDevice.OnUiLoop(async () =>
         {
-            var service = await SignIn();
+            var service = await TestSignIn.AsCarrier();
             DependencyService.RegisterSingleton<IBrokerageService>(service);
             DependencyService.Register<ITaskManagerAutoStartMove, NoAutoStartMove>();
             AppConfiguration.LicensePlateNumber = "TRK-101";
@@ -155,7 +137,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void Recommended_loads_are_the_servers_loads_marked_recommended() => TestDevice.OnUiLoop(async () =>
         {
-            var service = await SignIn();
+            var service = await TestSignIn.AsCarrier();
             var recommended = new RecommendedLoadsPageViewModel(new RecordingNavigation(), service, new Prism.Services.DeviceService(), null);
             recommended.OnNavigatedTo(new NavigationParameters { { "LOAD_SEARCH_QUERY_PARAMETERS", new Dictionary<string, object> { { "PICKUP_STATE", "TX" } } } });
             await TestDevice.Until(() => recommended.DisplayedRecommendedResults.Count > 0);

@@ -21,13 +21,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class MoveDetailsTests : IClassFixture<BrokerageServerFixture>
     {
-        class NoAutoStartMove : ITaskManagerAutoStartMove
-        {
-            public void Start() { }
-            public void Stop() { }
-            public bool Isrunning() => false;
-        }
-
         public MoveDetailsTests()
         {
             TestDevice.Start();
@@ -41,10 +34,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void A_moves_details_and_check_calls_load_from_the_server() => TestDevice.OnUiLoop(async () =>
         {
-            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
-            var provider = new TestToken { Value = token.AccessToken };
-            var service = new BrokerageService(new BriralixHttpClient(provider), provider);
-            DependencyService.RegisterSingleton<IBrokerageService>(service);
+            var service = await TestSignIn.AsDriver();
             // As My Loads does: the driver's moves from the server through TaskRunner, then a card
             // opens the move's details with the move and its tabs.
             var moves = (List<MoveDetail>)(await TaskRunner.ProcessTask(new GetAssignedMovesTask(), false)).ReturnData;

@@ -24,14 +24,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class MyLoadsTests : IClassFixture<BrokerageServerFixture>
     {
-        /// <summary>TaskRunner starts this after each online task; nothing to start here.</summary>
-        class NoAutoStartMove : ITaskManagerAutoStartMove
-        {
-            public void Start() { }
-            public void Stop() { }
-            public bool Isrunning() => false;
-        }
-
         public MyLoadsTests()
         {
             TestDevice.Start();
@@ -42,19 +34,10 @@ namespace Briralix.DriverMobile.Tests
             DependencyService.Register<ITaskManagerAutoStartMove, NoAutoStartMove>();
         }
 
-        static async Task<IBrokerageService> SignInAsDriver()
-        {
-            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
-            var provider = new TestToken { Value = token.AccessToken };
-            var service = new BrokerageService(new BriralixHttpClient(provider), provider);
-            DependencyService.RegisterSingleton<IBrokerageService>(service);
-            return service;
-        }
-
         [Fact]
         public async Task A_check_call_recorded_through_TaskRunner_reaches_the_server_and_the_local_database()
         {
-            var service = await SignInAsDriver();
+            var service = await TestSignIn.AsDriver();
             var fetched = await TaskRunner.ProcessTask(new GetAssignedMovesTask(), false);
             Assert.Contains((List<MoveDetail>)fetched.ReturnData, m => m.loadIdentifier == "L-100001");
             // The database writes the fetched moves without being awaited; wait for the row.
@@ -89,7 +72,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public async Task My_loads_lists_the_drivers_loads_by_status()
         {
-            var service = await SignInAsDriver();
+            var service = await TestSignIn.AsDriver();
             var viewModel = new AssignedLoadsPageViewModel(null, null, service);
 
             await viewModel.RefreshAsync();
@@ -108,7 +91,7 @@ namespace Briralix.DriverMobile.Tests
         {
             new MainActivity().Launch();
             MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
-            await SignInAsDriver();
+            await TestSignIn.AsDriver();
             var app = (App)Application.Current;
 
             Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/AssignedLoadsPage")).Success);
@@ -141,7 +124,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public async Task An_arrival_in_the_future_shows_the_red_message_and_records_nothing()
         {
-            var service = await SignInAsDriver();
+            var service = await TestSignIn.AsDriver();
             var move = await LocalDatabaseTests.SaveAndReadBack(LocalDatabaseTests.NewMove("L-300"));
             var viewModel = new ArrivedAtOriginPageViewModel(null, null, service)
             {

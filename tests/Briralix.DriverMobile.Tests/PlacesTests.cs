@@ -44,9 +44,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public async Task Fuel_stations_near_Louisville_come_nearest_first_and_the_TA_filter_keeps_the_TA_one()
         {
-            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
-            var provider = new TestToken { Value = token.AccessToken };
-            var service = new BrokerageService(new BriralixHttpClient(provider), provider);
+            var service = await TestSignIn.Token("jdriver", "Driver#2026");
 
             var found = await service.GetFuelStationList(new FuelStationPositions { Latitude = 38.25, Longitude = -85.76 });
             var stations = found.Select(s => new AmenitiesPresentationModel(s)).ToList();
@@ -62,9 +60,7 @@ namespace Briralix.DriverMobile.Tests
         {
             TestDevice.Start();
             System.IO.File.WriteAllText(System.IO.Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "device.json"), "{ \"latitude\": 38.25, \"longitude\": -85.76, \"online\": true }");
-            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
-            var provider = new TestToken { Value = token.AccessToken };
-            var map = new MapViewPageViewModel(null, new BrokerageService(new BriralixHttpClient(provider), provider));
+            var map = new MapViewPageViewModel(null, await TestSignIn.Token("jdriver", "Driver#2026"));
             AppConfiguration.CarrierCode = "2-2-C100";
 
             await map.LoadFuelSavingAsync();

@@ -3,7 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Common.Clients;
+using Briralix.DriverMobile.Services;
+using Briralix.DriverMobile.Services.Contracts;
+using Briralix.DriverMobile.Services.Implementation;
 using Prism.Navigation;
+using Xamarin.Forms;
+using Xunit;
 
 namespace Briralix.DriverMobile.Tests
 {
@@ -33,5 +39,44 @@ namespace Briralix.DriverMobile.Tests
         public Task<INavigationResult> NavigateAsync(string name) => Done(name);
         public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters) => Done(name, parameters);
         public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) => Done(name, parameters);
+    }
+
+    /// <summary>TaskRunner starts this after each online task; nothing to start in the tests.</summary>
+    class NoAutoStartMove : ITaskManagerAutoStartMove
+    {
+        public void Start() { }
+        public void Stop() { }
+        public bool Isrunning() => false;
+    }
+
+    /// <summary>The ways the tests sign in to the stand-in server.</summary>
+    static class TestSignIn
+    {
+        /// <summary>The service as the user, with a token from the server's sign-in.</summary>
+        public static async Task<BrokerageService> Token(string username, string password)
+        {
+            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync(username, password, "openid");
+            var provider = new TestToken { Value = token.AccessToken };
+            return new BrokerageService(new BriralixHttpClient(provider), provider);
+        }
+
+        /// <summary>jdriver's service, registered where the app's own classes look for it.</summary>
+        public static async Task<IBrokerageService> AsDriver()
+        {
+            var service = await Token("jdriver", "Driver#2026");
+            DependencyService.RegisterSingleton<IBrokerageService>(service);
+            return service;
+        }
+
+        /// <summary>jdriver signed in through the app's login provider, for his carrier 2-2-C100.</summary>
+        public static async Task<BrokerageService> AsCarrier()
+        {
+            TestDevice.Start();
+            TestDevice.Online = true;
+            var service = new BrokerageService();
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
+            return service;
+        }
     }
 }

@@ -36,13 +36,6 @@ namespace Briralix.DriverMobile.Tests
     /// </summary>
     public class TrackingTests : IClassFixture<BrokerageServerFixture>
     {
-        class NoAutoStartMove : ITaskManagerAutoStartMove
-        {
-            public void Start() { }
-            public void Stop() { }
-            public bool Isrunning() => false;
-        }
-
         // Nashville, the pickup of the dispatched load L-100002.
         const double NashvilleLatitude = 36.1627, NashvilleLongitude = -86.7816;
 
@@ -68,15 +61,6 @@ namespace Briralix.DriverMobile.Tests
                 FormattableString.Invariant($"{{ \"latitude\": {latitude}, \"longitude\": {longitude}, \"online\": {(online ? "true" : "false")} }}"));
         }
 
-        static async Task<IBrokerageService> SignInAsDriver()
-        {
-            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("jdriver", "Driver#2026", "openid");
-            var provider = new TestToken { Value = token.AccessToken };
-            var service = new BrokerageService(new BriralixHttpClient(provider), provider);
-            DependencyService.RegisterSingleton<IBrokerageService>(service);
-            return service;
-        }
-
         static void ActiveMove(string loadId)
         {
             AppConfiguration.ApplicationDictionary["activeMoveId"] = loadId;
@@ -89,7 +73,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public async Task A_geo_ping_goes_to_each_dispatched_load_with_the_device_position()
         {
-            var service = await SignInAsDriver();
+            var service = await TestSignIn.AsDriver();
             DeviceAt(NashvilleLatitude, NashvilleLongitude);
             ActiveMove("L-100002");
 
@@ -116,7 +100,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public async Task A_check_call_made_offline_reaches_the_server_once_online()
         {
-            var service = await SignInAsDriver();
+            var service = await TestSignIn.AsDriver();
             DependencyService.Register<ITaskManagerService, TaskManagerOfflineService>();
             await TaskRunner.ProcessTask(new GetAssignedMovesTask(), false);
             MoveDetail move = null;
@@ -157,7 +141,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public async Task Entering_a_pickup_geofence_asks_for_its_arrival_check_call()
         {
-            await SignInAsDriver();
+            await TestSignIn.AsDriver();
             var opened = new TaskCompletionSource<Dictionary<string, object>>();
             var receiver = new object();
             // The entry asks for the load's details, with which the arrival check call is opened
@@ -201,7 +185,7 @@ namespace Briralix.DriverMobile.Tests
         {
             new MainActivity().Launch();
             await TestDevice.Until(() => Screen.TopPage is LaunchingPage);
-            var service = await SignInAsDriver();
+            var service = await TestSignIn.AsDriver();
             GeofenceNavigation.StopListeningForGeofenceNavigation();
             GeofenceNavigation.ListenForGeofenceNavigation(service);
 
@@ -231,7 +215,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public async Task A_break_set_on_the_driver_status_page_is_saved_with_its_length_and_reason()
         {
-            await SignInAsDriver();
+            await TestSignIn.AsDriver();
             DeviceAt(NashvilleLatitude, NashvilleLongitude);
             // No move under way: the status row is then kept under no order, apart from the pings.
             AppConfiguration.ApplicationDictionary.Remove("activeMoveId");
@@ -265,7 +249,7 @@ namespace Briralix.DriverMobile.Tests
         {
             new MainActivity().Launch();
             MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
-            await SignInAsDriver();
+            await TestSignIn.AsDriver();
             DeviceAt(NashvilleLatitude, NashvilleLongitude);
             await DatabaseInstance.SignUpDatabase.SaveTrackingInfo(new TrackingInfo
             {

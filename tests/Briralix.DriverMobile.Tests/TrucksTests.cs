@@ -34,16 +34,6 @@ namespace Briralix.DriverMobile.Tests
             }
         }
 
-        static async Task<BrokerageService> SignIn()
-        {
-            TestDevice.Start();
-            TestDevice.Online = true;
-            var service = new BrokerageService();
-            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
-            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
-            return service;
-        }
-
         static Task<bool> Post(IBrokerageService service, string city, string state, int daysAhead) => service.RequestLoadAvailability(new RequestLoadsModal
         {
             IsAvailable = true, CarrierId = "2-2-C100", PickUpCity = city, PickUpState = state, DeliveryState = "TX",
@@ -53,7 +43,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void A_truck_posted_on_the_post_a_truck_page_is_kept_by_the_server_and_listed() => TestDevice.OnUiLoop(async () =>
         {
-            var service = await SignIn();
+            var service = await TestSignIn.AsCarrier();
             var navigation = new RecordingNavigation();
             var post = new PostATruckPageViewModel(navigation, service)
             {
@@ -90,7 +80,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void A_posted_truck_opened_for_editing_can_be_deleted() => TestDevice.OnUiLoop(async () =>
         {
-            var service = await SignIn();
+            var service = await TestSignIn.AsCarrier();
             Assert.True(await Post(service, "Dayton", "OH", 4));
             var navigation = new RecordingNavigation();
             var posted = new PostedTrucksPageViewModel(navigation, service);
@@ -107,7 +97,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void Saving_the_alert_settings_sends_only_the_trucks_whose_alerts_changed() => TestDevice.OnUiLoop(async () =>
         {
-            var service = await SignIn();
+            var service = await TestSignIn.AsCarrier();
             Assert.True(await Post(service, "Toledo", "OH", 5));
             Assert.True(await Post(service, "Akron", "OH", 6));
             var recording = DispatchProxy.Create<IBrokerageService, Recording>();
@@ -138,7 +128,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void A_load_request_tells_how_many_loads_of_the_board_match_its_lane() => TestDevice.OnUiLoop(async () =>
         {
-            var service = await SignIn();
+            var service = await TestSignIn.AsCarrier();
             var navigation = new RecordingNavigation();
             var request = new LoadAvailabilityRequestDetailsPageViewModel(navigation, service);
             await TestDevice.Until(() => request.EquipmentList?.Count > 0);
