@@ -128,6 +128,20 @@ namespace Briralix.DriverMobile.Tests
         });
 
         [Fact]
+        public async Task The_driver_assigned_for_a_round_trip_comes_back_with_the_phone_and_an_empty_date()
+        {
+            var navigation = new RecordingNavigation();
+            var assign = new AssignMoveToDriverPageViewModel(navigation, null, await TestSignIn.AsDriver());
+            assign.OnNavigatedTo(new NavigationParameters { { "RoundTripSummaryPage", "RoundTripSummaryPage" }, { "SelectedDriver", new DriverResult { driverId = 102, firstName = "Lin", lastName = "Wu", mobilePhoneNumber = "6145550122" } } });
+
+            await assign.AssignMove();
+
+            var dispatch = navigation.Pages.Single().Parameters.GetValue<Briralix.DriverMobile.Models.DispatchDetailModel>("Dispatch Buy Now");
+            Assert.Equal("6145550122", dispatch.PhoneNumber);
+            Assert.Equal(DateTime.Today, dispatch.EmptyDate.Date);
+        }
+
+        [Fact]
         public void A_round_trip_books_both_loads_only_with_a_dispatched_driver() => TestDevice.OnUiLoop(async () =>
         {
             new MainActivity().Launch();

@@ -10,6 +10,7 @@ using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.Services.Dto.Loads;
 using Briralix.DriverMobile.Services.Dto.WebserviceModels;
 using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.Services.Models;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views;
 using Briralix.DriverMobile.Droid;
@@ -85,7 +86,39 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal(2, active.Stops.Count);
             Assert.Empty(viewModel.CompletedMoves);
         }
-    
+
+        [Fact]
+        public async Task A_load_the_carrier_booked_with_no_driver_is_listed_for_its_dispatcher_to_add_one()
+        {
+            var service = await TestSignIn.Token("mdispatch", "Dispatch#2026");
+            DependencyService.RegisterSingleton<IBrokerageService>(service);
+            AppConfiguration.User = new Common.Models.BriralixUser("maria.delgado@ridgeline.com", "Dispatcher", "u-1002");
+            Assert.NotNull(await service.SubmitBuyLoad(new BuyLoadNowRequest { workOrderIdentifier = "4501003", CarrierId = "2-2-C100" }));
+            var viewModel = new AssignedLoadsPageViewModel(null, null, service);
+
+            await viewModel.RefreshAsync();
+
+            var card = Assert.Single(viewModel.AssignedMoves, m => m.displayNumber == "4501003");
+            Assert.True(card.IsDispatchDetailsNotAdded);
+            Assert.Equal(MyLoadsCategoryTab.MyFleets, card.SelectedLoadCategoryTab);
+        }
+
+        [Fact]
+        public async Task Starting_a_move_from_its_card_shows_the_pickup_address()
+        {
+            var service = await TestSignIn.AsDriver();
+            var navigation = new RecordingNavigation();
+            var viewModel = new AssignedLoadsPageViewModel(navigation, null, service);
+            await viewModel.RefreshAsync();
+            var card = viewModel.AssignedMoves.Single(m => m.loadIdentifier == "L-100001");
+
+            card.CheckCallsButtonClicked.Execute(card);
+            await TestDevice.Until(() => navigation.Names.Contains("StartMovePage"));
+
+            var startMove = navigation.Pages.Single(p => p.Name == "StartMovePage").Parameters;
+            Assert.Equal("1450 Alum Creek Dr, Columbus, OH, 43215", startMove.GetValue<string>("FeaturedAddress"));
+        }
+
         [Fact]
         public void The_My_Loads_page_shows_each_load_as_a_card_in_its_status_list() => TestDevice.OnUiLoop(async () =>
         {

@@ -113,6 +113,27 @@ namespace Briralix.DriverMobile.Tests
         });
 
         [Fact]
+        public void RETAKE_on_the_crop_page_of_a_My_Loads_card_opens_the_camera_again() => TestDevice.OnUiLoop(async () =>
+        {
+            Picture(Photo());
+            var myLoads = Assert.IsType<AssignedLoadsPageViewModel>((await Open()).BindingContext);
+            await TestDevice.Until(() => myLoads.AssignedMoves.Any(m => m.displayNumber == "100001"));
+            // The card's paperwork opens its media sheet; the camera is taken from there.
+            myLoads.AssignedMoves.Single(m => m.displayNumber == "100001").GoToeSignBOLCommand.Execute(null);
+            await TestDevice.Until(() => PopupNavigation.Instance.PopupStack.Any());
+            await PopupNavigation.Instance.PopAllAsync();
+            await myLoads.OpenCameraAsync("Pod", "100001", "T-700001", "L-100001");
+            await TestDevice.Until(() => Screen.TopPage is PhotoCroppingPage);
+            var crop = Screen.TopPage;
+
+            ((PhotoCroppingPageViewModel)crop.BindingContext).RetakeCommand.Execute(null);
+            await TestDevice.Until(() => Screen.TopPage is PhotoCroppingPage && Screen.TopPage != crop);
+
+            Assert.IsType<PhotoCroppingPage>(Screen.TopPage);
+            Assert.NotSame(crop, Screen.TopPage);
+        });
+
+        [Fact]
         public void The_eBOL_signature_request_goes_to_a_valid_address_and_shows_its_result() => TestDevice.OnUiLoop(async () =>
         {
             var pages = new List<Models.PODPreviewModel> { new Models.PODPreviewModel("100002", new SKBitmap(20, 20), null) };
@@ -197,6 +218,8 @@ namespace Briralix.DriverMobile.Tests
             var drivers = Assert.IsType<AddDispatchPageViewModel>(Screen.TopPage.BindingContext);
             var dispatch = drivers.Dispatch;
             await TestDevice.Until(() => drivers.Drivers.Count > 0);
+            // The load's current driver is ticked.
+            Assert.True(drivers.Drivers.Single(d => d.Title == "Jake Dorsey").Selected);
 
             drivers.ListViewCommand.Execute(drivers.Drivers.Single(d => d.Title == "Lin Wu"));
             await drivers.OnDispatch();

@@ -84,7 +84,7 @@ namespace Briralix.DriverMobile.ViewModels
             await _navigationService.NavigateAsync("AssignMoveToDriverPage", parameters);
         }
 
-        /// <summary>The carrier's drivers, the load's driver picked.</summary>
+        /// <summary>The carrier's drivers, the load's driver picked (by id, else by the full or user name the caller knows).</summary>
         public async Task LoadDrivers()
         {
             var drivers = await _brokerageService.GetDriverDetails(AppConfiguration.CarrierCode, 1, 100);
@@ -92,7 +92,7 @@ namespace Briralix.DriverMobile.ViewModels
             foreach (var driver in drivers?.items ?? Enumerable.Empty<DriverResult>())
             {
                 var item = new DriverItem { Driver = driver };
-                item.Selected = (Dispatch != null && Dispatch.SelectedDriverid == driver.driverId) || (Dispatch?.SelectedDriverid == 0 && !string.IsNullOrEmpty(Dispatch?.Name) && Dispatch.Name == item.Title);
+                item.Selected = (Dispatch != null && Dispatch.SelectedDriverid == driver.driverId) || (Dispatch?.SelectedDriverid == 0 && !string.IsNullOrEmpty(Dispatch?.Name) && (Dispatch.Name == item.Title || Dispatch.Name == driver.userName));
                 Drivers.Add(item);
             }
             OnPropertyChanged(nameof(IsDriverSelected));

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Prism.Navigation;
@@ -80,6 +81,9 @@ namespace Briralix.DriverMobile.ViewModels
             dispatch.IsEditDispatch = true;
             dispatch.Name = SelectedDrivername;
             dispatch.SelectedDriverid = driver.driverId;
+            dispatch.PhoneNumber = driver.mobilePhoneNumber;
+            // The truck is empty and available from now on.
+            dispatch.EmptyDate = dispatch.EmptyTime = DateTime.Now;
             dispatch.IsAssignedToDriver = driver.userName != AppConfiguration.DriverUsername;
             await _navigationService.GoBackAsync(new NavigationParameters
             {

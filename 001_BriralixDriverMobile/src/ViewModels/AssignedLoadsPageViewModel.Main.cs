@@ -22,8 +22,9 @@ namespace Briralix.DriverMobile.ViewModels
 {
     /// <summary>
     /// My Loads: the driver's loads, fetched through TaskRunner's assigned-moves task (the server,
-    /// then the local database; the database alone offline), one card each, under the Upcoming,
-    /// Active and Completed tabs.
+    /// then the local database; the database alone offline), and the carrier's booked loads that
+    /// no driver drives yet (the fleet's, to dispatch), one card each, under the Upcoming, Active
+    /// and Completed tabs.
     /// </summary>
     public partial class AssignedLoadsPageViewModel
     {
@@ -117,7 +118,7 @@ namespace Briralix.DriverMobile.ViewModels
 
         /// <summary>
         /// Back from the media sheet a card's paperwork opened, the photo is taken; back from its
-        /// crop, a POD is uploaded and an eBOL previewed for its signature request.
+        /// crop, a POD is uploaded (or retaken) and an eBOL previewed for its signature request.
         /// </summary>
         public async void OnNavigatedTo(NavigationParameters parameters)
         {
@@ -131,6 +132,10 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 await OpenCameraAsync(parameters.GetValue<string>("Upload_Source"), load.displayNumber, load.tripId, load.loadIdentifier, null, parameters.GetValue<string>("EbolUploadOption"), "MOVE_DETAILS_LISTVIEW_PAGE");
             }
+            if (parameters.ContainsKey("PODRetake"))
+            {
+                await OpenCameraAsync("Pod", load.displayNumber, load.tripId, load.loadIdentifier, load.PresentedLoad);
+            }
             if (parameters.ContainsKey("PODSUMBIT"))
             {
                 await SubmitPOD(Base64ofImage, load.displayNumber, load.tripId, load.loadIdentifier, load.PresentedLoad);
@@ -143,7 +148,8 @@ namespace Briralix.DriverMobile.ViewModels
 
         /// <summary>
         /// Loads the driver's moves: online from the server through TaskRunner (which also keeps
-        /// them in MoveDetailsDatabase), offline from that database.
+        /// them in MoveDetailsDatabase), offline from that database; and, online, the fleet's loads
+        /// that need a driver.
         /// </summary>
         public async Task RefreshAsync()
         {
@@ -160,7 +166,8 @@ namespace Briralix.DriverMobile.ViewModels
                 {
                     moves = await DatabaseInstance.MoveDetailsDatabase.GetAssignedMovesForAUserAsync(AppConfiguration.User.name);
                 }
-                await ShowMoves(moves ?? new List<MoveDetail>());
+                var fleetLoads = (await _brokerageService.GetAssignedFleetLoads(AppConfiguration.CarrierCode))?.Where(l => string.IsNullOrEmpty(l.driverUsernames)).ToList();
+                await ShowMoves(moves ?? new List<MoveDetail>(), fleetLoads ?? new List<MoveDetail>());
             }
             catch (Exception ex)
             {
@@ -174,15 +181,15 @@ namespace Briralix.DriverMobile.ViewModels
             ScrollToLastEnteredLoad?.Invoke(SelectedLoadStatusTab);
         }
 
-        private async Task ShowMoves(List<MoveDetail> moves)
+        private async Task ShowMoves(List<MoveDetail> moves, List<MoveDetail> fleetLoads)
         {
             AssignedMoves.Clear();
             ActiveMoves.Clear();
             CompletedMoves.Clear();
-            foreach (var move in moves.OrderBy(m => m.pickupWindowStart))
+            foreach (var move in moves.Concat(fleetLoads).OrderBy(m => m.pickupWindowStart))
             {
                 move.SelectedLoadStatusTab = StatusTabOf(move);
-                move.SelectedLoadCategoryTab = MyLoadsCategoryTab.MyLoads;
+                move.SelectedLoadCategoryTab = fleetLoads.Contains(move) ? MyLoadsCategoryTab.MyFleets : MyLoadsCategoryTab.MyLoads;
                 var presentationModel = new AssignedLoadPresentationModel(move, this);
                 if (move.SelectedLoadStatusTab == MyLoadsStatusTab.Upcoming)
                 {
@@ -277,6 +284,7 @@ namespace Briralix.DriverMobile.ViewModels
                 IsManagedTransLoad = IsMTLoad;
                 OrderNumberText = Translate("Order_Number_Small_Text") + " ";
                 PickupLocationText = CreateFormattedAddress(pickupCity, pickupState, pickupCountry, pickupPostalCode);
+                FeaturedAddress = FormatFeaturedAddress(pickupAddress, pickupCity, pickupState, pickupPostalCode);
                 DeliveryLocationText = CreateFormattedAddress(deliveryCity, deliveryState, deliveryCountry, deliveryPostalCode);
                 IsTrailerNumber = !string.IsNullOrEmpty(trailerNumber);
                 IsValidationComplete = IsValidationComplete || !IsValidationRequired;
