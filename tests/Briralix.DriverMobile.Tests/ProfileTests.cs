@@ -35,7 +35,7 @@ namespace Briralix.DriverMobile.Tests
             var navigation = new RecordingNavigation();
             var profile = new EditUserProfilePageViewModel(navigation, service, null);
             await profile.LoadProfile();
-            Assert.Equal("jake.dorsey@ridgeline.example", profile.Email);
+            Assert.Equal("jake.dorsey@ridgeline.com", profile.Email);
 
             profile.FirstName = " ";
             profile.LastName = "Dorsey";

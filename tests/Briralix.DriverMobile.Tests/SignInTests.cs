@@ -7,9 +7,12 @@ using Briralix.DriverMobile.Services.BackgroundServices;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.Services.Models;
+using Briralix.DriverMobile.Droid;
 using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
 using Prism.Navigation;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Briralix.DriverMobile.Tests
@@ -39,7 +42,9 @@ namespace Briralix.DriverMobile.Tests
             var signedIn = await provider.Login("jdriver", "Driver#2026", null);
             Assert.Equal(LoginProvider.Success, signedIn.Status);
             Assert.False(string.IsNullOrEmpty(credentials.BearerToken));
-            Assert.Equal("jake.dorsey@ridgeline.example", AppConfiguration.User.name);
+            Assert.Equal("jake.dorsey@ridgeline.com", AppConfiguration.User.name);
+            // The address a password reset asks for passes the app's e-mail rule.
+            Assert.True(Common.Helpers.ValidationUtil.IsValidEmailAddress(AppConfiguration.User.name));
             Assert.Equal(new[] { "2-2-C100" }, Carriers.CarrierIdList);
             Assert.Equal(new[] { "Ridgeline Freight LLC" }, Carriers.CarrierNameList);
             Assert.Equal("Jake Dorsey", AppConfiguration.DriverUsername);
@@ -63,6 +68,24 @@ namespace Briralix.DriverMobile.Tests
                 await Task.Delay(100);
 
             Assert.Equal(new[] { next }, navigation.Names);
+            credentials.Logout();
+        });
+
+        [Fact]
+        public void Declining_the_terms_returns_to_the_log_in_page() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var (provider, service, credentials) = App();
+            Assert.Equal(LoginProvider.Success, (await provider.Login("jdriver", "Driver#2026", null)).Status);
+            var app = (App)Application.Current;
+            var terms = new NavigationParameters { { "TermsOfService", await service.GetTermsOfServices(credentials.BearerToken) }, { "IsTermsOfUseAccepted", false } };
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LaunchingPage/LoginView/TermsAndConditionsPage", terms)).Success);
+            Assert.True(MainLoop.RunUntil(() => Screen.TopPage is TermsAndConditionsPage, TimeSpan.FromSeconds(20)));
+
+            ((TermsAndConditionsPageViewModel)Screen.TopPage.BindingContext).DeclineCommand.Execute(null);
+
+            Assert.True(MainLoop.RunUntil(() => Screen.TopPage is LoginView, TimeSpan.FromSeconds(20)));
             credentials.Logout();
         });
     }

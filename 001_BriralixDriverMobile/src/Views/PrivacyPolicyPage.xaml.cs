@@ -45,7 +45,8 @@ namespace Briralix.DriverMobile.Views
         {
             base.OnDisappearing();
 
-            MessagingCenter.Unsubscribe<DisplayButtonsMessage>(BindingContext, "DisplayButtonsOnPrivacyPolicyPAGE");
+            if (BindingContext != null)
+                MessagingCenter.Unsubscribe<DisplayButtonsMessage>(BindingContext, "DisplayButtonsOnPrivacyPolicyPAGE");
         }
     }
 }

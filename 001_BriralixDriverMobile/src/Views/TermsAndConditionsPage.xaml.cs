@@ -32,7 +32,9 @@ namespace Briralix.DriverMobile.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            MessagingCenter.Unsubscribe<DisplayButtonsMessage>(BindingContext, "DisplayButtonsOnTermsAndConditionsPAGE");
+            // Once the page is popped its BindingContext is cleared, and with it the subscriber.
+            if (BindingContext != null)
+                MessagingCenter.Unsubscribe<DisplayButtonsMessage>(BindingContext, "DisplayButtonsOnTermsAndConditionsPAGE");
         }
 
         protected override bool OnBackButtonPressed()
