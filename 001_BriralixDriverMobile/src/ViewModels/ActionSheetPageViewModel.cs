@@ -71,6 +71,8 @@ namespace Briralix.DriverMobile.ViewModels
             }
             TranslateExtension.CultureInfo = language.cultureInfo;
             AppConfiguration.LanguageSelected = language.cultureInfo.Name;
+            // Kept for the next start, where the launch screen reads it (SetDefaultLanguage).
+            await Services.BackgroundServices.DatabaseInstance.SignUpDatabase.SaveEULanguage(language.cultureInfo.Name, language.LanguageName);
             await _navigationService.GoBackAsync(new NavigationParameters { { "Lang", language.LanguageName } });
         }
 
