@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Services;
@@ -53,8 +54,8 @@ namespace Briralix.DriverMobile.Tests
 
         [Theory]
         [InlineData("mdispatch", "Dispatch#2026", "CarrierSelectionPage")]
-        [InlineData("towner", "Owner#2026", "BrokerageTabbedPage")]
-        public void Accepting_the_terms_leads_to_the_carrier_pick_for_two_carriers_and_home_for_one(string user, string password, string next) => TestDevice.OnUiLoop(async () =>
+        [InlineData("towner", "Owner#2026", "LoadSearchByPlateNumberPage")]
+        public void Accepting_the_terms_leads_to_the_carrier_pick_for_two_carriers_and_the_truck_plate_for_one(string user, string password, string next) => TestDevice.OnUiLoop(async () =>
         {
             var (provider, service, credentials) = App();
             Assert.Equal(LoginProvider.Success, (await provider.Login(user, password, null)).Status);
@@ -87,6 +88,30 @@ namespace Briralix.DriverMobile.Tests
 
             Assert.True(MainLoop.RunUntil(() => Screen.TopPage is LoginView, TimeSpan.FromSeconds(20)));
             credentials.Logout();
+        });
+
+        [Fact]
+        public void A_truck_plate_with_moves_is_kept_for_the_user_and_the_sign_in_goes_on() => TestDevice.OnUiLoop(async () =>
+        {
+            var (provider, service, credentials) = App();
+            Assert.Equal(LoginProvider.Success, (await provider.Login("jdriver", "Driver#2026", null)).Status);
+            AppConfiguration.CarrierCode = "2-2-C100";
+            var navigation = new RecordingNavigation();
+            var plate = new LoadSearchByPlateNumberPageViewModel(navigation, service) { TruckPlateEntryText = "TRK-101" };
+            try
+            {
+                plate.ViewMovesCommand.Execute(null);
+                await TestDevice.Until(() => navigation.Pages.Count > 0);
+
+                Assert.Equal("TRK-101", (await DatabaseInstance.SignUpDatabase.GetUserPreferences())?.LicensePlateNumber);
+                Assert.Contains(navigation.Names.Single(), new[] { "TutorialsWelcomePage", "BackgroundLocationDisclosurePage", "BrokerageTabbedPage" });
+            }
+            finally
+            {
+                await DatabaseInstance.SignUpDatabase.SaveLicensePlateAsync("");
+                AppConfiguration.LicensePlateNumber = null;
+                credentials.Logout();
+            }
         });
     }
 }

@@ -146,10 +146,23 @@ namespace Briralix.DriverMobile.Services
         }
 
         /// <summary>
+        /// Once the carrier is known: in Europe the truck's plate first (its page goes on below).
+        /// </summary>
+        public static async Task RouteToHome(INavigationService navigationService)
+        {
+            if (AppConfiguration.IsEurope)
+            {
+                await navigationService.NavigateAsync("LoadSearchByPlateNumberPage");
+                return;
+            }
+            await RouteAfterPlate(navigationService);
+        }
+
+        /// <summary>
         /// The tutorial's welcome on the user's first sign-in on this device (it then goes on as
         /// below); else the location notice on Android until it has been shown, else the home tabs.
         /// </summary>
-        public static async Task RouteToHome(INavigationService navigationService)
+        public static async Task RouteAfterPlate(INavigationService navigationService)
         {
             if ((await DatabaseInstance.SignUpDatabase.GetUserPreferences())?.IsLoggedInAlready != true)
             {

@@ -2,14 +2,15 @@ using System.Windows.Input;
 using Prism.Navigation;
 using Xamarin.Forms;
 using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Contracts;
 
 namespace Briralix.DriverMobile.ViewModels
 {
     /// <summary>
     /// The truck's plate number, which the driver's loads are looked up by: a plate with loads of
-    /// the current carrier becomes the session's plate and the home tabs open; an empty plate, or
-    /// one with no loads, shows a message.
+    /// the current carrier becomes the session's plate, is kept, and the sign-in goes on; an empty
+    /// plate, or one with no loads, shows a message.
     /// </summary>
     public class LoadSearchByPlateNumberPageViewModel : BindableBase
     {
@@ -73,7 +74,9 @@ namespace Briralix.DriverMobile.ViewModels
                 return;
             }
             AppConfiguration.LicensePlateNumber = plate;
-            await _navigationService.NavigateAsync("BrokerageTabbedPage");
+            // Kept for the user: each fetch of the moves reads it back (TaskRunner).
+            await Services.BackgroundServices.DatabaseInstance.SignUpDatabase.SaveLicensePlateAsync(plate);
+            await LoginProvider.RouteAfterPlate(_navigationService);
         }
     }
 }

@@ -110,6 +110,11 @@ namespace Briralix.DriverMobile.ViewModels
                                 // treated as parallel.
                                 AppConfiguration.CarrierName = CarrierNameList[0];
                                 AppConfiguration.CarrierCode = CarrierIdList[0];
+                                if (AppConfiguration.IsEurope)
+                                {
+                                    await _navigationService.NavigateAsync("LoadSearchByPlateNumberPage");
+                                    return;
+                                }
                                 // The location notice applies only on Android, and only until its
                                 // status is stored as shown.
                                 var shouldShowBackgroundLocationDisclosure = Device.RuntimePlatform == Device.Android
