@@ -71,8 +71,8 @@ namespace BrokerageServer
             app.MapGet("/api/bids/detail", (HttpContext c) => Answer(store.Read(d => LoadQueries.BidDetails(d, Q(c, "tripCode"), Q(c, "orderId"), Q(c, "carrierCode")))));
             app.MapGet("/api/tenders/status", (HttpContext c) => Answer(store.Read(d => d.bids.FirstOrDefault(b => b.tenderId == Int(c, "createdId", 0))?.responseStatusId)));
 
-            // Tracking: positions, check calls on a load's stops, transport events, reviews.
-            app.MapPost("/api/geopings", async (HttpContext c) => { var r = await Body<GeoPosition>(c); System.Console.WriteLine(System.FormattableString.Invariant($"geoping {r?.workOrderNumber} {r?.timeStamp} at {r?.latitude},{r?.longitude}")); return Answer(store.Write(d => LoadQueries.Ping(d, r))); });
+            // Tracking: positions (also from a driver tracking a load by phone, not signed in), check calls on a load's stops, transport events, reviews.
+            app.MapPost("/api/geopings", async (HttpContext c) => { var r = await Body<GeoPosition>(c); System.Console.WriteLine(System.FormattableString.Invariant($"geoping {r?.workOrderNumber} {r?.timeStamp} at {r?.latitude},{r?.longitude}")); return Answer(store.Write(d => LoadQueries.Ping(d, r))); }).AllowAnonymous();
             app.MapPost("/api/checkcalls/arrivals", async (HttpContext c) => { var r = await Body<ArrivalsRequest>(c); return Answer(store.Write(d => LoadQueries.Arrive(d, r))); });
             app.MapPost("/api/checkcalls/pickupdepartures", async (HttpContext c) => { var r = await Body<PickUpDeparturesRequest>(c); return Answer(store.Write(d => LoadQueries.DepartPickup(d, r))); });
             app.MapPost("/api/checkcalls/destinationdepartures", async (HttpContext c) => { var r = await Body<DepartedDestinationRequest>(c); return Answer(store.Write(d => LoadQueries.DepartDelivery(d, r))); });

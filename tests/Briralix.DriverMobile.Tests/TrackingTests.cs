@@ -213,6 +213,35 @@ namespace Briralix.DriverMobile.Tests
         });
 
         [Fact]
+        public void A_load_tracked_by_the_phone_typed_on_the_launch_screen_opens_My_Loads_with_that_phones_loads() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var launch = (LaunchingPageViewModel)Screen.TopPage.BindingContext;
+            launch.Phone = "6145550101";
+            try
+            {
+                launch.TrackLoadCommand.Execute(null);
+                MainLoop.RunUntil(() => Screen.TopPage is TrackALoadPage, TimeSpan.FromSeconds(20));
+                var track = (TrackALoadPageViewModel)Screen.TopPage.BindingContext;
+                Assert.Equal("6145550101", track.PhoneNumber);
+
+                track.LoadNumber = "100002";
+                track.TrackCommand.Execute(null);
+
+                MainLoop.RunUntil(() => Screen.TopPage?.BindingContext is AssignedLoadsPageViewModel loads && loads.ActiveMoves.Count > 0, TimeSpan.FromSeconds(20));
+                var myLoads = Assert.IsType<AssignedLoadsPageViewModel>(Screen.TopPage.BindingContext);
+                Assert.Equal("6145550101", AppConfiguration.TrackALoadPhoneNumber);
+                Assert.Equal("L-100002", myLoads.ActiveMoves.Single().loadIdentifier);
+            }
+            finally
+            {
+                AppConfiguration.TrackALoadPhoneNumber = string.Empty;
+                AppConfiguration.User = LocalDatabaseTests.Driver;
+            }
+        });
+
+        [Fact]
         public async Task A_break_set_on_the_driver_status_page_is_saved_with_its_length_and_reason()
         {
             await TestSignIn.AsDriver();

@@ -451,6 +451,8 @@ namespace Briralix.DriverMobile.ViewModels
 
         public async void OnTrackLoadCommand()
         {
+            // The track page starts with the phone number typed here.
+            var trackParameters = new NavigationParameters { { "PhoneNumber", Phone } };
             try
             {
                 DependencyService.Get<ILoadingPageService>().ShowLoadingPage();
@@ -478,25 +480,25 @@ namespace Briralix.DriverMobile.ViewModels
                             return;
                         }
 
-                        await _navigationService.NavigateAsync("TrackALoadPage");
+                        await _navigationService.NavigateAsync("TrackALoadPage", trackParameters);
                     }
                     else
                     {
                         DependencyService.Get<ILoadingPageService>().HideLoadingPage();
-                        await _navigationService.NavigateAsync("TrackALoadPage");
+                        await _navigationService.NavigateAsync("TrackALoadPage", trackParameters);
                     }
                 }
                 else
                 {
                     DependencyService.Get<ILoadingPageService>().HideLoadingPage();
-                    await _navigationService.NavigateAsync("TrackALoadPage");
+                    await _navigationService.NavigateAsync("TrackALoadPage", trackParameters);
                 }
             }
             catch (Exception error)
             {
                 await _brokerageService.SendLogs(string.Format("Issue with the app update for user using {0} with version {1} with exception {2}", DeviceInfo.Platform, DeviceInfo.Version, error.StackTrace));
                 DependencyService.Get<ILoadingPageService>().HideLoadingPage();
-                await _navigationService.NavigateAsync("TrackALoadPage");
+                await _navigationService.NavigateAsync("TrackALoadPage", trackParameters);
 
             }
         }

@@ -1,5 +1,3 @@
-using System.Collections.ObjectModel;
-using System.Linq;
 using System.Windows.Input;
 using Prism.Navigation;
 using Xamarin.Forms;
@@ -11,11 +9,12 @@ using Briralix.DriverMobile.Services.Contracts;
 namespace Briralix.DriverMobile.ViewModels
 {
     /// <summary>
-    /// Tracking a load without signing in: the driver's phone number and the load's number find
-    /// the load assigned to that phone, which is then shown; the phone number is kept as the
-    /// tracking phone of this session.
+    /// Tracking a load without signing in: the driver's phone number (as typed on the launch
+    /// screen, "PhoneNumber") and the load's number find the load assigned to that phone; the
+    /// phone number then becomes the tracking phone of this session, and My Loads opens with the
+    /// loads of that phone.
     /// </summary>
-    public class TrackALoadPageViewModel : BindableBase
+    public class TrackALoadPageViewModel : BindableBase, INavigatingAware
     {
         private readonly INavigationService _navigationService;
         private readonly IBrokerageService _brokerageService;
@@ -27,7 +26,6 @@ namespace Briralix.DriverMobile.ViewModels
         public string LoadNumber { get; set; }
         public string ErrorText { get; set; }
         public bool IsErrorVisible { get; set; }
-        public ObservableCollection<TrackedLoad> Loads { get; } = new ObservableCollection<TrackedLoad>();
         public ICommand TrackCommand { get; }
         public ICommand GoBackCommand { get; }
         public ICommand PhoneChangedCommand { get; }
@@ -55,7 +53,6 @@ namespace Briralix.DriverMobile.ViewModels
 
         private async void OnTrack()
         {
-            Loads.Clear();
             if (string.IsNullOrWhiteSpace(PhoneNumber) || string.IsNullOrWhiteSpace(LoadNumber))
             {
                 ShowError("requiresava8933");
@@ -76,21 +73,13 @@ namespace Briralix.DriverMobile.ViewModels
                 return;
             }
             AppConfiguration.TrackALoadPhoneNumber = PhoneNumber;
-            foreach (var load in loads)
-            {
-                Loads.Add(new TrackedLoad
-                {
-                    Title = $"{load.displayNumber} {load.status}",
-                    Route = $"{load.pickupCity}, {load.pickupState} - {load.deliveryCity}, {load.deliveryState}",
-                });
-            }
+            await _navigationService.NavigateAsync("AssignedLoadsPage");
         }
 
-        /// <summary>A found load as its row shows it.</summary>
-        public class TrackedLoad
+        public void OnNavigatingTo(NavigationParameters parameters)
         {
-            public string Title { get; set; }
-            public string Route { get; set; }
+            PhoneNumber = parameters.GetValue<string>("PhoneNumber");
+            RaisePropertyChanged(nameof(PhoneNumber));
         }
     }
 }
