@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Services;
@@ -7,9 +8,12 @@ using Briralix.DriverMobile.Services.BackgroundServices;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.Services.Models;
+using Briralix.DriverMobile.Droid;
 using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
 using Prism.Navigation;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Briralix.DriverMobile.Tests
@@ -39,7 +43,9 @@ namespace Briralix.DriverMobile.Tests
             var signedIn = await provider.Login("jdriver", "Driver#2026", null);
             Assert.Equal(LoginProvider.Success, signedIn.Status);
             Assert.False(string.IsNullOrEmpty(credentials.BearerToken));
-            Assert.Equal("jake.dorsey@ridgeline.example", AppConfiguration.User.name);
+            Assert.Equal("jake.dorsey@ridgeline.com", AppConfiguration.User.name);
+            // The address a password reset asks for passes the app's e-mail rule.
+            Assert.True(Common.Helpers.ValidationUtil.IsValidEmailAddress(AppConfiguration.User.name));
             Assert.Equal(new[] { "2-2-C100" }, Carriers.CarrierIdList);
             Assert.Equal(new[] { "Ridgeline Freight LLC" }, Carriers.CarrierNameList);
             Assert.Equal("Jake Dorsey", AppConfiguration.DriverUsername);
@@ -48,8 +54,8 @@ namespace Briralix.DriverMobile.Tests
 
         [Theory]
         [InlineData("mdispatch", "Dispatch#2026", "CarrierSelectionPage")]
-        [InlineData("towner", "Owner#2026", "BrokerageTabbedPage")]
-        public void Accepting_the_terms_leads_to_the_carrier_pick_for_two_carriers_and_home_for_one(string user, string password, string next) => TestDevice.OnUiLoop(async () =>
+        [InlineData("towner", "Owner#2026", "LoadSearchByPlateNumberPage")]
+        public void Accepting_the_terms_leads_to_the_carrier_pick_for_two_carriers_and_the_truck_plate_for_one(string user, string password, string next) => TestDevice.OnUiLoop(async () =>
         {
             var (provider, service, credentials) = App();
             Assert.Equal(LoginProvider.Success, (await provider.Login(user, password, null)).Status);
@@ -64,6 +70,48 @@ namespace Briralix.DriverMobile.Tests
 
             Assert.Equal(new[] { next }, navigation.Names);
             credentials.Logout();
+        });
+
+        [Fact]
+        public void Declining_the_terms_returns_to_the_log_in_page() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var (provider, service, credentials) = App();
+            Assert.Equal(LoginProvider.Success, (await provider.Login("jdriver", "Driver#2026", null)).Status);
+            var app = (App)Application.Current;
+            var terms = new NavigationParameters { { "TermsOfService", await service.GetTermsOfServices(credentials.BearerToken) }, { "IsTermsOfUseAccepted", false } };
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LaunchingPage/LoginView/TermsAndConditionsPage", terms)).Success);
+            Assert.True(MainLoop.RunUntil(() => Screen.TopPage is TermsAndConditionsPage, TimeSpan.FromSeconds(20)));
+
+            ((TermsAndConditionsPageViewModel)Screen.TopPage.BindingContext).DeclineCommand.Execute(null);
+
+            Assert.True(MainLoop.RunUntil(() => Screen.TopPage is LoginView, TimeSpan.FromSeconds(20)));
+            credentials.Logout();
+        });
+
+        [Fact]
+        public void A_truck_plate_with_moves_is_kept_for_the_user_and_the_sign_in_goes_on() => TestDevice.OnUiLoop(async () =>
+        {
+            var (provider, service, credentials) = App();
+            Assert.Equal(LoginProvider.Success, (await provider.Login("jdriver", "Driver#2026", null)).Status);
+            AppConfiguration.CarrierCode = "2-2-C100";
+            var navigation = new RecordingNavigation();
+            var plate = new LoadSearchByPlateNumberPageViewModel(navigation, service) { TruckPlateEntryText = "TRK-101" };
+            try
+            {
+                plate.ViewMovesCommand.Execute(null);
+                await TestDevice.Until(() => navigation.Pages.Count > 0);
+
+                Assert.Equal("TRK-101", (await DatabaseInstance.SignUpDatabase.GetUserPreferences())?.LicensePlateNumber);
+                Assert.Contains(navigation.Names.Single(), new[] { "TutorialsWelcomePage", "BackgroundLocationDisclosurePage", "BrokerageTabbedPage" });
+            }
+            finally
+            {
+                await DatabaseInstance.SignUpDatabase.SaveLicensePlateAsync("");
+                AppConfiguration.LicensePlateNumber = null;
+                credentials.Logout();
+            }
         });
     }
 }
