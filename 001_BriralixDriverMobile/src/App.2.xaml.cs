@@ -54,7 +54,6 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<DirectionPage, DirectionPageViewModel>();
             containerRegistry.RegisterForNavigation<HoldingPage, HoldingPageViewModel>();
             containerRegistry.RegisterForNavigation<MapGuidancePage, MapGuidancePageViewModel>();
-            containerRegistry.RegisterForNavigation<FacilitiesListPage, FacilitiesListPageViewModel>();
             containerRegistry.RegisterInstance(DependencyService.Get<ICheckApplicationInstallationStatus>());
             var brokerageService = new BrokerageService();
             DependencyService.RegisterSingleton<IBrokerageService>(brokerageService);
@@ -62,7 +61,7 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterInstance(DependencyService.Get<Common.Contracts.IDeviceSettingsService>());
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<LaunchingPage, LaunchingPageViewModel>();
-            // My loads (issue 8): TaskRunner starts the auto-start-move manager after each online task.
+            // My loads: TaskRunner starts the auto-start-move manager after each online task.
             DependencyService.Register<ITaskManagerAutoStartMove, TaskManagerAutoStartMovesService>();
             containerRegistry.RegisterForNavigation<AssignedLoadsPage, AssignedLoadsPageViewModel>();
             containerRegistry.RegisterForNavigation<ArrivedAtOriginPage, ArrivedAtOriginPageViewModel>();
@@ -78,7 +77,7 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<CheckCallsPopUpPage, CheckCallsPopUpPageViewModel>();
             containerRegistry.RegisterForNavigation<MoveDetailsPage, MoveDetailsPageViewModel>();
             containerRegistry.RegisterForNavigation<MovementDetailsPage, MovementDetailsPageViewModel>();
-            // Sign-in (issue 7): the login provider, the stored credentials and the pages to the home tabs.
+            // Sign-in: the login provider, the stored credentials and the pages to the home tabs.
             containerRegistry.RegisterInstance(DependencyService.Get<ICredentialsService>());
             containerRegistry.Register<Common.ILoginProvider, Services.LoginProvider>();
             containerRegistry.RegisterForNavigation<LoginView, LoginViewModel>();
@@ -112,12 +111,12 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<LiveChatPage, LiveChatPageViewModel>();
             containerRegistry.RegisterForNavigation<DeletePopupPage, DeletePopupPageViewModel>();
             containerRegistry.RegisterForNavigation<DriverIncompleteLoadErrorPage, DriverIncompleteLoadErrorPageViewModel>();
-            // load search (issue #11): results, its popup and guidance; the guest's tabs (issue #7)
+            // load search: results, its popup and guidance; the guest's tabs
             containerRegistry.RegisterForNavigation<LoadSearchResultsPage, LoadSearchResultsPageViewModel>();
             containerRegistry.RegisterForNavigation<LoadSearchResultsPopUpPage, LoadSearchResultsPopUpPageViewModel>();
             containerRegistry.RegisterForNavigation<LoadSearchGuidancePage, LoadSearchGuidancePageViewModel>();
             containerRegistry.RegisterForNavigation<ContinueAsGuestTabbedPage, ContinueAsGuestTabbedPageViewModel>();
-            // Tracking (issue 9): TaskRunner starts the offline replay once online; MainActivity.OnResume the reminder check.
+            // Tracking: TaskRunner starts the offline replay once online; MainActivity.OnResume the reminder check.
             DependencyService.Register<ITaskManagerService, TaskManagerOfflineService>();
             DependencyService.Register<ITrackingReminderService, TrackingReminderService>();
             // TaskRunner's start-move replay and ping timer take the tracking service from here.
@@ -127,7 +126,7 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<LocationTrackingPage, LocationTrackingPageViewModel>();
             containerRegistry.RegisterForNavigation<ShareLocationTrackingPage, ShareLocationTrackingPageViewModel>();
             containerRegistry.RegisterForNavigation<GuidancePage, GuidancePageViewModel>();
-            // Paperwork (issue 10): POD photos, crop, preview, upload result, eBOL signature, discrepancy.
+            // Paperwork: POD photos, crop, preview, upload result, eBOL signature, discrepancy.
             containerRegistry.RegisterInstance(DependencyService.Get<IEmailClientService>());
             containerRegistry.RegisterForNavigation<SubmitPaperworkPage, SubmitPaperworkPageViewModel>();
             containerRegistry.RegisterForNavigation<SubmitPaperworkPageForNA, SubmitPaperworkPageForNAViewModel>();
@@ -145,7 +144,7 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<ThankATruckerPage, ThankATruckerPageViewModel>();
             containerRegistry.RegisterForNavigation<AddDispatchPage, AddDispatchPageViewModel>();
             containerRegistry.RegisterForNavigation<AssignMoveToDriverPage, AssignMoveToDriverPageViewModel>();
-            // rewards and voice (issue #16)
+            // rewards and voice
             containerRegistry.RegisterForNavigation<CarrierRewardsPage, CarrierRewardsPageViewModel>();
             containerRegistry.RegisterForNavigation<CarrierScorePage, CarrierScorePageViewModel>();
             containerRegistry.RegisterForNavigation<CarrierRewardsTransactionsSummaryPage, CarrierRewardsTransactionsSummaryPageViewModel>();
@@ -156,7 +155,7 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<LanguageSelectionPage, LanguageSelectionPageViewModel>();
             containerRegistry.RegisterForNavigation<LanguagePopupPage, LanguagePopupPageViewModel>();
             // end rewards and voice
-            // booking (issue #12)
+            // booking
             containerRegistry.RegisterForNavigation<LoadBoardPlaceBidPage, LoadBoardPlaceBidPageViewModel>();
             containerRegistry.RegisterForNavigation<LoadboardBuyNowPage, LoadboardBuyNowPageViewModel>();
             containerRegistry.RegisterForNavigation<PlaceBidSuccessModal, PlaceBidSuccessModalViewModel>();
@@ -169,7 +168,7 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<RoundTripRatingPopupPage, RoundTripRatingPopupPageViewModel>();
             containerRegistry.RegisterForNavigation<MyOffersPage, MyOffersPageViewModel>();
             // end booking
-            // load board (issue #11)
+            // load board
             containerRegistry.RegisterForNavigation<MultipleEquipmentSelectionPage, MultipleEquipmentSelectionPageViewModel>();
             containerRegistry.RegisterForNavigation<AutoSuggestLocationPage, AutoSuggestLocationPageViewModel>();
             containerRegistry.RegisterForNavigation<LoadSearchPage, LoadSearchPageViewModel>();
@@ -188,7 +187,7 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<LoadRequirmentsConfirmationPage, LoadRequirmentsConfirmationPageViewModel>();
             containerRegistry.RegisterForNavigation<RecommendedLoadsPage, RecommendedLoadsPageViewModel>();
             // end load board
-            // trucks (issue #13)
+            // trucks
             containerRegistry.RegisterForNavigation<PostATruckPage, PostATruckPageViewModel>();
             containerRegistry.RegisterForNavigation<PostATruckSuccessPopupPage, PostATruckSuccessPopupPageViewModel>();
             containerRegistry.RegisterForNavigation<PostedTrucksPage, PostedTrucksPageViewModel>();
@@ -197,7 +196,7 @@ namespace Briralix.DriverMobile {
             containerRegistry.RegisterForNavigation<LoadAvailabilityRequestDetailsPage, LoadAvailabilityRequestDetailsPageViewModel>();
             containerRegistry.RegisterForNavigation<LoadAvailabilityConfirmationPage, LoadAvailabilityConfirmationPageViewModel>();
             // end trucks
-            // round trip (issue #12)
+            // round trip
             containerRegistry.RegisterForNavigation<RoundTripSummaryPage, RoundTripSummaryPageViewModel>();
         }
 

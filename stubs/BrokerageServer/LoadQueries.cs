@@ -938,7 +938,7 @@ namespace BrokerageServer
             return d.users.FirstOrDefault(u => Same(u.username, name) || Same(u.email, name))?.username ?? name;
         }
 
-        static bool DrivenBy(BrokerageData d, MoveDetail load, string name)
+        public static bool DrivenBy(BrokerageData d, MoveDetail load, string name)
         {
             var username = UserName(d, name);
             return name != null && ((load.driverUsernames ?? string.Empty).Split(',', ';').Any(u => Same(u.Trim(), username)) || Same(load.driverEmail, name));

@@ -204,8 +204,10 @@ namespace BrokerageServer
                     return driver?.driverId;
                 }));
             });
+            // A driver who still has moves not complete stays on the fleet: the answer is false.
             app.MapDelete("/api/drivers", (HttpContext c) => Found(store.Write(d =>
-                d.drivers.RemoveAll(x => x.driverPartnerId == c.Number("driverPartnerId") && BrokerageData.Same(x.partnerCode, c.Text("carrierCode")) && c.Serves(x.partnerCode)) > 0 ? true : (bool?)null)));
+                d.drivers.FirstOrDefault(x => x.driverPartnerId == c.Number("driverPartnerId") && BrokerageData.Same(x.partnerCode, c.Text("carrierCode")) && c.Serves(x.partnerCode)) is DriverResult driver
+                    ? !d.assignedLoads.Any(l => l.status != "Complete" && LoadQueries.DrivenBy(d, l, driver.userName)) && d.drivers.Remove(driver) : (bool?)null)));
             app.MapGet("/api/carriers/detail", (HttpContext c) => !c.Serves(c.Text("partnerIdentifier")) ? NotFound() : Found(store.Read(d => d.Carrier(c.Text("partnerIdentifier")))));
 
             // Rewards, from the carrier's rewards record.

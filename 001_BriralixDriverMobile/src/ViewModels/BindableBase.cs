@@ -327,14 +327,31 @@ namespace Briralix.DriverMobile.ViewModels
         #region Voice, phone and network
 
         /// <summary>
+        /// Whether the pages show their microphone: the server's config offers voice commands in
+        /// settings and the driver has switched them on there.
+        /// </summary>
+        protected static async Task<bool> IsVoiceCommandOn()
+        {
+            return App.VoiceCommandOptionInSettings && (await SignUpDatabase.GetUserPreferences())?.VoiceCommandEnabled == true;
+        }
+
+        /// <summary>
         /// Goes to the page a voice command names, with the intent's parameters (the page name
-        /// under its own key), once the listening page's loading overlay is gone.
+        /// under its own key), once the listening page's loading overlay is gone. A page that is
+        /// one of the home tabs is reached by switching to that tab.
         /// </summary>
         public void ProcessVoiceCommand(NavigableIntent intent)
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
                 DependencyService.Get<ILoadingPageService>()?.HideLoadingPage();
+                var tabs = Application.Current?.MainPage?.Navigation.NavigationStack.OfType<Views.BrokerageTabbedPage>().LastOrDefault();
+                var tab = tabs?.Children.FirstOrDefault(p => p.GetType().Name == intent.PageName);
+                if (tab != null)
+                {
+                    tabs.CurrentPage = tab;
+                    return;
+                }
                 await NavigationService.NavigateAsync(intent.PageName, intent.parameters);
             });
         }

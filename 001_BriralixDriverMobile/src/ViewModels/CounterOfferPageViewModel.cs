@@ -51,7 +51,8 @@ namespace Briralix.DriverMobile.ViewModels
         public Color NextButtonTextColor => NextVisible ? Color.FromHex("#333333") : Color.FromHex("#9E9E9E");
         public string PrevIndicatorIcon => "previous.png";
         public string NextIndicatorIcon => "next.png";
-        public bool IsVoiceCommandVisible => false;
+        /// <summary>The microphone, as the driver's voice setting says (read as the tab is chosen or the list pulled).</summary>
+        public bool IsVoiceCommandVisible { get; private set; }
         public string FindLoadsText => Translate("viewLoads3030");
         public string PostATruckText => Translate("LoadAvailabilityRequestDetails_Request_Loads_Text");
         public bool ReqLoadsButtonVisibility => false;
@@ -78,7 +79,7 @@ namespace Briralix.DriverMobile.ViewModels
             _navigationService = navigationService;
             _brokerageService = brokerageService;
             hum = pageDialogService;
-            PullToRefreshCommand = new DelegateCommand(async () => await LoadBids(1));
+            PullToRefreshCommand = new DelegateCommand(async () => { IsVoiceCommandVisible = await IsVoiceCommandOn(); RaisePropertyChanged(nameof(IsVoiceCommandVisible)); await LoadBids(1); });
             NavigatePreviousCommand = new DelegateCommand(async () => { if (PreviousVisible) await LoadBids(CurrentPage - 1); });
             NavigateNextCommand = new DelegateCommand(async () => { if (NextVisible) await LoadBids(CurrentPage + 1); });
             GoToFilterCommand = new DelegateCommand(async () => await _navigationService.NavigateAsync("BidFilterPage", new NavigationParameters { { "BidStatusFilter", SelectedStatuses } }));

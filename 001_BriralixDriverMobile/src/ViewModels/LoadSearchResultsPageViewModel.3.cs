@@ -346,7 +346,7 @@ namespace Briralix.DriverMobile.ViewModels
 
                 // PageName is cleared so that the next activation runs the checks again.
                 PageName = string.Empty;
-                IsVoiceCommandVisible = false;
+                IsVoiceCommandVisible = await IsVoiceCommandOn();
                 OnPropertyChanged(nameof(IsVoiceCommandVisible));
                 navigateFromSignUp = false;
             }

@@ -305,7 +305,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             try
             {
-                IsVoiceCommandVisible = false;
+                IsVoiceCommandVisible = await IsVoiceCommandOn();
                 OnPropertyChanged(nameof(IsVoiceCommandVisible));
 
                 // IsRoundTrip is ignored on back navigation, so returning keeps the current mode.

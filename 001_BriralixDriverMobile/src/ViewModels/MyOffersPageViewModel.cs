@@ -105,13 +105,14 @@ namespace Briralix.DriverMobile.ViewModels
         }
 
         /// <summary>
-        /// Each activation change hides the voice button. Only activation starts a refresh, and
-        /// that refresh is not awaited, so this returns before loading finishes.
+        /// Each activation change shows the voice button as the driver's voice setting says. Only
+        /// activation starts a refresh, and that refresh is not awaited, so this returns before
+        /// loading finishes.
         /// </summary>
-        protected void RaiseIsActiveChanged()
+        protected async void RaiseIsActiveChanged()
         {
             IsActiveChanged?.Invoke(this, EventArgs.Empty);
-            IsVoiceCommandVisible = false;
+            IsVoiceCommandVisible = await IsVoiceCommandOn();
             OnPropertyChanged("IsVoiceCommandVisible");
 
             if (_isActive)

@@ -34,6 +34,7 @@ namespace Briralix.DriverMobile.Views
                 await ((SettingsPageViewModel)BindingContext).CalculateSavedSearchCount();
                 ((SettingsPageViewModel)BindingContext).OpenRequestLoadsPage();
                 await ((SettingsPageViewModel)BindingContext).CalculatePostedTruckCount();
+                await ((SettingsPageViewModel)BindingContext).ReadVoiceCommandPreference();
             }
 
             // Rechecked on every appearance, so the banner follows current connectivity.
