@@ -57,8 +57,8 @@ namespace Phone
                 ?? elements.LastOrDefault(e => Tree.Tappable(e) && Tree.Visible(e).Any(x => Tree.Text(x)?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0))
                 // A tappable view with no text (an edit pencil in a frame), by the kind the screen shows ("[tap] Frame").
                 ?? elements.LastOrDefault(e => Tree.Tappable(e) && e.GetType().Name == text)
-                // A text-less button laid over a row, by the page's name for it (x:Name).
-                ?? elements.FirstOrDefault(e => Tree.Tappable(e) && e == Top.FindByName(text));
+                // A text-less button laid over a row, by the page's name for it (x:Name), also one of a control's template.
+                ?? elements.FirstOrDefault(e => Tree.Tappable(e) && (e == Top.FindByName(text) || e.StyleId == text));
             switch (target)
             {
                 case Button button:
