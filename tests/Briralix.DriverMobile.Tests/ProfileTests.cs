@@ -1,19 +1,25 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Droid;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
+using Briralix.DriverMobile.Views.ControlTemplates;
 using Prism.Navigation;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Briralix.DriverMobile.Tests
 {
     /// <summary>
-    /// The profile pages' view models against the stand-in server: edit profile and log out.
+    /// The profile pages against the stand-in server: edit profile, settings, contact support,
+    /// the fleet and log out.
     /// </summary>
     public class ProfileTests : IClassFixture<BrokerageServerFixture>
     {
@@ -66,7 +72,53 @@ namespace Briralix.DriverMobile.Tests
             Assert.True(string.IsNullOrEmpty(credentials.BearerToken));
             Assert.True(string.IsNullOrEmpty(credentials.UserName));
             Assert.Null(AppConfiguration.User);
+            Assert.Null(AppConfiguration.CarrierCode);
             Assert.Equal(new[] { "/NavigationPage/LaunchingPage" }, navigation.Names);
+        });
+
+        /// <summary>The app started and signed in as jdriver, on Profile, then on the page named.</summary>
+        static async Task<(App App, Page Page)> OpenFromProfile(string page)
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            await SignIn();
+            var app = (App)Application.Current;
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/ProfileMainPage/" + page)).Success);
+            return (app, ((NavigationPage)app.MainPage).CurrentPage);
+        }
+
+        [Fact]
+        public void Settings_is_left_by_its_close_icon() => TestDevice.OnUiLoop(async () =>
+        {
+            var (app, page) = await OpenFromProfile("SettingsPage");
+            var close = ((StackLayout)((ContentPage)page).Content).Children.OfType<StackLayout>().First().Children.OfType<Image>().Single();
+            close.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(close);
+            await TestDevice.Until(() => ((NavigationPage)app.MainPage).CurrentPage is ProfileMainPage);
+            Assert.IsType<ProfileMainPage>(((NavigationPage)app.MainPage).CurrentPage);
+            DependencyService.Get<ICredentialsService>().Logout();
+        });
+
+        [Fact]
+        public void Settings_counts_the_carriers_posted_trucks() => TestDevice.OnUiLoop(async () =>
+        {
+            var (service, credentials) = await SignIn();
+            var settings = new SettingsPageViewModel(new RecordingNavigation(), service, credentials);
+            await settings.CalculatePostedTruckCount();
+            Assert.Equal((await service.GetRequestedLoads("2-2-C100", "jdriver")).Count, settings.PostedTruckCount);
+            Assert.NotEqual(0, settings.PostedTruckCount);
+            credentials.Logout();
+        });
+
+        [Fact]
+        public void Contact_support_shows_the_GPS_banner_whose_chat_icon_opens_live_chat_and_a_back_arrow() => TestDevice.OnUiLoop(async () =>
+        {
+            var (app, page) = await OpenFromProfile("ContactSupportPage");
+            Assert.True(((ContentPage)page).FindByName<StackLayout>("BackButtonFrame").IsVisible);
+            var banner = ((StackLayout)((ContentPage)page).Content).Children.OfType<GpsBannerView>().Single();
+            banner.OnTappedCommandLiveChat.Execute(null);
+            await TestDevice.Until(() => ((NavigationPage)app.MainPage).CurrentPage is LiveChatPage);
+            Assert.IsType<LiveChatPage>(((NavigationPage)app.MainPage).CurrentPage);
+            DependencyService.Get<ICredentialsService>().Logout();
         });
         [Fact]
         public void A_driver_with_a_valid_email_is_created_listed_in_the_fleet_and_deleted() => TestDevice.OnUiLoop(async () =>
@@ -93,6 +145,28 @@ namespace Briralix.DriverMobile.Tests
 
             await fleet.PopulateDriverDetails();
             Assert.DoesNotContain(fleet.DisplayedSearchResults, d => d.Name == "Ann Reyes");
+            credentials.Logout();
+        });
+
+        [Fact]
+        public void A_driver_who_still_has_moves_is_not_deleted_and_the_fleet_shows_why() => TestDevice.OnUiLoop(async () =>
+        {
+            var (service, credentials) = await SignIn();
+            var fleet = new ManageMyFleetPageViewModel(new RecordingNavigation(), service);
+            await fleet.PopulateDriverDetails();
+            var row = Assert.Single(fleet.DisplayedSearchResults, d => d.Name == "Jake Dorsey");
+
+            var back = new RecordingNavigation();
+            var confirmation = new DeleteDriverConfirmationPageViewModel(back, service);
+            confirmation.OnNavigatedTo(new NavigationParameters { { "Driver", row.Driver } });
+            Assert.False(await confirmation.Delete());
+
+            var opened = new RecordingNavigation();
+            new ManageMyFleetPageViewModel(opened, service).OnNavigatedTo((NavigationParameters)back.Pages.Single().Parameters);
+            await TestDevice.Until(() => opened.Names.Count > 0);
+            Assert.Equal(new[] { "DriverIncompleteLoadErrorPage" }, opened.Names);
+            await fleet.PopulateDriverDetails();
+            Assert.Contains(fleet.DisplayedSearchResults, d => d.Name == "Jake Dorsey");
             credentials.Logout();
         });
 

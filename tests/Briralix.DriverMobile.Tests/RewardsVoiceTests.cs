@@ -10,15 +10,17 @@ using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
 using Prism.Navigation;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Briralix.DriverMobile.Tests
 {
     /// <summary>
     /// The carrier rewards against the stand-in server, and a voice command from the device's
-    /// speech recognizer to the page it names.
+    /// speech recognizer to the page it names, once switched on in settings.
     /// </summary>
     public class RewardsVoiceTests : IClassFixture<BrokerageServerFixture>
     {
@@ -71,6 +73,43 @@ namespace Briralix.DriverMobile.Tests
             await TestDevice.Until(() => navigation.Names.Count > 0);
             Assert.Equal(new[] { "FuelStationsPage" }, navigation.Names);
             Assert.Equal("FuelStationsPage", navigation.Pages.Last().Parameters["FuelStationsPage"]);
+        });
+
+        [Fact]
+        public void Voice_commands_switched_on_in_settings_show_the_microphone_on_My_Offers() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await TestSignIn.AsCarrier();
+            App.VoiceCommandOptionInSettings = true;
+            var settings = new SettingsPageViewModel(new RecordingNavigation(), service, DependencyService.Get<ICredentialsService>());
+            Assert.True(settings.VoiceCommandOptionInSettings);
+            settings.VoiceCommandEnabled = true;
+
+            var offers = new MyOffersPageViewModel(new RecordingNavigation(), service, null);
+            for (int i = 0; i < 40 && !offers.IsVoiceCommandVisible; i++)
+            {
+                offers.IsActive = true;
+                await Task.Delay(50);
+            }
+            Assert.True(offers.IsVoiceCommandVisible);
+            settings.VoiceCommandEnabled = false;
+            DependencyService.Get<ICredentialsService>().Logout();
+        });
+
+        [Fact]
+        public void A_voice_command_for_a_home_tab_switches_to_that_tab() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            await TestSignIn.AsCarrier();
+            var app = (App)Application.Current;
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/BrokerageTabbedPage")).Success);
+            var tabs = Assert.IsType<BrokerageTabbedPage>(((NavigationPage)app.MainPage).CurrentPage);
+
+            ((BindableBase)tabs.CurrentPage.BindingContext).ProcessVoiceCommand((NavigableIntent)new VoiceAssistant().GetIntent("my bids"));
+            await TestDevice.Until(() => tabs.CurrentPage is CounterOfferPage);
+            Assert.IsType<CounterOfferPage>(tabs.CurrentPage);
+            Assert.Same(tabs, ((NavigationPage)app.MainPage).CurrentPage);
+            DependencyService.Get<ICredentialsService>().Logout();
         });
     }
 }
