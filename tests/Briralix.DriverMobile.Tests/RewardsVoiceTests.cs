@@ -96,6 +96,20 @@ namespace Briralix.DriverMobile.Tests
         });
 
         [Fact]
+        public void My_Bids_microphone_listens_and_the_words_heard_open_their_page() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await TestSignIn.AsCarrier();
+            var navigation = new RecordingNavigation();
+            var bids = new CounterOfferPageViewModel(navigation, service, null);
+            bids.VoiceCommand.Execute();
+            bids.OnNavigatedTo(new NavigationParameters { { "ListeningToVoice", "ListeningToVoice" }, { "VoiceComments", "find fuel" } });
+            await TestDevice.Until(() => navigation.Names.Count > 1);
+            Assert.Equal(new[] { "ListeningToVoicePage", "FuelStationsPage" }, navigation.Names);
+            Assert.True((bool)navigation.Pages[0].Parameters["VoiceCommand"]);
+            DependencyService.Get<ICredentialsService>().Logout();
+        });
+
+        [Fact]
         public void A_voice_command_for_a_home_tab_switches_to_that_tab() => TestDevice.OnUiLoop(async () =>
         {
             new MainActivity().Launch();

@@ -6,6 +6,8 @@ using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
 using Xamarin.Forms;
+using Briralix.DriverMobile.APIAIVoiceAssistant.Entities;
+using Briralix.DriverMobile.APIAIVoiceAssistant.Implementation;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.PresentationModels;
 using Briralix.DriverMobile.Services.Contracts;
@@ -73,6 +75,7 @@ namespace Briralix.DriverMobile.ViewModels
         public DelegateCommand GoToEditFilterCommand { get; }
         public DelegateCommand ClearAllFilterCommand { get; }
         public DelegateCommand GotoFindLoads { get; }
+        public DelegateCommand VoiceCommand { get; }
 
         public CounterOfferPageViewModel(INavigationService navigationService, IBrokerageService brokerageService, IPageDialogService pageDialogService) : base(navigationService)
         {
@@ -86,6 +89,7 @@ namespace Briralix.DriverMobile.ViewModels
             GoToEditFilterCommand = GoToFilterCommand;
             ClearAllFilterCommand = new DelegateCommand(async () => { SelectedStatuses = new List<string>(); await LoadBids(1); });
             GotoFindLoads = new DelegateCommand(async () => await _navigationService.GoBackAsync());
+            VoiceCommand = new DelegateCommand(async () => await _navigationService.NavigateAsync("ListeningToVoicePage", new NavigationParameters { { "VoiceCommand", true } }));
         }
 
         /// <summary>The carrier's bids of the page asked for, under the filter.</summary>
@@ -134,10 +138,19 @@ namespace Briralix.DriverMobile.ViewModels
 
         /// <summary>
         /// Arriving (from the tabs, back from the filter with its statuses, or back from a counter
-        /// offer answered) reloads the first page.
+        /// offer answered) reloads the first page; back from the listening page, the words heard
+        /// open their page.
         /// </summary>
         public async void OnNavigatedTo(NavigationParameters parameters)
         {
+            if (parameters.ContainsKey("VoiceComments"))
+            {
+                var intent = (NavigableIntent)new VoiceAssistant().GetIntent(parameters.GetValue<string>("VoiceComments"));
+                if (intent.PageName != null)
+                    ProcessVoiceCommand(intent);
+                else
+                    await hum.DisplayAlertAsync(Translate("error"), "Did not get that.", Translate("Dismiss_Text"));
+            }
             if (parameters.ContainsKey("BidStatusFilter"))
             {
                 SelectedStatuses = parameters.GetValue<List<string>>("BidStatusFilter") ?? new List<string>();
