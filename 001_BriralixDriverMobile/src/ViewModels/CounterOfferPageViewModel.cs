@@ -6,6 +6,8 @@ using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
 using Xamarin.Forms;
+using Briralix.DriverMobile.APIAIVoiceAssistant.Entities;
+using Briralix.DriverMobile.APIAIVoiceAssistant.Implementation;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.PresentationModels;
 using Briralix.DriverMobile.Services.Contracts;
@@ -51,7 +53,8 @@ namespace Briralix.DriverMobile.ViewModels
         public Color NextButtonTextColor => NextVisible ? Color.FromHex("#333333") : Color.FromHex("#9E9E9E");
         public string PrevIndicatorIcon => "previous.png";
         public string NextIndicatorIcon => "next.png";
-        public bool IsVoiceCommandVisible => false;
+        /// <summary>The microphone, as the driver's voice setting says (read as the tab is chosen or the list pulled).</summary>
+        public bool IsVoiceCommandVisible { get; private set; }
         public string FindLoadsText => Translate("viewLoads3030");
         public string PostATruckText => Translate("LoadAvailabilityRequestDetails_Request_Loads_Text");
         public bool ReqLoadsButtonVisibility => false;
@@ -72,19 +75,21 @@ namespace Briralix.DriverMobile.ViewModels
         public DelegateCommand GoToEditFilterCommand { get; }
         public DelegateCommand ClearAllFilterCommand { get; }
         public DelegateCommand GotoFindLoads { get; }
+        public DelegateCommand VoiceCommand { get; }
 
         public CounterOfferPageViewModel(INavigationService navigationService, IBrokerageService brokerageService, IPageDialogService pageDialogService) : base(navigationService)
         {
             _navigationService = navigationService;
             _brokerageService = brokerageService;
             hum = pageDialogService;
-            PullToRefreshCommand = new DelegateCommand(async () => await LoadBids(1));
+            PullToRefreshCommand = new DelegateCommand(async () => { IsVoiceCommandVisible = await IsVoiceCommandOn(); RaisePropertyChanged(nameof(IsVoiceCommandVisible)); await LoadBids(1); });
             NavigatePreviousCommand = new DelegateCommand(async () => { if (PreviousVisible) await LoadBids(CurrentPage - 1); });
             NavigateNextCommand = new DelegateCommand(async () => { if (NextVisible) await LoadBids(CurrentPage + 1); });
             GoToFilterCommand = new DelegateCommand(async () => await _navigationService.NavigateAsync("BidFilterPage", new NavigationParameters { { "BidStatusFilter", SelectedStatuses } }));
             GoToEditFilterCommand = GoToFilterCommand;
             ClearAllFilterCommand = new DelegateCommand(async () => { SelectedStatuses = new List<string>(); await LoadBids(1); });
             GotoFindLoads = new DelegateCommand(async () => await _navigationService.GoBackAsync());
+            VoiceCommand = new DelegateCommand(async () => await _navigationService.NavigateAsync("ListeningToVoicePage", new NavigationParameters { { "VoiceCommand", true } }));
         }
 
         /// <summary>The carrier's bids of the page asked for, under the filter.</summary>
@@ -133,10 +138,19 @@ namespace Briralix.DriverMobile.ViewModels
 
         /// <summary>
         /// Arriving (from the tabs, back from the filter with its statuses, or back from a counter
-        /// offer answered) reloads the first page.
+        /// offer answered) reloads the first page; back from the listening page, the words heard
+        /// open their page.
         /// </summary>
         public async void OnNavigatedTo(NavigationParameters parameters)
         {
+            if (parameters.ContainsKey("VoiceComments"))
+            {
+                var intent = (NavigableIntent)new VoiceAssistant().GetIntent(parameters.GetValue<string>("VoiceComments"));
+                if (intent.PageName != null)
+                    ProcessVoiceCommand(intent);
+                else
+                    await hum.DisplayAlertAsync(Translate("error"), "Did not get that.", Translate("Dismiss_Text"));
+            }
             if (parameters.ContainsKey("BidStatusFilter"))
             {
                 SelectedStatuses = parameters.GetValue<List<string>>("BidStatusFilter") ?? new List<string>();
