@@ -264,6 +264,11 @@ namespace Briralix.DriverMobile.ViewModels
                 if (parameters.ContainsKey("PageName"))
                 {
                     PageName = parameters.GetValue<string>("PageName");
+                    // Back from buying a load: the server has taken it off the board.
+                    if ("LoadboardBuyNowPage".Equals(PageName))
+                    {
+                        await OnRefreshCommand(false);
+                    }
                 }
                 if (parameters.ContainsKey("RateYourExperiencePage"))
                 {
@@ -283,6 +288,7 @@ namespace Briralix.DriverMobile.ViewModels
                 if (parameters.ContainsKey("PostedTrucksPage"))
                 {
                     DependencyService.Get<ILoadingPageService>().HideLoadingPage();
+                    IsFromPostedTrucks = true;
                 }
 
             }

@@ -97,6 +97,17 @@ namespace Briralix.DriverMobile.ViewModels
             });
             // The cards ask for the list to be searched again when a load has been booked meanwhile.
             MessagingCenter.Subscribe<LoadSearchResultPresentationModel.PageNavigationMessage>(this, "PULL_TO_REFRESH", async _ => await OnRefreshCommand(false));
+            // A round trip booked (RoundTripSummaryPage) leaves the board on all loads, searched anew.
+            MessagingCenter.Subscribe<LoadSearchResultPresentationModel.PageNavigationMessage>(this, "AllLoadsFromTab", async _ =>
+            {
+                if (AppConfiguration.ReselectRoundTrip)
+                {
+                    AppConfiguration.ReselectRoundTrip = false;
+                    IsRoundTrip = false;
+                    ResetRoundTripValues();
+                }
+                await PerformDefaultSearch();
+            });
             // A round trip's card picks its load (outbound, then inbound) once the driver confirms its requirements ("IsLoadConfirmed").
             MessagingCenter.Subscribe<string, LoadSearchResultPresentationModel>(this, "UpdateOutboundList", async (_, load) => { if (IsRoundTrip) await _navigationService.NavigateAsync("LoadRequirmentsConfirmationPage", new NavigationParameters { { "LOAD_SEARCH_RESULTS", load }, { "CurrentSelectedTab", CurrentSelectedtab == "inbound" ? "inbound" : "outbound" } }); });
             // The search form (LoadSearchPage) and the home preferences come back with their search.
@@ -176,6 +187,7 @@ namespace Briralix.DriverMobile.ViewModels
         public bool IsGuestMode { get; set; }
         public bool HasLoadboardAccess { get; set; }
         public bool IsRoundTrip { get; set; }
+        public bool IsFromPostedTrucks { get; set; }
         public bool IsReload { get; set; }
         public bool IsClusterView { get; set; }
         public bool MapViewVisible { get; set; }
@@ -302,6 +314,12 @@ namespace Briralix.DriverMobile.ViewModels
         /// </summary>
         public async void ReturnToMapView()
         {
+            // The loads of a posted truck (its VIEW LOADS) go back to the posted trucks.
+            if (!IsClusterView && IsFromPostedTrucks)
+            {
+                await _navigationService.GoBackAsync();
+                return;
+            }
             IsClusterView = false;
             await PopulateSearchResults(availableLoads?.items, SavedSearchName);
         }

@@ -125,7 +125,8 @@ namespace Briralix.DriverMobile.ViewModels
                 DeliveryState = destination.State,
                 DeliveryRadius = EditedTruck?.DeliveryRadius,
                 PickUpStart = PickUpStartDate.Date,
-                PickUpEnd = PickUpEndDate.Date,
+                // The last hour of the last day: the truck's search adds PickUpEndTime (0:59) to it.
+                PickUpEnd = PickUpEndDate.Date.AddHours(23),
                 EquipmentCategory = SelectedEquipment.Code,
                 BlindPosting = false,
                 Notes = string.Empty,
