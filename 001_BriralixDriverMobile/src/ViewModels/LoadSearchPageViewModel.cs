@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -116,6 +117,18 @@ namespace Briralix.DriverMobile.ViewModels
             query[stateKey] = place.StateCode;
         }
 
+        /// <summary>
+        /// The place of a query's keys (as AddPlace puts it); none where it has neither city nor state.
+        /// </summary>
+        private static City Place(Dictionary<string, object> query, string cityKey, string stateKey, string latKey, string lonKey)
+        {
+            if (!query.ContainsKey(cityKey) && !query.ContainsKey(stateKey))
+            {
+                return null;
+            }
+            return new City { CityName = query.TryGetValue(cityKey, out var city) ? (string)city : null, StateCode = query.TryGetValue(stateKey, out var state) ? (string)state : null, Latitude = query.TryGetValue(latKey, out var lat) ? Convert.ToDouble(lat) : 0, Longitude = query.TryGetValue(lonKey, out var lon) ? Convert.ToDouble(lon) : 0 };
+        }
+
         private async Task Search(Dictionary<string, object> query, string savedSearchName, int filterId)
         {
             var guest = !IsSignedIn;
@@ -216,6 +229,17 @@ namespace Briralix.DriverMobile.ViewModels
             if (parameters.ContainsKey("EquipmentFilterList"))
             {
                 _equipmentList = parameters.GetValue<List<EquipmentListPresentationModel>>("EquipmentFilterList");
+            }
+            // A recent search of the board, opened here to be edited.
+            if (parameters.ContainsKey("RecentSearch"))
+            {
+                var query = parameters.GetValue<Dictionary<string, object>>("RecentSearch");
+                _origin = Place(query, "PICKUP_CITY", "PICKUP_STATE", "PICKUP_LAT", "PICKUP_LON");
+                _destination = Place(query, "DESTINATION_CITY", "DESTINATION_STATE", "DELIVERY_LAT", "DELIVERY_LON");
+                OriginRadius = query.TryGetValue("PICKUP_RADIUS", out var radius) ? radius.ToString() : OriginRadius;
+                var equipment = query.TryGetValue("EQUIPMENT", out var names) ? (string[])names : new string[0];
+                _equipmentList = _equipmentList ?? (await _brokerageService.GetEquipmentCategories()).Select(e => new EquipmentListPresentationModel(e)).ToList();
+                _equipmentList.ForEach(e => e.isSelected = equipment.Contains(e.Description));
             }
             if (parameters.ContainsKey("SelectedHaul"))
             {

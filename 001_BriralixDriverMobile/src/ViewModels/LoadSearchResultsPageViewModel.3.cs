@@ -382,6 +382,7 @@ namespace Briralix.DriverMobile.ViewModels
                 if (!AppConfiguration.User.isGuest)
                 {
                     await GetSaveSearchList();
+                    await GetRecentSearches();
                 }
                 // An empty or missing query falls back to the defaults, and no page number is
                 // added in that case.

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Prism.Navigation;
 using Prism.Services;
+using Newtonsoft.Json;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Briralix.DriverMobile.Common;
@@ -58,9 +59,14 @@ namespace Briralix.DriverMobile.ViewModels
         public static bool StopTimerRE;
 
         /// <summary>
-        /// The searches run from a filter (newest first) that the recent-search rows show.
+        /// The driver's last five searches run from a filter (newest first, kept in RecentSearchDatabase) that the recent-search rows show.
         /// </summary>
-        public static List<Dictionary<string, object>> RecentSearches { get; } = new List<Dictionary<string, object>>();
+        public List<RecentSearchDataBaseModel> RecentSearches { get; private set; } = new List<RecentSearchDataBaseModel>();
+
+        /// <summary>
+        /// A recent search's query is stored as JSON with its values' types, so it is searched again as it was built.
+        /// </summary>
+        private static readonly JsonSerializerSettings RecentSearchJson = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
 
         private readonly INavigationService _navigationService;
         private readonly IBrokerageService _brokerageService;
@@ -113,6 +119,15 @@ namespace Briralix.DriverMobile.ViewModels
             // The search form (LoadSearchPage) and the home preferences come back with their search.
             SearchCommand = new Command(async () => await _navigationService.NavigateAsync("LoadSearchPage", new NavigationParameters { { "EquipmentFilterList", EquipmentResponseList } }));
             HomePreferencesCommand = new Command(async () => await _navigationService.NavigateAsync("HomePreferencesPage"));
+            // A recent search's row searches it again; its pencil opens it in the search form.
+            RecentSearchCommand = new Command<RecentSearchDataBaseModel>(async search =>
+            {
+                LoadSearchQueryParameters = JsonConvert.DeserializeObject<Dictionary<string, object>>(search.LoadSearchQueryParameters, RecentSearchJson);
+                CurrentPage = 1;
+                UpdateSearchFilter(LoadSearchQueryParameters);
+                await OnRefreshCommand(false);
+            });
+            EditSearchCommand = new Command<RecentSearchDataBaseModel>(async search => await _navigationService.NavigateAsync("LoadSearchPage", new NavigationParameters { { "EquipmentFilterList", EquipmentResponseList }, { "RecentSearch", JsonConvert.DeserializeObject<Dictionary<string, object>>(search.LoadSearchQueryParameters, RecentSearchJson) } }));
             ResetRoundTripValues();
             // A board opened with a query (from the posted trucks) finds one to replace.
             CreateDefaultQueryParameters();
@@ -133,6 +148,10 @@ namespace Briralix.DriverMobile.ViewModels
         public ICommand SearchCommand { get; }
 
         public ICommand HomePreferencesCommand { get; }
+
+        public ICommand RecentSearchCommand { get; }
+
+        public ICommand EditSearchCommand { get; }
 
         public bool IsRefreshing { get; set; }
 
@@ -534,14 +553,23 @@ namespace Briralix.DriverMobile.ViewModels
             OnPropertyChanged(nameof(SelectedOutboundEquipment));
         }
 
-        private void UpdateRecentSearch(Dictionary<string, object> query)
+        private async void UpdateRecentSearch(Dictionary<string, object> query)
         {
-            RecentSearches.Remove(query);
-            RecentSearches.Insert(0, query);
-            if (RecentSearches.Count > 5)
+            var search = new RecentSearchDataBaseModel { DriverName = AppConfiguration.User?.name, PickupCityStateFilterText = PickupCityStateFilterText, DeliverCityStateFilterText = DeliverCityStateFilterText, EquipmentTypes = EquipmentTypes, LoadSearchQueryParameters = JsonConvert.SerializeObject(query, RecentSearchJson) };
+            await GetRecentSearches();
+            var recent = RecentSearches.Where(r => r.LoadSearchQueryParameters != search.LoadSearchQueryParameters).Take(4).Prepend(search).ToList();
+            for (var index = 0; index < recent.Count; index++)
             {
-                RecentSearches.RemoveAt(RecentSearches.Count - 1);
+                recent[index].Index = index;
             }
+            await DatabaseInstance.RecentSearchDatabase.SaveItemAsync(new ObservableCollection<RecentSearchDataBaseModel>(recent));
+            await GetRecentSearches();
+        }
+
+        private async Task GetRecentSearches()
+        {
+            RecentSearches = (await DatabaseInstance.RecentSearchDatabase.GetRecentSearchData())?.OrderBy(r => r.Index).ToList() ?? new List<RecentSearchDataBaseModel>();
+            OnPropertyChanged(nameof(RecentSearches));
         }
 
         private void UpdatePageTitle()

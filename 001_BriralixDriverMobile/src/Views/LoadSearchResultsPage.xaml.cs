@@ -96,6 +96,12 @@ namespace Briralix.DriverMobile.Views
 
             this.InitializeComponent();
 
+            // The recent searches' rows (db): a row searches again, its pencil edits the search.
+            var recentSearchLoader = new db();
+            var recentSearchTemplate = new DataTemplate(recentSearchLoader.LoadDataTemplate);
+            recentSearchLoader.parentValues = new object[] { recentSearchTemplate, this.RecentSearchList, this };
+            this.RecentSearchList.ItemTemplate = recentSearchTemplate;
+
             if (this.EnableBackButtonOverride)
             {
                 this.CustomBackButtonAction = () =>
