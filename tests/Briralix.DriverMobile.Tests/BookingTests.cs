@@ -164,6 +164,34 @@ namespace Briralix.DriverMobile.Tests
                 var booked = Assert.Single(await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", id));
                 Assert.Equal("Jake Dorsey", booked.driverName);
             }
+
+            // Closing the pop-up leaves the summary for the board, on all loads searched anew.
+            ((LoadBoardPopUpsPageViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext).CloseCommand.Execute();
+            await TestDevice.Until(() => !board.DisplayedSearchResults.Any(c => c.DisplayNumber == "4501001"));
+            Assert.Same(board, ((NavigationPage)app.MainPage).CurrentPage.BindingContext);
+            Assert.DoesNotContain(board.DisplayedSearchResults, c => c.DisplayNumber == "4501014" || c.DisplayNumber == "4501001");
+            Assert.Contains(board.DisplayedSearchResults, c => c.DisplayNumber == "4501002");
+        });
+
+        [Fact]
+        public void A_load_bought_from_the_board_is_gone_from_it_on_return() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var app = (App)Application.Current;
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(DependencyService.Get<IBrokerageService>(), DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LoadSearchResultsPage")).Success);
+            var board = Assert.IsType<LoadSearchResultsPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
+            await board.PerformDefaultSearch();
+            await TestDevice.Until(() => board.DisplayedSearchResults.Any(c => c.DisplayNumber == "4501011"));
+
+            board.DisplayedSearchResults.First(c => c.DisplayNumber == "4501011").LoadBoardBuyCommand.Execute(null);
+            await TestDevice.Until(() => ((NavigationPage)app.MainPage).CurrentPage is LoadboardBuyNowPage);
+            await Assert.IsType<LoadboardBuyNowPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext).BuyNow();
+            await TestDevice.Until(() => !board.DisplayedSearchResults.Any(c => c.DisplayNumber == "4501011"));
+            Assert.DoesNotContain(board.DisplayedSearchResults, c => c.DisplayNumber == "4501011");
+            Assert.Contains(board.DisplayedSearchResults, c => c.DisplayNumber == "4501002");
             await PopupNavigation.Instance.PopAllAsync();
         });
     }

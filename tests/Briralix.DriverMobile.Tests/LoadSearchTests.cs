@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Droid;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.BackgroundServices;
 using Briralix.DriverMobile.Services.Contracts;
@@ -10,8 +11,10 @@ using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.Services.Models;
 using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
 using Prism.Navigation;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Briralix.DriverMobile.Tests
@@ -109,6 +112,41 @@ namespace Briralix.DriverMobile.Tests
                 await DatabaseInstance.SignUpDatabase.SaveEquipmentPreference(null, null);
                 DependencyService.Get<ICredentialsService>().Logout();
             }
+        });
+
+        [Fact]
+        public void A_search_from_the_form_is_kept_as_a_recent_search_whose_row_searches_it_again() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var app = (App)Application.Current;
+            var service = DependencyService.Get<IBrokerageService>();
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            AppConfiguration.CarrierCode = "2-2-C100";
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LoadSearchResultsPage")).Success);
+            var page = Assert.IsType<LoadSearchResultsPage>(((NavigationPage)app.MainPage).CurrentPage);
+            var board = (LoadSearchResultsPageViewModel)page.BindingContext;
+            board.SearchCommand.Execute(null);
+            await TestDevice.Until(() => ((NavigationPage)app.MainPage).CurrentPage is LoadSearchPage);
+            var form = (LoadSearchPageViewModel)((NavigationPage)app.MainPage).CurrentPage.BindingContext;
+            var equipment = (await service.GetEquipmentCategories()).Select(e => new PresentationModels.EquipmentListPresentationModel(e) { isSelected = e.Description == "Reefer" }).ToList();
+            form.OnNavigatedTo(new NavigationParameters { { "EquipmentFilterList", equipment } });
+            form.SearchCommand.Execute(null);
+            await TestDevice.Until(() => board.RecentSearches.Any());
+            var recent = board.RecentSearches.First();
+            Assert.Equal(("anywhere", "Reefer"), (recent.PickupCityStateFilterText, recent.EquipmentTypes));
+            Assert.Contains(await DatabaseInstance.RecentSearchDatabase.GetRecentSearchData(), r => r.LoadSearchQueryParameters == recent.LoadSearchQueryParameters);
+
+            // The row the board's list builds for it searches it again.
+            await board.PerformDefaultSearch();
+            await TestDevice.Until(() => board.DisplayedSearchResults.Any(c => c.Equipment == "Van"));
+            var row = (View)page.FindByName<CollectionView>("RecentSearchList").ItemTemplate.CreateContent();
+            row.BindingContext = recent;
+            row.GestureRecognizers.OfType<TapGestureRecognizer>().Single().Command.Execute(recent);
+            await TestDevice.Until(() => board.DisplayedSearchResults.All(c => c.Equipment == "Reefer"));
+            Assert.Contains(board.DisplayedSearchResults, c => c.DisplayNumber == "4501002");
+            Assert.All(board.DisplayedSearchResults, c => Assert.Equal("Reefer", c.Equipment));
+            DependencyService.Get<ICredentialsService>().Logout();
         });
 
         [Fact]

@@ -4,14 +4,17 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common;
+using Briralix.DriverMobile.Droid;
 using Briralix.DriverMobile.PresentationModels;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.Services.Models;
 using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
 using Prism.Navigation;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Briralix.DriverMobile.Tests
@@ -75,6 +78,46 @@ namespace Briralix.DriverMobile.Tests
             await posted.SetupUI();
             var card = posted.PostedTruckList.Single(t => t.ReqLoad.TruckId == kept.TruckId);
             Assert.Equal(("Van", "Columbus, OH", "Chicago, IL"), (card.VehicleType, card.Origin, card.Destination));
+        });
+
+        [Fact]
+        public void A_posted_trucks_loads_include_those_picked_up_on_its_last_day() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await TestSignIn.AsCarrier();
+            var navigation = new RecordingNavigation();
+            var post = new PostATruckPageViewModel(navigation, service) { OriginText = "Chicago, IL", DestinationText = "Atlanta, GA", PickUpStartDate = new DateTime(2026, 12, 15) };
+            await post.OpenEquipment();
+            var rows = navigation.Pages.Last().Parameters.GetValue<List<EquipmentListPresentationModel>>("EquipmentFilterList");
+            rows.Single(r => r.Description == "Reefer").isSelected = true;
+            post.OnNavigatedTo(new NavigationParameters { { "EquipmentFilterList", rows } });
+            Assert.True(await post.PostTruck());
+
+            // VIEW LOADS searches the board with the truck's lane, equipment and window: 4501002 is picked up at 14:00 that day.
+            var posted = new PostedTrucksPageViewModel(navigation, service);
+            await posted.SetupUI();
+            posted.ViewLoadCommad.Execute(posted.PostedTruckList.Single(t => t.VehicleType == "Reefer" && t.Origin == "Chicago, IL"));
+            await TestDevice.Until(() => navigation.Pages.Last().Name == "LoadSearchResultsPage");
+            var query = navigation.Pages.Last().Parameters.GetValue<Dictionary<string, object>>("LOAD_SEARCH_QUERY_PARAMETERS");
+            Assert.Contains((await service.GetAvailableLoads(query, "2-2-C100")).items, l => l.loadIdentifier == "4501002");
+        });
+
+        [Fact]
+        public void Back_from_a_posted_trucks_loads_returns_to_the_posted_trucks() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var app = (App)Application.Current;
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(DependencyService.Get<IBrokerageService>(), DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            (AppConfiguration.User, AppConfiguration.CarrierCode) = (LocalDatabaseTests.Driver, "2-2-C100");
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/PostedTrucksPage")).Success);
+            var posted = Assert.IsType<PostedTrucksPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
+            await posted.SetupUI();
+            posted.ViewLoadCommad.Execute(posted.PostedTruckList.First());
+            await TestDevice.Until(() => ((NavigationPage)app.MainPage).CurrentPage is LoadSearchResultsPage);
+
+            Assert.True(app.MainPage.SendBackButtonPressed());
+            await TestDevice.Until(() => ((NavigationPage)app.MainPage).CurrentPage is PostedTrucksPage);
+            Assert.IsType<PostedTrucksPage>(((NavigationPage)app.MainPage).CurrentPage);
         });
 
         [Fact]

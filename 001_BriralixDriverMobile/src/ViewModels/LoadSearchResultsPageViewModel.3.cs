@@ -288,7 +288,6 @@ namespace Briralix.DriverMobile.ViewModels
                 if (parameters.ContainsKey("PostedTrucksPage"))
                 {
                     DependencyService.Get<ILoadingPageService>().HideLoadingPage();
-                    IsFromPostedTrucks = true;
                 }
 
             }
