@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -115,18 +114,6 @@ namespace Briralix.DriverMobile.ViewModels
                 }
             }
             query[stateKey] = place.StateCode;
-        }
-
-        /// <summary>
-        /// The place of a query's keys (as AddPlace puts it); none where it has neither city nor state.
-        /// </summary>
-        private static City Place(Dictionary<string, object> query, string cityKey, string stateKey, string latKey, string lonKey)
-        {
-            if (!query.ContainsKey(cityKey) && !query.ContainsKey(stateKey))
-            {
-                return null;
-            }
-            return new City { CityName = query.TryGetValue(cityKey, out var city) ? (string)city : null, StateCode = query.TryGetValue(stateKey, out var state) ? (string)state : null, Latitude = query.TryGetValue(latKey, out var lat) ? Convert.ToDouble(lat) : 0, Longitude = query.TryGetValue(lonKey, out var lon) ? Convert.ToDouble(lon) : 0 };
         }
 
         private async Task Search(Dictionary<string, object> query, string savedSearchName, int filterId)
@@ -246,6 +233,18 @@ namespace Briralix.DriverMobile.ViewModels
                 _haul = parameters.GetValue<string>("SelectedHaul");
             }
             OnPropertyChanged(string.Empty);
+        }
+
+        /// <summary>
+        /// The place of a query's keys (as AddPlace puts it); none where it has neither city nor state.
+        /// </summary>
+        private static City Place(Dictionary<string, object> query, string cityKey, string stateKey, string latKey, string lonKey)
+        {
+            if (!query.ContainsKey(cityKey) && !query.ContainsKey(stateKey))
+            {
+                return null;
+            }
+            return new City { CityName = query.TryGetValue(cityKey, out var city) ? (string)city : null, StateCode = query.TryGetValue(stateKey, out var state) ? (string)state : null, Latitude = query.TryGetValue(latKey, out var lat) ? (double)lat : 0, Longitude = query.TryGetValue(lonKey, out var lon) ? (double)lon : 0 };
         }
     }
 }
