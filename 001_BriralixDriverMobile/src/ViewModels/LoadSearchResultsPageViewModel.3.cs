@@ -264,6 +264,11 @@ namespace Briralix.DriverMobile.ViewModels
                 if (parameters.ContainsKey("PageName"))
                 {
                     PageName = parameters.GetValue<string>("PageName");
+                    // Back from buying a load: the server has taken it off the board.
+                    if ("LoadboardBuyNowPage".Equals(PageName))
+                    {
+                        await OnRefreshCommand(false);
+                    }
                 }
                 if (parameters.ContainsKey("RateYourExperiencePage"))
                 {
@@ -376,6 +381,7 @@ namespace Briralix.DriverMobile.ViewModels
                 if (!AppConfiguration.User.isGuest)
                 {
                     await GetSaveSearchList();
+                    await GetRecentSearches();
                 }
                 // An empty or missing query falls back to the defaults, and no page number is
                 // added in that case.
