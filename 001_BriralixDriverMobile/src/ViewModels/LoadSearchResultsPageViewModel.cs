@@ -305,6 +305,11 @@ namespace Briralix.DriverMobile.ViewModels
         {
             try
             {
+                // Opened from the posted trucks page (VIEW LOADS): back returns there.
+                if (parameters?.ContainsKey(nameof(AppParameterKey.PostedTrucksPage)) == true)
+                {
+                    IsFromPostedTrucks = true;
+                }
                 IsVoiceCommandVisible = await IsVoiceCommandOn();
                 OnPropertyChanged(nameof(IsVoiceCommandVisible));
 
@@ -402,11 +407,6 @@ namespace Briralix.DriverMobile.ViewModels
                         CheckGPSTracking();
                     }
 
-                    // Opened from the posted trucks page (VIEW LOADS): back returns there.
-                    if (parameters.ContainsKey(nameof(AppParameterKey.PostedTrucksPage)))
-                    {
-                        IsFromPostedTrucks = true;
-                    }
                     try
                     {
                         // A new navigation stops here unless it comes from the posted trucks page.
