@@ -1,7 +1,7 @@
 // Stand-in for CarouselView.FormsPlugin.Abstractions: CarouselViewControl, a carousel showing one
 // item of ItemsSource at a time, built from ItemTemplate with the item as its binding context.
-// CurrentItem is the item shown: it starts at the first item and moves to the first again when its
-// item leaves the source. The indicator, arrow and transition settings are kept as plain values:
+// CurrentItem is the item shown, at index Position (a swipe moves Position): it starts at the first
+// item and moves to the first again when its item leaves the source. The indicator, arrow and transition settings are kept as plain values:
 // the stand-in platform draws no indicators.
 using System.Collections;
 using System.Collections.Specialized;
@@ -33,6 +33,10 @@ namespace CarouselView.FormsPlugin.Abstractions
         public static readonly BindableProperty CurrentItemProperty =
             BindableProperty.Create(nameof(CurrentItem), typeof(object), typeof(CarouselViewControl), defaultBindingMode: BindingMode.TwoWay,
                 propertyChanged: (b, o, n) => ((CarouselViewControl)b).ShowCurrentItem());
+
+        public static readonly BindableProperty PositionProperty =
+            BindableProperty.Create(nameof(Position), typeof(int), typeof(CarouselViewControl), 0, BindingMode.TwoWay,
+                propertyChanged: (b, o, n) => ((CarouselViewControl)b).OnPositionChanged((int)n));
 
         public static readonly BindableProperty ShowIndicatorsProperty =
             BindableProperty.Create(nameof(ShowIndicators), typeof(bool), typeof(CarouselViewControl), false);
@@ -73,6 +77,13 @@ namespace CarouselView.FormsPlugin.Abstractions
         {
             get => GetValue(CurrentItemProperty);
             set => SetValue(CurrentItemProperty, value);
+        }
+
+        /// <summary>The index of the item shown.</summary>
+        public int Position
+        {
+            get => (int)GetValue(PositionProperty);
+            set => SetValue(PositionProperty, value);
         }
 
         public bool ShowIndicators
@@ -146,10 +157,21 @@ namespace CarouselView.FormsPlugin.Abstractions
             ShowCurrentItem();
         }
 
-        /// <summary>Builds the view of the current item when the item or the template has changed.</summary>
+        /// <summary>The item at the new position becomes current (a position outside the source changes nothing).</summary>
+        private void OnPositionChanged(int position)
+        {
+            var items = ItemsSource?.Cast<object>().ToList();
+            if (items != null && position >= 0 && position < items.Count)
+                CurrentItem = items[position];
+        }
+
+        /// <summary>Builds the view of the current item when the item or the template has changed, and keeps Position at its index.</summary>
         private void ShowCurrentItem()
         {
             var item = CurrentItem;
+            var index = ItemsSource?.Cast<object>().ToList().IndexOf(item) ?? -1;
+            if (index >= 0)
+                Position = index;
             if (item == null || ItemTemplate == null)
             {
                 _shownItem = null;

@@ -6,6 +6,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Briralix.DriverMobile.Droid;
 using Briralix.DriverMobile.Services.Contracts;
+using CarouselView.FormsPlugin.Abstractions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -15,7 +16,7 @@ namespace Phone
 {
     public static class Commands
     {
-        public const string Help = "commands: tap <text or image file> | type <field> <text> | type date|time <value> | row <n> | tab <title> | pick <item> | answer <button> | back | location <lat> <lon> | network on|off | picture <file> | say <words> | quit";
+        public const string Help = "commands: tap <text or image file> | type <field> <text> | type date|time [n] <value> | row <n> | tab <title> | pick [n] <item> | swipe left|right | answer <button> | back | location <lat> <lon> | network on|off | picture <file> | say <words> | quit";
 
         public static string Run(string command)
         {
@@ -30,6 +31,7 @@ namespace Phone
                     case "row": return Row(rest);
                     case "tab": return Tab(rest);
                     case "pick": return Pick(rest);
+                    case "swipe": return Swipe(rest);
                     case "answer": return Dialogs.Answer(rest) ? "" : "no such answer: " + rest;
                     case "back": return Back();
                     case "location": return Location(rest);
@@ -84,15 +86,16 @@ namespace Phone
         /// <summary>Types into the field whose placeholder is given, or into the field with that number.</summary>
         static string Type(string rest)
         {
-            // "type date 2026-12-13" and "type time 14:30" set the first date or time picker shown.
-            if (rest.StartsWith("date ") && Tree.Visible(Top).OfType<DatePicker>().FirstOrDefault() is DatePicker datePicker)
+            // "type date 2026-12-13" and "type time 14:30" set the first date or time picker shown;
+            // "type date 2 2026-12-15" the second one.
+            if (rest.StartsWith("date ") && Numbered<DatePicker>(rest.Substring(5), out var date) is DatePicker datePicker)
             {
-                datePicker.Date = DateTime.Parse(rest.Substring(5), System.Globalization.CultureInfo.InvariantCulture);
+                datePicker.Date = DateTime.Parse(date, System.Globalization.CultureInfo.InvariantCulture);
                 return "";
             }
-            if (rest.StartsWith("time ") && Tree.Visible(Top).OfType<TimePicker>().FirstOrDefault() is TimePicker timePicker)
+            if (rest.StartsWith("time ") && Numbered<TimePicker>(rest.Substring(5), out var time) is TimePicker timePicker)
             {
-                timePicker.Time = TimeSpan.Parse(rest.Substring(5), System.Globalization.CultureInfo.InvariantCulture);
+                timePicker.Time = TimeSpan.Parse(time, System.Globalization.CultureInfo.InvariantCulture);
                 return "";
             }
             var fields = Tree.Visible(Top).OfType<InputView>().ToList();
@@ -114,6 +117,15 @@ namespace Phone
             return "";
         }
 
+        /// <summary>The picker of that number (from 1) when the text starts with one, else the first; value is what follows.</summary>
+        static T Numbered<T>(string rest, out string value) where T : View
+        {
+            var split = rest.Split(new[] { ' ' }, 2);
+            var number = split.Length > 1 && int.TryParse(split[0], out var n) ? n : 0;
+            value = number > 0 ? split[1] : rest;
+            return Tree.Visible(Top).OfType<T>().Skip(Math.Max(number - 1, 0)).FirstOrDefault();
+        }
+
         static string Placeholder(InputView field) => (field as Entry)?.Placeholder ?? (field as Editor)?.Placeholder ?? (field as SearchBar)?.Placeholder ?? "";
 
         /// <summary>Switches the tabs shown to the one with that title.</summary>
@@ -127,26 +139,27 @@ namespace Phone
             return "";
         }
 
-        /// <summary>Chooses the item shown with that text in the first picker on the page.</summary>
-        static string Pick(string item)
+        /// <summary>Chooses the item shown with that text in the first picker on the page ("pick 2 4": item 4 of the second).</summary>
+        static string Pick(string rest)
         {
-            var picker = Tree.Visible(Top).OfType<Picker>().FirstOrDefault();
-            var items = picker?.ItemsSource?.Cast<object>() ?? picker?.Items.Cast<object>();
-            var choice = items?.FirstOrDefault(i => string.Equals(picker.ItemDisplayBinding == null ? i?.ToString() : DisplayOf(picker, i), item, StringComparison.OrdinalIgnoreCase));
-            if (choice == null)
+            // A picker's Items are the texts it shows, its ItemDisplayBinding's for an ItemsSource.
+            var picker = Numbered<Picker>(rest, out var item);
+            var index = picker?.Items.ToList().FindIndex(i => string.Equals(i, item, StringComparison.OrdinalIgnoreCase)) ?? -1;
+            if (index < 0)
                 return "nothing to pick: " + item;
-            if (picker.ItemsSource == null)
-                picker.SelectedIndex = picker.Items.IndexOf((string)choice);
-            else
-                picker.SelectedItem = choice;
+            picker.SelectedIndex = index;
             return "";
         }
 
-        static string DisplayOf(Picker picker, object item)
+        /// <summary>Swipes the first carousel on the page: left to its next page, right to the one before.</summary>
+        static string Swipe(string direction)
         {
-            var label = new Label { BindingContext = item };
-            label.SetBinding(Label.TextProperty, picker.ItemDisplayBinding);
-            return label.Text;
+            var carousel = Tree.Visible(Top).OfType<CarouselViewControl>().FirstOrDefault();
+            var position = (carousel?.Position ?? -1) + (direction == "left" ? 1 : direction == "right" ? -1 : 0);
+            if (carousel == null || position == carousel.Position || position < 0 || position >= carousel.ItemsSource.Cast<object>().Count())
+                return "nothing to swipe " + direction;
+            carousel.Position = position;
+            return "";
         }
 
         /// <summary>Picks row n (from 1) of the first list on the page.</summary>

@@ -20,6 +20,8 @@ namespace Phone
             // The device's language, as Android hands it to the app.
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture =
                 new CultureInfo(Environment.GetEnvironmentVariable("BRIRALIX_LOCALE") ?? "en-US");
+            // The device's network: off (`network off`), the app's HTTP calls fail.
+            System.Net.Http.HttpClient.DefaultProxy = new Network();
             var quit = new CancellationTokenSource();
             var lastActivity = DateTime.UtcNow;
             MainLoop.Idle += () => lastActivity = DateTime.UtcNow;

@@ -1,8 +1,11 @@
 // Part of the phone stand-in: prints what the screen shows, the page on top (or the popup above
-// it) with its title, texts, fields, buttons, switches and list rows, then any open alert.
+// it) with its title, texts, fields, buttons, switches, list rows (or what an empty list shows),
+// maps (their centre and pins) and carousels (the page shown), then any open alert.
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
+using CarouselView.FormsPlugin.Abstractions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -80,11 +83,24 @@ namespace Phone
         public static IList<Cell> Rows(ListView list) =>
             ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Cell>().ToList();
 
-        /// <summary>A collection view has no renderer here, so its rows are made from its template.</summary>
+        /// <summary>A collection view has no renderer here, so its rows are made from its template; with no items, its EmptyView.</summary>
         public static IList<Element> Rows(ItemsView items)
         {
             var rows = new List<Element>();
-            if (items.ItemsSource == null || items.ItemTemplate == null)
+            if (items.ItemsSource?.Cast<object>().Any() != true)
+            {
+                var empty = items.EmptyViewTemplate?.CreateContent() as View ?? items.EmptyView as View
+                    ?? (items.EmptyView is string text ? new Label { Text = text } : null);
+                if (empty != null)
+                {
+                    if (items.EmptyViewTemplate != null)
+                        empty.BindingContext = items.EmptyView;
+                    empty.Parent = items;
+                    rows.Add(empty);
+                }
+                return rows;
+            }
+            if (items.ItemTemplate == null)
                 return rows;
             foreach (var item in items.ItemsSource)
             {
@@ -129,14 +145,25 @@ namespace Phone
                 case SearchBar search: return $"[field {search.Placeholder}] {search.Text}";
                 case Switch toggle: return $"[switch] {(toggle.IsToggled ? "on" : "off")}";
                 case CheckBox check: return $"[check] {(check.IsChecked ? "x" : " ")}";
-                case Picker picker: return $"[picker {picker.Title}] {picker.SelectedItem}";
+                case Picker picker: return $"[picker {picker.Title}] {(picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "")}";
                 case DatePicker date: return $"[date] {date.Date:yyyy-MM-dd}";
                 case TimePicker time: return $"[time] {time.Time}";
                 case TextCell cell: return "- " + Text(cell);
+                case Xamarin.Forms.Maps.Map map:
+                    return $"[map] centre {At(map.VisibleRegion?.Center.Latitude, map.VisibleRegion?.Center.Longitude)}"
+                        + string.Concat(map.Pins.Select(p => $"\n  pin {p.Label} at {At(p.Position.Latitude, p.Position.Longitude)}"));
+                case Xamarin.Forms.GoogleMaps.Map map:
+                    return $"[map] centre {At(map.CameraPosition?.Target.Latitude, map.CameraPosition?.Target.Longitude)}"
+                        + string.Concat(map.Pins.Where(p => p.IsVisible).Select(p => $"\n  pin {p.Label} at {At(p.Position.Latitude, p.Position.Longitude)}"));
+                case CarouselViewControl carousel when carousel.ItemsSource != null:
+                    return $"[carousel] page {carousel.Position + 1} of {carousel.ItemsSource.Cast<object>().Count()}";
                 case Image image when tap.Length > 0: return $"{tap}image {Name(image.Source)}";
                 default: return tap.Length > 0 && !Visible(element).Skip(1).Any(e => Text(e) != null) ? tap + element.GetType().Name : null;
             }
         }
+
+        static string At(double? latitude, double? longitude) =>
+            latitude == null ? "none" : string.Format(CultureInfo.InvariantCulture, "{0:0.####}, {1:0.####}", latitude, longitude);
 
         static string Name(ImageSource source) => (source as FileImageSource)?.File ?? source?.ToString();
     }
