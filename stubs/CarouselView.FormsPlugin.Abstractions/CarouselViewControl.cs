@@ -1,8 +1,8 @@
 // Stand-in for CarouselView.FormsPlugin.Abstractions: CarouselViewControl, a carousel showing one
 // item of ItemsSource at a time, built from ItemTemplate with the item as its binding context.
 // CurrentItem is the item shown, at index Position (a swipe moves Position): it starts at the first
-// item and moves to the first again when its item leaves the source. The indicator, arrow and transition settings are kept as plain values:
-// the stand-in platform draws no indicators.
+// item and moves to the first again when its item leaves the source. The indicator, arrow and
+// transition settings are kept as plain values: the stand-in platform draws no indicators.
 using System.Collections;
 using System.Collections.Specialized;
 using System.Linq;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using Briralix.DriverMobile.CustomElements;
 using CarouselView.FormsPlugin.Abstractions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -151,16 +152,23 @@ namespace Phone
                 case TextCell cell: return "- " + Text(cell);
                 case Xamarin.Forms.Maps.Map map:
                     return $"[map] centre {At(map.VisibleRegion?.Center.Latitude, map.VisibleRegion?.Center.Longitude)}"
-                        + string.Concat(map.Pins.Select(p => $"\n  pin {p.Label} at {At(p.Position.Latitude, p.Position.Longitude)}"));
+                        + string.Concat(Markers(map).Select(p => $"\n  pin {p.Label}{(string.IsNullOrEmpty(p.Label) ? "" : " ")}at {At(p.Position.Latitude, p.Position.Longitude)}"));
                 case Xamarin.Forms.GoogleMaps.Map map:
                     return $"[map] centre {At(map.CameraPosition?.Target.Latitude, map.CameraPosition?.Target.Longitude)}"
-                        + string.Concat(map.Pins.Where(p => p.IsVisible).Select(p => $"\n  pin {p.Label} at {At(p.Position.Latitude, p.Position.Longitude)}"));
+                        + string.Concat(map.Pins.Where(p => p.IsVisible).Select(p => $"\n  pin {p.Label}{(string.IsNullOrEmpty(p.Label) ? "" : " ")}at {At(p.Position.Latitude, p.Position.Longitude)}"));
                 case CarouselViewControl carousel when carousel.ItemsSource != null:
                     return $"[carousel] page {carousel.Position + 1} of {carousel.ItemsSource.Cast<object>().Count()}";
                 case Image image when tap.Length > 0: return $"{tap}image {Name(image.Source)}";
                 default: return tap.Length > 0 && !Visible(element).Skip(1).Any(e => Text(e) != null) ? tap + element.GetType().Name : null;
             }
         }
+
+        /// <summary>A map's pins, and the markers the app's own maps keep beside them for their Android renderers to draw.</summary>
+        static IEnumerable<Xamarin.Forms.Maps.Pin> Markers(Xamarin.Forms.Maps.Map map) =>
+            map.Pins.Union(((map as CustomMap)?.CustomPins?.Select(p => p.Pin)
+                ?? (map as CustomAmenitiesMap)?.CustomAmenitiesPins?.Select(p => p.Pin)
+                ?? (map as CustomFuelDetailMap)?.CustomFuelPins?.Select(p => p.Pin)
+                ?? Enumerable.Empty<Xamarin.Forms.Maps.Pin>()).Where(p => p != null));
 
         static string At(double? latitude, double? longitude) =>
             latitude == null ? "none" : string.Format(CultureInfo.InvariantCulture, "{0:0.####}, {1:0.####}", latitude, longitude);
