@@ -77,6 +77,7 @@ namespace Briralix.DriverMobile.Views
                     // thread, whichever thread sent the message.
                     Device.BeginInvokeOnMainThread(() =>
                     {
+                        AddMapPins(((AvailableReloadsPageViewModel)(object)BindingContext).DisplayedSearchResults.ToList());
                         // A refreshed page of results starts at its first item. With no results,
                         // FirstOrDefault yields null.
                         SearchResultsListView.ScrollTo((((AvailableReloadsPageViewModel)(object)BindingContext).DisplayedSearchResults?.FirstOrDefault()), ScrollToPosition.Start, false);
