@@ -271,13 +271,15 @@ namespace BrokerageServer
         /// <summary>
         /// The filter of the app's search parameters: origin and destination (by distance from the
         /// given point within the radius, else by city and state), equipment codes or names,
-        /// pickup and delivery date ranges, maximum weight and hot deals.
+        /// pickup and delivery date ranges, trip length in miles, maximum weight and hot deals.
         /// </summary>
         static IEnumerable<LoadSearchResult> Matching(IEnumerable<LoadSearchResult> loads, IDictionary<string, JToken> p)
         {
             var equipment = Strings(p, "EQUIPMENT").Concat(Strings(p, "EQUIPMENT_CATEGORIES")).ToList();
             var pickupDates = DateRange(p, "pickupDateEarly");
             var deliveryDates = DateRange(p, "deliveryDateEarly");
+            var tripLength = Get(p, "TRIP_LENGTH") as JObject;
+            var (minMiles, maxMiles) = ((double?)tripLength?.GetValue("Minimum", StringComparison.OrdinalIgnoreCase), (double?)tripLength?.GetValue("Maximum", StringComparison.OrdinalIgnoreCase));
             var maxWeight = Number(p, "WEIGHT");
             var hotDeal = Get(p, "HOT_DEAL")?.Type == JTokenType.Boolean && (bool)p["HOT_DEAL"];
             return loads.Where(l =>
@@ -285,6 +287,7 @@ namespace BrokerageServer
                 && Near(l.deliveryCity, l.deliveryState, l.deliveryLatitude, l.deliveryLongitude, Text(p, "DESTINATION_CITY"), Text(p, "DESTINATION_STATE"), Number(p, "DELIVERY_LAT"), Number(p, "DELIVERY_LON"), Number(p, "DESTINATION_RADIUS"))
                 && (equipment.Count == 0 || equipment.Any(e => Same(e, l.equipmentCategoryCode) || Same(e, l.equipmentCategoryDescription)))
                 && Within(pickupDates, l.pickupWindowStart) && Within(deliveryDates, l.deliveryWindowStart)
+                && (tripLength == null || (ParseNumber(l.distance) is double miles && (minMiles == null || miles >= minMiles) && (maxMiles == null || miles <= maxMiles)))
                 && (maxWeight == null || l.weight == null || (double)l.weight <= maxWeight)
                 && (!hotDeal || l.IsHotDeal == 1));
         }

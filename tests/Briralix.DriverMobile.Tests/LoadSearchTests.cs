@@ -12,7 +12,9 @@ using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.Services.Models;
 using Briralix.DriverMobile.ViewModels;
 using Briralix.DriverMobile.Views;
+using Plugin.Geolocator;
 using Prism.Navigation;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -87,6 +89,152 @@ namespace Briralix.DriverMobile.Tests
             Assert.Equal(new[] { "4501001", "4501013" }, loads.Select(l => l.loadIdentifier).OrderBy(id => id));
             Assert.Equal(2, back.Parameters.GetValue<int>("LOADS_COUNT"));
             Assert.Equal("LoadSearchPage", back.Parameters.GetValue<string>("PageName"));
+            DependencyService.Get<ICredentialsService>().Logout();
+        });
+
+        [Fact]
+        public void The_length_of_haul_chosen_keeps_the_form_and_the_default_search_to_its_trip_lengths() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await TestSignIn.AsCarrier();
+            var chosen = new RecordingNavigation();
+            var hauls = new HaulSelectionPageViewModel(chosen);
+            try
+            {
+                hauls.OnNavigatedTo(new NavigationParameters());
+                await TestDevice.Until(() => hauls.DisplayedHaulsListResults.Count > 0);
+                hauls.SelectHaulCommand.Execute(hauls.DisplayedHaulsListResults[1]);
+                await TestDevice.Until(() => chosen.Pages.Count > 0);
+                var navigation = new RecordingNavigation();
+                var form = new LoadSearchPageViewModel(navigation, service);
+                form.OnNavigatedTo((NavigationParameters)chosen.Pages.Single().Parameters);
+
+                form.SearchCommand.Execute(null);
+                await TestDevice.Until(() => navigation.Pages.Count > 0);
+                var regional = new[] { "4501003", "4501005", "4501006", "4501007", "4501009", "4501010" };
+                Assert.Equal(regional, navigation.Pages.Single().Parameters.GetValue<List<LoadSearchResult>>("LOAD_SEARCH_RESULTS").Select(l => l.loadIdentifier).OrderBy(id => id));
+                var board = new LoadSearchResultsPageViewModel(new RecordingNavigation(), service);
+                await board.PerformDefaultSearch();
+                await TestDevice.Until(() => board.DisplayedSearchResults.Count > 0);
+                Assert.Equal(regional, board.DisplayedSearchResults.Select(l => l.loadIdentifier).OrderBy(id => id));
+            }
+            finally
+            {
+                await DatabaseInstance.SignUpDatabase.SaveHaulPreference(null);
+                DependencyService.Get<ICredentialsService>().Logout();
+            }
+        });
+
+        [Fact]
+        public void The_current_location_searches_around_the_device() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await TestSignIn.AsCarrier();
+            TrackingTests.DeviceAt(39.9612, -82.9988);
+            var picked = new RecordingNavigation();
+            var picker = new AutoSuggestLocationPageViewModel(picked, service);
+            picker.OnNavigatedTo(new NavigationParameters { { "LocationType", "Origin" } });
+            picker.GetCurrentLocationCommand.Execute(null);
+            await TestDevice.Until(() => picked.Pages.Count > 0);
+            var navigation = new RecordingNavigation();
+            var form = new LoadSearchPageViewModel(navigation, service);
+            form.OnNavigatedTo((NavigationParameters)picked.Pages.Single().Parameters);
+            Assert.Equal("Columbus, OH", form.OriginText);
+
+            form.SearchCommand.Execute(null);
+            await TestDevice.Until(() => navigation.Pages.Count > 0);
+            var load = Assert.Single(navigation.Pages.Single().Parameters.GetValue<List<LoadSearchResult>>("LOAD_SEARCH_RESULTS"));
+            Assert.Equal("4501009", load.loadIdentifier);
+            TestDevice.Online = true;
+            DependencyService.Get<ICredentialsService>().Logout();
+        });
+
+        [Fact]
+        public void The_search_form_searches_in_the_boards_order() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await TestSignIn.AsCarrier();
+            var navigation = new RecordingNavigation();
+            var board = new LoadSearchResultsPageViewModel(navigation, service);
+            await board.PerformDefaultSearch();
+            board.SelectedSortOption = nameof(LoadSearchResultsPageViewModel.SortSelected.Shortest_Distance);
+            await TestDevice.Until(() => board.DisplayedSearchResults.FirstOrDefault()?.distance == "265");
+
+            board.SearchCommand.Execute(null);
+            await TestDevice.Until(() => navigation.Pages.Count > 0);
+            var back = new RecordingNavigation();
+            var form = new LoadSearchPageViewModel(back, service);
+            form.OnNavigatedTo((NavigationParameters)navigation.Pages.Single().Parameters);
+            form.SearchCommand.Execute(null);
+            await TestDevice.Until(() => back.Pages.Count > 0);
+            var distances = back.Pages.Single().Parameters.GetValue<List<LoadSearchResult>>("LOAD_SEARCH_RESULTS").Select(l => decimal.Parse(l.distance)).ToList();
+            Assert.Equal(distances.OrderBy(d => d), distances);
+            DependencyService.Get<ICredentialsService>().Logout();
+        });
+
+        [Fact]
+        public void The_deadhead_sort_measures_from_the_devices_position() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var app = (App)Application.Current;
+            await TestSignIn.AsCarrier();
+            (AppConfiguration.IsLocationEnabled, AppConfiguration.IsGhostModeEnabled, AppConfiguration.IsPolicyAccepted) = (true, false, true);
+            TrackingTests.DeviceAt(41.8781, -87.6298);
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LoadSearchResultsPage")).Success);
+            var board = Assert.IsType<LoadSearchResultsPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
+            try
+            {
+                // The tab shows with the device in Chicago.
+                board.IsActive = true;
+                await TestDevice.Until(() => board.DisplayedSearchResults.Count == 14);
+                board.SelectedSortOption = nameof(LoadSearchResultsPageViewModel.SortSelected.Deadhead);
+                await TestDevice.Until(() => board.DisplayedSearchResults.Take(3).All(l => l.pickupCity == "Chicago"));
+                Assert.Equal(new[] { "Chicago", "Chicago", "Chicago" }, board.DisplayedSearchResults.Take(3).Select(l => l.pickupCity));
+
+                // On a move, the device's new position in Dallas reaches the board.
+                await CrossGeolocator.Current.StopListeningAsync();
+                TrackingTests.DeviceAt(32.7767, -96.797);
+                TrackingTests.ActiveMove("L-100002");
+                ((IGPSTrackingService)new GPSTrackingService()).StartGeoPingWithInterval(600);
+                await TestDevice.Until(() => board.UserLocation.Latitude == 32.7767);
+                await board.OnRefreshCommand(false);
+                await TestDevice.Until(() => board.DisplayedSearchResults[0].pickupCity == "Dallas");
+                Assert.Equal(new[] { "Dallas", "Dallas" }, board.DisplayedSearchResults.Take(2).Select(l => l.pickupCity));
+            }
+            finally
+            {
+                await CrossGeolocator.Current.StopListeningAsync();
+                AppConfiguration.ApplicationDictionary.Remove("activeMoveId");
+                AppConfiguration.ActiveMoveIds.Clear();
+                TestDevice.Online = true;
+                DependencyService.Get<ICredentialsService>().Logout();
+            }
+        });
+
+        [Fact]
+        public void A_round_trips_inbound_loads_start_where_its_outbound_load_delivers() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var app = (App)Application.Current;
+            await TestSignIn.AsCarrier();
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LoadSearchResultsPage")).Success);
+            var board = Assert.IsType<LoadSearchResultsPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
+            await board.PerformDefaultSearch();
+            board.SearchCommand.Execute(null);
+            await TestDevice.Until(() => ((NavigationPage)app.MainPage).CurrentPage is LoadSearchPage);
+            var form = Assert.IsType<LoadSearchPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
+            form.OnNavigatedTo(new NavigationParameters { { "LocationType", "Origin" }, { "SelectedLocation", Chicago } });
+            form.IsRoundTrip = true;
+            form.SearchCommand.Execute(null);
+            await TestDevice.Until(() => board.IsRoundTrip && board.DisplayedSearchResults.Count == 3);
+
+            // SELECT OUTBOUND on Chicago - Dallas, its requirements confirmed.
+            board.DisplayedSearchResults.First(l => l.loadIdentifier == "4501001").OutBoundCommand.Execute(board.DisplayedSearchResults.First(l => l.loadIdentifier == "4501001"));
+            await TestDevice.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is LoadRequirmentsConfirmationPage);
+            ((LoadRequirmentsConfirmationPageViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext).ConfirmCommand.Execute(null);
+            await TestDevice.Until(() => board.DisplayedSearchResults.All(l => l.pickupCity != "Chicago"));
+            Assert.Equal("inbound", board.CurrentSelectedtab);
+            var inbound = Assert.Single(board.DisplayedSearchResults);
+            Assert.Equal(("Dallas", "Chicago"), (inbound.pickupCity, inbound.deliveryCity));
             DependencyService.Get<ICredentialsService>().Logout();
         });
 

@@ -55,13 +55,13 @@ namespace Briralix.DriverMobile.Tests
             DependencyService.Register<IGeolocatorService, Geolocator>();
         }
 
-        static void DeviceAt(double latitude, double longitude, bool online = true)
+        internal static void DeviceAt(double latitude, double longitude, bool online = true)
         {
             File.WriteAllText(Path.Combine(FileSystem.AppDataDirectory, "device.json"),
                 FormattableString.Invariant($"{{ \"latitude\": {latitude}, \"longitude\": {longitude}, \"online\": {(online ? "true" : "false")} }}"));
         }
 
-        static void ActiveMove(string loadId)
+        internal static void ActiveMove(string loadId)
         {
             AppConfiguration.ApplicationDictionary["activeMoveId"] = loadId;
             AppConfiguration.ActiveMoveIds = new List<string> { loadId };

@@ -141,6 +141,9 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 return;
             }
+            var address = await _brokerageService.GetAddressCompletion(position.Latitude, position.Longitude);
+            AppConfiguration.CurrentCity = address?.city;
+            AppConfiguration.CurrentState = address?.state;
             var city = new City
             {
                 CitySuggested = LastKnownCityState,

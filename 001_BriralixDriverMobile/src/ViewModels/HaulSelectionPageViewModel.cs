@@ -25,6 +25,9 @@ namespace Briralix.DriverMobile.ViewModels
         /// <summary>The lengths of haul, as translation keys.</summary>
         public static readonly string[] Hauls = { "Local_Haul_Text", "Regional_Haul_Text", "Long_Haul_Text" };
 
+        /// <summary>The trip lengths in miles they stand for: Hauls[i] runs from HaulMiles[i] to HaulMiles[i + 1].</summary>
+        public static readonly decimal[] HaulMiles = { 0, 150, 500, 3500 };
+
         private readonly INavigationService _navigationService;
         private List<HaulItem> _displayedHaulsListResults = new List<HaulItem>();
 

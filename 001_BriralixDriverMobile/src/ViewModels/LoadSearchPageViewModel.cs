@@ -33,6 +33,7 @@ namespace Briralix.DriverMobile.ViewModels
         private City _destination;
         private List<EquipmentListPresentationModel> _equipmentList;
         private string _haul;
+        private object _sortExpressions;
 
         public LoadSearchPageViewModel(INavigationService navigationService, IBrokerageService brokerageService) : base(navigationService)
         {
@@ -91,11 +92,13 @@ namespace Briralix.DriverMobile.ViewModels
                 query["EQUIPMENT"] = SelectedEquipment;
                 query["EQUIPMENT_CATEGORIES"] = SelectedEquipment;
             }
+            AddHaul(query, _haul);
             return query;
         }
 
         /// <summary>
-        /// A city as its city, state and position (searched within the radius when one is given); a state as its state.
+        /// A city (or a bare position, such as the device's) as its city, state and position (searched
+        /// within the radius when one is given); a state as its state.
         /// </summary>
         public static void AddPlace(Dictionary<string, object> query, City place, string cityKey, string stateKey, string latKey, string lonKey, string radiusKey, int radius)
         {
@@ -103,7 +106,7 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 return;
             }
-            if (!string.IsNullOrEmpty(place.CityName))
+            if (!string.IsNullOrEmpty(place.CityName) || string.IsNullOrEmpty(place.StateCode))
             {
                 query[cityKey] = place.CityName;
                 query[latKey] = place.Latitude;
@@ -116,9 +119,25 @@ namespace Briralix.DriverMobile.ViewModels
             query[stateKey] = place.StateCode;
         }
 
+        /// <summary>
+        /// A length of haul (one of HaulSelectionPageViewModel.Hauls) as the trip-length range, in miles.
+        /// </summary>
+        public static void AddHaul(Dictionary<string, object> query, string haul)
+        {
+            var index = System.Array.IndexOf(HaulSelectionPageViewModel.Hauls, haul);
+            if (index >= 0)
+            {
+                query["TRIP_LENGTH"] = new RangeFilterRequest<decimal> { Minimum = HaulSelectionPageViewModel.HaulMiles[index], Maximum = HaulSelectionPageViewModel.HaulMiles[index + 1] };
+            }
+        }
+
         private async Task Search(Dictionary<string, object> query, string savedSearchName, int filterId)
         {
             var guest = !IsSignedIn;
+            if (_sortExpressions != null)
+            {
+                query["SORT_EXPRESSIONS"] = _sortExpressions;
+            }
             DependencyService.Get<ILoadingPageService>().ShowLoadingPage();
             var loads = await _brokerageService.GetAvailableLoads(query, AppConfiguration.CarrierCode, guest, false, IsRoundTrip);
             DependencyService.Get<ILoadingPageService>().HideLoadingPage();
@@ -231,6 +250,10 @@ namespace Briralix.DriverMobile.ViewModels
             if (parameters.ContainsKey("SelectedHaul"))
             {
                 _haul = parameters.GetValue<string>("SelectedHaul");
+            }
+            if (parameters.ContainsKey("SORT_EXPRESSIONS"))
+            {
+                _sortExpressions = parameters["SORT_EXPRESSIONS"];
             }
             OnPropertyChanged(string.Empty);
         }

@@ -116,8 +116,9 @@ namespace Briralix.DriverMobile.ViewModels
             });
             // A round trip's card picks its load (outbound, then inbound) once the driver confirms its requirements ("IsLoadConfirmed").
             MessagingCenter.Subscribe<string, LoadSearchResultPresentationModel>(this, "UpdateOutboundList", async (_, load) => { if (IsRoundTrip) await _navigationService.NavigateAsync("LoadRequirmentsConfirmationPage", new NavigationParameters { { "LOAD_SEARCH_RESULTS", load }, { "CurrentSelectedTab", CurrentSelectedtab == "inbound" ? "inbound" : "outbound" } }); });
-            // The search form (LoadSearchPage) and the home preferences come back with their search.
-            SearchCommand = new Command(async () => await _navigationService.NavigateAsync("LoadSearchPage", new NavigationParameters { { "EquipmentFilterList", EquipmentResponseList } }));
+            // The search form (LoadSearchPage) and the home preferences come back with their search;
+            // the form searches in the board's order.
+            SearchCommand = new Command(async () => await _navigationService.NavigateAsync("LoadSearchPage", new NavigationParameters { { "EquipmentFilterList", EquipmentResponseList }, { "SORT_EXPRESSIONS", LoadSearchQueryParameters != null && LoadSearchQueryParameters.TryGetValue("SORT_EXPRESSIONS", out var sort) ? sort : null } }));
             HomePreferencesCommand = new Command(async () => await _navigationService.NavigateAsync("HomePreferencesPage"));
             // A recent search's row searches it again; its pencil opens it in the search form.
             RecentSearchCommand = new Command<RecentSearchDataBaseModel>(async search =>
@@ -386,6 +387,7 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 query["EQUIPMENT"] = new[] { preferences.PreferredEquipment };
             }
+            LoadSearchPageViewModel.AddHaul(query, preferences?.PreferredLengthOfHaul);
             return query.Count == 0 ? null : query;
         }
 
@@ -440,6 +442,10 @@ namespace Briralix.DriverMobile.ViewModels
             LoadSearchQueryParameters["PICKUP_STATE"] = SelectedOutboundLoad.deliveryState;
             LoadSearchQueryParameters["DESTINATION_CITY"] = SelectedOutboundLoad.pickupCity;
             LoadSearchQueryParameters["DESTINATION_STATE"] = SelectedOutboundLoad.pickupState;
+            LoadSearchQueryParameters["PICKUP_LAT"] = SelectedOutboundLoad.deliveryLatitude;
+            LoadSearchQueryParameters["PICKUP_LON"] = SelectedOutboundLoad.deliveryLongitude;
+            LoadSearchQueryParameters["DELIVERY_LAT"] = SelectedOutboundLoad.pickupLatitude;
+            LoadSearchQueryParameters["DELIVERY_LON"] = SelectedOutboundLoad.pickupLongitude;
         }
 
         /// <summary>
@@ -578,12 +584,21 @@ namespace Briralix.DriverMobile.ViewModels
             OnPropertyChanged(nameof(PageTitle));
         }
 
+        /// <summary>
+        /// Shows the driver on the map when allowed, and hands the page the device's position
+        /// ("SEND_CURRENT_LOCATION"), from which the deadhead is measured.
+        /// </summary>
         private async void CheckPermissions()
         {
             var granted = await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>() == PermissionStatus.Granted;
             if (customMap != null)
             {
                 customMap.IsShowingUser = granted && !AppConfiguration.IsGhostModeEnabled && AppConfiguration.IsLocationEnabled;
+            }
+            var position = granted ? await Geolocation.GetLastKnownLocationAsync() : null;
+            if (position != null)
+            {
+                MessagingCenter.Send(this, "SEND_CURRENT_LOCATION", new Common.Helpers.UserPosition { Latitude = position.Latitude, Longitude = position.Longitude });
             }
         }
 

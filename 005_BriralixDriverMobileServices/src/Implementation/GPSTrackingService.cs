@@ -348,7 +348,7 @@ namespace Briralix.DriverMobile.Services.Implementation
 
         /// <summary>
         /// Each position update overwrites the last known geofence location and passes the new
-        /// position straight to the geofence listener.
+        /// position straight to the geofence listener and to the load board ("GPS_TRACKING").
         /// </summary>
         private void PositionChanged(object sender, Plugin.Geolocator.Abstractions.PositionEventArgs e)
         {
@@ -364,6 +364,10 @@ namespace Briralix.DriverMobile.Services.Implementation
             geofenceLocation.Latitude = e.Position.Latitude;
             geofenceLocation.Longitude = e.Position.Longitude;
             CrossGeofence.GeofenceListener.OnLocationChanged(geofenceLocation);
+            if (Application.Current != null && Application.Current.Properties.ContainsKey(START_MAP_REFRESH))
+            {
+                MessagingCenter.Send(tracking, "GPS_TRACKING", new UserPosition { Latitude = e.Position.Latitude, Longitude = e.Position.Longitude });
+            }
         }
 
         private void PositionError(object sender, Plugin.Geolocator.Abstractions.PositionErrorEventArgs e)
