@@ -29,6 +29,7 @@ namespace Briralix.DriverMobile.ViewModels
         protected override string DatePropertyName => nameof(ArrivedDestinationDate);
         protected override string TimePropertyName => nameof(ArrivedDestinationTime);
         protected override string CheckCallName => "ARRIVED_AT_DESTINATION";
+        protected override string CheckCallText => ArrivedAtDestinationText;
 
         protected override TaskDefinition CreateTask(DateTime time, int stopNumber) => new ArrivedAtDestinationTask
         {

@@ -27,6 +27,7 @@ namespace Briralix.DriverMobile.ViewModels
         protected override string DatePropertyName => nameof(ArrivedOriginDate);
         protected override string TimePropertyName => nameof(ArrivedOriginTime);
         protected override string CheckCallName => "ARRIVED_AT_ORIGIN";
+        protected override string CheckCallText => ArrivedOriginText;
 
         public override void OnNavigatedTo(NavigationParameters parameters)
         {

@@ -103,6 +103,12 @@ namespace Briralix.DriverMobile.ViewModels
 
         public virtual void OnNavigatedTo(NavigationParameters parameters)
         {
+            // The result pop-up closed: back to the page below with the check call made.
+            if (parameters != null && parameters.ContainsKey("BACK_BUTTON"))
+            {
+                _navigationService.GoBackAsync(new NavigationParameters { { "checkcall", new CheckCallMessage { WorkOrderIdentifier = LoadIdentifier, Sequence = Stop?.Sequence ?? 1 } }, { "ordercode", LoadIdentifier } });
+                return;
+            }
             if (parameters == null || parameters.GetNavigationMode() == NavigationMode.Back)
             {
                 return;
@@ -127,10 +133,13 @@ namespace Briralix.DriverMobile.ViewModels
         /// <summary>The check call's task for the picked time and this stop.</summary>
         protected abstract TaskDefinition CreateTask(DateTime time, int stopNumber);
 
-        /// <summary>The name the page below reads under "checkcall" when this page returns.</summary>
+        /// <summary>The check call's name, as the server's log shows it.</summary>
         protected abstract string CheckCallName { get; }
 
-        /// <summary>Records the check call through TaskRunner and goes back to the page below.</summary>
+        /// <summary>The check call's text, as its result pop-up shows it.</summary>
+        protected abstract string CheckCallText { get; }
+
+        /// <summary>Records the check call through TaskRunner and shows its result pop-up.</summary>
         public async Task OnConfirm()
         {
             if (isSubmitting || !TimeValidation())
@@ -142,8 +151,9 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 var task = CreateTask(CheckCallDateTime, Stop?.Sequence ?? 1);
                 var result = await TaskRunner.ProcessTask(task, false);
-                await _brokerageService.SendLogs(CheckCallName + " " + LoadIdentifier + " recorded: " + (result?.TaskExecutionStatus ?? false));
-                await _navigationService.GoBackAsync(new NavigationParameters { { "checkcall", CheckCallName }, { "ordercode", LoadIdentifier } });
+                bool recorded = result?.TaskExecutionStatus ?? false;
+                await _brokerageService.SendLogs(CheckCallName + " " + LoadIdentifier + " recorded: " + recorded);
+                await _navigationService.NavigateAsync("CheckCallsPopUpPage", new NavigationParameters { { "CheckcallResult", recorded }, { "checkcallmessage", CheckCallText }, { "checkcallmessage1", Translate("Server_Error_Description_Text") } });
             }
             finally
             {

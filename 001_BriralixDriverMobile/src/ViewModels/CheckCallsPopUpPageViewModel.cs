@@ -15,13 +15,13 @@ namespace Briralix.DriverMobile.ViewModels
         public CheckCallsPopUpPageViewModel(INavigationService navigationService) : base(navigationService)
         {
             _navigationService = navigationService;
-            CloseCommand = new Command(async () => await _navigationService.GoBackAsync());
+            CloseCommand = new Command(async () => await _navigationService.GoBackAsync(new NavigationParameters { { "BACK_BUTTON", true } }));
         }
 
         public ICommand CloseCommand { get; }
         public string CloseText => Translate("close575").ToUpper();
         public string TitleText { get; private set; }
-        public string Description { get; private set; }
+        public string Description_Text1 { get; private set; }
         public string TitleImageSVG { get; private set; }
 
         public void OnNavigatingTo(NavigationParameters parameters)
@@ -36,10 +36,10 @@ namespace Briralix.DriverMobile.ViewModels
         {
             bool success = parameters.GetValue<bool>("CheckcallResult");
             TitleText = success ? Translate("success") : Translate("oops");
-            Description = success ? parameters.GetValue<string>("checkcallmessage") : parameters.GetValue<string>("checkcallmessage1");
+            Description_Text1 = success ? parameters.GetValue<string>("checkcallmessage") : parameters.GetValue<string>("checkcallmessage1");
             TitleImageSVG = success ? "resource://Briralix.DriverMobile.Resources.green_tick_mark.svg" : "resource://Briralix.DriverMobile.Resources.warning_image.svg";
             RaisePropertyChanged(nameof(TitleText));
-            RaisePropertyChanged(nameof(Description));
+            RaisePropertyChanged(nameof(Description_Text1));
             RaisePropertyChanged(nameof(TitleImageSVG));
         }
     }

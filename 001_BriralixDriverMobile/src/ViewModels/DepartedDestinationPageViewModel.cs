@@ -33,6 +33,7 @@ namespace Briralix.DriverMobile.ViewModels
         protected override string DatePropertyName => nameof(DepartedDestinationDate);
         protected override string TimePropertyName => nameof(DepartedDestinationTime);
         protected override string CheckCallName => "DEPARTED_AT_DESTINATION";
+        protected override string CheckCallText => DepartedDestinationText;
 
         public override void OnNavigatedTo(NavigationParameters parameters)
         {

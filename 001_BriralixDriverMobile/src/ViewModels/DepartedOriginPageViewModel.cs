@@ -28,6 +28,7 @@ namespace Briralix.DriverMobile.ViewModels
         protected override string DatePropertyName => nameof(DepartedOriginDate);
         protected override string TimePropertyName => nameof(DepartedOriginTime);
         protected override string CheckCallName => "DEPARTED_AT_ORIGIN";
+        protected override string CheckCallText => DepartedOriginText;
 
         public override void OnNavigatedTo(NavigationParameters parameters)
         {

@@ -293,7 +293,13 @@ namespace Briralix.DriverMobile.ViewModels
             }
             else
             {
+                ReferenceNumberList.Clear();
+                ReferenceNumberFilteredList.Clear();
                 await FetchReferenceNumbers();
+                foreach (var reference in ReferenceNumberFilteredList)
+                {
+                    MoveReferenceNumbers.Add(new MoveReferencesPresentationModel { ReferenceNumberType = reference.ReferenceNumberType, ReferenceNumbers = new ObservableCollection<string> { reference.ReferenceNumber } });
+                }
             }
 
             var referenceCount = MoveReferenceNumbers.Count;
