@@ -111,6 +111,9 @@ namespace BrokerageServer
                 referenceNumber = pickup?.referenceNumber,
                 isPickupNumber = pickup?.isPickupNumber,
                 OrderLevelReferenceNumbers = all.Select(r => new LoadDetailReferenceNumbers { Code = r.referenceNumberType, Description = r.referenceNumberType, Value = r.referenceNumber }).ToList(),
+                OriginStopReferenceNumbers = new List<LoadDetailReferenceNumbers>(),
+                IntermediateStopsReferenceNumbers = new List<LoadDetailReferenceNumbers>(),
+                DestinationStopReferenceNumbers = new List<LoadDetailReferenceNumbers>(),
                 orderRequirements = load.orderRequirements,
                 stopRequirements = load.stopRequirements,
             };
@@ -773,9 +776,9 @@ namespace BrokerageServer
             {
                 return null;
             }
-            var time = r.arrivalTime.ToString(TimeFormat, CultureInfo.InvariantCulture);
-            stops.ForEach(s => s.actualArrival = time);
             var stop = load.services[r.stopNumber - 1];
+            var time = AtStop(stop, r.arrivalTime);
+            stops.ForEach(s => s.actualArrival = time);
             if (IsPickup(stop))
             {
                 load.pickupActualArrival = time;
@@ -801,7 +804,7 @@ namespace BrokerageServer
             {
                 return null;
             }
-            var time = r.departureTime.ToString(TimeFormat, CultureInfo.InvariantCulture);
+            var time = AtStop(load.services[r.stopNumber - 1], r.departureTime);
             stops.ForEach(s => s.actualDeparture = time);
             load.pickupActualDeparture = time;
             load.billOfLadingNumber = r.billOfLadingNumber ?? load.billOfLadingNumber;
@@ -826,7 +829,7 @@ namespace BrokerageServer
             {
                 return null;
             }
-            var time = r.departureTime.ToString(TimeFormat, CultureInfo.InvariantCulture);
+            var time = AtStop(load.services[r.stopNumber - 1], r.departureTime);
             stops.ForEach(s => s.actualDeparture = time);
             load.deliveryActualDeparture = time;
             var complete = stops.Contains(load.services.Last());
@@ -924,6 +927,21 @@ namespace BrokerageServer
         }
 
         // ---- small helpers ----
+
+        /// <summary>
+        /// A check call's time as the stop keeps it: in the stop's local time, which the app shows
+        /// with the stop's time zone code (as sent where the code names no zone known here).
+        /// </summary>
+        static string AtStop(MoveService stop, DateTime at)
+        {
+            return (StopZones.TryGetValue(stop.TimeZoneCode ?? "", out var zone) ? TimeZoneInfo.ConvertTime(at, TimeZoneInfo.FindSystemTimeZoneById(zone)) : at).ToString(TimeFormat, CultureInfo.InvariantCulture);
+        }
+
+        static readonly Dictionary<string, string> StopZones = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            ["EST"] = "America/New_York", ["EDT"] = "America/New_York", ["CST"] = "America/Chicago", ["CDT"] = "America/Chicago",
+            ["MST"] = "America/Phoenix", ["MDT"] = "America/Denver", ["PST"] = "America/Los_Angeles", ["PDT"] = "America/Los_Angeles",
+        };
 
         public static bool Same(string a, string b)
         {

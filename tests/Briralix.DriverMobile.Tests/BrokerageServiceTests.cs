@@ -99,8 +99,10 @@ namespace Briralix.DriverMobile.Tests
 
             Assert.True(recorded);
             Assert.False(unknown);
-            Assert.Equal("2026-12-16T08:05:00", load.services[0].actualArrival);
-            Assert.Equal("2026-12-16T08:05:00", load.pickupActualArrival);
+            // Kept in the stop's local time (Columbus, EST), as the app shows it with the stop's zone.
+            var atStop = TimeZoneInfo.ConvertTime(new DateTime(2026, 12, 16, 8, 5, 0), TimeZoneInfo.FindSystemTimeZoneById("America/New_York")).ToString("yyyy-MM-ddTHH:mm:ss");
+            Assert.Equal(atStop, load.services[0].actualArrival);
+            Assert.Equal(atStop, load.pickupActualArrival);
             Assert.Null(load.services[1].actualArrival);
             Assert.Equal("Dispatched", load.status);
         }

@@ -63,9 +63,10 @@ namespace Briralix.DriverMobile.Tests
             Assert.True(result.TaskExecutionStatus);
             var onServer = (await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", "L-100001")).Single();
             Assert.Equal("Dispatched", onServer.status);
-            Assert.StartsWith("2026-12-13T08:05", onServer.services[0].actualArrival);
+            // The server keeps it in the stop's local time (Columbus, EST), and so does the device once sent.
+            Assert.StartsWith(TimeZoneInfo.ConvertTime(arrival, TimeZoneInfo.FindSystemTimeZoneById("America/New_York")).ToString("yyyy-MM-ddTHH:mm"), onServer.services[0].actualArrival);
             var stored = (await DatabaseInstance.MoveDetailsDatabase.GetAssignedMovesAsync("L-100001")).Single();
-            Assert.StartsWith("2026-12-13T08:05", stored.services[0].actualArrival);
+            Assert.Equal(onServer.services[0].actualArrival, stored.services[0].actualArrival);
             Assert.Equal("Dispatched", stored.status);
         }
 

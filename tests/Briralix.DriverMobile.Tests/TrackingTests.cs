@@ -135,7 +135,8 @@ namespace Briralix.DriverMobile.Tests
                 await Task.Delay(50);
                 onServer = await OnServer(service, "L-100002");
             }
-            Assert.StartsWith("2026-12-13T09:30", onServer.services[1].actualArrival);
+            // In the stop's local time (Atlanta, EST).
+            Assert.StartsWith(TimeZoneInfo.ConvertTime(arrival, TimeZoneInfo.FindSystemTimeZoneById("America/New_York")).ToString("yyyy-MM-ddTHH:mm"), onServer.services[1].actualArrival);
         }
 
         [Fact]
@@ -243,6 +244,24 @@ namespace Briralix.DriverMobile.Tests
             }
             Assert.Contains(history, h => h.Status?.Contains(DriverStatusPageViewModel.BreakReasons[1]) == true);
         }
+
+        [Fact]
+        public void No_geo_ping_goes_out_while_the_driver_is_on_the_break_set_on_the_driver_status_page() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await TestSignIn.AsDriver();
+            DeviceAt(NashvilleLatitude, NashvilleLongitude);
+            ActiveMove("L-100002");
+            var viewModel = new DriverStatusPageViewModel(null, null);
+            viewModel.SelectStatusCommand.Execute(DriverStatusPageViewModel.ON_BREAK);
+            await viewModel.SendDriverStatus();
+            var lastPing = (await OnServer(service, "L-100002")).recentTripEvent;
+
+            // The geo-ping timer's ticks stop at the saved break.
+            ((IGPSTrackingService)new GPSTrackingService()).StartGeoPingWithInterval(0.05);
+            await Task.Delay(1500);
+
+            Assert.Equal(lastPing, (await OnServer(service, "L-100002")).recentTripEvent);
+        });
 
         [Fact]
         public void When_a_break_runs_out_tracking_goes_on_as_driving_and_the_tracking_popup_opens() => TestDevice.OnUiLoop(async () =>

@@ -51,7 +51,7 @@ namespace Briralix.DriverMobile.Helper
                 return;
 
             var comments = string.IsNullOrEmpty(displayText) ? status.ToString() : displayText;
-            if (breakIntervalInSeconds > 0 && (status == CommonUtilities.GpsBannerStatus.BreakStart || status == CommonUtilities.GpsBannerStatus.TrackingOnBreak))
+            if (breakIntervalInSeconds > 0 && status == CommonUtilities.GpsBannerStatus.TrackingOnBreak)
                 comments += " (" + GetBreakIntervalDisplayText(breakIntervalInSeconds) + ")";
             if (!string.IsNullOrEmpty(comment))
                 comments += ": " + comment;

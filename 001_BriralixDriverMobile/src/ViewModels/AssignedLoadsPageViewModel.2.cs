@@ -112,6 +112,7 @@ namespace Briralix.DriverMobile.ViewModels
 
                                 // AppropriateTimeZone is appended even when the time was already
                                 // converted to the stop's local zone.
+                                AppropriateTimeZone = MoveServicesPresentationModelList[MoveServicesPresentationModelList.Count - 1].TimezoneId;
                                 DepartedDetinationDetails = Translate("Delivered_Caps_Text").ToUpper() + ": " + sDeparturedDateTime + " " + AppropriateTimeZone;
                             }
 
@@ -161,7 +162,7 @@ namespace Briralix.DriverMobile.ViewModels
                                     // outer catch logs it, leaving the fields already set in
                                     // place.
                                     DepartedAtOriginUI(selectedMainTab, MoveServicesPresentationModelList[i - 1].ActualArrival, MoveServicesPresentationModelList[i - 1].IanaTimeZone,
-                                        MoveServicesPresentationModelList[i - 1].isArrivalCheckCallPending, MoveServicesPresentationModelList[i - 1].Latitude, MoveServicesPresentationModelList[i - 1].Longitude, MoveServicesPresentationModelList[i - 1].TimeZoneCode);
+                                        MoveServicesPresentationModelList[i - 1].isArrivalCheckCallPending, MoveServicesPresentationModelList[i - 1].Latitude, MoveServicesPresentationModelList[i - 1].Longitude, MoveServicesPresentationModelList[i - 1].TimezoneId);
                                     this.PickUpCompleteAddress = MoveServicesPresentationModelList[i].AddressLine ?? "";
                                     this.PickupStateCity = CreateFormattedAddress(MoveServicesPresentationModelList[i].City,
                                         MoveServicesPresentationModelList[i].State, MoveServicesPresentationModelList[i]?.Country?.ToString() ?? "",
@@ -211,7 +212,7 @@ namespace Briralix.DriverMobile.ViewModels
                                 if (MoveServicesPresentationModelList[i].ActualArrivalDepartureDateTime == null || MoveServicesPresentationModelList[i].ActualArrivalDepartureDateTime == "TBD")
                                 {
                                     DepartedAtDestinationUI(selectedMainTab, MoveServicesPresentationModelList[i - 1].ActualArrival, MoveServicesPresentationModelList[i].ActualDeparture,
-                                        MoveServicesPresentationModelList[i - 1].IanaTimeZone, MoveServicesPresentationModelList[i - 1].isArrivalCheckCallPending, MoveServicesPresentationModelList[i - 1].Latitude, MoveServicesPresentationModelList[i - 1].Longitude, MoveServicesPresentationModelList[i - 1].TimeZoneCode);
+                                        MoveServicesPresentationModelList[i - 1].IanaTimeZone, MoveServicesPresentationModelList[i - 1].isArrivalCheckCallPending, MoveServicesPresentationModelList[i - 1].Latitude, MoveServicesPresentationModelList[i - 1].Longitude, MoveServicesPresentationModelList[i - 1].TimezoneId);
                                     this.DropOffCompleteAddress = MoveServicesPresentationModelList[i].AddressLine ?? "";
                                     this.DropOffStateCity = CreateFormattedAddress(MoveServicesPresentationModelList[i].City,
                                         MoveServicesPresentationModelList[i].State, MoveServicesPresentationModelList[i]?.Country?.ToString() ?? "",
@@ -288,6 +289,7 @@ namespace Briralix.DriverMobile.ViewModels
             /// </summary>
             public void DepartedAtOriginUI(MyLoadsCategoryTab selectedTabValues, string actualArrivalTime, string IanaTimeZoneCode, bool isPending, string latitude, string longitude, string timeZoneCode)
             {
+                AppropriateTimeZone = timeZoneCode;
                 var actualArrivalTimeConverted = string.Empty;
 
                 try

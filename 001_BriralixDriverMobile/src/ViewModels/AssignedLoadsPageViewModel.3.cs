@@ -220,6 +220,7 @@ namespace Briralix.DriverMobile.ViewModels
             }
             public void DepartedAtDestinationUI(MyLoadsCategoryTab selectedTabValues, string actualArrivalTime, string actualDepartureTime, string ianaTimeZoneCode, bool isPending, string latitude, string longitude, string timeZoneCode)
             {
+                AppropriateTimeZone = timeZoneCode;
                 string text = string.Empty;
                 try
                 {

@@ -33,7 +33,6 @@ namespace Briralix.DriverMobile.Common.Helpers
             ContinuousGPSTracking,
             GhostMode,
             Driving,
-            BreakStart,
             TrackingOnBreak,
             TrackingDelayed
         }

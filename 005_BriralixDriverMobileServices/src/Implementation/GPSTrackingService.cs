@@ -482,8 +482,8 @@ namespace Briralix.DriverMobile.Services.Implementation
             {
                 var trackingHistory = Task.Run(async () => await DatabaseInstance.SignUpDatabase.GetTrackingInfo()).Result;
                 // The driver counts as on break only when the last saved tracking status is
-                // BreakStart. A missing record or a failure to read it counts as not on break.
-                var result = trackingHistory != null ? (trackingHistory.Value.LastUpdatedTrackingStatus == GpsBannerStatus.BreakStart ? true : false) : false;
+                // TrackingOnBreak. A missing record or a failure to read it counts as not on break.
+                var result = trackingHistory != null ? (trackingHistory.Value.LastUpdatedTrackingStatus == GpsBannerStatus.TrackingOnBreak ? true : false) : false;
                 return result;
             }
             catch (Exception e)
