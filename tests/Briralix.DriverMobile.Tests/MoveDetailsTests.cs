@@ -1,17 +1,23 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Common.Clients;
+using Briralix.DriverMobile.Common.Models;
+using Briralix.DriverMobile.Droid;
 using Briralix.DriverMobile.Services.BackgroundServices;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Dto;
 using Briralix.DriverMobile.Services.Dto.Loads;
 using Briralix.DriverMobile.Services.Implementation;
 using Briralix.DriverMobile.ViewModels;
+using Briralix.DriverMobile.Views;
 using Prism.Navigation;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Briralix.DriverMobile.Tests
@@ -64,10 +70,56 @@ namespace Briralix.DriverMobile.Tests
                 Assert.Equal(!string.IsNullOrEmpty(stop.actualDeparture), row.DepartedAtOriginTimeLayoutVisible);
                 Assert.Equal(stop == due, row.CheckCallButtonVisibile);
             }
+            // Each stop lists the freight it handles.
+            Assert.All(viewModel.LoadDetailList, row => Assert.Equal("Dairy products (34-38F)", row.CommodityText));
             Assert.Contains("6:25", viewModel.LoadDetailList[0].ArrivedAtOriginTimeStamp);
             Assert.Contains("7:40", viewModel.LoadDetailList[0].DepartedAtOriginTimeStamp);
             var dueText = string.IsNullOrEmpty(due.actualArrival) ? "confir6073" : due.serviceType == "Pickup" ? "confirmDepa8674" : "confir9703";
             Assert.Equal(BindableBase.Translate(dueText).ToUpper(), viewModel.LoadDetailList[move.services.IndexOf(due)].CheckCallsText);
+        });
+
+        [Fact]
+        public void A_completed_moves_details_show_its_bill_of_lading_and_purchase_order() => TestDevice.OnUiLoop(async () =>
+        {
+            // towner's load 100003 is delivered.
+            var service = await TestSignIn.Token("towner", "Owner#2026");
+            AppConfiguration.CarrierCode = "2-2-C200";
+            var move = (await service.GetAssignedLoadsAndDetails("", "", "2-2-C200", "L-100003")).Single();
+            var viewModel = new MoveDetailsPageViewModel(null, null, service, null, DependencyService.Get<ICredentialsService>());
+
+            viewModel.OnNavigatedTo(new NavigationParameters { { "loadId", move.loadIdentifier }, { "innertab", MyLoadsStatusTab.Completed }, { "maintab", MyLoadsCategoryTab.MyLoads }, { "MoveDetail", move } });
+            await TestDevice.Until(() => viewModel.MoveReferenceNumbers.Any(r => r.ReferenceNumbers?.Contains("PO-100003") == true));
+
+            Assert.Contains(viewModel.MoveReferenceNumbers, r => r.ReferenceNumberType == "BILL_OF_LADING(BM)" && r.ReferenceNumbers.Single() == "BOL100003");
+            Assert.Contains(viewModel.MoveReferenceNumbers, r => r.ReferenceNumberType == "PURCHASE_ORDER(PO)" && r.ReferenceNumbers.Single() == "PO-100003");
+        });
+
+        [Fact]
+        public void A_check_call_from_a_moves_details_shows_its_result_then_the_details_offer_the_rating() => TestDevice.OnUiLoop(async () =>
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            var token = await new BriralixOAuth2Client().RequestResourceOwnerPasswordAsync("towner", "Owner#2026", "openid");
+            DependencyService.Get<ICredentialsService>().SaveCredentials("towner", false, token.AccessToken, token.RefreshToken);
+            AppConfiguration.CarrierCode = "2-2-C200";
+            var move = (await DependencyService.Get<IBrokerageService>().GetAssignedLoadsAndDetails("", "", "2-2-C200", "L-100003")).Single();
+            var navigation = ((App)Application.Current).NavigationService;
+            Assert.True((await navigation.NavigateAsync("/NavigationPage/MoveDetailsPage", new NavigationParameters { { "loadId", move.loadIdentifier }, { "innertab", MyLoadsStatusTab.Completed }, { "maintab", MyLoadsCategoryTab.MyLoads }, { "MoveDetail", move } })).Success);
+            var details = Assert.IsType<MoveDetailsPageViewModel>(((NavigationPage)Application.Current.MainPage).CurrentPage.BindingContext);
+            await TestDevice.Until(() => details.PresentationModel != null);
+            Assert.False(details.ShowRateYourExperienceBtn);
+
+            // The last stop's departure, as a geofence exit opens it over the details.
+            Assert.True((await navigation.NavigateAsync("DepartedDestinationPage", new NavigationParameters { { "loadId", move.loadIdentifier }, { "MoveDetail", move }, { "MoveServicesPresentationModel", new MoveServicesPresentationModel(move.services.Last()) } })).Success);
+            await Assert.IsType<DepartedDestinationPageViewModel>(((NavigationPage)Application.Current.MainPage).CurrentPage.BindingContext).OnConfirm();
+
+            var result = Assert.IsType<CheckCallsPopUpPageViewModel>(Assert.IsType<CheckCallsPopUpPage>(PopupNavigation.Instance.PopupStack.Last()).BindingContext);
+            Assert.Equal(BindableBase.Translate("success"), result.TitleText);
+            Assert.Equal(BindableBase.Translate("DepartedDestination_DepartedDestinationText"), result.Description_Text1);
+            result.CloseCommand.Execute(null);
+            await TestDevice.Until(() => details.ShowRateYourExperienceBtn);
+            Assert.IsType<MoveDetailsPage>(((NavigationPage)Application.Current.MainPage).CurrentPage);
+            Assert.True(details.ShowRateYourExperienceBtn);
         });
     }
 }
