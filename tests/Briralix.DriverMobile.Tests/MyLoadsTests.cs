@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Common.Clients;
+using Briralix.DriverMobile.Common.Helpers;
 using Briralix.DriverMobile.Services.BackgroundServices;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Dto;
@@ -68,6 +69,11 @@ namespace Briralix.DriverMobile.Tests
             var stored = (await DatabaseInstance.MoveDetailsDatabase.GetAssignedMovesAsync("L-100001")).Single();
             Assert.Equal(onServer.services[0].actualArrival, stored.services[0].actualArrival);
             Assert.Equal("Dispatched", stored.status);
+            // My Loads' card shows it with the stop's zone, as it shows the stop's window.
+            var myLoads = new AssignedLoadsPageViewModel(null, null, service);
+            await myLoads.RefreshAsync();
+            var card = myLoads.ActiveMoves.Single(m => m.loadIdentifier == "L-100001");
+            Assert.Equal(BindableBase.Translate("arrive9067") + ": " + CommonUtilities.DateTimeFormatter(onServer.services[0].actualArrival) + " EST", card.ArrivedCheckCallDetails);
         }
 
         [Fact]
