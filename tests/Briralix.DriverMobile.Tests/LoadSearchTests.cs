@@ -280,7 +280,7 @@ namespace Briralix.DriverMobile.Tests
             var equipment = (await service.GetEquipmentCategories()).Select(e => new PresentationModels.EquipmentListPresentationModel(e) { isSelected = e.Description == "Reefer" }).ToList();
             form.OnNavigatedTo(new NavigationParameters { { "EquipmentFilterList", equipment } });
             form.SearchCommand.Execute(null);
-            await TestDevice.Until(() => board.RecentSearches.Any());
+            await TestDevice.Until(() => board.RecentSearches.FirstOrDefault()?.EquipmentTypes == "Reefer");
             var recent = board.RecentSearches.First();
             Assert.Equal(("anywhere", "Reefer"), (recent.PickupCityStateFilterText, recent.EquipmentTypes));
             Assert.Contains(await DatabaseInstance.RecentSearchDatabase.GetRecentSearchData(), r => r.LoadSearchQueryParameters == recent.LoadSearchQueryParameters);
