@@ -47,6 +47,11 @@ namespace Briralix.DriverMobile.Tests
             Assert.True(stop.arrivedAtStopPendingOffline);
             Assert.Equal("at the dock", stop.commentsArrivalOffline);
             Assert.False(move.services[0].arrivedAtStopPendingOffline);
+
+            // The server's copy, fetched before the check call reaches it, keeps the arrival pending,
+            // so it is still shown in the stop's time.
+            var merged = await TaskRunner.PreserveLocalMoveActionsAndMergeWebserviceTMSData(LocalDatabaseTests.NewMove("L-200"), null);
+            Assert.True(merged.services[1].isArrivalCheckCallPending);
         }
     }
 }

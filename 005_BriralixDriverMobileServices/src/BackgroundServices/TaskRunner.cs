@@ -710,7 +710,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                         newMoveDetail.services[index].actualArrival = moveService.actualArrival;
                         newMoveDetail.services[index].actualArrivalTimeOffline = moveService.actualArrivalTimeOffline;
                         newMoveDetail.AnyCheckCallPendingTMSapproval = true;
-                        newMoveDetail.services[index].isArrivalCheckCallPending = newMoveDetail.services[index].isArrivalCheckCallPending;
+                        newMoveDetail.services[index].isArrivalCheckCallPending = moveService.isArrivalCheckCallPending;
                         newMoveDetail.status = "Dispatched";
                     }
 
@@ -719,7 +719,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                         newMoveDetail.services[index].actualDeparture = moveService.actualDeparture;
                         newMoveDetail.services[index].actualDepartureTimeOffline = moveService.actualDepartureTimeOffline;
                         newMoveDetail.AnyCheckCallPendingTMSapproval = true;
-                        newMoveDetail.services[index].isDepartureCheckCallPending = newMoveDetail.services[index].isDepartureCheckCallPending;
+                        newMoveDetail.services[index].isDepartureCheckCallPending = moveService.isDepartureCheckCallPending;
                         newMoveDetail.status = "Dispatched";
                         // A departure from the delivery whose sequence equals the stop count is
                         // the final stop and completes the move. This relies on sequences running
