@@ -13,6 +13,9 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>The dialog on top: an AlertArguments, ActionSheetArguments or PromptArguments.</summary>
         public static object Current => open.LastOrDefault();
 
+        /// <summary>A newly loaded app shows none of the alerts its predecessor's pages left open.</summary>
+        internal static void Clear() => open.Clear();
+
         internal static void Listen()
         {
             MessagingCenter.Subscribe<Page, AlertArguments>(open, Page.AlertSignalName, (page, args) => open.Add(args));

@@ -20,6 +20,7 @@ namespace Xamarin.Forms.Platform.Android
         protected void LoadApplication(Application application)
         {
             Application.Current = application;
+            Dialogs.Clear();
             Screen.Show(application);
         }
     }

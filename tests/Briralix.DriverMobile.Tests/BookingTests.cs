@@ -103,13 +103,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void A_board_card_opens_the_bid_page_and_tells_of_a_load_booked_meanwhile() => TestDevice.OnUiLoop(async () =>
         {
-            new MainActivity().Launch();
-            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
-            var app = (App)Application.Current;
-            Assert.Equal(LoginProvider.Success, (await new LoginProvider(DependencyService.Get<IBrokerageService>(), DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
-            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
-            // The board as the app opens it: the container hands its view model the services.
-            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LoadSearchResultsPage")).Success);
+            var app = await TestSignIn.LaunchedAsDriver("LoadSearchResultsPage");
             var board = Assert.IsType<LoadSearchResultsPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
             await board.PerformDefaultSearch();
             await TestDevice.Until(() => board.DisplayedSearchResults.Any(c => c.DisplayNumber == "4501012"));
@@ -144,13 +138,8 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void A_round_trip_books_both_loads_only_with_a_dispatched_driver() => TestDevice.OnUiLoop(async () =>
         {
-            new MainActivity().Launch();
-            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
-            var app = (App)Application.Current;
+            var app = await TestSignIn.LaunchedAsDriver("LoadSearchResultsPage");
             var service = DependencyService.Get<IBrokerageService>();
-            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
-            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
-            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LoadSearchResultsPage")).Success);
             var board = Assert.IsType<LoadSearchResultsPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
             await board.PerformDefaultSearch();
             await TestDevice.Until(() => board.DisplayedSearchResults.Any(c => c.DisplayNumber == "4501014"));
@@ -190,12 +179,7 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void A_load_bought_from_the_board_is_gone_from_it_on_return() => TestDevice.OnUiLoop(async () =>
         {
-            new MainActivity().Launch();
-            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
-            var app = (App)Application.Current;
-            Assert.Equal(LoginProvider.Success, (await new LoginProvider(DependencyService.Get<IBrokerageService>(), DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
-            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
-            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LoadSearchResultsPage")).Success);
+            var app = await TestSignIn.LaunchedAsDriver("LoadSearchResultsPage");
             var board = Assert.IsType<LoadSearchResultsPageViewModel>(((NavigationPage)app.MainPage).CurrentPage.BindingContext);
             await board.PerformDefaultSearch();
             await TestDevice.Until(() => board.DisplayedSearchResults.Any(c => c.DisplayNumber == "4501011"));

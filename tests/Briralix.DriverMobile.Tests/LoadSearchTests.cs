@@ -265,13 +265,8 @@ namespace Briralix.DriverMobile.Tests
         [Fact]
         public void A_search_from_the_form_is_kept_as_a_recent_search_whose_row_searches_it_again() => TestDevice.OnUiLoop(async () =>
         {
-            new MainActivity().Launch();
-            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
-            var app = (App)Application.Current;
+            var app = await TestSignIn.LaunchedAsDriver("LoadSearchResultsPage");
             var service = DependencyService.Get<IBrokerageService>();
-            Assert.Equal(LoginProvider.Success, (await new LoginProvider(service, DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
-            AppConfiguration.CarrierCode = "2-2-C100";
-            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/LoadSearchResultsPage")).Success);
             var page = Assert.IsType<LoadSearchResultsPage>(((NavigationPage)app.MainPage).CurrentPage);
             var board = (LoadSearchResultsPageViewModel)page.BindingContext;
             board.SearchCommand.Execute(null);

@@ -4,11 +4,14 @@ using System.Linq;
 using System.Threading.Tasks;
 using Briralix.DriverMobile.Common;
 using Briralix.DriverMobile.Common.Clients;
+using Briralix.DriverMobile.Droid;
 using Briralix.DriverMobile.Services;
 using Briralix.DriverMobile.Services.Contracts;
 using Briralix.DriverMobile.Services.Implementation;
+using Briralix.DriverMobile.Views;
 using Prism.Navigation;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Briralix.DriverMobile.Tests
@@ -66,6 +69,21 @@ namespace Briralix.DriverMobile.Tests
             var service = await Token("jdriver", "Driver#2026");
             DependencyService.RegisterSingleton<IBrokerageService>(service);
             return service;
+        }
+
+        /// <summary>
+        /// The app launched, jdriver signed in through its login provider for his carrier, and the
+        /// page opened as the app opens it (the container hands its view model the services).
+        /// </summary>
+        public static async Task<App> LaunchedAsDriver(string page)
+        {
+            new MainActivity().Launch();
+            MainLoop.RunUntil(() => Screen.TopPage is LaunchingPage, TimeSpan.FromSeconds(20));
+            Assert.Equal(LoginProvider.Success, (await new LoginProvider(DependencyService.Get<IBrokerageService>(), DependencyService.Get<ICredentialsService>()).Login("jdriver", "Driver#2026", null)).Status);
+            (AppConfiguration.CarrierCode, AppConfiguration.CarrierName) = ("2-2-C100", "Ridgeline Freight LLC");
+            var app = (App)Application.Current;
+            Assert.True((await app.NavigationService.NavigateAsync("/NavigationPage/" + page)).Success);
+            return app;
         }
 
         /// <summary>jdriver signed in through the app's login provider, for his carrier 2-2-C100.</summary>

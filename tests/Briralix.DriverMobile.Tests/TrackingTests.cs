@@ -187,7 +187,6 @@ namespace Briralix.DriverMobile.Tests
             new MainActivity().Launch();
             await TestDevice.Until(() => Screen.TopPage is LaunchingPage);
             var service = await TestSignIn.AsDriver();
-            AppConfiguration.CarrierCode = "2-2-C100";
             GeofenceNavigation.StopListeningForGeofenceNavigation();
             GeofenceNavigation.ListenForGeofenceNavigation(service);
 
