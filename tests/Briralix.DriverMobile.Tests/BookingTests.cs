@@ -157,7 +157,9 @@ namespace Briralix.DriverMobile.Tests
             Assert.True(summary.IsErrorForDispatchDetailsVisible);
 
             // The dispatch pages come back with the driver picked.
-            summary.OnNavigatedTo(new NavigationParameters { { "Dispatch Buy Now", new Briralix.DriverMobile.Models.DispatchDetailModel { IsEditDispatch = true, Name = "Jake Dorsey", SelectedDriverid = 101 } } });
+            summary.OnNavigatedTo(new NavigationParameters { { "Dispatch Buy Now", new Briralix.DriverMobile.Models.DispatchDetailModel { IsEditDispatch = true, Name = "Jake Dorsey", SelectedDriverid = 101, EmptyDate = DateTime.Today, EmptyTime = DateTime.Today.AddHours(15.5) } } });
+            // The empty time the request sends is on the 24-hour clock.
+            Assert.EndsWith(" - 15:30", summary.TruckEmptyTime);
             summary.BookRoundTripCommand.Execute();
             await TestDevice.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is LoadBoardPopUpsPage);
 

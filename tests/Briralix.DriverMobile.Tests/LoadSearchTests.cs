@@ -198,6 +198,12 @@ namespace Briralix.DriverMobile.Tests
                 await board.OnRefreshCommand(false);
                 await TestDevice.Until(() => board.DisplayedSearchResults[0].pickupCity == "Dallas");
                 Assert.Equal(new[] { "Dallas", "Dallas" }, board.DisplayedSearchResults.Take(2).Select(l => l.pickupCity));
+
+                // Shown again (back from another tab), the board still measures from the device.
+                var page = ((NavigationPage)app.MainPage).CurrentPage;
+                page.SendDisappearing();
+                page.SendAppearing();
+                Assert.Equal(32.7767, board.UserLocation.Latitude);
             }
             finally
             {
@@ -273,7 +279,7 @@ namespace Briralix.DriverMobile.Tests
             await TestDevice.Until(() => ((NavigationPage)app.MainPage).CurrentPage is LoadSearchPage);
             var form = (LoadSearchPageViewModel)((NavigationPage)app.MainPage).CurrentPage.BindingContext;
             var equipment = (await service.GetEquipmentCategories()).Select(e => new PresentationModels.EquipmentListPresentationModel(e) { isSelected = e.Description == "Reefer" }).ToList();
-            form.OnNavigatedTo(new NavigationParameters { { "EquipmentFilterList", equipment } });
+            form.OnNavigatedTo(new NavigationParameters { { "EquipmentFilterList", equipment }, { "SelectedHaul", "Long_Haul_Text" } });
             form.SearchCommand.Execute(null);
             await TestDevice.Until(() => board.RecentSearches.FirstOrDefault()?.EquipmentTypes == "Reefer");
             var recent = board.RecentSearches.First();
@@ -289,6 +295,11 @@ namespace Briralix.DriverMobile.Tests
             await TestDevice.Until(() => board.DisplayedSearchResults.All(c => c.Equipment == "Reefer"));
             Assert.Contains(board.DisplayedSearchResults, c => c.DisplayNumber == "4501002");
             Assert.All(board.DisplayedSearchResults, c => Assert.Equal("Reefer", c.Equipment));
+
+            // Edited, it opens in the form with its length of haul.
+            board.EditSearchCommand.Execute(recent);
+            await TestDevice.Until(() => ((NavigationPage)app.MainPage).CurrentPage.BindingContext is LoadSearchPageViewModel edit && edit != form && edit.HaulText != BindableBase.Translate("Length_Of_Haul_Text"));
+            Assert.Equal(BindableBase.Translate("Long_Haul_Text"), ((LoadSearchPageViewModel)((NavigationPage)app.MainPage).CurrentPage.BindingContext).HaulText);
             DependencyService.Get<ICredentialsService>().Logout();
         });
 

@@ -122,15 +122,19 @@ namespace Briralix.DriverMobile.Tests
             myLoads.AssignedMoves.Single(m => m.displayNumber == "100001").GoToeSignBOLCommand.Execute(null);
             await TestDevice.Until(() => PopupNavigation.Instance.PopupStack.Any());
             await PopupNavigation.Instance.PopAllAsync();
-            await myLoads.OpenCameraAsync("Pod", "100001", "T-700001", "L-100001");
-            await TestDevice.Until(() => Screen.TopPage is PhotoCroppingPage);
-            var crop = Screen.TopPage;
+            // A POD photo, then an eBOL photo: the retaken one keeps its kind (its button's text).
+            foreach (var source in new[] { "Pod", "Ebol" })
+            {
+                await myLoads.OpenCameraAsync(source, "100001", "T-700001", "L-100001");
+                await TestDevice.Until(() => Screen.TopPage is PhotoCroppingPage);
+                var crop = (PhotoCroppingPageViewModel)Screen.TopPage.BindingContext;
 
-            ((PhotoCroppingPageViewModel)crop.BindingContext).RetakeCommand.Execute(null);
-            await TestDevice.Until(() => Screen.TopPage is PhotoCroppingPage && Screen.TopPage != crop);
+                crop.RetakeCommand.Execute(null);
+                await TestDevice.Until(() => Screen.TopPage is PhotoCroppingPage && Screen.TopPage.BindingContext != crop);
 
-            Assert.IsType<PhotoCroppingPage>(Screen.TopPage);
-            Assert.NotSame(crop, Screen.TopPage);
+                Assert.Equal(crop.CroppedImageSubmitText, ((PhotoCroppingPageViewModel)Screen.TopPage.BindingContext).CroppedImageSubmitText);
+                await Screen.TopPage.Navigation.PopAsync();
+            }
         });
 
         [Fact]

@@ -246,6 +246,10 @@ namespace Briralix.DriverMobile.ViewModels
                 var equipment = query.TryGetValue("EQUIPMENT", out var names) ? (string[])names : new string[0];
                 _equipmentList = _equipmentList ?? (await _brokerageService.GetEquipmentCategories()).Select(e => new EquipmentListPresentationModel(e)).ToList();
                 _equipmentList.ForEach(e => e.isSelected = equipment.Contains(e.Description));
+                if (query.TryGetValue("TRIP_LENGTH", out var tripLength) && tripLength is RangeFilterRequest<decimal> range)
+                {
+                    _haul = HaulSelectionPageViewModel.Hauls[System.Array.IndexOf(HaulSelectionPageViewModel.HaulMiles, range.Minimum)];
+                }
             }
             if (parameters.ContainsKey("SelectedHaul"))
             {

@@ -53,6 +53,7 @@ namespace Briralix.DriverMobile.ViewModels
             else
             {
                 navParam.Add("EbolUploadOption", "Camera");
+                navParam.Add("Upload_Source", Paperwork_category);
             }
             await _navigationService.GoBackAsync(navParam);
         }

@@ -954,7 +954,7 @@ namespace Briralix.DriverMobile.ViewModels
                                             // Invariant culture keeps '/' as the date separator
                                             // whatever the device culture is. The booking code
                                             // splits this text on '-'.
-                                            TruckEmptyTime = DispatchDetailPresentationModel.EmptyDate.ToString("M/d/yy", CultureInfo.InvariantCulture) + " - " + DispatchDetailPresentationModel.EmptyTime.ToString("hh':'mm", CultureInfo.InvariantCulture);
+                                            TruckEmptyTime = DispatchDetailPresentationModel.EmptyDate.ToString("M/d/yy", CultureInfo.InvariantCulture) + " - " + DispatchDetailPresentationModel.EmptyTime.ToString("HH':'mm", CultureInfo.InvariantCulture);
                                             OnPropertyChanged("TruckEmptyTime");
                                             TruckEmptyLocation = DispatchDetailPresentationModel.EmptyLocation;
                                             OnPropertyChanged("TruckEmptyLocation");
@@ -1003,7 +1003,7 @@ namespace Briralix.DriverMobile.ViewModels
                             OnPropertyChanged("IsTruckEmptyForDispatch");
                             TruckStatus = "Empty and available";
                             OnPropertyChanged("TruckStatus");
-                            TruckEmptyTime = DispatchDetailPresentationModel.EmptyDate.ToString("M/d/yy", CultureInfo.InvariantCulture) + " - " + DispatchDetailPresentationModel.EmptyTime.ToString("hh':'mm", CultureInfo.InvariantCulture);
+                            TruckEmptyTime = DispatchDetailPresentationModel.EmptyDate.ToString("M/d/yy", CultureInfo.InvariantCulture) + " - " + DispatchDetailPresentationModel.EmptyTime.ToString("HH':'mm", CultureInfo.InvariantCulture);
                             OnPropertyChanged("TruckEmptyTime");
                             TruckEmptyLocation = DispatchDetailPresentationModel.EmptyLocation;
                             OnPropertyChanged("TruckEmptyLocation");

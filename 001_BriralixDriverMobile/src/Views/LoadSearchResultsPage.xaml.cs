@@ -165,9 +165,10 @@ namespace Briralix.DriverMobile.Views
             if (vm != null)
             {
                 // The map is centred on fixed coordinates with a 1000-mile radius. A later
-                // pinMessage moves it to the first load's pickup at mapRadius.
-                vm.UserLocation.Latitude = 45.78;
-                vm.UserLocation.Longitude = 4.49;
+                // pinMessage moves it to the first load's pickup at mapRadius. The deadhead is
+                // measured from the device's last position, once one has been handed on.
+                vm.UserLocation.Latitude = latitude != 0 ? latitude : 45.78;
+                vm.UserLocation.Longitude = longitude != 0 ? longitude : 4.49;
                 var newCenter = new Position(45.78, 4.49);
                 vm.customMap.MoveToRegion(MapSpan.FromCenterAndRadius(newCenter, Distance.FromMiles(1000)));
             }
