@@ -126,14 +126,16 @@ namespace Briralix.DriverMobile.Tests
             foreach (var source in new[] { "Pod", "Ebol" })
             {
                 await myLoads.OpenCameraAsync(source, "100001", "T-700001", "L-100001");
-                await TestDevice.Until(() => Screen.TopPage is PhotoCroppingPage);
+                // A popped crop page stays on screen until the UI loop is idle, its view model cleared.
+                await TestDevice.Until(() => Screen.TopPage?.BindingContext is PhotoCroppingPageViewModel);
                 var crop = (PhotoCroppingPageViewModel)Screen.TopPage.BindingContext;
 
                 crop.RetakeCommand.Execute(null);
-                await TestDevice.Until(() => Screen.TopPage is PhotoCroppingPage && Screen.TopPage.BindingContext != crop);
+                await TestDevice.Until(() => Screen.TopPage?.BindingContext is PhotoCroppingPageViewModel retaken && retaken != crop);
 
                 Assert.Equal(crop.CroppedImageSubmitText, ((PhotoCroppingPageViewModel)Screen.TopPage.BindingContext).CroppedImageSubmitText);
                 await Screen.TopPage.Navigation.PopAsync();
+                await TestDevice.Until(() => !(Screen.TopPage is PhotoCroppingPage));
             }
         });
 
