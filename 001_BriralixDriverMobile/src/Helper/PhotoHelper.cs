@@ -37,8 +37,8 @@ namespace Briralix.DriverMobile.Helper
                     if (photo != null)
                     {
                         // The cached copy is named after the picked file, so a later photo with
-                        // the same name overwrites it. This stream is never disposed here.
-                        var stream = File.Create(Path.Combine(FileSystem.CacheDirectory, photo.FileName));
+                        // the same name overwrites it.
+                        using (var stream = File.Create(Path.Combine(FileSystem.CacheDirectory, photo.FileName)))
                         using (var _stream = await photo.OpenReadAsync())
                         {                            
                             await _stream.CopyToAsync(stream);
