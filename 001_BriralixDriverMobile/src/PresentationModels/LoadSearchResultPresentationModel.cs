@@ -277,7 +277,7 @@ namespace Briralix.DriverMobile.PresentationModels
             // Guests never get the section hidden. For other users it is hidden only on bid-only
             // loads for the TEF carrier whose price source is not MNC, and View Details is shown
             // exactly when the section is not hidden.
-            HideDMPSection = !AppConfiguration.User.isGuest ? isBidOnly && AppConfiguration.CarrierCode.Equals(AppConfiguration.TEFCarrierName) && !load.PriceSourceCode.Equals("MNC") : false;
+            HideDMPSection = !AppConfiguration.User.isGuest ? isBidOnly && string.Equals(AppConfiguration.CarrierCode, AppConfiguration.TEFCarrierName) && !"MNC".Equals(load.PriceSourceCode) : false;
             ViewDetailsVisible =  !HideDMPSection;
             serviceTypeCode = load.serviceTypeCode;
             serviceTypeName = load.serviceTypeName;
@@ -302,7 +302,7 @@ namespace Briralix.DriverMobile.PresentationModels
             DropAndHookTextColor = DropAndHook.Equals("LIVE") ? "#333333" : "#FF6D00";
             // Uses the same TEF-and-MNC condition that LoadBoardBuy uses to place a call instead
             // of booking.
-            BuyNowOrCall = !string.IsNullOrEmpty(AppConfiguration.CarrierCode) && AppConfiguration.CarrierCode.Equals(AppConfiguration.TEFCarrierName) && PriceSourceCode.Equals("MNC") ? "CALL TO BOOK NOW" : "BOOK NOW";
+            BuyNowOrCall = !string.IsNullOrEmpty(AppConfiguration.CarrierCode) && AppConfiguration.CarrierCode.Equals(AppConfiguration.TEFCarrierName) && "MNC".Equals(PriceSourceCode) ? "CALL TO BOOK NOW" : "BOOK NOW";
             stops = load.stops;
             selectedtab = load.selectedtab;
             OutboundIngSource = load.outBoundImgSource;
@@ -515,7 +515,7 @@ namespace Briralix.DriverMobile.PresentationModels
         /// </summary>
         public async void LoadBoardBuy()
         {
-            if (!string.IsNullOrEmpty(AppConfiguration.CarrierCode) && AppConfiguration.CarrierCode.Equals(AppConfiguration.TEFCarrierName) && PriceSourceCode.Equals("MNC"))
+            if (!string.IsNullOrEmpty(AppConfiguration.CarrierCode) && AppConfiguration.CarrierCode.Equals(AppConfiguration.TEFCarrierName) && "MNC".Equals(PriceSourceCode))
             {
                 if (!string.IsNullOrEmpty(CommonUtilities.TEFMobile))
                 {
@@ -637,7 +637,7 @@ namespace Briralix.DriverMobile.PresentationModels
             // Bids always use place-bid eligibility. A buy also uses place-bid eligibility when
             // the load is bid-only and the carrier is the TEF carrier. Every other buy uses
             // buy-it-now eligibility.
-            parameters.Add("Eligibility", ((action == "Buy" && isBidOnly && AppConfiguration.CarrierCode.Equals(AppConfiguration.TEFCarrierName)) || action == "Bid") ? eligibleLoads.isEligibleForPlaceBid : eligibleLoads.isEligibleForBuyItNow);
+            parameters.Add("Eligibility", ((action == "Buy" && isBidOnly && string.Equals(AppConfiguration.CarrierCode, AppConfiguration.TEFCarrierName)) || action == "Bid") ? eligibleLoads.isEligibleForPlaceBid : eligibleLoads.isEligibleForBuyItNow);
             parameters.Add("briralixContactEmail", briralixContactEmail);
             parameters.Add("briralixContactName", this.briralixContactName);
             parameters.Add("pickupMonth", PickupDateMonthText);
@@ -760,7 +760,7 @@ namespace Briralix.DriverMobile.PresentationModels
         {
             get
             {
-                if (AppConfiguration.User.isGuest || !isBidOnly || !AppConfiguration.CarrierCode.Equals(AppConfiguration.TEFCarrierName))
+                if (AppConfiguration.User.isGuest || !isBidOnly || !string.Equals(AppConfiguration.CarrierCode, AppConfiguration.TEFCarrierName))
                     return string.Empty;
                 return GetDMPRate();
             }
@@ -799,7 +799,11 @@ namespace Briralix.DriverMobile.PresentationModels
                 && AppConfiguration.CarrierCode.Equals(AppConfiguration.TEFCarrierName))
             {
                 var myculture = new CultureInfo("en-US");
-                decimal distanceDecimalValue = Convert.ToDecimal(distance, myculture);
+                decimal distanceDecimalValue = string.IsNullOrEmpty(distance) ? 0 : Convert.ToDecimal(distance, myculture);
+                if (distanceDecimalValue == 0)
+                {
+                    return $"-";
+                }
                 return $"${CommonUtilities.GetFormattedAmountToTwoDecimalPlaces(priceTransactionAmount / distanceDecimalValue)} / Mi";
             }
             else
