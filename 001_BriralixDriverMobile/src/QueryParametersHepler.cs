@@ -62,10 +62,10 @@ namespace Briralix.DriverMobile
                 deliveryWindowEnd = resultDeliveryWindowEnd.DateTime.Date;
             }
 
-            var deliveryWindowStart = deliveryWindowEnd.ToString("M/dd/yy hh:mm tt");
+            var deliveryWindowStart = deliveryWindowEnd.ToString("M/dd/yy hh:mm tt", CultureInfo.InvariantCulture);
             // The pickup window runs from midnight on the delivery day to 11:59 PM two days later.
             // For a delivery on day D, the range is D 12:00 AM to D+2 11:59 PM.
-            var deliveryWindowEndUpdate = deliveryWindowEnd.AddDays(2).AddHours(23).AddMinutes(59).ToString("M/dd/yy hh:mm tt");
+            var deliveryWindowEndUpdate = deliveryWindowEnd.AddDays(2).AddHours(23).AddMinutes(59).ToString("M/dd/yy hh:mm tt", CultureInfo.InvariantCulture);
             QueryParameters.Add("pickupDateEarly", DateFilter(deliveryWindowStart, deliveryWindowEndUpdate));
             QueryParameters.Add("PICKUP_CITY", PresentationModel.deliveryCity);
             QueryParameters.Add("PICKUP_STATE", PresentationModel.deliveryState);
@@ -102,13 +102,13 @@ namespace Briralix.DriverMobile
                 deliveryWindowEnd = resultDeliveryWindowEnd.DateTime.Date;
             }
 
-            var deliveryWindowStart = deliveryWindowEnd.ToString("M/dd/yy hh:mm tt");
-            var deliveryWindowEndUpdate = deliveryWindowEnd.AddDays(2).AddHours(23).AddMinutes(59).ToString("M/dd/yy hh:mm tt");
+            var deliveryWindowStart = deliveryWindowEnd.ToString("M/dd/yy hh:mm tt", CultureInfo.InvariantCulture);
+            var deliveryWindowEndUpdate = deliveryWindowEnd.AddDays(2).AddHours(23).AddMinutes(59).ToString("M/dd/yy hh:mm tt", CultureInfo.InvariantCulture);
 
 
-            double latitude = Convert.ToDouble(PresentationModel.deliveryLatitude);
+            double latitude = Convert.ToDouble(PresentationModel.deliveryLatitude, CultureInfo.InvariantCulture);
 
-            double longitude = Convert.ToDouble(PresentationModel.deliveryLongitude);
+            double longitude = Convert.ToDouble(PresentationModel.deliveryLongitude, CultureInfo.InvariantCulture);
 
             QueryParameters.Add("pickupDateEarly", DateFilter(deliveryWindowStart, deliveryWindowEndUpdate));
             QueryParameters.Add("PICKUP_CITY", PresentationModel.deliveryCity);
@@ -133,9 +133,8 @@ namespace Briralix.DriverMobile
             var QueryParameters = new Dictionary<string, object>();
 
 
-            // PickUpEnd must have a value whenever this block runs, because .Value is read
-            // unconditionally.
-            if (item?.ReqLoad?.PickUpStart != null)
+            // The block runs only when PickUpEnd has a value too, because .Value is read in it.
+            if (item?.ReqLoad?.PickUpStart != null && item.ReqLoad.PickUpEnd != null)
             {
                 var pickupDateEarly = item.ReqLoad.PickUpStart;
                 // PickUpEndTime is 0:59, so a pickup end at midnight becomes 12:59 AM on the same
