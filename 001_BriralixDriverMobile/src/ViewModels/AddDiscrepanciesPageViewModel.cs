@@ -337,7 +337,13 @@ namespace Briralix.DriverMobile.ViewModels
                         ConsolidatedTripOrderCodes = PopulateConsolidatedTripOrderCodes(consolidatedCustomerOrderNumbers,
                             _moveDetail.loadIdentifier.ExtractIdentifier('-'))
                     };
-                    await _brokerageService.SendTransportEvent(transportEventRequest);
+                    var eventResponse = await _brokerageService.SendTransportEvent(transportEventRequest);
+                    if (!eventResponse)
+                    {
+                        DependencyService.Get<ILoadingPageService>().HideLoadingPage();
+                        _brokerageService.SendLogs("OUT SendReportClicked");
+                        return;
+                    }
                     AnalyticsHelper.KeystoneSessionEvent(_brokerageService, "Add-Discrepancies", "Send Report", "Discrepancy updated", DescriptionAndFileName);
                     // The first key flags the move as having a report. The second stores the stop
                     // number as text; for example, displayNumber 123 and stop 2 give "IR_123-2" =
