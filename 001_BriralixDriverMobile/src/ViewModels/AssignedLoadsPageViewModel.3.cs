@@ -563,7 +563,7 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 _brokerageService.SendLogs("IN GoTomovedetailsAsync");
                 // This flag blocks a second tap from opening the details page twice while
-                // navigation is in progress. It is set again after navigation completes.
+                // navigation is in progress. It is set again after navigation completes or is skipped.
                 if (IsEnableGoToMoveDetailsClick)
                 {
                     IsEnableGoToMoveDetailsClick = false;
@@ -571,6 +571,7 @@ namespace Briralix.DriverMobile.ViewModels
                     var IsInternetAvailable = await ShouldProceedIfNoInternet();
                     if (!IsInternetAvailable || moveDetail is null)
                     {
+                        IsEnableGoToMoveDetailsClick = true;
                         return;
                     }
                     var navigationParameters = new NavigationParameters
