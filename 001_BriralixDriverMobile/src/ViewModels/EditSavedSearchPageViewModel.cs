@@ -315,7 +315,7 @@ namespace Briralix.DriverMobile.ViewModels
                 // Used as the upper bound for both Distance and TripLengthMax.
                 double distance = 3500;
                 // If SearchModel or its parameter dictionary is null, the first access throws and
-                // the catch ends the save silently.
+                // the catch ends the save with an alert.
                 QueryParameters = SearchModel.LoadSearchQueryParameters;
                 DependencyService.Get<ILoadingPageService>().ShowLoadingPage();
                 SavedSearchLoadFilter searchLoadFilter = new SavedSearchLoadFilter();
@@ -366,7 +366,7 @@ namespace Briralix.DriverMobile.ViewModels
                 {
                     // These are unboxing casts, so the stored value must be a boxed double. A
                     // boxed int or float throws InvalidCastException, and the catch ends the save
-                    // without an alert.
+                    // with an alert.
                     originLanFilter.Latitude = (double)QueryParameters["PICKUP_LAT"];
                     laneFilter.OriginLatitude = (double)QueryParameters["PICKUP_LAT"];
                 }
@@ -554,6 +554,7 @@ namespace Briralix.DriverMobile.ViewModels
             catch (Exception)
             {
                 DependencyService.Get<ILoadingPageService>().HideLoadingPage();
+                await App.Current.MainPage.DisplayAlert(ERROR_TITLE, SERVER_ERROR_MESSAGE, "OK");
             }
 
         }
