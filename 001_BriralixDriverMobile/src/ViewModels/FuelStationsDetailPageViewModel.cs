@@ -2,6 +2,7 @@ using Prism.Navigation;
 using Briralix.DriverMobile.Services.Contracts;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -253,15 +254,15 @@ namespace Briralix.DriverMobile.ViewModels
             if (parameters.TryGetValue("FUEL_LOCATION_GEO", out string geoLocation))
             {
                 // Expects "lat,long"; any parts after the second are ignored. Convert.ToDecimal
-                // parses with the current culture's number format and throws on text it cannot
+                // parses with the invariant culture's number format and throws on text it cannot
                 // parse.
                 var geo = geoLocation?.Split(',');
                 if (geo != null && 
                     geo.Length > 1)
                 {
                     LocationGeo = geoLocation;
-                    Latitude = Convert.ToDecimal(geo[0]);
-                    Longitude = Convert.ToDecimal(geo[1]);
+                    Latitude = Convert.ToDecimal(geo[0], CultureInfo.InvariantCulture);
+                    Longitude = Convert.ToDecimal(geo[1], CultureInfo.InvariantCulture);
                 }
             }
             // A present but empty number hides the call button. A missing key leaves the previous
