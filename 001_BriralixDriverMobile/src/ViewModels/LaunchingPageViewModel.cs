@@ -464,14 +464,11 @@ namespace Briralix.DriverMobile.ViewModels
                     if (!await CrossLatestVersion.Current.IsUsingLatestVersion())
                     {
                         var record = await DatabaseInstance.SignUpDatabase.GetLastAppUpdateDate("AppUpdate");
-                        // Unlike login, a missing record skips the check here.
-                        // allowToContinueUsingApp then keeps whatever value it had before.
-                        if (record != null)
+                        // As with login, a missing record runs the check. When the check is skipped,
+                        // allowToContinueUsingApp keeps whatever value it had before.
+                        if (record == null || DateTime.Now.Subtract(record.LastAppUpgradeCheckTimeStamp).Days >= 1)
                         {
-                            if (DateTime.Now.Subtract(record.LastAppUpgradeCheckTimeStamp).Days >= 1)
-                            {
-                                await AppVersionCheck();
-                            }
+                            await AppVersionCheck();
                         }
 
                         DependencyService.Get<ILoadingPageService>().HideLoadingPage();
