@@ -119,7 +119,12 @@ namespace Briralix.DriverMobile.ViewModels
             GoBackCommand = new Command(OnGoBackCommand);
             GoToSuggestionKeywords = new Command(OnGoToSuggestionKeywords);
             TryAgainCommand = new Command(OnTryAgain);
-            MessagingCenter.Unsubscribe<ISpeechToText>(this, "Final");
+            SubscribeToMessages();
+        }
+
+        private void SubscribeToMessages()
+        {
+            MessagingCenter.Unsubscribe<ISpeechToText, string>(this, "Final");
             // Navigation goes back only when the spoken text resolves to a non-empty page name. It
             // passes the raw text as "VoiceComments". On a miss, only iOS switches to the
             // try-again state, and Android keeps its current display.
@@ -153,7 +158,7 @@ namespace Briralix.DriverMobile.ViewModels
 
                 }
             });
-            MessagingCenter.Unsubscribe<NavigationMessage>(this, "Final");
+            MessagingCenter.Unsubscribe<NavigationMessage, string>(this, "Final");
             // This "Final" message goes back with the text as-is, without resolving an intent.
             MessagingCenter.Subscribe<NavigationMessage, string>(this, "Final", async (sender, args) =>
             {
@@ -161,7 +166,7 @@ namespace Briralix.DriverMobile.ViewModels
 
             });
 
-            MessagingCenter.Unsubscribe<NavigationMessage>(this, "Exit");
+            MessagingCenter.Unsubscribe<NavigationMessage, string>(this, "Exit");
             // Hides the loading page before going back and tells the previous page the listening
             // was cancelled.
             MessagingCenter.Subscribe<NavigationMessage, string>(this, "Exit", async (sender, args) =>
@@ -197,6 +202,9 @@ namespace Briralix.DriverMobile.ViewModels
 
         public void OnNavigatedFrom(NavigationParameters parameters)
         {
+            MessagingCenter.Unsubscribe<ISpeechToText, string>(this, "Final");
+            MessagingCenter.Unsubscribe<NavigationMessage, string>(this, "Final");
+            MessagingCenter.Unsubscribe<NavigationMessage, string>(this, "Exit");
         }
 
         /// <summary>
@@ -205,6 +213,7 @@ namespace Briralix.DriverMobile.ViewModels
         /// </summary>
         public void OnNavigatedTo(NavigationParameters parameters)
         {
+            SubscribeToMessages();
             if (parameters.GetValue<bool>("VoiceCommand"))
             {
                 IsListening = Device.RuntimePlatform == Device.Android ? false : true;
