@@ -36,14 +36,14 @@ namespace Briralix.DriverMobile.ViewModels
             if (!isLoadSearchGuidanceShown)
             {
                 var signUPConfirmationRecord = await DatabaseInstance.SignUpDatabase.CheckNotificationStatus("RewardsNotify");
-                bool isGpsBannerDismissed = AppConfiguration.IsLiveChatVisible ? (signUPConfirmationRecord as SignUpConfirmationRecord).LiveChatGuidanceShown && ((SignUpConfirmationRecord)signUPConfirmationRecord).LiveChatDismissed : true;
+                bool isGpsBannerDismissed = AppConfiguration.IsLiveChatVisible ? (signUPConfirmationRecord as SignUpConfirmationRecord)?.LiveChatGuidanceShown == true && ((SignUpConfirmationRecord)signUPConfirmationRecord)?.LiveChatDismissed == true : true;
                 var isGpsGuidanceShown = await IsGpsGuidanceShown();
                 DependencyService.Get<ILoadingPageService>().ShowLoadingPage();
                 if ((CurrentGPSBannerStatus == CommonUtilities.GpsBannerStatus.GhostMode || CurrentGPSBannerStatus != CommonUtilities.GpsBannerStatus.ContinuousGPSTracking) && isGpsBannerDismissed)
                 {
                     await _navigationService.NavigateAsync("LoadSearchGuidancePage");
                 }
-                else if (CurrentGPSBannerStatus == CommonUtilities.GpsBannerStatus.ContinuousGPSTracking && isGpsGuidanceShown && isGpsBannerDismissed && ((SignUpConfirmationRecord)signUPConfirmationRecord).GPSGuidanceDismissed)
+                else if (CurrentGPSBannerStatus == CommonUtilities.GpsBannerStatus.ContinuousGPSTracking && isGpsGuidanceShown && isGpsBannerDismissed && ((SignUpConfirmationRecord)signUPConfirmationRecord)?.GPSGuidanceDismissed == true)
                 {
                     await _navigationService.NavigateAsync("LoadSearchGuidancePage");
                 }
@@ -71,17 +71,16 @@ namespace Briralix.DriverMobile.ViewModels
                     permissionPrompted = true;
                     if (DeviceInfo.VersionString.Contains("14"))
                     {
-                        // This loop runs only on iOS version strings containing "14". It starts a
-                        // permission request without awaiting it and polls once a second until the
-                        // status leaves Unknown. The polled result is not stored, so the map
-                        // decision below still uses the status read before prompting.
-                        while (await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>() == PermissionStatus.Unknown)
+                        // This loop runs only on iOS version strings containing "14". It awaits a
+                        // permission request and polls once a second until the status leaves
+                        // Unknown. The polled result is stored, so the map decision below uses it.
+                        while ((locationPermissionStatus = await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>()) == PermissionStatus.Unknown)
                         {
                             if (await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>() == PermissionStatus.Granted)
                             {
                                 break;
                             }
-                            Permissions.RequestAsync<Permissions.LocationWhenInUse>();
+                            locationPermissionStatus = await Permissions.RequestAsync<Permissions.LocationWhenInUse>();
                             await Task.Delay(1000);
                         }
                     }
