@@ -374,6 +374,8 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 if (Application.Current.MainPage != null)
                     Application.Current.MainPage.DisplayAlert(Translate("error"), Translate("Network_Error_Message_Text"), Translate("Dismiss_Text"));
+                // Queued after the round trip's show above, so it is hidden last.
+                Device.BeginInvokeOnMainThread(() => DependencyService.Get<ILoadingPageService>().HideLoadingPage());
                 return;
             }
             else
@@ -486,7 +488,7 @@ namespace Briralix.DriverMobile.ViewModels
                 }
 
                 //update outBoundBGcolor,outBoundText for selected loads 
-                if (availableLoads != null)
+                if (availableLoads != null && availableLoads.items != null)
                 {
 
                     foreach (LoadSearchResult current in availableLoads.items)
