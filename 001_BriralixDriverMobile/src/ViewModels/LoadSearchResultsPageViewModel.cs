@@ -386,7 +386,7 @@ namespace Briralix.DriverMobile.ViewModels
                         // The location prompt is only for signed-in users, after the first
                         // appearance, and only with no navigation parameters. It is skipped if the
                         // user chose "not now" for this page or the location page is already open.
-                        if (!IsLocationCheckInsideMarked && parameters == null && !IsAppearingFirstTime && !isGuestUser
+                        if (!IsLocationCheckInsideMarked && (parameters == null || parameters.Count == 0) && !IsAppearingFirstTime && !isGuestUser
                             && !LocationServicePageViewModel.notNowListPages.Contains("LoadSearchResultsPage") && !LocationServicePageViewModel.IsPageOpen)
                         {
                             var deviceSettingsService = Xamarin.Forms.DependencyService.Get<IDeviceSettingsService>();
@@ -402,7 +402,7 @@ namespace Briralix.DriverMobile.ViewModels
                         }
                     }
 
-                    if (!AppConfiguration.User.isGuest)
+                    if (AppConfiguration.User != null && !AppConfiguration.User.isGuest)
                     {
                         CheckGPSTracking();
                     }
