@@ -384,6 +384,8 @@ namespace Briralix.DriverMobile.ViewModels
         /// </summary>
         private async void GetDispatcher()
         {
+            try
+            {
             var presentationDetails = await _brokerageService.GetDispatchInformation(PresentationModel.displayNumber, PresentationModel.loadIdentifier.Substring(2), AppConfiguration.CarrierCode);
             if (presentationDetails != null)
             {
@@ -403,12 +405,17 @@ namespace Briralix.DriverMobile.ViewModels
                 else if (presentationDetails.ETAToNextStop != null)
                 {
                     var dateTime = presentationDetails.ETAToNextStop ?? new DateTime();
-                    // Here the second argument is the DateTime itself, so hh is the 12-hour hour
-                    // with no AM/PM mark, and 14:07 prints as 02:07.
-                    TruckEmptyTime = string.Format("{0:M/d/yy} - {1:hh':'mm}", dateTime.Date, dateTime);
+                    // Here the second argument is the DateTime itself, so HH is the 24-hour hour,
+                    // and 14:07 prints as 14:07.
+                    TruckEmptyTime = string.Format("{0:M/d/yy} - {1:HH':'mm}", dateTime.Date, dateTime);
                 }
                 OnPropertyChanged("TruckEmptyTime");
                 OnPropertyChanged("TruckEmptyLocation");
+            }
+            }
+            catch (Exception ex)
+            {
+                Crashes.TrackError(ex);
             }
         }
         #endregion
@@ -651,6 +658,7 @@ namespace Briralix.DriverMobile.ViewModels
             // time. The count check runs first, so an empty list is never indexed.
             bool isTruckEmptyOfPreviousLoad = (PresentationModel.MoveServices != null && PresentationModel.MoveServices.Count > 0
                                             && PresentationModel.MoveServices[0].ServiceType.Equals(EMPTY_TRAILER) &&
+                                            PresentationModel.MoveServices[0].ActualArrivalDepartureDateTime != null &&
                                             !PresentationModel.MoveServices[0].ActualArrivalDepartureDateTime.Equals(TBD));
 
             if (isTruckEmptyOfPreviousLoad && PresentationModel.DriverMobileStatus == "INP")
