@@ -131,7 +131,7 @@ namespace Briralix.DriverMobile.ViewModels
                 this.deliveryWindowStart = loadDetail.deliveryWindowStart;
                 // Any end value containing "2000-01-01" is treated as no delivery end time. The
                 // empty checks in the date formatters then return "" for it.
-                this.deliveryWindowEnd = loadDetail.deliveryWindowEnd.Contains("2000-01-01") ? string.Empty : loadDetail.deliveryWindowEnd;
+                this.deliveryWindowEnd = loadDetail.deliveryWindowEnd != null && loadDetail.deliveryWindowEnd.Contains("2000-01-01") ? string.Empty : loadDetail.deliveryWindowEnd;
                 this.pickupLatitude = loadDetail.pickupLatitude;
                 this.pickupLongitude = loadDetail.pickupLongitude;
                 this.deliveryAddressSite = loadDetail.deliveryAddressSite;
@@ -216,8 +216,8 @@ namespace Briralix.DriverMobile.ViewModels
             public string PickupDay => FormatShortDay(pickupWindowStart);
             public string DeliveryDay => FormatShortDay(deliveryWindowStart);
             public string DeliveryMonthAbbreviation => string.IsNullOrEmpty(deliveryWindowStart) ? string.Empty : DateTimeOffset.Parse(deliveryWindowStart, CultureInfo.InvariantCulture).DateTime.ToString("MMM").ToUpper();
-            public string PickupDateMonth => DateTimeOffset.Parse(pickupWindowStart, CultureInfo.InvariantCulture).DateTime.ToString("MMM").ToUpper() + " " + FormatShortDay(pickupWindowStart);
-            public string DeliveryDateMonth => DateTimeOffset.Parse(deliveryWindowStart, CultureInfo.InvariantCulture).DateTime.ToString("MMM").ToUpper() + " " + FormatShortDay(deliveryWindowStart);
+            public string PickupDateMonth => string.IsNullOrEmpty(pickupWindowStart) ? string.Empty : DateTimeOffset.Parse(pickupWindowStart, CultureInfo.InvariantCulture).DateTime.ToString("MMM").ToUpper() + " " + FormatShortDay(pickupWindowStart);
+            public string DeliveryDateMonth => string.IsNullOrEmpty(deliveryWindowStart) ? string.Empty : DateTimeOffset.Parse(deliveryWindowStart, CultureInfo.InvariantCulture).DateTime.ToString("MMM").ToUpper() + " " + FormatShortDay(deliveryWindowStart);
             /// <summary>
             /// With an empty end, including the 2000-01-01 placeholder, the month, day and year
             /// parts are all empty.
