@@ -175,6 +175,7 @@ namespace Briralix.DriverMobile.ViewModels
             }
             // Rows are matched by Code. At most one row stays preferred, and the preferred row is
             // also forced to selected.
+            bool wasSelected = eq.isSelected;
             foreach (var equipment in EquipmentList)
             {
                 if (equipment.Code.Equals(eq.Code))
@@ -196,7 +197,10 @@ namespace Briralix.DriverMobile.ViewModels
                 equipment.PreferredBtnBorderColor = equipment.isPrefeered ? Color.Transparent : Color.FromHex("#ececec");
             }
 
-            SelectedList.Add(eq.Description);
+            if (!wasSelected)
+            {
+                SelectedList.Add(eq.Description);
+            }
         }
 
         /// <summary>
@@ -332,7 +336,10 @@ namespace Briralix.DriverMobile.ViewModels
                 if (!IsPostedTruck && !string.IsNullOrEmpty(str) && str.Equals(Translate("apply1782")))
                 {
                     paramss.Add("EquipmentApplyButton", true);
-                    await DatabaseInstance.SignUpDatabase.SaveEquipmentPreference(SelectedEquipment, SelectedEquipmentCode);
+                    if (SelectedEquipment != null)
+                    {
+                        await DatabaseInstance.SignUpDatabase.SaveEquipmentPreference(SelectedEquipment, SelectedEquipmentCode);
+                    }
                     AnalyticsHelper.KeystoneSessionEvent(DependencyService.Get<IBrokerageService>(), "MultipleEquipmentSelectionPage", "Pref Equipment Search", "Apply");
                 }
                 // The list is returned on every path, whether it was applied or cancelled.
