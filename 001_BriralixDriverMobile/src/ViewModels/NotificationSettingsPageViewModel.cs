@@ -313,6 +313,7 @@ namespace Briralix.DriverMobile.ViewModels
                     await Application.Current.MainPage.DisplayAlert(Translate("error"), Translate("Network_Error_Message_Text"), Translate("Dismiss_Text"));
                     return;
                 }
+                bool saveFailed = false;
                 foreach (PostedTruckPresentationModel ptmap in PostedTruckList)
                 {
                     if (ptmap?.IsEmail == ptmap?.ReqLoad?.IsEmail && ptmap?.IsPush == ptmap?.ReqLoad?.IsPushNotification)
@@ -361,6 +362,8 @@ namespace Briralix.DriverMobile.ViewModels
                         var response = await _brokerageService.RequestLoadAvailability(requestLoadsModal);
                         if (response)
                         {
+                            ptmap.ReqLoad.IsEmail = ptmap.IsEmail;
+                            ptmap.ReqLoad.IsPushNotification = ptmap.IsPush;
                             IsSavedButtonColor = DisableColor;
                             IsSaveEnabled = false;
                         }
@@ -369,9 +372,15 @@ namespace Briralix.DriverMobile.ViewModels
                             // Hidden before the alert so the dialog is not under the overlay. The
                             // loop then continues with the next changed truck.
                             DependencyService.Get<ILoadingPageService>().HideLoadingPage();
+                            saveFailed = true;
                             await DialogHelper.DisplayAlertAsync(Translate("error"), "Try again.", Translate("Dismiss_Text"));
                         }
                     }
+                }
+                if (saveFailed)
+                {
+                    IsSavedButtonColor = EnableColor;
+                    IsSaveEnabled = true;
                 }
             }
             finally
