@@ -719,7 +719,7 @@ namespace Briralix.DriverMobile.ViewModels
                                             await _navigationService.NavigateAsync("PostATruckSuccessPopupPage", notbooked);
                                         }
 
-                                        if (loyaltyRedeemResponse != null && loyaltyRedeemResponse.IsSuccess && _firstLoadResponse == null && _firstLoadResponse.ErrorType == 0 && _firstLoadResponse.IsBusinessException)
+                                        if (loyaltyRedeemResponse != null && loyaltyRedeemResponse.IsSuccess && _firstLoadResponse != null && (_firstLoadResponse.ErrorType != 0 || _firstLoadResponse.IsBusinessException))
                                         {
                                             await _brokerageService.ReverseLoyaltyRedemption(AppConfiguration.CarrierCode, FirstPresentationModel.loadIdentifier.Substring(2));
                                         }
