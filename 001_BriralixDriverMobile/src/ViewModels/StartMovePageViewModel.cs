@@ -182,6 +182,7 @@ namespace Briralix.DriverMobile.ViewModels
                 DependencyService.Get<ILoadingPageService>().HideLoadingPage();
 
                 OnGoBackCommand();
+                return;
             }
 
             // Receivers read this array by position: order, driver, inner tab.
