@@ -146,6 +146,8 @@ namespace Briralix.DriverMobile.ViewModels
             catch (System.Exception ex)
             {
                 var exm = ex.Message;
+                DependencyService.Get<ILoadingPageService>().HideLoadingPage();
+                await Application.Current.MainPage.DisplayAlert(Translate("error"), exm, Translate("Dismiss_Text"));
             }
         }
 
