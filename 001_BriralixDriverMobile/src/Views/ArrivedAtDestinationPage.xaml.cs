@@ -11,7 +11,7 @@ namespace Briralix.DriverMobile.Views {
             this.InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
             DatePickerName.Format = "dd/MM/yy";
-            DatePickerName.MinimumDate = DateTime.Parse("Jan 1 2000");
+            DatePickerName.MinimumDate = new DateTime(2000, 1, 1);
             // The upper bound is captured once, when the page is constructed, and is not refreshed
             // while the page stays alive.
             DatePickerName.MaximumDate = DateTime.Now;
