@@ -20,7 +20,7 @@ namespace Briralix.DriverMobile.Views
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
             DatePickerName.Format = "dd/MM/yy";
-            DatePickerName.MinimumDate = DateTime.Parse("Jan 1 2000");
+            DatePickerName.MinimumDate = new DateTime(2000, 1, 1);
             // DateTime.Now is read once, at construction, so the date picker only blocks days
             // after that one; a future time on today is left to TimeValidation.
             DatePickerName.MaximumDate = DateTime.Now;//Current date is a maximum date for the arrived at origin date picker
