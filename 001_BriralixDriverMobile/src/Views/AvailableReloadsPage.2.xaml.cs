@@ -281,7 +281,7 @@ namespace Briralix.DriverMobile.Views
                 BackgroundColor = Color.FromHex("#FFFFFF"),
                 Margin = new Thickness(2, 5, 2, 0)
             };
-            pagingLayout.SetBinding(VisualElement.IsVisibleProperty, "BindingContext.PreviousNextFooterVisible");
+            pagingLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("BindingContext.PreviousNextFooterVisible", source: loadSearchView));
 
             previousLayout = new StackLayout
             {
