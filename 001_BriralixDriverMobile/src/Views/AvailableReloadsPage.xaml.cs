@@ -55,8 +55,9 @@ namespace Briralix.DriverMobile.Views
 
             if ((AvailableReloadsPageViewModel)(object)BindingContext != null)
             {
-                ((AvailableReloadsPageViewModel)(object)BindingContext).UserLocation.Latitude = 45.78;
-                ((AvailableReloadsPageViewModel)(object)BindingContext).UserLocation.Longitude = 4.49;
+                // As on the load board, the fixed point stands in only until a position is known.
+                ((AvailableReloadsPageViewModel)(object)BindingContext).UserLocation.Latitude = latitude != 0 ? latitude : 45.78;
+                ((AvailableReloadsPageViewModel)(object)BindingContext).UserLocation.Longitude = longitude != 0 ? longitude : 4.49;
             }            
 
 
