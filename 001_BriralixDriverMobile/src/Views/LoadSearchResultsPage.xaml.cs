@@ -179,7 +179,7 @@ namespace Briralix.DriverMobile.Views
 
             });
 
-            MessagingCenter.Subscribe<string>(string.Empty, "ScrollToTop", sender =>
+            MessagingCenter.Subscribe<string>(this, "ScrollToTop", sender =>
             {
                 Device.BeginInvokeOnMainThread(() => {
 
@@ -278,14 +278,14 @@ namespace Briralix.DriverMobile.Views
                 "pinMessage",
                 (sender, arg) =>
                 {
-                    // An empty list clears the pins but leaves customList holding the previous
-                    // loads.
+                    // An empty list clears the pins and the cached customList.
                     if (arg.Any())
                     {
                         this.AddMapPins(arg);
                     }
                     else
                     {
+                        this.customList = arg;
                         if (this.MyMap != null)
                         {
                             this.MyMap.CustomPins = new List<CustomPin>();
@@ -522,7 +522,8 @@ namespace Briralix.DriverMobile.Views
                 Application.Current.Properties.Remove("StartMapRefresh");
             }
 
-            MessagingCenter.Unsubscribe<NavigationMessage>(this, "inAppReview");
+            MessagingCenter.Unsubscribe<NavigationMessage, string>(this, "inAppReview");
+            MessagingCenter.Unsubscribe<string>(this, "ScrollToTop");
 
         }
 
