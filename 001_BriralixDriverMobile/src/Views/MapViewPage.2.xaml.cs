@@ -45,16 +45,19 @@ namespace Briralix.DriverMobile.Views
             InitializeComponent();
 
             // Only map is set up here, although androidMap is the one shown on Android; androidMap
-            // only gets padding and camera moves.
+            // only gets the location button's handler, padding and camera moves.
             map.MapType = MapType.Street;
             map.MyLocationEnabled = true; // Blue icon on map
             Map_Pin.SizeChanged += Map_Pin_SizeChanged;
             if (DeviceInfo.Platform == DevicePlatform.Android)
             {
-                // The handler moves androidMap, yet it is wired to map, which is hidden on
-                // Android.
-                map.MyLocationButtonClicked += Map_MyLocationButtonClicked;
+                // The handler moves androidMap, which is the map shown on Android.
+                androidMap.MyLocationButtonClicked += Map_MyLocationButtonClicked;
                 androidMap.Padding = new Thickness(0, 0, 0, -15);
+            }
+            else
+            {
+                map.MyLocationButtonClicked += Map_MyLocationButtonClicked;
             }
             this.SizeChanged += MapViewPage_SizeChanged;
 
@@ -526,7 +529,7 @@ namespace Briralix.DriverMobile.Views
         private async void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
         {
             // Without this check the share text would throw on the station fields. The directions
-            // handler has no such check.
+            // handler has the same check.
             if (_currentFuelStation is null)
                 return;
 
@@ -542,6 +545,9 @@ namespace Briralix.DriverMobile.Views
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+            if (_currentFuelStation is null)
+                return;
+
             Device.OpenUri(new Uri($"http://maps.google.com/?daddr={_currentFuelStation.Latitude},{_currentFuelStation.Longitude}"));
         }
 
@@ -554,12 +560,11 @@ namespace Briralix.DriverMobile.Views
                 if (_currentFuelStation is null)
                 {
                     _currentFuelStation = new FuelStation();
-                }
 
-                // The station position is replaced by map's camera target, so what it focuses on
-                // later is that point and not the station's own coordinates.
-                _currentFuelStation.Latitude = map.CameraPosition.Target.Latitude;
-                _currentFuelStation.Longitude = map.CameraPosition.Target.Longitude;
+                    // A station created here takes map's camera target as its position.
+                    _currentFuelStation.Latitude = map.CameraPosition.Target.Latitude;
+                    _currentFuelStation.Longitude = map.CameraPosition.Target.Longitude;
+                }
 
                 androidMap.AnimateCamera(CameraUpdateFactory.NewCameraPosition(
                                        new CameraPosition(new Position(_currentFuelStation.Latitude, _currentFuelStation.Longitude), 15)));
