@@ -13,7 +13,7 @@ namespace Briralix.DriverMobile.Views
 {
     public partial class MapViewPage : CustomContentPage
     {
-        private static readonly double Delta = Device.RuntimePlatform == "iOS"? 0.00018: 1.00036;
+        private static readonly double Delta = Device.RuntimePlatform == "iOS"? 0.00018: 0.00036;
 
         /// <summary>
         /// These tap handlers also require BindingContext to be a MapViewPageViewModel.
@@ -89,7 +89,7 @@ namespace Briralix.DriverMobile.Views
                     map.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(polyline.Positions[0].Latitude, polyline.Positions[0].Longitude), Distance.FromMiles(30)), true);
                     androidMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(polyline.Positions[0].Latitude, polyline.Positions[0].Longitude), Distance.FromMiles(30)), true);
                 }
-                else
+                else if (polylines?.Count > 0)
                 {
                     var pin = new Pin()
                     {
