@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using Xamarin.Forms.Xaml;
@@ -117,10 +118,11 @@ namespace Briralix.DriverMobile.Views
 
         private void Map_PinClicked(object sender, PinClickedEventArgs e)
         {
-            if (BindingContext is MapViewPageViewModel viewModel && e.Pin != null && !e.Pin.Tag.ToString().Equals(string.Empty))
+            if (BindingContext is MapViewPageViewModel viewModel && e.Pin != null && !e.Pin.Tag.ToString().Equals(string.Empty) && short.TryParse(e.Pin.Tag.ToString(), out _))
             {
-                // A fuel pin's Tag holds its index into list, so it must convert to an Int16
-                // within list's range. A null Tag fails at the ToString call above.
+                // A fuel pin's Tag holds its index into list; tags that do not convert to an Int16
+                // are ignored, and the index must be within list's range. A null Tag fails at the
+                // ToString call above.
                 fuelPinSelected = list[Convert.ToInt16(e.Pin.Tag)];
 
                 Location_Name.Text = fuelPinSelected.FuelLocation;
@@ -155,11 +157,11 @@ namespace Briralix.DriverMobile.Views
 
         private void AndroidMap_PinClicked(object sender, PinClickedEventArgs e)
         {
-            if (BindingContext is MapViewPageViewModel viewModel && e.Pin != null && !e.Pin.Tag.ToString().Equals(string.Empty))
+            if (BindingContext is MapViewPageViewModel viewModel && e.Pin != null && !e.Pin.Tag.ToString().Equals(string.Empty) && short.TryParse(e.Pin.Tag.ToString(), out _))
             {
-                // On this map the selection keeps a new pin at the tapped position, with the list
-                // entry as its Tag. Only fuelPinSelected.Pin is replaced, and the direction and
-                // share taps read that position.
+                // On this map a new pin is made at the tapped position, with the list entry as its
+                // Tag. That list entry becomes the selection, and the direction and share taps read
+                // its pin's position.
                 Pin fixPin = new Pin
                 {
                     Type = PinType.Place,
@@ -170,7 +172,7 @@ namespace Briralix.DriverMobile.Views
                     Tag = list[Convert.ToInt16(e.Pin.Tag)],
                 };
 
-                fuelPinSelected.Pin = fixPin;
+                fuelPinSelected = (CustomFuelStationsPin)fixPin.Tag;
 
                 Location_Name.Text = list[Convert.ToInt16(e.Pin.Tag)].FuelLocation;
                 Address1.Text = list[Convert.ToInt16(e.Pin.Tag)].FuelName;
@@ -184,7 +186,7 @@ namespace Briralix.DriverMobile.Views
                 double newLat = e.Pin.Position.Latitude + Delta;
                 double newLong = e.Pin.Position.Longitude - Delta;
 
-                map.MoveToRegion(MapSpan.FromCenterAndRadius(
+                androidMap.MoveToRegion(MapSpan.FromCenterAndRadius(
                                         new Position(newLat, newLong), Distance.FromMeters(100)), true);
                 if (viewModel.IsFuelCardSectionVisible)
                 {
@@ -208,8 +210,8 @@ namespace Briralix.DriverMobile.Views
             // This is false only when fuelPinSelected is null.
             if (fuelPinSelected is Object)
             {
-                // The coordinates are formatted with the current culture's decimal separator.
-                string latAndlong = fuelPinSelected.Pin.Position.Latitude.ToString() + "," + fuelPinSelected.Pin.Position.Longitude.ToString();
+                // The coordinates are formatted with the invariant culture's decimal separator.
+                string latAndlong = fuelPinSelected.Pin.Position.Latitude.ToString(CultureInfo.InvariantCulture) + "," + fuelPinSelected.Pin.Position.Longitude.ToString(CultureInfo.InvariantCulture);
                 ((MapViewPageViewModel)BindingContext).OnDirectionCommandClicked(latAndlong);
             }
         }
@@ -218,7 +220,7 @@ namespace Briralix.DriverMobile.Views
         {
             if (fuelPinSelected is Object)
             {
-                string latAndlong = fuelPinSelected.Pin.Position.Latitude.ToString() + "," + fuelPinSelected.Pin.Position.Longitude.ToString();
+                string latAndlong = fuelPinSelected.Pin.Position.Latitude.ToString(CultureInfo.InvariantCulture) + "," + fuelPinSelected.Pin.Position.Longitude.ToString(CultureInfo.InvariantCulture);
                 ((MapViewPageViewModel)this.BindingContext).ShareLocationDetails(fuelPinSelected.FuelName, fuelPinSelected.FuelLocation, latAndlong);
             }
         }
