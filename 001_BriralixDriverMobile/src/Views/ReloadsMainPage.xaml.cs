@@ -16,12 +16,12 @@ namespace Briralix.DriverMobile.Views
             InitializeComponent();
             // The subscription is never removed. A payload of true slides the info panel up by its
             // own height, and any other value resets it to 0.
-            MessagingCenter.Subscribe<object>(this, AppConstant.UpdateLayoutMsg, (e) =>
+            MessagingCenter.Subscribe<object, bool>(this, AppConstant.UpdateLayoutMsg, (s, e) =>
             {
                 if (BindingContext is ReloadsMainPageViewModel context)
                 {
 
-                    EmployeeInfoPanel.TranslateTo(0, (e as bool?) == true ? -EmployeeInfoPanel.Height : 0);
+                    EmployeeInfoPanel.TranslateTo(0, e ? -EmployeeInfoPanel.Height : 0);
                 }
             });
 
