@@ -20,7 +20,7 @@ namespace Briralix.DriverMobile.Tests
         {
             var assistant = new VoiceAssistant();
 
-            Assert.Equal("LoadSearchResultsPage", ((NavigableIntent)assistant.GetIntent("my loads")).PageName);
+            Assert.Equal("AssignedLoadsPage", ((NavigableIntent)assistant.GetIntent("my loads")).PageName);
             Assert.Equal("CounterOfferPage", ((NavigableIntent)assistant.GetIntent("counter offer")).PageName);
 
             var none = (NavigableIntent)assistant.GetIntent("what time is it");

@@ -34,8 +34,8 @@ namespace Briralix.DriverMobile.APIAIVoiceAssistant.Implementation
             string command = voiceCommand.ToLower();
             
             // Checks run in this order and the first list with any substring hit wins, so "gas
-            // station loads" opens fuel stations, and "my loads" hits LoadBoard's "loads" before
-            // AssignedMoves.
+            // station loads" opens fuel stations, while LoadBoard skips commands that also match
+            // AssignedMoves or Offers, such as "my loads".
             if (FuelStations.Any(command.Contains))
             {
                 navIntent.PageName = "FuelStationsPage";
@@ -43,7 +43,7 @@ namespace Briralix.DriverMobile.APIAIVoiceAssistant.Implementation
                 // a duplicate key, which cannot happen on a fresh collection.
                 navIntent.parameters.Add(navIntent.PageName, navIntent.PageName);
             }
-            else if (LoadBoard.Any(command.Contains))
+            else if (LoadBoard.Any(command.Contains) && !AssignedMoves.Any(command.Contains) && !Offers.Any(command.Contains))
             {
                 navIntent.PageName = "LoadSearchResultsPage";
                 navIntent.parameters.Add(navIntent.PageName, navIntent.PageName);
