@@ -22,6 +22,22 @@ namespace Briralix.DriverMobile.Common.Clients
 
 		HttpRequestHeaders IBriralixHttpClient.DefaultRequestHeaders => DefaultRequestHeaders;
 
+		private static HttpContent CopyContent(HttpContent content, byte[] contentBytes)
+		{
+			if (content == null)
+			{
+				return null;
+			}
+
+			var copy = new ByteArrayContent(contentBytes);
+			foreach (var header in content.Headers)
+			{
+				copy.Headers.TryAddWithoutValidation(header.Key, header.Value);
+			}
+
+			return copy;
+		}
+
 		/// <summary>
 		/// Unlike the other verbs, the first attempt uses the caller's token; the provider's token
 		/// is used only after renewal.
@@ -83,6 +99,8 @@ namespace Briralix.DriverMobile.Common.Clients
 
 				var Cts = new CancellationTokenSource(TimeSpan.FromSeconds(AppConfiguration.TimeOutPeriod));
 
+				var contentBytes = content == null ? null : await content.ReadAsByteArrayAsync();
+
 				var request = new HttpRequestMessage(HttpMethod.Delete, requestUri)
 				{
 					Content = content
@@ -104,11 +122,11 @@ namespace Briralix.DriverMobile.Common.Clients
 
 					bearerToken = _bearerTokenProvider.GetBearerToken();
 
-					// The same content object goes into the retry request; the first send may
+					// The retry request gets a fresh copy of the content, since the first send may
 					// already have consumed or disposed it.
 					request = new HttpRequestMessage(HttpMethod.Delete, requestUri)
 					{
-						Content = content
+						Content = CopyContent(content, contentBytes)
 					};
 
 					if (!string.IsNullOrWhiteSpace(bearerToken))
@@ -136,6 +154,8 @@ namespace Briralix.DriverMobile.Common.Clients
 
 				var Cts = new CancellationTokenSource(TimeSpan.FromSeconds(AppConfiguration.TimeOutPeriod));
 
+				var contentBytes = content == null ? null : await content.ReadAsByteArrayAsync();
+
 				var request = new HttpRequestMessage(HttpMethod.Post, requestUri);
 
 				request.Content = content;
@@ -158,7 +178,7 @@ namespace Briralix.DriverMobile.Common.Clients
 
 					request = new HttpRequestMessage(HttpMethod.Post, requestUri);
 
-					request.Content = content;
+					request.Content = CopyContent(content, contentBytes);
 
 					if (!string.IsNullOrWhiteSpace(bearerToken))
 					{
@@ -186,6 +206,8 @@ namespace Briralix.DriverMobile.Common.Clients
 
 				var Cts = new CancellationTokenSource(TimeSpan.FromSeconds(AppConfiguration.TimeOutPeriod));
 
+				var contentBytes = content == null ? null : await content.ReadAsByteArrayAsync();
+
 				var request = new HttpRequestMessage(HttpMethod.Put, requestUri)
 				{
 					Content = content
@@ -209,7 +231,7 @@ namespace Briralix.DriverMobile.Common.Clients
 
 					request = new HttpRequestMessage(HttpMethod.Put, requestUri)
 					{
-						Content = content
+						Content = CopyContent(content, contentBytes)
 					};
 
 					if (!string.IsNullOrWhiteSpace(bearerToken))
