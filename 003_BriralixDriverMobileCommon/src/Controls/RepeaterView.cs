@@ -8,7 +8,8 @@ namespace Briralix.DriverMobile.Common.Controls
     {
         public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create("ItemTemplate", typeof(DataTemplate), typeof(RepeaterView));
 
-        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create("ItemsSource", typeof(IEnumerable), typeof(RepeaterView));
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create("ItemsSource", typeof(IEnumerable), typeof(RepeaterView),
+            propertyChanged: (bindable, oldvalue, newvalue) => ItemsChanged(bindable, (IEnumerable)oldvalue, (IEnumerable)newvalue));
 
         public static readonly BindableProperty EvenRowStyleProperty = BindableProperty.Create("EvenRowStyle", typeof(Style), typeof(RepeaterView));
         public static readonly BindableProperty OddRowStyleProperty = BindableProperty.Create("OddRowStyle", typeof(Style), typeof(RepeaterView));
