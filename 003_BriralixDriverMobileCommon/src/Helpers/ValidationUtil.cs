@@ -45,7 +45,7 @@ namespace Briralix.DriverMobile.Common.Helpers
 
             if (!string.IsNullOrEmpty(entry) && !regex.IsMatch(entry))
             {
-                entry = entry.Remove(entry.Length - (decimalLength - 1));
+                entry = entry.Remove(entry.Length - 1);
             }
 
             return entry;
@@ -69,7 +69,7 @@ namespace Briralix.DriverMobile.Common.Helpers
 
         public static bool IsValidEmailAddress(string email)
         {
-            Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
 
             if (regex.Match(email).Success)
             {
