@@ -48,7 +48,14 @@ namespace Briralix.DriverMobile.Common.Models
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (name?.GetHashCode() ?? 0);
+                hash = hash * 31 + (role?.GetHashCode() ?? 0);
+                hash = hash * 31 + (sub?.GetHashCode() ?? 0);
+                return hash;
+            }
         }
 
     }
