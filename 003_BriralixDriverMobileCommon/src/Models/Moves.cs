@@ -234,15 +234,15 @@ namespace Briralix.DriverMobile.Common.Models
                 {
                     serviceTypeText = GetArrivalDepartureCompletedText("Departed", ActualDeparture);
                 }
-                else if ("Salida de Origen".ToLower() == ServiceType.ToLower())
+                else if ("Salida de Origen".ToLower() == ServiceType?.ToLower())
                 {
                     serviceTypeText = GetArrivalDepartureCompletedText("Departed", ActualDeparture);
                 }
-                else if ("Chargement : Départ".ToLower() == ServiceType.ToLower())
+                else if ("Chargement : Départ".ToLower() == ServiceType?.ToLower())
                 {
                     serviceTypeText = GetArrivalDepartureCompletedText("Parti à", ActualDeparture);
                 }
-                else if ("Wyjazd z Miejsca Załadunku".ToLower() == ServiceType.ToLower())
+                else if ("Wyjazd z Miejsca Załadunku".ToLower() == ServiceType?.ToLower())
                 {
                     serviceTypeText = GetArrivalDepartureCompletedText("Wyjazd z", ActualDeparture);
                 }
