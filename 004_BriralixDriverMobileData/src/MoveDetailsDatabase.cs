@@ -224,9 +224,9 @@ namespace Briralix.DriverMobile.Data
                         lstDataExist = query.Result.Count;
 
                     if (lstDataExist != 0)
-                        UpdateExistingItemAsync(item, user).GetAwaiter();
+                        System.Threading.Tasks.Task.Run(() => UpdateExistingItemAsync(item, user)).GetAwaiter().GetResult();
                     else
-                        InsertNewItemAsync(item, user).GetAwaiter();
+                        System.Threading.Tasks.Task.Run(() => InsertNewItemAsync(item, user)).GetAwaiter().GetResult();
                 }
             }
             catch (Exception ex)
@@ -530,6 +530,7 @@ namespace Briralix.DriverMobile.Data
             catch (Exception ex)
             {
                 var message = ex.Message;
+                throw;
             }
         }
 
