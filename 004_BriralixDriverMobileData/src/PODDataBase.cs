@@ -73,9 +73,8 @@ namespace Briralix.DriverMobile.Data
                                     ex.Message, ex.StackTrace, AppConfiguration.CountDBConnection) }, "LogMsg");
                     try
                     {
-                        // Recovery path: any earlier failure discards all stored paperwork and
-                        // starts an empty table.
-                        database.DropTableAsync<PODDataModel>().Wait();
+                        // Recovery path: retries creating the table if it is missing, keeping any
+                        // stored paperwork.
                         database.CreateTableAsync<PODDataModel>().Wait();
                         MessagingCenter.Send(new LoggerMessage
                         {
@@ -128,10 +127,11 @@ namespace Briralix.DriverMobile.Data
                 {
                     check = podM.Result.Count;
                 }
-                // Any match, even several rows, sends the item to update, which matches by the
-                // item's own primary key rather than by the load and order keys queried above.
+                // Any match, even several rows, sends the item to update, which takes the primary
+                // key of the first row found by the load and order keys queried above.
                 if (check != 0)
                 {
+                    item.Id = podM.Result[0].Id;
                     await UpdateExistingItemAsync(item);
                 }
                 else
