@@ -901,8 +901,8 @@ namespace Briralix.DriverMobile.Data
                     // SaveItemAsync merges into an existing row with the same DriverName, copying
                     // only the sign-up flag, attempt count, rated flag and plate. With no such
                     // row, the whole record is inserted.
-                    await SaveItemAsync(item);
-                    await oldDatabase.DeleteAsync<SignUpConfirmationRecord>(item.DriverName);
+                    if (await SaveItemAsync(item) > 0)
+                        await oldDatabase.DeleteAsync<SignUpConfirmationRecord>(item.DriverName);
                 }
             }
         }
