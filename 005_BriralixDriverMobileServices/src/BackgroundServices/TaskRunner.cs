@@ -185,7 +185,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
                                     stopNumber = x,
                                     workOrderIdentifier = departedAtOriginTask.PickUpDeparturesRequest.workOrderIdentifier,
                                     nextStopEtaTime = departedAtOriginTask.PickUpDeparturesRequest.nextStopEtaTime,
-                                    billOfLadingNumber = departedAtOriginTask.PickUpDeparturesRequest.workOrderIdentifier,
+                                    billOfLadingNumber = departedAtOriginTask.PickUpDeparturesRequest.billOfLadingNumber,
                                     quantity = departedAtOriginTask.PickUpDeparturesRequest.quantity,
                                     temperature = departedAtOriginTask.PickUpDeparturesRequest.temperature,
                                     weight = departedAtOriginTask.PickUpDeparturesRequest.weight
