@@ -203,8 +203,12 @@ namespace Briralix.DriverMobile.Services.Helpers
 
         public static void StopListeningForGeofenceNavigation()
         {
-            // Clearing the instance does not unsubscribe it, so the old handler can keep firing
-            // and a later Listen call adds a second one.
+            // The instance is unsubscribed before it is cleared, so a later Listen call adds the
+            // only handler.
+            if (instance != null)
+            {
+                MessagingCenter.Unsubscribe<NavigationMessage, Dictionary<string, object>>(instance, "Get Load Details");
+            }
             instance = null;
         }
 
