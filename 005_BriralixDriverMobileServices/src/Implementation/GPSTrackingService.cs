@@ -265,7 +265,7 @@ namespace Briralix.DriverMobile.Services.Implementation
                 accuracyMeters = location.Accuracy,
                 altitudeMeters = location.Altitude,
                 speedMetersPerSecond = location.Speed,
-                timeStamp = DateTime.UtcNow.ToString("yyyy-MM-dd hh:mm:ss tt"),
+                timeStamp = DateTime.UtcNow.ToString("yyyy-MM-dd hh:mm:ss tt", CultureInfo.InvariantCulture),
                 Comments = comments,
             };
         }
@@ -285,7 +285,15 @@ namespace Briralix.DriverMobile.Services.Implementation
                     string activeMoveItem = AppConfiguration.ActiveMoveIds.Distinct().ToList().FirstOrDefault();
                     if (!String.IsNullOrEmpty(activeMoveItem))
                     {
-                        var shipmentDetail = await _brokerageService.ZenteVexDetail(activeMoveItem);
+                        MoveDetail shipmentDetail = null;
+                        try
+                        {
+                            shipmentDetail = await _brokerageService.ZenteVexDetail(activeMoveItem);
+                        }
+                        catch (Exception ex)
+                        {
+                            _brokerageService.SendLogs("GPSTrackingService StartGeoPingTimer Error: " + ex.StackTrace + "/" + ex.Message);
+                        }
                         // The stops of the active move are watched as geofences, measured at each
                         // position the device reports.
                         shipmentDetail?.services?.ForEach(service => MonitorRegion(shipmentDetail, service));
@@ -397,6 +405,8 @@ namespace Briralix.DriverMobile.Services.Implementation
             {
                 var moveId = AppConfiguration.ApplicationDictionary[ACTIVE_MOVE_ID];
 
+                Task.Run(() =>
+                {
                 try
                 {
 
@@ -415,7 +425,7 @@ namespace Briralix.DriverMobile.Services.Implementation
                         // number instead of by user name, plate and carrier code.
                         if (String.IsNullOrEmpty(AppConfiguration.TrackALoadPhoneNumber))
                         {
-                            // This blocks the timer callback until the loads come back. The
+                            // This blocks the background task until the loads come back. The
                             // .Result wraps any failure in an AggregateException, which the catch
                             // below logs.
                             loadsList = Task.Run(async () => await DependencyService.Get<IBrokerageService>().GetAssignedLoadsAndDetails(AppConfiguration.User!.name, AppConfiguration.LicensePlateNumber, AppConfiguration.CarrierCode)).Result;
@@ -456,6 +466,7 @@ namespace Briralix.DriverMobile.Services.Implementation
                     string message = ex.Message;
                     Console.WriteLine("Message: " + message + " , StackStrace : " + ex.StackTrace);
                 }
+                });
 
                 // The timer keeps going while a move is active, even if fetching or pinging failed
                 // on this tick.
@@ -467,6 +478,7 @@ namespace Briralix.DriverMobile.Services.Implementation
                 {
                     // With no active move, region monitoring and position listening are stopped,
                     // and returning false ends the timer.
+                    IsTimerRunning = false;
                     CrossGeofence.Current?.StopMonitoringAllRegions();
                     CrossGeolocator.Current?.StopListeningAsync();
                 }
