@@ -24,19 +24,21 @@ namespace Briralix.DriverMobile.Services.Implementation
         {
             try
             {
-                // Guards against a second loop, but the flag is set only once the loop body runs,
-                // so two quick Start calls can both get past this check.
+                // Guards against a second loop; the flag is set here, before the loop is queued,
+                // so a quick second Start call sees it.
                 if (inProcessTaskManagerService)
                 {
                     return;
                 }
+                inProcessTaskManagerService = true;
                
                 if (_cancellationTokenSource == null)
                 {
                     _cancellationTokenSource = new CancellationTokenSource();
                 }
 
-                var cancellationToken = _cancellationTokenSource.Token;
+                var cancellationTokenSource = _cancellationTokenSource;
+                var cancellationToken = cancellationTokenSource.Token;
 
                 Task.Run(async () =>
                 {
@@ -100,14 +102,13 @@ namespace Briralix.DriverMobile.Services.Implementation
                     finally
                     {
                         // Disposing and nulling here lets the next Start create a fresh source; a
-                        // Stop that already ran leaves it null.
-                        if (_cancellationTokenSource != null)
+                        // Stop that already ran leaves it null, and a later Start's source is left alone.
+                        if (_cancellationTokenSource != null && _cancellationTokenSource == cancellationTokenSource)
                         {
                             _cancellationTokenSource.Dispose();
                             _cancellationTokenSource = null;
+                            inProcessTaskManagerService = false;
                         }
-
-                        inProcessTaskManagerService = false;
                     }
 
                 }, _cancellationTokenSource.Token);
