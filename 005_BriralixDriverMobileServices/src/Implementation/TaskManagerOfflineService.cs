@@ -8,8 +8,8 @@ using Briralix.DriverMobile.Services.Contracts;
 namespace Briralix.DriverMobile.Services.Implementation
 {
     /// <summary>
-    /// Runs the offline data sync every 10 minutes until cancelled; unlike the other loops, Start
-    /// has no running check, so every call adds another loop.
+    /// Runs the offline data sync every 10 minutes until cancelled; Start does nothing while a
+    /// loop already holds the token source.
     /// </summary>
     public class TaskManagerOfflineService : ITaskManagerService
     {
@@ -20,12 +20,14 @@ namespace Briralix.DriverMobile.Services.Implementation
         {
             try
             {
-                if (_cancellationTokenSource == null)
+                if (_cancellationTokenSource != null)
                 {
-                    _cancellationTokenSource = new CancellationTokenSource();
+                    return;
                 }
+                _cancellationTokenSource = new CancellationTokenSource();
 
-                var cancellationToken = _cancellationTokenSource.Token;
+                var tokenSource = _cancellationTokenSource;
+                var cancellationToken = tokenSource.Token;
 
                 Task.Run(async () =>
                 {
@@ -68,7 +70,7 @@ namespace Briralix.DriverMobile.Services.Implementation
                     finally
                     {
                         // Resets shared state so a later Start builds a new token source.
-                        if (_cancellationTokenSource != null)
+                        if (_cancellationTokenSource != null && _cancellationTokenSource == tokenSource)
                         {
                             _cancellationTokenSource.Dispose();
                             _cancellationTokenSource = null;
