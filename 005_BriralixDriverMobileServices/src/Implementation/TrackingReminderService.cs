@@ -39,7 +39,7 @@ namespace Briralix.DriverMobile.Services.Implementation
                 inProcessTrackingReminderService = true;
 
 
-                if (_cancellationTokenSource == null)
+                if (_cancellationTokenSource == null || _cancellationTokenSource.IsCancellationRequested)
                 {
                     _cancellationTokenSource = new CancellationTokenSource();
                 }
@@ -83,8 +83,8 @@ namespace Briralix.DriverMobile.Services.Implementation
                     }
                     finally
                     {
-                        // The token source is not disposed here, so after a failure the next Start
-                        // reuses the already-cancelled source, and its loop ends at once.
+                        // The token source is not disposed here; after a failure the next Start
+                        // replaces the already-cancelled source with a new one.
                         inProcessTrackingReminderService = false;
                     }                         
 
