@@ -40,6 +40,7 @@ namespace Briralix.DriverMobile.Services.Models
         public string roleCode { get; set; }
     }
 
+    [DataContract]
     public class DriverUpsertRequest
     {
         /// <summary>
