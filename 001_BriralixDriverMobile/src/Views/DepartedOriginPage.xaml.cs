@@ -19,7 +19,7 @@ namespace Briralix.DriverMobile.Views
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
             DatePickerName.Format = "dd/MM/yy";
-            DatePickerName.MinimumDate = DateTime.Parse("Jan 1 2000");
+            DatePickerName.MinimumDate = new DateTime(2000, 1, 1);
             DatePickerName.MaximumDate = DateTime.Now;
             TimePickerName.PropertyChanged += Picker_PropertyChanged;
             DatePickerName.PropertyChanged += Picker_PropertyChanged;
