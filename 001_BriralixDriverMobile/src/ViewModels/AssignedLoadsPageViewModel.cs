@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -252,8 +253,8 @@ namespace Briralix.DriverMobile.ViewModels
                     deliveryDateTime = presentationModel.deliveryWindowStart;
                 }
 
-                var latitude = Convert.ToDouble(presentationModel.PresentedLoad.deliveryLatitude);
-                var longitude = Convert.ToDouble(presentationModel.PresentedLoad.deliveryLongitude);
+                var latitude = Convert.ToDouble(presentationModel.PresentedLoad.deliveryLatitude, CultureInfo.InvariantCulture);
+                var longitude = Convert.ToDouble(presentationModel.PresentedLoad.deliveryLongitude, CultureInfo.InvariantCulture);
                 var equipmentCategory = presentationModel.equipmentCategory;
 
                 return this.baseViewModel.GetReloadsCount(latitude,

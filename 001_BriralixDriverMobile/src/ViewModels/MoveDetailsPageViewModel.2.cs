@@ -13,6 +13,7 @@ using Briralix.DriverMobile.Common.Contracts;
 using Xamarin.Forms;
 using Prism.Navigation;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using Briralix.DriverMobile.Services.Dto;
 using Prism.Events;
@@ -289,7 +290,7 @@ namespace Briralix.DriverMobile.ViewModels
                 deliveryWindow = PresentationModel.deliveryWindowStart;
             }
             // A null coordinate string converts to 0.
-            return await GetReloadsCount(Convert.ToDouble(PresentationModel.deliveryLatitude), Convert.ToDouble(PresentationModel.deliveryLongitude),
+            return await GetReloadsCount(Convert.ToDouble(PresentationModel.deliveryLatitude, CultureInfo.InvariantCulture), Convert.ToDouble(PresentationModel.deliveryLongitude, CultureInfo.InvariantCulture),
                     PresentationModel.deliveryCity, new string[] { PresentationModel.equipmentCategory }, deliveryWindow, true);
         }
 

@@ -919,7 +919,7 @@ namespace Briralix.DriverMobile.Services.BackgroundServices
 
                     if ((string.IsNullOrEmpty(city) || string.IsNullOrEmpty(state)) && DependencyService.Get<IDeviceSettingsService>().isNetworkReachable())
                     {
-                        AddressCompletion addressCompletion = await brokerageService.GetAddressCompletion(Convert.ToDouble(latitude), Convert.ToDouble(longitude));
+                        AddressCompletion addressCompletion = await brokerageService.GetAddressCompletion(Convert.ToDouble(latitude, CultureInfo.InvariantCulture), Convert.ToDouble(longitude, CultureInfo.InvariantCulture));
                         brokerageService.SendLogs(string.Format("Saving Tracking History2d : Event Type:{0},lat/lon:{1}/{2},Address:{3}/{4}",
                             eventname, latitude, longitude, addressCompletion?.latitude, addressCompletion?.longitude));
 
