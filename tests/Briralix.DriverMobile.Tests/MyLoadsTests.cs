@@ -75,6 +75,19 @@ namespace Briralix.DriverMobile.Tests
             await myLoads.RefreshAsync();
             var card = myLoads.ActiveMoves.Single(m => m.loadIdentifier == "L-100001");
             Assert.Equal(BindableBase.Translate("arrive9067") + ": " + CommonUtilities.DateTimeFormatter(onServer.services[0].actualArrival) + " EST", card.ArrivedCheckCallDetails);
+
+            // A departure from a grouped pickup is sent for each stop of its group with the bill of lading typed.
+            move.consolidatedServices = new List<ConsolidatedService> { new ConsolidatedService { loadStopId = 810001, mappingId = 5 } };
+            var departure = arrival.AddHours(1);
+            Assert.True((await TaskRunner.ProcessTask(new DepartedAtOriginTask
+            {
+                LoadIdentifier = "L-100001",
+                Move = move,
+                stopNumber = 1,
+                departedOriginlTime = departure,
+                PickUpDeparturesRequest = new PickUpDeparturesRequest { workOrderIdentifier = "L-100001", stopNumber = 1, departureTime = departure, billOfLadingNumber = "BOL-7781" },
+            }, false)).TaskExecutionStatus);
+            Assert.Equal("BOL-7781", (await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", "L-100001")).Single().billOfLadingNumber);
         }
 
         [Fact]
@@ -149,6 +162,17 @@ namespace Briralix.DriverMobile.Tests
             Assert.Contains("100002", texts);
             Assert.Contains(texts, t => t.StartsWith("Nashville, "));
             Assert.Contains(texts, t => t.StartsWith("Atlanta, "));
+
+            // A card tapped offline says so and opens nothing; tapped again online, it opens the load's details.
+            var tapped = card.BindingContext;
+            TestDevice.Online = false;
+            ((AssignedLoadsPageViewModel.AssignedLoadPresentationModel)tapped).GoToMoveDetails.Execute(tapped);
+            await TestDevice.Until(() => Dialogs.Current is Xamarin.Forms.Internals.AlertArguments);
+            Assert.True(Dialogs.Answer(((Xamarin.Forms.Internals.AlertArguments)Dialogs.Current).Cancel));
+            TestDevice.Online = true;
+            ((AssignedLoadsPageViewModel.AssignedLoadPresentationModel)tapped).GoToMoveDetails.Execute(tapped);
+            await TestDevice.Until(() => ((NavigationPage)app.MainPage).CurrentPage is MoveDetailsPage);
+            Assert.IsType<MoveDetailsPage>(((NavigationPage)app.MainPage).CurrentPage);
         });
 
         static IEnumerable<string> Texts(Element element)

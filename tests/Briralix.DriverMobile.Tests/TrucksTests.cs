@@ -166,6 +166,12 @@ namespace Briralix.DriverMobile.Tests
             Assert.True(onServer.Single(t => t.PickUpCity == "Toledo").IsEmail);
             Assert.False(onServer.Single(t => t.PickUpCity == "Akron").IsEmail);
             Assert.Equal(2, onServer.Count(t => t.PickUpCity == "Toledo" || t.PickUpCity == "Akron"));
+
+            // What was saved is the new baseline, so the next save sends only the truck changed since.
+            settings.PushToggleCommand.Execute(akron);
+            settings.SaveCommand.Execute();
+            await TestDevice.Until(() => sent.Count > 1 && !settings.IsSaveEnabled);
+            Assert.Equal(new[] { toledo.ReqLoad.TruckId, akron.ReqLoad.TruckId }, sent.Select(r => r.TruckPostingId));
         });
 
         [Fact]

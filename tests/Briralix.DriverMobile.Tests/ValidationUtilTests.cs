@@ -9,6 +9,7 @@ namespace Briralix.DriverMobile.Tests
         public void Email_addresses_are_told_apart()
         {
             Assert.True(ValidationUtil.IsValidEmailAddress("j.driver@carrier.com"));
+            Assert.True(ValidationUtil.IsValidEmailAddress("j.driver@carrier.info"));
             Assert.False(ValidationUtil.IsValidEmailAddress("j.driver@carrier"));
             Assert.False(ValidationUtil.IsValidEmailAddress("driver.carrier.com"));
         }
