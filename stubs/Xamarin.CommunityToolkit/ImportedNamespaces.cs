@@ -1,8 +1,8 @@
 // Stand-in for Xamarin.CommunityToolkit: namespaces the app imports with `using` but calls
-// nothing from (Effects: ActionSheetPage.5, ArrivedAtOriginPage; Extensions: MoveDetailsPageViewModel,
-// AssignedLoadsPage.4, CarrierRewardsPage, LoadSearchResultsPage.3/.6, ActionSheetPage.4;
-// ObjectModel: CounterOfferConfirmationPageViewModel; UI.Views.Options: LoadSearchResultsPageViewModel.3,
-// MoveDetailsPage.8). A namespace exists only through a type in it, so each gets one internal,
+// nothing from (Effects: ActionSheetPage.OrderCell, ArrivedAtOriginPage; Extensions: MoveDetailsPageViewModel,
+// AssignedLoadsPage.MapPopups, CarrierRewardsPage, LoadSearchResultsPage.RecentSearches/.HelperTypes, ActionSheetPage.SortingCell;
+// ObjectModel: CounterOfferConfirmationPageViewModel; UI.Views.Options: LoadSearchResultsPageViewModel.Refresh,
+// MoveDetailsPage.References). A namespace exists only through a type in it, so each gets one internal,
 // empty class and no public members.
 
 namespace Xamarin.CommunityToolkit.Effects
