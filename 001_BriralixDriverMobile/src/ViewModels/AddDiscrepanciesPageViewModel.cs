@@ -196,7 +196,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _brokerageService = brokerageService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             BorderColor = DEFAULT_BORDER_COLOR;
 
             // Only the parameters "Yes" and "No" have an effect. Any other value leaves the

@@ -29,7 +29,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _brokerageService = brokerageService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             CreateCommand = new Command(async () => await Create());
             GoBackCommand = new Command(async () => await _navigationService.GoBackAsync());
         }
@@ -120,8 +120,8 @@ namespace Briralix.DriverMobile.ViewModels
             }
             if (!created)
             {
-                if (hum != null)
-                    await hum.DisplayAlertAsync(Translate("error"), Translate("createDriverFailed"), Translate("Dismiss_Text"));
+                if (dialogService != null)
+                    await dialogService.DisplayAlertAsync(Translate("error"), Translate("createDriverFailed"), Translate("Dismiss_Text"));
                 return false;
             }
             await _navigationService.GoBackAsync(new NavigationParameters { { "DriverAdded", true } });
@@ -149,8 +149,8 @@ namespace Briralix.DriverMobile.ViewModels
             }
             if (!updated)
             {
-                if (hum != null)
-                    await hum.DisplayAlertAsync(Translate("error"), Translate("updateDriverFailed"), Translate("Dismiss_Text"));
+                if (dialogService != null)
+                    await dialogService.DisplayAlertAsync(Translate("error"), Translate("updateDriverFailed"), Translate("Dismiss_Text"));
                 return false;
             }
             await _navigationService.GoBackAsync(new NavigationParameters { { "DriverUpdated", true } });

@@ -42,7 +42,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _brokerageService = brokerageService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             BackButtonVisible = true;
             AssignMoveCommand = new Command(async () => await AssignMove());
             ShowDriverNameList = new Command(async () => await _navigationService.GoBackAsync());
@@ -74,7 +74,7 @@ namespace Briralix.DriverMobile.ViewModels
             });
             if (!beforeBooking && string.IsNullOrEmpty(result))
             {
-                await hum.DisplayAlertAsync(Translate("error"), Translate("wewereunabl1461"), "OK");
+                await dialogService.DisplayAlertAsync(Translate("error"), Translate("wewereunabl1461"), "OK");
                 return;
             }
             dispatch = dispatch ?? new DispatchDetailModel();

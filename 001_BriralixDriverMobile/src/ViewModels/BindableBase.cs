@@ -41,7 +41,7 @@ namespace Briralix.DriverMobile.ViewModels
         private const string BackArrowImage = "resource://Briralix.DriverMobile.Resources.back_navigation_arrow.svg";
 
         /// <summary>The page dialog service; view models set it from the one they are given.</summary>
-        protected IPageDialogService hum;
+        protected IPageDialogService dialogService;
 
         public BindableBase()
         {
@@ -56,11 +56,11 @@ namespace Briralix.DriverMobile.ViewModels
 
         protected INavigationService NavigationService { get; }
 
-        /// <summary>The same page dialog service as hum, under the name some view models use.</summary>
+        /// <summary>The same page dialog service as dialogService, under the name some view models use.</summary>
         protected IPageDialogService pageDialogService
         {
-            get { return hum; }
-            set { hum = value; }
+            get { return dialogService; }
+            set { dialogService = value; }
         }
 
         /// <summary>The platform actions (the oops message) the view models call.</summary>
@@ -387,9 +387,9 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 return true;
             }
-            if (hum != null)
+            if (dialogService != null)
             {
-                await hum.DisplayAlertAsync(Translate("subtit2418"), Translate("message881"), Translate("ok"));
+                await dialogService.DisplayAlertAsync(Translate("subtit2418"), Translate("message881"), Translate("ok"));
             }
             return false;
         }
@@ -435,7 +435,7 @@ namespace Briralix.DriverMobile.ViewModels
             }
             if (cameraStatus != PermissionStatus.Granted || !MediaPicker.IsCaptureSupported)
             {
-                if (hum != null && await hum.DisplayAlertAsync(Translate("Permission_Needed_Text"), Translate("Submit_Paperwork_Permission_Text"), "OK", Translate("btnCancel")))
+                if (dialogService != null && await dialogService.DisplayAlertAsync(Translate("Permission_Needed_Text"), Translate("Submit_Paperwork_Permission_Text"), "OK", Translate("btnCancel")))
                 {
                     DependencyService.Get<IDeviceSettingsService>()?.OpenDeviceSettings();
                 }

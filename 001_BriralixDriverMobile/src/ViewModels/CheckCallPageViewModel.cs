@@ -36,7 +36,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _brokerageService = brokerageService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             GoBackCommand = new Command(OnGoBackCommand);
         }
 

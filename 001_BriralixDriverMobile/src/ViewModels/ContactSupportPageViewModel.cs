@@ -31,7 +31,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _brokerageService = brokerageService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             SubmitCommand = new Command(async () => await Submit());
             GoBackCommand = new Command(async () => await _navigationService.GoBackAsync());
         }
@@ -132,8 +132,8 @@ namespace Briralix.DriverMobile.ViewModels
                 }
                 if (!sent)
                 {
-                    if (hum != null)
-                        await hum.DisplayAlertAsync(Translate("error"), Translate("supportRequestFailed"), Translate("Dismiss_Text"));
+                    if (dialogService != null)
+                        await dialogService.DisplayAlertAsync(Translate("error"), Translate("supportRequestFailed"), Translate("Dismiss_Text"));
                     return false;
                 }
                 await _navigationService.NavigateAsync("ContactSupportSuccessPage", new NavigationParameters { { "isMailSent", true } });

@@ -98,7 +98,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _brokerageService = brokerageService;
             _navigationService = navigationService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             _credentialsService = credentialsService;
             CounterOfferCancelCommand = new Command(OnCancelCommand);
             CounterOfferConfirmCommand = new Command(OnConfirmCommandAsync);
@@ -171,7 +171,7 @@ namespace Briralix.DriverMobile.ViewModels
             if (!App.IsInternetOn())
             {
                 await _navigationService.GoBackAsync();
-                await hum.DisplayAlertAsync(Translate("error"), "Sorry, we can't perform that action. Please check your network connection.", Translate("Dismiss_Text"));
+                await dialogService.DisplayAlertAsync(Translate("error"), "Sorry, we can't perform that action. Please check your network connection.", Translate("Dismiss_Text"));
                 return;
             }
             DependencyService.Get<ILoadingPageService>().ShowLoadingPage();
@@ -181,7 +181,7 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 DependencyService.Get<ILoadingPageService>().HideLoadingPage();
                 await _navigationService.GoBackAsync();
-                await hum.DisplayAlertAsync(Translate("error"), "Sorry, we can't perform that action. Please check your network connection.", Translate("Dismiss_Text"));
+                await dialogService.DisplayAlertAsync(Translate("error"), "Sorry, we can't perform that action. Please check your network connection.", Translate("Dismiss_Text"));
                 return;
             }
             // A false result skips submission entirely and ends in the else branch at the bottom.
@@ -192,7 +192,7 @@ namespace Briralix.DriverMobile.ViewModels
                 {
                     DependencyService.Get<ILoadingPageService>().HideLoadingPage();
                     await _navigationService.GoBackAsync();
-                    await hum.DisplayAlertAsync(Translate("error"), "Sorry, we can't perform that action. Please check your network connection.", Translate("Dismiss_Text"));
+                    await dialogService.DisplayAlertAsync(Translate("error"), "Sorry, we can't perform that action. Please check your network connection.", Translate("Dismiss_Text"));
                     return;
                 }
                 #region Set WTP Request
@@ -254,7 +254,7 @@ namespace Briralix.DriverMobile.ViewModels
                     await _navigationService.GoBackAsync();
                     // The support address is appended to the translated text without any separator
                     // other than one space.
-                    await hum.DisplayAlertAsync(Translate("error"), Translate("Server_Error_Description_Text") + " carriersupport@company.example", "OK");
+                    await dialogService.DisplayAlertAsync(Translate("error"), Translate("Server_Error_Description_Text") + " carriersupport@company.example", "OK");
                 }
                 else if (isBidAcceptedByBroker.ErrorType == ErrorTypes.None)
                 {
@@ -326,7 +326,7 @@ namespace Briralix.DriverMobile.ViewModels
                     // warning.
                     DependencyService.Get<ILoadingPageService>().HideLoadingPage();
                     await _navigationService.GoBackAsync();
-                    await hum.DisplayAlertAsync("Warning", "A bid has already been placed for this load.", "OK");
+                    await dialogService.DisplayAlertAsync("Warning", "A bid has already been placed for this load.", "OK");
                 }
                 #endregion
             }

@@ -81,7 +81,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _brokerageService = brokerageService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             PullToRefreshCommand = new DelegateCommand(async () => { IsVoiceCommandVisible = await IsVoiceCommandOn(); RaisePropertyChanged(nameof(IsVoiceCommandVisible)); await LoadBids(1); });
             NavigatePreviousCommand = new DelegateCommand(async () => { if (PreviousVisible) await LoadBids(CurrentPage - 1); });
             NavigateNextCommand = new DelegateCommand(async () => { if (NextVisible) await LoadBids(CurrentPage + 1); });
@@ -98,7 +98,7 @@ namespace Briralix.DriverMobile.ViewModels
             if (!App.IsInternetOn())
             {
                 IsRefreshing = false;
-                await hum.DisplayAlertAsync(Translate("error"), Translate("Network_Error_Message_Text"), Translate("Dismiss_Text"));
+                await dialogService.DisplayAlertAsync(Translate("error"), Translate("Network_Error_Message_Text"), Translate("Dismiss_Text"));
                 return;
             }
             IsRefreshing = true;
@@ -149,7 +149,7 @@ namespace Briralix.DriverMobile.ViewModels
                 if (intent.PageName != null)
                     ProcessVoiceCommand(intent);
                 else
-                    await hum.DisplayAlertAsync(Translate("error"), "Did not get that.", Translate("Dismiss_Text"));
+                    await dialogService.DisplayAlertAsync(Translate("error"), "Did not get that.", Translate("Dismiss_Text"));
             }
             if (parameters.ContainsKey("BidStatusFilter"))
             {

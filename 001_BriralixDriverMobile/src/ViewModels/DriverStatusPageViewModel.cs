@@ -47,7 +47,7 @@ namespace Briralix.DriverMobile.ViewModels
 
         public DriverStatusPageViewModel(INavigationService navigationService, IPageDialogService pageDialogService) : base(navigationService)
         {
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             SelectStatusCommand = new Command<string>(SelectStatus);
             ShowReasons = new Command(async () => await OnShowReasons());
             TextChangedCommand = new Command<string>(_ => { });
@@ -186,7 +186,7 @@ namespace Briralix.DriverMobile.ViewModels
         private async Task OnShowReasons()
         {
             var reasons = SelectedStatus == DELAYED ? DelayReasons : BreakReasons;
-            var chosen = await hum.DisplayActionSheetAsync(ReasonText, Translate("cancel_Text"), null, reasons.Select(Translate).ToArray());
+            var chosen = await dialogService.DisplayActionSheetAsync(ReasonText, Translate("cancel_Text"), null, reasons.Select(Translate).ToArray());
             var key = reasons.FirstOrDefault(r => Translate(r) == chosen);
             if (key == null)
                 return;

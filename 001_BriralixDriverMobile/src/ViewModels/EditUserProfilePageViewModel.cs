@@ -24,7 +24,7 @@ namespace Briralix.DriverMobile.ViewModels
 
         public EditUserProfilePageViewModel(INavigationService navigationService, IBrokerageService brokerageService, IPageDialogService pageDialogService) : base(navigationService)
         {
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             _navigationService = navigationService;
             _brokerageService = brokerageService;
             SaveCommand = new Command(async () => await Save());
@@ -159,8 +159,8 @@ namespace Briralix.DriverMobile.ViewModels
             }
             if (!updated)
             {
-                if (hum != null)
-                    await hum.DisplayAlertAsync(Translate("error"), Translate("profileUpdateFailed"), Translate("Dismiss_Text"));
+                if (dialogService != null)
+                    await dialogService.DisplayAlertAsync(Translate("error"), Translate("profileUpdateFailed"), Translate("Dismiss_Text"));
                 return false;
             }
             if (AppConfiguration.UserPreference != null)

@@ -29,7 +29,7 @@ namespace Briralix.DriverMobile.ViewModels
             _navigationService = navigationService;
             _brokerageService = brokerageService;
             _deviceService = deviceService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             GoBackCommand = new Command(OnGoBackCommand);
             FuelCardSignUpCommand = new Command<string>(OnFuelCardSignUpCommand);
             CallCommand = new Command(OnCall);
@@ -66,7 +66,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             // The call is placed only when the user picks "Call"; the dialog shows a formatted
             // number while digits only are dialled.
-            bool IsCallPhone = await hum.DisplayAlertAsync("", "Call 555-555-0142", "Call", "Cancel");
+            bool IsCallPhone = await dialogService.DisplayAlertAsync("", "Call 555-555-0142", "Call", "Cancel");
             if (IsCallPhone)
             {
                 PlacePhoneCall("5555550142");

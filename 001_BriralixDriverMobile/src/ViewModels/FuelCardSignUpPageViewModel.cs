@@ -24,7 +24,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _deviceService = deviceService;
             _navigationService = navigationService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             DialPhoneCommand = new Command(OnDialPhoneCommand);
             SendEmailCommand = new Command(OnSendEmailCommand);
             GoBackCommand = new Command(OnGoBackCommand);
@@ -36,7 +36,7 @@ namespace Briralix.DriverMobile.ViewModels
 
         public async void OnDialPhoneCommand()
         {
-            bool IsCallPhone = await hum.DisplayAlertAsync(string.Empty, "Call 555-555-0187", "Call", Translate("btnCancel"));
+            bool IsCallPhone = await dialogService.DisplayAlertAsync(string.Empty, "Call 555-555-0187", "Call", Translate("btnCancel"));
             if (IsCallPhone)
             {
                 // The same dashed string shown in the dialog is passed to PlacePhoneCall.

@@ -81,7 +81,7 @@ namespace Briralix.DriverMobile.ViewModels
             _credentialsService = credentialsService;
             _checkApplicationInstallationStatus = checkApplicationInstallationStatus;
             _deviceService = deviceService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             _brokerageService = brokerageService;
             SetAndUpdateUI();
         }
@@ -140,7 +140,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             if (!string.IsNullOrEmpty(DialNumber))
             {
-                bool IsCallPhone = await hum.DisplayAlertAsync("", "Call " + DialNumber, "Call", "Cancel");
+                bool IsCallPhone = await dialogService.DisplayAlertAsync("", "Call " + DialNumber, "Call", "Cancel");
                 if (IsCallPhone)
                 {
                     PlacePhoneCall(DialNumber);

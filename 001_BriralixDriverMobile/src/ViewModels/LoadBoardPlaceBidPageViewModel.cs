@@ -73,7 +73,7 @@ namespace Briralix.DriverMobile.ViewModels
             IsAmountErrorVisible = false;
             if (!App.IsInternetOn())
             {
-                await hum.DisplayAlertAsync(Translate("error"), Translate("Network_Error_Message_Text"), Translate("Dismiss_Text"));
+                await dialogService.DisplayAlertAsync(Translate("error"), Translate("Network_Error_Message_Text"), Translate("Dismiss_Text"));
                 return;
             }
             DependencyService.Get<ILoadingPageService>().ShowLoadingPage();
@@ -107,7 +107,7 @@ namespace Briralix.DriverMobile.ViewModels
             DependencyService.Get<ILoadingPageService>().HideLoadingPage();
             if (Response == null)
             {
-                await hum.DisplayAlertAsync(Translate("error"), Translate("Server_Error_Description_Text") + " carriersupport@company.example", "OK");
+                await dialogService.DisplayAlertAsync(Translate("error"), Translate("Server_Error_Description_Text") + " carriersupport@company.example", "OK");
             }
             else if (Response.ErrorType == ErrorTypes.None)
             {
@@ -123,7 +123,7 @@ namespace Briralix.DriverMobile.ViewModels
             }
             else
             {
-                await hum.DisplayAlertAsync("Warning", "A bid has already been placed for this load.", "OK");
+                await dialogService.DisplayAlertAsync("Warning", "A bid has already been placed for this load.", "OK");
             }
         }
 

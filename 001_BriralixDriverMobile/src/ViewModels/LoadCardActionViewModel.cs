@@ -27,7 +27,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             _brokerageService = brokerageService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             NavigationTitle = Translate(titleKey);
         }
 

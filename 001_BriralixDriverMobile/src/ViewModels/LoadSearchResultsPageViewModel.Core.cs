@@ -88,7 +88,7 @@ namespace Briralix.DriverMobile.ViewModels
         public LoadSearchResultsPageViewModel(INavigationService navigationService, IBrokerageService brokerageService, IPageDialogService pageDialogService = null) : base(navigationService)
         {
             _navigationService = navigationService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             _brokerageService = brokerageService;
             _carrierLoyaltyService = new CarrierLoyaltyService(brokerageService);
             IsGuestMode = AppConfiguration.User == null || AppConfiguration.User.isGuest;

@@ -38,7 +38,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             if (!App.IsInternetOn())
             {
-                await hum.DisplayAlertAsync(Translate("error"), Translate("Network_Error_Message_Text"), Translate("Dismiss_Text"));
+                await dialogService.DisplayAlertAsync(Translate("error"), Translate("Network_Error_Message_Text"), Translate("Dismiss_Text"));
                 return;
             }
             DependencyService.Get<ILoadingPageService>().ShowLoadingPage();

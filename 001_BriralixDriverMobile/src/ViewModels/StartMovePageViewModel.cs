@@ -97,7 +97,7 @@ namespace Briralix.DriverMobile.ViewModels
 
         public StartMovePageViewModel(IPageDialogService pageDialogService, INavigationService navigationService, IGPSTrackingService gpsTrackingService, IBrokerageService brokerageService) : base(navigationService)
         {
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             _navigationService = navigationService;
             _gpsTrackingService = gpsTrackingService;
             _brokerageService = brokerageService;

@@ -55,7 +55,7 @@ namespace Briralix.DriverMobile.ViewModels
         public SubmitPaperworkPageForNAViewModel(INavigationService navigationService, IPageDialogService pageDialogService, IEmailClientService emailClientService, IBrokerageService brokerageService)
         {
             _navigationService = navigationService;
-            hum = pageDialogService;
+            dialogService = pageDialogService;
             _emailClientService = emailClientService;
             _brokerageService = brokerageService;
             SubmitPaperworkCancelCommand = new Command(OnSubmitPaperworkCancelClicked);

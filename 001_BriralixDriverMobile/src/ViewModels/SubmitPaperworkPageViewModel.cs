@@ -82,7 +82,7 @@ namespace Briralix.DriverMobile.ViewModels
         {
             _navigationService = navigationService;
             this._emailClientService = emailClientService;
-            this.hum = pageDialogService;
+            this.dialogService = pageDialogService;
             SubmitPaperworkCancelCommand = new Command(OnSubmitPaperworkCancelClicked);
             SubmitPaperworkEmailCommand = new Command(SendPaperworkEmail);
             OpenAppStoreCommand = new Command(OpenAppStoreAppCommand);
@@ -199,7 +199,7 @@ namespace Briralix.DriverMobile.ViewModels
                     {
                         // Item2 of the GetImagePath result is the path that gets e-mailed.
                         paperworkImagePathList.Add((await GetImagePath(paperworkImage)).Item2);
-                        uploadMoreImages = await hum.DisplayAlertAsync(Translate("Upload_Image_Text"), Translate("Submit_Paperwork_Image_Text"), Translate("yes"), Translate("no")?.ToUpper());
+                        uploadMoreImages = await dialogService.DisplayAlertAsync(Translate("Upload_Image_Text"), Translate("Submit_Paperwork_Image_Text"), Translate("yes"), Translate("no")?.ToUpper());
                         if (uploadMoreImages)
                         {
                             imageCount++;
@@ -246,7 +246,7 @@ namespace Briralix.DriverMobile.ViewModels
             }
             else
             {
-                if (await hum.DisplayAlertAsync(Translate("Permission_Needed_Text"), Translate("Submit_Paperwork_Permission_Text"), "OK", Translate("btnCancel")))
+                if (await dialogService.DisplayAlertAsync(Translate("Permission_Needed_Text"), Translate("Submit_Paperwork_Permission_Text"), "OK", Translate("btnCancel")))
                 {
                     DependencyService.Get<IDeviceSettingsService>().OpenDeviceSettings();
                 }
