@@ -82,13 +82,13 @@ namespace Briralix.DriverMobile.Data
             try
             {
                 // GetAllWithChildren recursive not needed
-                List<MyFleetStartMoveDataBaseModel> wb = await database.Table<MyFleetStartMoveDataBaseModel>().Where(i => i.DriverName == AppConfiguration.User.name).ToListAsync();
+                List<MyFleetStartMoveDataBaseModel> startMoves = await database.Table<MyFleetStartMoveDataBaseModel>().Where(i => i.DriverName == AppConfiguration.User.name).ToListAsync();
 
                 // An empty result is turned into null, so callers must handle null rather than an
                 // empty list.
-                if (wb != null && wb.Count != 0)
+                if (startMoves != null && startMoves.Count != 0)
                 {
-                    return wb;
+                    return startMoves;
                 }
                 else
                 {

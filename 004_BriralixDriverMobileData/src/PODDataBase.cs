@@ -81,12 +81,12 @@ namespace Briralix.DriverMobile.Data
                             LogMessage = " PODDataBase created at " + newCipheredDbPath
                         }, "LogMsg");
                     }
-                    catch (Exception exx)
+                    catch (Exception retryEx)
                     {
                         MessagingCenter.Send(new LoggerMessage
                         {
                             LogMessage = string.Format(" PODDataBase:Constructor failed again at at {0} message: {1} {2} countDBConnection= {3}",
-                                newCipheredDbPath, exx.Message, exx.StackTrace, AppConfiguration.CountDBConnection)
+                                newCipheredDbPath, retryEx.Message, retryEx.StackTrace, AppConfiguration.CountDBConnection)
                         }, "LogMsg");
                     }
 
@@ -113,25 +113,25 @@ namespace Briralix.DriverMobile.Data
                 }
                 var check = 0;
 
-                Task<List<PODDataModel>> podM;
+                Task<List<PODDataModel>> matchingPods;
                 if (!string.IsNullOrEmpty(item.customerOrderNumber))
                 {
-                    podM = database.Table<PODDataModel>().Where(i => i.loadIdentifier == item.loadIdentifier && i.customerOrderNumber == item.customerOrderNumber).ToListAsync();
+                    matchingPods = database.Table<PODDataModel>().Where(i => i.loadIdentifier == item.loadIdentifier && i.customerOrderNumber == item.customerOrderNumber).ToListAsync();
                 }
                 else
                 {
-                    podM = database.Table<PODDataModel>().Where(i => i.loadIdentifier == item.loadIdentifier).ToListAsync();
+                    matchingPods = database.Table<PODDataModel>().Where(i => i.loadIdentifier == item.loadIdentifier).ToListAsync();
                 }
                 // Never null here; the count comes from blocking on Result inside an async method.
-                if (podM != null)
+                if (matchingPods != null)
                 {
-                    check = podM.Result.Count;
+                    check = matchingPods.Result.Count;
                 }
                 // Any match, even several rows, sends the item to update, which takes the primary
                 // key of the first row found by the load and order keys queried above.
                 if (check != 0)
                 {
-                    item.Id = podM.Result[0].Id;
+                    item.Id = matchingPods.Result[0].Id;
                     await UpdateExistingItemAsync(item);
                 }
                 else
@@ -203,16 +203,16 @@ namespace Briralix.DriverMobile.Data
         {
             try
             {
-                var wb = new List<PODDataModel>();
+                var paperwork = new List<PODDataModel>();
                 if (string.IsNullOrEmpty(CustomerOrderNumber))
                 {
-                    wb = await database.GetAllWithChildrenAsync<PODDataModel>(i => i.loadIdentifier == LoadId);
+                    paperwork = await database.GetAllWithChildrenAsync<PODDataModel>(i => i.loadIdentifier == LoadId);
                 }
                 else
                 {
-                    wb = await database.GetAllWithChildrenAsync<PODDataModel>(i => i.loadIdentifier == LoadId && i.customerOrderNumber == CustomerOrderNumber);
+                    paperwork = await database.GetAllWithChildrenAsync<PODDataModel>(i => i.loadIdentifier == LoadId && i.customerOrderNumber == CustomerOrderNumber);
                 }
-                return wb;
+                return paperwork;
             }
             catch (Exception ex)
             {
@@ -232,16 +232,16 @@ namespace Briralix.DriverMobile.Data
         {
             try
             {
-                var wb = new List<PODDataModel>();
+                var paperwork = new List<PODDataModel>();
                 if (customerOrderNumbers == null || customerOrderNumbers?.Count == 0)
                 {
-                    wb = await database.GetAllWithChildrenAsync<PODDataModel>(i => i.loadIdentifier == LoadId);
+                    paperwork = await database.GetAllWithChildrenAsync<PODDataModel>(i => i.loadIdentifier == LoadId);
                 }
                 else
                 {
-                    wb = await database.GetAllWithChildrenAsync<PODDataModel>(i => i.loadIdentifier == LoadId && customerOrderNumbers.Contains(i.customerOrderNumber));
+                    paperwork = await database.GetAllWithChildrenAsync<PODDataModel>(i => i.loadIdentifier == LoadId && customerOrderNumbers.Contains(i.customerOrderNumber));
                 }
-                return wb;
+                return paperwork;
             }
             catch (Exception ex)
             {

@@ -158,8 +158,8 @@ namespace Briralix.DriverMobile.ViewModels
                     var result = date.DateTime;
                     // A new DateTimeFormatInfo holds invariant (English) month names, and the
                     // first three letters are upper-cased, so September becomes "SEP".
-                    DateTimeFormatInfo mfi = new DateTimeFormatInfo();
-                    return mfi.GetMonthName(result.Month).Substring(0, 3).ToUpper();
+                    DateTimeFormatInfo invariantFormat = new DateTimeFormatInfo();
+                    return invariantFormat.GetMonthName(result.Month).Substring(0, 3).ToUpper();
                 }
                 catch
                 {

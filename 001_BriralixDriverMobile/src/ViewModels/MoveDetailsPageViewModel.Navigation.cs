@@ -449,7 +449,7 @@ namespace Briralix.DriverMobile.ViewModels
 
                 // Prefers the identifier set in this navigation and falls back to the presentation
                 // model. When both are missing, the call throws.
-                var reloadsCount = await _brokerageService.HasReloads(!string.IsNullOrEmpty(SelectedLoadIdentifier) ? SelectedLoadIdentifier : PresentationModel.loadIdentifier);
+                var reloadsCount = await _brokerageService.GetReloadCount(!string.IsNullOrEmpty(SelectedLoadIdentifier) ? SelectedLoadIdentifier : PresentationModel.loadIdentifier);
                 ReloadsCount = reloadsCount;
                 if (ReloadsCount > 0)
                 {

@@ -460,30 +460,30 @@ namespace Briralix.DriverMobile.ViewModels
                         int sequince = service.sequence - 1;
 
                         List<Freight> freightList = new List<Freight>();
-                        var curresnstopserviceobjectlist = new List<MoveService>();
+                        var currentStopServices = new List<MoveService>();
                         List<Notes> loadingnotesList = new List<Notes>();
                         List<Notes> unloadingnotesList = new List<Notes>();
 
                         // This finds the groups that list this service. Only the first match's
                         // mappingId is used, and 0 means the service is not grouped.
-                        var consolidatedcurrentserivice = loadDetail.consolidatedServices.FindAll(currentserivice => currentserivice.serviceId == service.serviceId);
+                        var consolidatedCurrentServices = loadDetail.consolidatedServices.FindAll(currentserivice => currentserivice.serviceId == service.serviceId);
 
-                        var mappingId = consolidatedcurrentserivice != null && consolidatedcurrentserivice?.Count != 0 ? consolidatedcurrentserivice[0].mappingId : 0;
+                        var mappingId = consolidatedCurrentServices != null && consolidatedCurrentServices?.Count != 0 ? consolidatedCurrentServices[0].mappingId : 0;
 
 
                         // For a grouped service, every service in the load that carries the same
                         // consolidatedServiceId is collected, so one row can stand for several
                         // orders. An ungrouped service stands alone.
-                        curresnstopserviceobjectlist = mappingId > 0 ? loadDetail.services.Select(x =>
+                        currentStopServices = mappingId > 0 ? loadDetail.services.Select(x =>
                         {
 
                             return x.consolidatedServiceId == mappingId ? x : null;
                         }).ToList() : new List<MoveService> { service };
 
-                        curresnstopserviceobjectlist = curresnstopserviceobjectlist.ToList().FindAll(st => st != null);
+                        currentStopServices = currentStopServices.ToList().FindAll(st => st != null);
                         // This is the customer order numbers of the grouped services,
                         // comma-separated, shown as the row's combined order text.
-                        combinedOrderText = string.Join(",", curresnstopserviceobjectlist.Select(item => item.customerOrderNumber).ToArray()?.ToList())?.Trim();
+                        combinedOrderText = string.Join(",", currentStopServices.Select(item => item.customerOrderNumber).ToArray()?.ToList())?.Trim();
 
                         List<Notes> unloadingNotes = loadDetail.loadNotes
                                .Select(s =>
@@ -519,7 +519,7 @@ namespace Briralix.DriverMobile.ViewModels
 
                             // servicesCountW is the number of services in the group, passed to the
                             // title builder. It is 0 for ungrouped services.
-                            servicesCountW = curresnstopserviceobjectlist?.Count != null && curresnstopserviceobjectlist?.Count != 0 ? curresnstopserviceobjectlist.Count : 0;
+                            servicesCountW = currentStopServices?.Count != null && currentStopServices?.Count != 0 ? currentStopServices.Count : 0;
                             foreach (var i in freightList)
                             {
 
@@ -527,7 +527,7 @@ namespace Briralix.DriverMobile.ViewModels
                                 // stopLineItemIds contain its orderLineItemId. That service
                                 // supplies the order id and appointment line. Freight with no
                                 // match keeps its existing values.
-                                var matchedServices = curresnstopserviceobjectlist.Find(x => x.stopLineItemIds.Contains(i.orderLineItemId));
+                                var matchedServices = currentStopServices.Find(x => x.stopLineItemIds.Contains(i.orderLineItemId));
                                 if (matchedServices != null)
                                 {
 
@@ -670,7 +670,7 @@ namespace Briralix.DriverMobile.ViewModels
                             // The grouped check-call rule hides the button on the Upcoming tab and
                             // for loads at START_LOAD. It then defers to
                             // SetConsolidatedCheckCallButtonVisibility for the whole group.
-                            bool checkCallButton = !(selectedLoadsStatusTab.Equals(MyLoadsStatusTab.Upcoming)) && !loadDetail.status.Equals(START_LOAD, StringComparison.OrdinalIgnoreCase) && SetConsolidatedCheckCallButtonVisibility(service, loadDetail, sequince, isStatusUpdated, curresnstopserviceobjectlist, consolidatedListItemTitle);
+                            bool checkCallButton = !(selectedLoadsStatusTab.Equals(MyLoadsStatusTab.Upcoming)) && !loadDetail.status.Equals(START_LOAD, StringComparison.OrdinalIgnoreCase) && SetConsolidatedCheckCallButtonVisibility(service, loadDetail, sequince, isStatusUpdated, currentStopServices, consolidatedListItemTitle);
 
                             if (IsNA && !PresentationModel.IsMTLoad)
                             {
@@ -680,8 +680,8 @@ namespace Briralix.DriverMobile.ViewModels
                             var incidentReported = false;
                             bool IsBOLeSignButtonVisible = false;
                             bool IsBOLeSignUploaded = false;
-                            curresnstopserviceobjectlist?.Any(x => string.IsNullOrEmpty(x.actualArrival));
-                            curresnstopserviceobjectlist?.Any(x => string.IsNullOrEmpty(x.actualDeparture));
+                            currentStopServices?.Any(x => string.IsNullOrEmpty(x.actualArrival));
+                            currentStopServices?.Any(x => string.IsNullOrEmpty(x.actualDeparture));
 
                             var arrivalendtime = 50;
                             var departureendtime = 50;
@@ -747,9 +747,9 @@ namespace Briralix.DriverMobile.ViewModels
                             // For a grouped row, arrival and departure count as recorded only when
                             // every service in the group has one. An ungrouped row looks at its
                             // own service only.
-                            var IsArriveButtonVisible =mappingId!=0? !curresnstopserviceobjectlist.Any(s => string.IsNullOrEmpty(s.actualArrival)):!string.IsNullOrEmpty(service.actualArrival);
-                            var IsDepartButtonVisible = mappingId != 0 ? !curresnstopserviceobjectlist.Any(s => string.IsNullOrEmpty(s.actualDeparture)) : !string.IsNullOrEmpty(service.actualDeparture);
-                            bool checkCallButtonVisiblity = !(PresentationModel.isTravelOrder && CurrentConStatus(service, loadDetail, sequince, curresnstopserviceobjectlist, consolidatedListItemTitle).Equals("UPLOAD POD")) && checkCallButton;
+                            var IsArriveButtonVisible =mappingId!=0? !currentStopServices.Any(s => string.IsNullOrEmpty(s.actualArrival)):!string.IsNullOrEmpty(service.actualArrival);
+                            var IsDepartButtonVisible = mappingId != 0 ? !currentStopServices.Any(s => string.IsNullOrEmpty(s.actualDeparture)) : !string.IsNullOrEmpty(service.actualDeparture);
+                            bool checkCallButtonVisiblity = !(PresentationModel.isTravelOrder && CurrentConStatus(service, loadDetail, sequince, currentStopServices, consolidatedListItemTitle).Equals("UPLOAD POD")) && checkCallButton;
 
                             // Earlier rows are checked so that at most one grouped row shows the
                             // check-call button. While any earlier row shows it, this row's
@@ -763,7 +763,7 @@ namespace Briralix.DriverMobile.ViewModels
                                 IsDepartButtonVisible = true;
                             }
                             incidentReported = GetIncidentVisibilityValue(service, sequince, servicesCount, consolidatedListItemTitle);
-                            List<string> orderIdlist = curresnstopserviceobjectlist?.Select(s => s.customerOrderNumber).ToList().ToList();
+                            List<string> orderIdlist = currentStopServices?.Select(s => s.customerOrderNumber).ToList().ToList();
                             bool IsPODVisible = PresentationModel.isTravelOrder ? service.serviceType == "Delivery" : false;
                             // The proof-of-delivery count covers all order numbers in the group,
                             // not only this service's order.
@@ -794,16 +794,16 @@ namespace Briralix.DriverMobile.ViewModels
                                 ComodityWeight = "TOTAL WEIGHT: " + freightList?.Sum(s => s.totalWeight) + " " + freightList?.FirstOrDefault()?.weightUnits,
                                 Text = GetServiceTypeText(service.serviceType, service.sequence, servicesCount),
                                 StopTypeTextColor = GetServiceTypeTextColor(service.serviceType),
-                                TimeWindow = GetConsolidatedAppointmentTime(service.serviceType, service.appointmentWindowStart,service.TimeZoneCode,service.appointmentWindowEnd,consolidatedcurrentserivice,curresnstopserviceobjectlist),
+                                TimeWindow = GetConsolidatedAppointmentTime(service.serviceType, service.appointmentWindowStart,service.TimeZoneCode,service.appointmentWindowEnd,consolidatedCurrentServices,currentStopServices),
                                 AppointmentText = GetAppointmentText(service.serviceType),
                                 ArrivedAtOriginTimeLayoutVisible = !(checkCallButtonVisiblities) && IsArriveButtonVisible,
                                 ArrivedAtOriginTimeStamp = arrivedAtOriginTimeText + " : " + CommonUtilities.DateTimeFormatter(service.actualArrival),
                                 ArrivedAtOriginTimeStampText = service.isArrivalCheckCallPending ? TMSApprovalPendingText : TMSApprovalConfirmedText,
                                 DepartedAtOriginTimeLayoutVisible = !(checkCallButtonVisiblities) && (IsDepartButtonVisible && IsArriveButtonVisible && !checkCallButtonVisiblity && !(checkCallButtonVisiblities)),
-                                DepartedAtOriginTimeStamp = service.serviceType == "Delivery" ? departedAtOriginTimeText + " : " + CommonUtilities.DateTimeFormatter(curresnstopserviceobjectlist.LastOrDefault(s => !string.IsNullOrEmpty(s.actualDeparture))?.actualDeparture) : Translate("depart8040").ToUpper() + " : " + CommonUtilities.DateTimeFormatter(curresnstopserviceobjectlist.LastOrDefault(s => !string.IsNullOrEmpty(s.actualDeparture))?.actualDeparture),
+                                DepartedAtOriginTimeStamp = service.serviceType == "Delivery" ? departedAtOriginTimeText + " : " + CommonUtilities.DateTimeFormatter(currentStopServices.LastOrDefault(s => !string.IsNullOrEmpty(s.actualDeparture))?.actualDeparture) : Translate("depart8040").ToUpper() + " : " + CommonUtilities.DateTimeFormatter(currentStopServices.LastOrDefault(s => !string.IsNullOrEmpty(s.actualDeparture))?.actualDeparture),
                                 DepartedOriginTimeStampText = service.isDepartureCheckCallPending ? TMSApprovalPendingText : TMSApprovalConfirmedText,
-                                CheckCallButtonVisibile = !(PresentationModel.isTravelOrder && CurrentConStatus(service, loadDetail, sequince, curresnstopserviceobjectlist, consolidatedListItemTitle).Equals("UPLOAD POD")) && (checkCallButton && !checkCallButtonVisiblities),
-                                CheckCallsText = isStatusUpdated ? "UPLOAD POD" : CurrentConStatus(service, loadDetail, sequince, curresnstopserviceobjectlist, consolidatedListItemTitle),
+                                CheckCallButtonVisibile = !(PresentationModel.isTravelOrder && CurrentConStatus(service, loadDetail, sequince, currentStopServices, consolidatedListItemTitle).Equals("UPLOAD POD")) && (checkCallButton && !checkCallButtonVisiblities),
+                                CheckCallsText = isStatusUpdated ? "UPLOAD POD" : CurrentConStatus(service, loadDetail, sequince, currentStopServices, consolidatedListItemTitle),
                                 IsDetailedAddressVisible = !IsValidationRequired,
                                 IsAddressSiteVisible = !IsValidationRequired && !string.IsNullOrEmpty(service.addressSite),
                                 Index = sequince,

@@ -314,9 +314,9 @@ namespace Briralix.DriverMobile.ViewModels
                     return;
                 }
                 bool saveFailed = false;
-                foreach (PostedTruckPresentationModel ptmap in PostedTruckList)
+                foreach (PostedTruckPresentationModel postedTruck in PostedTruckList)
                 {
-                    if (ptmap?.IsEmail == ptmap?.ReqLoad?.IsEmail && ptmap?.IsPush == ptmap?.ReqLoad?.IsPushNotification)
+                    if (postedTruck?.IsEmail == postedTruck?.ReqLoad?.IsEmail && postedTruck?.IsPush == postedTruck?.ReqLoad?.IsPushNotification)
                     {
                         continue;
                     }
@@ -327,31 +327,31 @@ namespace Briralix.DriverMobile.ViewModels
                         // are always sent as null, false and empty. All other location and date
                         // fields come from the loaded values.
                         requestLoadsModal.CountryCode = "EU";
-                        requestLoadsModal.IsAvailable = ptmap.ReqLoad.IsAvailable;
+                        requestLoadsModal.IsAvailable = postedTruck.ReqLoad.IsAvailable;
                         requestLoadsModal.DriverUserName = AppConfiguration.User.name;
-                        requestLoadsModal.PickUpCity = ptmap.ReqLoad.PickUpCity;
-                        requestLoadsModal.PickUpState = ptmap.ReqLoad.PickUpState;
-                        requestLoadsModal.PickUpRadius = ptmap.ReqLoad.PickUpRadius;
-                        requestLoadsModal.DeliveryCity = ptmap.ReqLoad.DeliveryCity;
-                        requestLoadsModal.DeliveryRadius = ptmap.ReqLoad.DeliveryRadius;
-                        requestLoadsModal.DeliveryState = ptmap.ReqLoad.DeliveryState;
-                        requestLoadsModal.PickUpStart = ptmap.ReqLoad.PickUpStart;
-                        requestLoadsModal.PickUpEnd = ptmap.ReqLoad.PickUpEnd;
-                        requestLoadsModal.EquipmentCategory = ptmap.ReqLoad.EquipmentCategory;
+                        requestLoadsModal.PickUpCity = postedTruck.ReqLoad.PickUpCity;
+                        requestLoadsModal.PickUpState = postedTruck.ReqLoad.PickUpState;
+                        requestLoadsModal.PickUpRadius = postedTruck.ReqLoad.PickUpRadius;
+                        requestLoadsModal.DeliveryCity = postedTruck.ReqLoad.DeliveryCity;
+                        requestLoadsModal.DeliveryRadius = postedTruck.ReqLoad.DeliveryRadius;
+                        requestLoadsModal.DeliveryState = postedTruck.ReqLoad.DeliveryState;
+                        requestLoadsModal.PickUpStart = postedTruck.ReqLoad.PickUpStart;
+                        requestLoadsModal.PickUpEnd = postedTruck.ReqLoad.PickUpEnd;
+                        requestLoadsModal.EquipmentCategory = postedTruck.ReqLoad.EquipmentCategory;
                         requestLoadsModal.RatePerMile = null;
                         requestLoadsModal.BlindPosting = false;
                         requestLoadsModal.Notes = string.Empty;
                         requestLoadsModal.CarrierId = AppConfiguration.CarrierCode;
                         // The truck id is sent as the posting id. TruckPostingNotificationId
                         // identifies the notification record being updated.
-                        requestLoadsModal.TruckPostingId = ptmap.ReqLoad.TruckId;
-                        requestLoadsModal.IsEmail = ptmap.IsEmail;
-                        requestLoadsModal.PickupLatitude = ptmap.ReqLoad.PickupLatitude;
-                        requestLoadsModal.PickupLongitude = ptmap.ReqLoad.PickupLongitude;
-                        requestLoadsModal.DeliveryLatitude = ptmap.ReqLoad.DeliveryLatitude;
-                        requestLoadsModal.DeliveryLongitude = ptmap.ReqLoad.DeliveryLongitude;
-                        requestLoadsModal.IsPushNotification = ptmap.IsPush;
-                        requestLoadsModal.TruckPostingNotificationId = ptmap.ReqLoad.TruckPostingNotificationId;
+                        requestLoadsModal.TruckPostingId = postedTruck.ReqLoad.TruckId;
+                        requestLoadsModal.IsEmail = postedTruck.IsEmail;
+                        requestLoadsModal.PickupLatitude = postedTruck.ReqLoad.PickupLatitude;
+                        requestLoadsModal.PickupLongitude = postedTruck.ReqLoad.PickupLongitude;
+                        requestLoadsModal.DeliveryLatitude = postedTruck.ReqLoad.DeliveryLatitude;
+                        requestLoadsModal.DeliveryLongitude = postedTruck.ReqLoad.DeliveryLongitude;
+                        requestLoadsModal.IsPushNotification = postedTruck.IsPush;
+                        requestLoadsModal.TruckPostingNotificationId = postedTruck.ReqLoad.TruckPostingNotificationId;
 
                         // One analytics event is logged per changed truck, before its request is
                         // sent.
@@ -362,8 +362,8 @@ namespace Briralix.DriverMobile.ViewModels
                         var response = await _brokerageService.RequestLoadAvailability(requestLoadsModal);
                         if (response)
                         {
-                            ptmap.ReqLoad.IsEmail = ptmap.IsEmail;
-                            ptmap.ReqLoad.IsPushNotification = ptmap.IsPush;
+                            postedTruck.ReqLoad.IsEmail = postedTruck.IsEmail;
+                            postedTruck.ReqLoad.IsPushNotification = postedTruck.IsPush;
                             IsSavedButtonColor = DisableColor;
                             IsSaveEnabled = false;
                         }

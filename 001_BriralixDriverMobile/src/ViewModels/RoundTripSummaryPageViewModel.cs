@@ -76,8 +76,8 @@ namespace Briralix.DriverMobile.ViewModels
         public bool IsEligible { get; set; } = true;
         public string TotalPriceLabelText { get { return Translate("totalPrice132"); } }
         public decimal LoadMaxPayAmount { get; set; }
-        private string cnstBlueBoxSelected = "resource://Briralix.DriverMobile.Resources.checkbox_selected.svg";
-        private string cnstBlueBoxUnSelected = "resource://Briralix.DriverMobile.Resources.checkbox_unselected.svg";
+        private string CheckboxSelectedImage = "resource://Briralix.DriverMobile.Resources.checkbox_selected.svg";
+        private string CheckboxUnselectedImage = "resource://Briralix.DriverMobile.Resources.checkbox_unselected.svg";
         public string RedeemCreditAmountText { get; set; } = "$";
         public bool IsRedemptionAlreadyApplied { get; set; } = true;
         /// <summary>
@@ -182,15 +182,15 @@ namespace Briralix.DriverMobile.ViewModels
             {
                 return new DelegateCommand(() =>
                 {
-                    this.RewardsImageSource = RewardsImageSource.Equals(cnstBlueBoxSelected) ? cnstBlueBoxUnSelected : cnstBlueBoxSelected;
+                    this.RewardsImageSource = RewardsImageSource.Equals(CheckboxSelectedImage) ? CheckboxUnselectedImage : CheckboxSelectedImage;
                     OnPropertyChanged("RewardsImageSource");
-                    var isRedemptionOpted = RewardsImageSource.Equals(cnstBlueBoxSelected);
+                    var isRedemptionOpted = RewardsImageSource.Equals(CheckboxSelectedImage);
                     IsRedemptionOpted = isRedemptionOpted;
                     OnPropertyChanged("IsRedemptionOpted");
                     // Each tap moves TotalLoyaltyBonus by a fixed 50, based on the new image
                     // state: ticking subtracts and unticking adds. Starting from 300, a tick shows
                     // "$300" → "$250", and a second tap goes back to "$300". The literal path here
-                    // must stay identical to cnstBlueBoxSelected, or the tick would add instead of
+                    // must stay identical to CheckboxSelectedImage, or the tick would add instead of
                     // subtract.
                     TotalLoyaltyBonus = RewardsImageSource.Equals("resource://Briralix.DriverMobile.Resources.checkbox_selected.svg") ? TotalLoyaltyBonus - 50 : TotalLoyaltyBonus + 50;
                     this.RemainingTotalCreditValueText = $"${TotalLoyaltyBonus}";
@@ -475,7 +475,7 @@ namespace Briralix.DriverMobile.ViewModels
                                         // the save returns false, the flag stays unset, no credit
                                         // is applied, and the booking still goes ahead at the
                                         // regular price.
-                                        if (IsRedemptionAlreadyApplied && RewardsImageSource.Equals(cnstBlueBoxSelected) && !AppConfiguration.HasAcceptedTermsAndConditionsCarrierRewards)
+                                        if (IsRedemptionAlreadyApplied && RewardsImageSource.Equals(CheckboxSelectedImage) && !AppConfiguration.HasAcceptedTermsAndConditionsCarrierRewards)
                                         {
                                             var loyaltyNotificationRequest = new LoyaltyNotificationRequest
                                             {
@@ -492,7 +492,7 @@ namespace Briralix.DriverMobile.ViewModels
                                                 AppConfiguration.HasAcceptedTermsAndConditionsCarrierRewards = loyalty.HasAcceptedTermsAndConditions.HasValue && loyalty.HasAcceptedTermsAndConditions.Value;
                                             }
                                         }
-                                        if (IsRedemptionOpted && IsEligible && IsRedemptionAlreadyApplied && RewardsImageSource.Equals(cnstBlueBoxSelected))
+                                        if (IsRedemptionOpted && IsEligible && IsRedemptionAlreadyApplied && RewardsImageSource.Equals(CheckboxSelectedImage))
                                         {
                                             if (AppConfiguration.HasAcceptedTermsAndConditionsCarrierRewards)
                                             {
@@ -525,7 +525,7 @@ namespace Briralix.DriverMobile.ViewModels
                                         EventIdentifiers eventIdentifiersBuyNowOut = new EventIdentifiers()
                                         {
                                             orderNumber = FirstLoad.DisplayNumber,
-                                            isRewardRedeemed = IsRedemptionOpted && IsEligible && IsRedemptionAlreadyApplied && RewardsImageSource.Equals(cnstBlueBoxSelected),
+                                            isRewardRedeemed = IsRedemptionOpted && IsEligible && IsRedemptionAlreadyApplied && RewardsImageSource.Equals(CheckboxSelectedImage),
                                             priceSourceCode = FirstLoad.PriceSourceCode,
                                             transactionFlag = "BIN",
                                             isUpdateDispatchMandatory = IsLoadWithinThresholdTime,
@@ -550,13 +550,13 @@ namespace Briralix.DriverMobile.ViewModels
                                                 await _brokerageService.ReverseLoyaltyRedemption(AppConfiguration.CarrierCode, FirstPresentationModel.loadIdentifier.Substring(2));
                                             }
 
-                                            NavigationParameters notbooked = new NavigationParameters();
-                                            notbooked.Add("OutboundNotBooked", "OutboundNotBooked");
-                                            notbooked.Add("FirstLoadNumber", FirstLoad.DisplayNumber);
-                                            notbooked.Add("SecondLoadNumber", SecondLoad.DisplayNumber);
-                                            notbooked.Add("FirstLoad", FirstLoad);
-                                            notbooked.Add("SecondLoad", SecondLoad);
-                                            await _navigationService.NavigateAsync("PostATruckSuccessPopupPage", notbooked);
+                                            NavigationParameters notBookedParameters = new NavigationParameters();
+                                            notBookedParameters.Add("OutboundNotBooked", "OutboundNotBooked");
+                                            notBookedParameters.Add("FirstLoadNumber", FirstLoad.DisplayNumber);
+                                            notBookedParameters.Add("SecondLoadNumber", SecondLoad.DisplayNumber);
+                                            notBookedParameters.Add("FirstLoad", FirstLoad);
+                                            notBookedParameters.Add("SecondLoad", SecondLoad);
+                                            await _navigationService.NavigateAsync("PostATruckSuccessPopupPage", notBookedParameters);
                                             return;
                                         }
                                         else if (_firstLoadResponse.ErrorType == 0 && !_firstLoadResponse.IsBusinessException)
@@ -624,7 +624,7 @@ namespace Briralix.DriverMobile.ViewModels
                                             EventIdentifiers eventIdentifiersBuyNowIn = new EventIdentifiers()
                                             {
                                                 orderNumber = SecondLoad.DisplayNumber,
-                                                isRewardRedeemed = IsRedemptionOpted && IsEligible && IsRedemptionAlreadyApplied && RewardsImageSource.Equals(cnstBlueBoxSelected),
+                                                isRewardRedeemed = IsRedemptionOpted && IsEligible && IsRedemptionAlreadyApplied && RewardsImageSource.Equals(CheckboxSelectedImage),
                                                 priceSourceCode = FirstLoad.PriceSourceCode,
                                                 transactionFlag = "BIN",
                                                 isUpdateDispatchMandatory = IsLoadWithinThresholdTime,
@@ -695,13 +695,13 @@ namespace Briralix.DriverMobile.ViewModels
                                                 // The outbound load is already bought at this point,
                                                 // and nothing here cancels it. Only the popup
                                                 // reports that the round trip did not fully book.
-                                                NavigationParameters notbooked = new NavigationParameters();
-                                                notbooked.Add("Outbound", "Outbound");
-                                                notbooked.Add("FirstLoadNumber", FirstLoad.DisplayNumber);
-                                                notbooked.Add("SecondLoadNumber", SecondLoad.DisplayNumber);
-                                                notbooked.Add("FirstLoad", FirstLoad);
-                                                notbooked.Add("SecondLoad", SecondLoad);
-                                                await _navigationService.NavigateAsync("PostATruckSuccessPopupPage", notbooked);
+                                                NavigationParameters notBookedParameters = new NavigationParameters();
+                                                notBookedParameters.Add("Outbound", "Outbound");
+                                                notBookedParameters.Add("FirstLoadNumber", FirstLoad.DisplayNumber);
+                                                notBookedParameters.Add("SecondLoadNumber", SecondLoad.DisplayNumber);
+                                                notBookedParameters.Add("FirstLoad", FirstLoad);
+                                                notBookedParameters.Add("SecondLoad", SecondLoad);
+                                                await _navigationService.NavigateAsync("PostATruckSuccessPopupPage", notBookedParameters);
                                                 return;
                                             }
                                         }
@@ -710,13 +710,13 @@ namespace Briralix.DriverMobile.ViewModels
                                             // The outbound response was non-null but carried an
                                             // error or business exception. The inbound load is not
                                             // attempted.
-                                            NavigationParameters notbooked = new NavigationParameters();
-                                            notbooked.Add("OutboundNotBooked", "OutboundNotBooked");
-                                            notbooked.Add("FirstLoadNumber", FirstLoad.DisplayNumber);
-                                            notbooked.Add("SecondLoadNumber", SecondLoad.DisplayNumber);
-                                            notbooked.Add("FirstLoad", FirstLoad);
-                                            notbooked.Add("SecondLoad", SecondLoad);
-                                            await _navigationService.NavigateAsync("PostATruckSuccessPopupPage", notbooked);
+                                            NavigationParameters notBookedParameters = new NavigationParameters();
+                                            notBookedParameters.Add("OutboundNotBooked", "OutboundNotBooked");
+                                            notBookedParameters.Add("FirstLoadNumber", FirstLoad.DisplayNumber);
+                                            notBookedParameters.Add("SecondLoadNumber", SecondLoad.DisplayNumber);
+                                            notBookedParameters.Add("FirstLoad", FirstLoad);
+                                            notBookedParameters.Add("SecondLoad", SecondLoad);
+                                            await _navigationService.NavigateAsync("PostATruckSuccessPopupPage", notBookedParameters);
                                         }
 
                                         if (loyaltyRedeemResponse != null && loyaltyRedeemResponse.IsSuccess && _firstLoadResponse != null && (_firstLoadResponse.ErrorType != 0 || _firstLoadResponse.IsBusinessException))
@@ -1105,7 +1105,7 @@ namespace Briralix.DriverMobile.ViewModels
                             TotalPriceText = total.ToString("c2", CultureInfo.CurrentCulture);
                         }
                     }
-                    RewardsImageSource = cnstBlueBoxSelected;
+                    RewardsImageSource = CheckboxSelectedImage;
                     OnPropertyChanged("RewardsImageSource");
                     ShowRedemptionCredits = ShowRedemptionCredits && LoyaltyCreditAmount > 0;
                     RedeemCheckTextColor = DisableTextColor;

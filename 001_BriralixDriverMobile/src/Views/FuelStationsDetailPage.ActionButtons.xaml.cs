@@ -22,7 +22,7 @@ namespace Briralix.DriverMobile.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FuelStationsDetailPage : CustomContentPage
     {
-        string telefonNumarasi = "";
+        string phoneNumber = "";
         string completeAddress = "";
         double Latitude = 0;
         double Longtitude = 0;
@@ -72,14 +72,14 @@ namespace Briralix.DriverMobile.Views
         
         private async void BtnCall_Clicked(object sender, EventArgs e)
         {
-            // The prompt shows the address, while telefonNumarasi is the number that gets dialled.
+            // The prompt shows the address, while phoneNumber is the number that gets dialled.
             var result = await
                 DisplayAlert("Telefon ile Ara ", $"'{completeAddress}' Telefon numarasını çağırmak istediğinize emin misiniz?", "Çağır", "İptal");
 
             // Only the "Çağır" button returns true; "İptal" or dismissing the prompt dials
             // nothing.
             if (result)
-                PhoneDialer.Open(telefonNumarasi);
+                PhoneDialer.Open(phoneNumber);
         }
     }
 }

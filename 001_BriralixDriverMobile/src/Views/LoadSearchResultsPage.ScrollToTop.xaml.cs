@@ -7,7 +7,7 @@ namespace Briralix.DriverMobile.Views
 {
     public partial class LoadSearchResultsPage : CustomContentPage
     {
-        private void bac() 
+        private void ScrollToFirstResult() 
         {
             // A null binding context or empty results list passes null to ScrollTo.
             SearchResultsListView.ScrollTo(((LoadSearchResultsPageViewModel)BindingContext)?.DisplayedSearchResults?.FirstOrDefault(), ScrollToPosition.Start, false);

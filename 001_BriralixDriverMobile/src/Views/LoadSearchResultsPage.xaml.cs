@@ -372,7 +372,7 @@ namespace Briralix.DriverMobile.Views
             // list later.
             this.customList = loadsList;
 
-            List<List<LoadSearchResultPresentationModel>> customOutToReturn = new List<List<LoadSearchResultPresentationModel>>();
+            List<List<LoadSearchResultPresentationModel>> loadsByPickupZip = new List<List<LoadSearchResultPresentationModel>>();
 
             if (loadsList != null && loadsList.Any())
             {
@@ -380,7 +380,7 @@ namespace Briralix.DriverMobile.Views
                 // keeps first-appearance order, so three loads with codes A, B, A give two pins: A
                 // with NumberOfLoads 2 and IsGrouped true, B with 1 and false. Every load must
                 // have pickup latitude and longitude, because .Value throws on a null.
-                customOutToReturn = loadsList.GroupBy(x => x.pickupZipCode)
+                loadsByPickupZip = loadsList.GroupBy(x => x.pickupZipCode)
                     .Select(grp => grp.ToList())
                     .ToList();
             }
@@ -394,7 +394,7 @@ namespace Briralix.DriverMobile.Views
             this.MyMap.Pins.Clear();
 
             // Load custom pins
-            foreach (var group in customOutToReturn)
+            foreach (var group in loadsByPickupZip)
             {
                 var pin = new CustomPin()
                 {

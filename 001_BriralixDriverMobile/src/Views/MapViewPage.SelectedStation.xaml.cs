@@ -590,7 +590,7 @@ namespace Briralix.DriverMobile.Views
             if (_currentFuelStation is null)
                 return;
 
-            GetMapHeight(out var hc);
+            SetPinMarginForPlatform(out var hc);
             MovePinCustom pin = new MovePinCustom
             {
                 Background = Color.Red,
@@ -611,7 +611,7 @@ namespace Briralix.DriverMobile.Views
 
         private void MapViewPage_SizeChanged(object sender, EventArgs e)
         {
-            GetMapHeight(out var hc);
+            SetPinMarginForPlatform(out var hc);
         }
 
         private void MoveLocation_PinClicked(object sender, EventArgs e)
@@ -624,7 +624,7 @@ namespace Briralix.DriverMobile.Views
             if (_currentFuelStation is null || map is null)
                 return;
 
-            GetMapHeight(out var hc);
+            SetPinMarginForPlatform(out var hc);
 
             map.Pins.Clear();
             MovePinCustom pin = new MovePinCustom
@@ -678,10 +678,10 @@ namespace Briralix.DriverMobile.Views
         }
 
         /// <summary>
-        /// Despite the name, this sets Map_Pin.Margin per platform. splitRatio is always 0.5 for a
-        /// nonzero height, e.g. 1 - 300/600, and callers ignore it.
+        /// Sets Map_Pin.Margin per platform. splitRatio is always 0.5 for a nonzero height, e.g.
+        /// 1 - 300/600, and callers ignore it.
         /// </summary>
-        private void GetMapHeight(out double splitRatio)
+        private void SetPinMarginForPlatform(out double splitRatio)
         {
             var bottomOfMap = map.Height;
             var middle = bottomOfMap / 2;

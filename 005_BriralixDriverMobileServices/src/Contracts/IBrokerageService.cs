@@ -174,9 +174,9 @@ namespace Briralix.DriverMobile.Services.Contracts
         /// </summary>
         Task<long> GetReloadsCount(AvailableReloadCountRequest availableReloadCountRequest);
         /// <summary>
-        /// Despite the name, the number of reloads for the load; 0 when it has none.
+        /// The number of reloads for the load; 0 when it has none.
         /// </summary>
-        Task<int> HasReloads(string loadIdentifier);
+        Task<int> GetReloadCount(string loadIdentifier);
         Task<bool> ShouldRateYourExperinceBeDisplayed(string loadIdentifier, string carrierCode);
         Task<List<TripDocument>> GetDocuments(string tripCode, string carrierCode);
         Task<CarrierDetail> GetCarrierDetails(string PartnerIdentifier);

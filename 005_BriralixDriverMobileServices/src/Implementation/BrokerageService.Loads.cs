@@ -86,7 +86,7 @@ namespace Briralix.DriverMobile.Services.Implementation
         /// <summary>
         /// The number of reloads for the load; 0 when it has none.
         /// </summary>
-        public Task<int> HasReloads(string loadIdentifier)
+        public Task<int> GetReloadCount(string loadIdentifier)
         {
             return GetAsync<int>(Api("/api/loads/reloads", ("loadIdentifier", loadIdentifier)));
         }
