@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using CarouselView.FormsPlugin.Abstractions;
-using MauiCommunityToolkit = Xamarin.CommunityToolkit;
 using Prism;
 using Prism.Commands;
 using Prism.Mvvm;

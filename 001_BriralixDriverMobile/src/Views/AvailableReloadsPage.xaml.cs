@@ -53,11 +53,11 @@ namespace Briralix.DriverMobile.Views
 
             offlinebanner.IsVisible = AppConfiguration.OfflineModeEnabled && !App.IsInternetOn();
 
-            if ((AvailableReloadsPageViewModel)(object)BindingContext != null)
+            if ((AvailableReloadsPageViewModel)BindingContext != null)
             {
                 // As on the load board, the fixed point stands in only until a position is known.
-                ((AvailableReloadsPageViewModel)(object)BindingContext).UserLocation.Latitude = latitude != 0 ? latitude : 45.78;
-                ((AvailableReloadsPageViewModel)(object)BindingContext).UserLocation.Longitude = longitude != 0 ? longitude : 4.49;
+                ((AvailableReloadsPageViewModel)BindingContext).UserLocation.Latitude = latitude != 0 ? latitude : 45.78;
+                ((AvailableReloadsPageViewModel)BindingContext).UserLocation.Longitude = longitude != 0 ? longitude : 4.49;
             }            
 
 
@@ -72,22 +72,22 @@ namespace Briralix.DriverMobile.Views
         {
             MessagingCenter.Subscribe<AvailableReloadsPageViewModel>(this, "itemRefreshed", sender =>
             {
-                if ((AvailableReloadsPageViewModel)(object)BindingContext != null)
+                if ((AvailableReloadsPageViewModel)BindingContext != null)
                 {
                     // The list scroll and the bound paging properties are touched on the main
                     // thread, whichever thread sent the message.
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        AddMapPins(((AvailableReloadsPageViewModel)(object)BindingContext).DisplayedSearchResults.ToList());
+                        AddMapPins(((AvailableReloadsPageViewModel)BindingContext).DisplayedSearchResults.ToList());
                         // A refreshed page of results starts at its first item. With no results,
                         // FirstOrDefault yields null.
-                        SearchResultsListView.ScrollTo((((AvailableReloadsPageViewModel)(object)BindingContext).DisplayedSearchResults?.FirstOrDefault()), ScrollToPosition.Start, false);
+                        SearchResultsListView.ScrollTo((((AvailableReloadsPageViewModel)BindingContext).DisplayedSearchResults?.FirstOrDefault()), ScrollToPosition.Start, false);
                         // IsNext and IsPrevious are copied from NextVisible and PreviousVisible so
                         // the paging buttons match the page just loaded.
-                        var isbuttonnext = ((AvailableReloadsPageViewModel)(object)BindingContext).NextVisible;
-                        ((AvailableReloadsPageViewModel)(object)BindingContext).IsNext = isbuttonnext;
-                        var isbuttonprevious = ((AvailableReloadsPageViewModel)(object)BindingContext).PreviousVisible;
-                        ((AvailableReloadsPageViewModel)(object)BindingContext).IsPrevious = isbuttonprevious;
+                        var isbuttonnext = ((AvailableReloadsPageViewModel)BindingContext).NextVisible;
+                        ((AvailableReloadsPageViewModel)BindingContext).IsNext = isbuttonnext;
+                        var isbuttonprevious = ((AvailableReloadsPageViewModel)BindingContext).PreviousVisible;
+                        ((AvailableReloadsPageViewModel)BindingContext).IsPrevious = isbuttonprevious;
                     });
                 }
             });
@@ -204,7 +204,7 @@ namespace Briralix.DriverMobile.Views
                 IsCurrentLocation = true
             };
 
-            if ((AvailableReloadsPageViewModel)(object)BindingContext is AvailableReloadsPageViewModel viewModel)
+            if ((AvailableReloadsPageViewModel)BindingContext is AvailableReloadsPageViewModel viewModel)
             {
                 if (viewModel.UserLocation == null)
                 {
@@ -225,9 +225,9 @@ namespace Briralix.DriverMobile.Views
         {
             base.OnDisappearing();
 
-            if ((AvailableReloadsPageViewModel)(object)BindingContext != null)
+            if ((AvailableReloadsPageViewModel)BindingContext != null)
             {
-                ((AvailableReloadsPageViewModel)(object)BindingContext).OnDisappearing();
+                ((AvailableReloadsPageViewModel)BindingContext).OnDisappearing();
             }
 
             if (Application.Current != null)
@@ -242,9 +242,9 @@ namespace Briralix.DriverMobile.Views
 
         protected override bool OnBackButtonPressed()
         {
-            if ((AvailableReloadsPageViewModel)(object)BindingContext != null)
+            if ((AvailableReloadsPageViewModel)BindingContext != null)
             {
-                ((AvailableReloadsPageViewModel)(object)BindingContext).OnGoBackCommand();
+                ((AvailableReloadsPageViewModel)BindingContext).OnGoBackCommand();
             }
 
             // Returning true consumes the hardware back press. Navigation is left to the view

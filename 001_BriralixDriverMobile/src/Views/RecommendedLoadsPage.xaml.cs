@@ -78,14 +78,14 @@ namespace Briralix.DriverMobile.Views
 
         private void Unsubscribe()
         {
-            MessagingCenter.Unsubscribe<RecommendedLoadsPageViewModel>((object)this, "itemRefreshed");
-            MessagingCenter.Unsubscribe<RecommendedLoadsPageViewModel, List<LoadSearchResultPresentationModel>>((object)this, "pinMessage");
-            MessagingCenter.Unsubscribe<RecommendedLoadsPageViewModel, int>((object)this, "radiusMessage");
+            MessagingCenter.Unsubscribe<RecommendedLoadsPageViewModel>(this, "itemRefreshed");
+            MessagingCenter.Unsubscribe<RecommendedLoadsPageViewModel, List<LoadSearchResultPresentationModel>>(this, "pinMessage");
+            MessagingCenter.Unsubscribe<RecommendedLoadsPageViewModel, int>(this, "radiusMessage");
         }
 
         private void Subscribe()
         {
-            MessagingCenter.Subscribe((object)this, "pinMessage", (Action<RecommendedLoadsPageViewModel, List<LoadSearchResultPresentationModel>>)((sender, arg) =>
+            MessagingCenter.Subscribe(this, "pinMessage", (Action<RecommendedLoadsPageViewModel, List<LoadSearchResultPresentationModel>>)((sender, arg) =>
             {
                 if (arg.Any())
                 {
@@ -98,7 +98,7 @@ namespace Briralix.DriverMobile.Views
                     MyMap.Pins.Clear();
                 }
             }), (RecommendedLoadsPageViewModel)null);
-            MessagingCenter.Subscribe((object)this, "radiusMessage", (Action<RecommendedLoadsPageViewModel, int>)((sender, arg) =>
+            MessagingCenter.Subscribe(this, "radiusMessage", (Action<RecommendedLoadsPageViewModel, int>)((sender, arg) =>
             {
                 // Zero or negative radii are ignored, so the previous radius stays.
                 if (arg > 0)
@@ -106,7 +106,7 @@ namespace Briralix.DriverMobile.Views
                     mapRadius = arg;
                 }
             }), (RecommendedLoadsPageViewModel)null);
-            MessagingCenter.Subscribe((object)this, "itemRefreshed", (Action<RecommendedLoadsPageViewModel>)(sender =>
+            MessagingCenter.Subscribe(this, "itemRefreshed", (Action<RecommendedLoadsPageViewModel>)(sender =>
             {
                 if ((RecommendedLoadsPageViewModel)BindingContext != null)
                 {
@@ -267,7 +267,7 @@ namespace Briralix.DriverMobile.Views
         protected override void OnDisappearing() 
         {
             base.OnDisappearing();
-            MessagingCenter.Unsubscribe<NavigationMessage>((object)this, "inAppReview");
+            MessagingCenter.Unsubscribe<NavigationMessage>(this, "inAppReview");
         }
 
         private void MapRefreshStatus()
@@ -279,7 +279,7 @@ namespace Briralix.DriverMobile.Views
                     // The flag is added only once; later appearances keep whatever value is
                     // already stored.
                     if (!Application.Current.Properties.ContainsKey("StartMapRefresh"))
-                        Application.Current.Properties.Add("StartMapRefresh", (object)true);
+                        Application.Current.Properties.Add("StartMapRefresh", true);
                 }
             }
             catch (Exception)

@@ -56,8 +56,6 @@ namespace Briralix.DriverMobile.Common.Clients
 					request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", bearerToken);
 				}
 
-				var _ = DateTime.Now;
-
 				var response = await SendAsync(request, Cts.Token);
 
 				// Forbidden is treated like Unauthorized, so a 403 also renews the token; the
@@ -112,8 +110,6 @@ namespace Briralix.DriverMobile.Common.Clients
 						new AuthenticationHeaderValue("Bearer", bearerToken);
 				}
 
-				var _ = DateTime.Now;
-
 				var response = await SendAsync(request, Cts.Token);
 
 				if (response.StatusCode == HttpStatusCode.Unauthorized || response.StatusCode == HttpStatusCode.Forbidden)
@@ -166,8 +162,6 @@ namespace Briralix.DriverMobile.Common.Clients
 						new AuthenticationHeaderValue("Bearer", bearerToken);
 				}
 
-				var _ = DateTime.Now;
-
 				var response = await SendAsync(request, Cts.Token);
 
 				if (response.StatusCode == HttpStatusCode.Unauthorized || response.StatusCode == HttpStatusCode.Forbidden)
@@ -218,8 +212,6 @@ namespace Briralix.DriverMobile.Common.Clients
 					request.Headers.Authorization =
 						new AuthenticationHeaderValue("Bearer", bearerToken);
 				}
-
-				var _ = DateTime.Now;
 
 				var response = await SendAsync(request, Cts.Token);
 
