@@ -96,7 +96,7 @@ namespace Briralix.DriverMobile.ViewModels
                 .ToList();
             SelectedStation = FuelStations.FirstOrDefault();
 
-            MessagingCenter.Send(this, "MOVE_TO_SELECTED_LOCATION", new actMap { FuelStation = SelectedStation, AddFuelStations = false, FocusOnLocation = false });
+            MessagingCenter.Send(this, "MOVE_TO_SELECTED_LOCATION", new SelectedLocationMessage { FuelStation = SelectedStation, AddFuelStations = false, FocusOnLocation = false });
         }
 
         /// <summary>The route's points from the device's position to the selected station: each leg's start, its steps' ends and its end.</summary>

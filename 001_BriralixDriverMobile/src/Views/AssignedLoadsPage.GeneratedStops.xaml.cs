@@ -8,9 +8,9 @@ namespace Briralix.DriverMobile.Views
 {
     public partial class AssignedLoadsPage : NavigableContentPage
     {
-        private sealed partial class bi
+        private sealed partial class GeneratedStopRows
         {
-            internal sealed partial class bj
+            internal sealed partial class GeneratedStopRowTemplate
             {
                 /// <summary>
                 /// Builds one list entry as two stacked grids: the stop detail grid, shown while

@@ -7,9 +7,9 @@ namespace Briralix.DriverMobile.Views
 {
     public partial class AssignedLoadsPage : NavigableContentPage
     {
-        private sealed partial class bg
+        private sealed partial class StopRows
         {
-            internal sealed partial class bh
+            internal sealed partial class StopRowTemplate
             {
                 /// <summary>
                 /// Builds the whole row from bindings alone, so every element takes its values from

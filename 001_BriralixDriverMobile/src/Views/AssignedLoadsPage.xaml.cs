@@ -14,11 +14,11 @@ namespace Briralix.DriverMobile.Views
 
         public AssignedLoadsPage()
         {
-            // The stop rows of a card (LoadDataTemplate) are built in code (the nested bg.bh
+            // The stop rows of a card (LoadDataTemplate) are built in code (the nested StopRows.StopRowTemplate
             // piece); the card's XAML finds them as a static resource.
             Resources = new ResourceDictionary
             {
-                { "LoadDataTemplate", new DataTemplate(() => new bg.bh().LoadDataTemplate()) }
+                { "LoadDataTemplate", new DataTemplate(() => new StopRows.StopRowTemplate().LoadDataTemplate()) }
             };
             InitializeComponent();
             // Upcoming and active loads share the card written in the XAML; completed loads get

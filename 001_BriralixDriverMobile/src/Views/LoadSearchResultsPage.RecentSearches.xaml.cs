@@ -11,7 +11,7 @@ namespace Briralix.DriverMobile.Views
 {
     public partial class LoadSearchResultsPage : CustomContentPage
     {
-        private sealed partial class db
+        private sealed partial class RecentSearchRowTemplate
         {
             /// <summary>
             /// The row's ancestors, nearest first (the template, its list, ..., the page).

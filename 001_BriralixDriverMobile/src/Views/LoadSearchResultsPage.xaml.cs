@@ -96,8 +96,8 @@ namespace Briralix.DriverMobile.Views
 
             this.InitializeComponent();
 
-            // The recent searches' rows (db): a row searches again, its pencil edits the search.
-            var recentSearchLoader = new db();
+            // The recent searches' rows (RecentSearchRowTemplate): a row searches again, its pencil edits the search.
+            var recentSearchLoader = new RecentSearchRowTemplate();
             var recentSearchTemplate = new DataTemplate(recentSearchLoader.LoadDataTemplate);
             recentSearchLoader.parentValues = new object[] { recentSearchTemplate, this.RecentSearchList, this };
             this.RecentSearchList.ItemTemplate = recentSearchTemplate;

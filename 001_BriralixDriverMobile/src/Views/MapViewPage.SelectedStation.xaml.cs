@@ -661,7 +661,7 @@ namespace Briralix.DriverMobile.Views
 
             // Subscribes on every appearance, and nothing shown unsubscribes. The message fields
             // replace all three state flags before the pin is redrawn.
-            MessagingCenter.Subscribe<MapViewPageViewModel, actMap>(this, "MOVE_TO_SELECTED_LOCATION", (_, a) =>
+            MessagingCenter.Subscribe<MapViewPageViewModel, SelectedLocationMessage>(this, "MOVE_TO_SELECTED_LOCATION", (_, a) =>
             {
                 this._currentFuelStation = a.FuelStation;
                 this._addFuelStations = a.AddFuelStations;

@@ -8,7 +8,7 @@ namespace Briralix.DriverMobile.Views
     /// </summary>
     public partial class MoveDetailsPage : CustomContentPage
     {
-        private sealed partial class du
+        private sealed partial class ReferenceTypeTemplate
         {
             internal MoveDetailsPage root;
         }

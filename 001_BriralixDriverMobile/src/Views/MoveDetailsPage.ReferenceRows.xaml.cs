@@ -6,7 +6,7 @@ namespace Briralix.DriverMobile.Views
 {
     public partial class MoveDetailsPage : global::Briralix.DriverMobile.Views.CustomPages.CustomContentPage
     {
-        private sealed partial class du
+        private sealed partial class ReferenceTypeTemplate
         {
             /// <summary>
             /// Looks up a style the way StaticResource does: the page's own resources first, then
@@ -67,7 +67,7 @@ namespace Briralix.DriverMobile.Views
                 referenceNumbersList.SetValue(WrapLayout.UniformColumnsProperty, 1);
                 // The nested template gets the same root so its FindStyle call can also reach
                 // page-level resources.
-                var referenceNumberTemplate = new dv { root = root };
+                var referenceNumberTemplate = new ReferenceNumberTemplate { root = root };
                 // The factory runs once per item in ReferenceNumbers, giving each item its own
                 // label.
                 referenceNumbersList.SetValue(CustomListLayout.ItemTemplateProperty, new DataTemplate(referenceNumberTemplate.LoadDataTemplate));
@@ -86,12 +86,12 @@ namespace Briralix.DriverMobile.Views
                 return referenceItem;
             }
 
-            internal sealed class dv
+            internal sealed class ReferenceNumberTemplate
             {
                 internal object[] parentValues;
                 internal MoveDetailsPage root;
 
-                public dv()
+                public ReferenceNumberTemplate()
                 {
                 }
 

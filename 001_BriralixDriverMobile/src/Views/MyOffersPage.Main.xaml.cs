@@ -5,7 +5,7 @@ namespace Briralix.DriverMobile.Views
 {
     /// <summary>
     /// What MyOffersPage's pieces use and no piece holds: the named elements InitializeComponent
-    /// sets and the loader of the offer cards (dz.LoadDataTemplate).
+    /// sets and the loader of the offer cards (OfferCardTemplate.LoadDataTemplate).
     /// </summary>
     public partial class MyOffersPage
     {
@@ -16,7 +16,7 @@ namespace Briralix.DriverMobile.Views
         {
             internal MyOffersPage root;
 
-            internal object LoadDataTemplate() => new dz().LoadDataTemplate();
+            internal object LoadDataTemplate() => new OfferCardTemplate().LoadDataTemplate();
         }
     }
 }

@@ -7,7 +7,7 @@ namespace Briralix.DriverMobile.Views
 {
     public partial class MyOffersPage : Briralix.DriverMobile.Views.CustomPages.NavigableContentPage
     {
-        private sealed partial class dz
+        private sealed partial class OfferCardTemplate
         {
             /// <summary>
             /// Builds the visual tree for one offer card and returns it as a ViewCell, typed object

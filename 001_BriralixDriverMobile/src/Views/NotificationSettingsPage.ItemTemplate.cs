@@ -14,7 +14,7 @@ namespace Briralix.DriverMobile.Views
         /// The item template's loader: each row of the posted-truck list is the page's
         /// CreateNotificationItemView.
         /// </summary>
-        private sealed class ea
+        private sealed class PostedTruckRowTemplate
         {
             internal object[] parentValues;
             internal NotificationSettingsPage root;

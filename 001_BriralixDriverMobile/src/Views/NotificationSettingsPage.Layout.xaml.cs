@@ -137,7 +137,7 @@ namespace Briralix.DriverMobile.Views
 
             postATruckCollection.EmptyView = emptyLayout;
 
-            var templateLoader = new ea();
+            var templateLoader = new PostedTruckRowTemplate();
             var itemTemplate = new DataTemplate(templateLoader.LoadDataTemplate);
             templateLoader.parentValues = new object[] { itemTemplate, postATruckCollection, expander, rootLayout, this };
             templateLoader.root = this;
