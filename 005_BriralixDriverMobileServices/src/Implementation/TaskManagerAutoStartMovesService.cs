@@ -103,7 +103,7 @@ namespace Briralix.DriverMobile.Services.Implementation
                     {
                         // Disposing and nulling here lets the next Start create a fresh source; a
                         // Stop that already ran leaves it null, and a later Start's source is left alone.
-                        if (_cancellationTokenSource != null && _cancellationTokenSource == cancellationTokenSource)
+                        if (_cancellationTokenSource == cancellationTokenSource)
                         {
                             _cancellationTokenSource.Dispose();
                             _cancellationTokenSource = null;

@@ -70,7 +70,7 @@ namespace Briralix.DriverMobile.Services.Implementation
                     finally
                     {
                         // Resets shared state so a later Start builds a new token source.
-                        if (_cancellationTokenSource != null && _cancellationTokenSource == tokenSource)
+                        if (_cancellationTokenSource == tokenSource)
                         {
                             _cancellationTokenSource.Dispose();
                             _cancellationTokenSource = null;
