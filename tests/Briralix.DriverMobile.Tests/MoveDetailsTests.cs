@@ -79,6 +79,61 @@ namespace Briralix.DriverMobile.Tests
         });
 
         [Fact]
+        public void Each_stop_row_shows_its_own_freight_lines_and_notes() => TestDevice.OnUiLoop(async () =>
+        {
+            var service = await TestSignIn.AsDriver();
+            // The details page reads the move again (server, then the device's copy): offline,
+            // the copy kept on the device under its own number.
+            async Task<List<Briralix.DriverMobile.Models.LoadTrackingCheckCallModel>> Rows(MoveDetail move, int count)
+            {
+                Assert.NotNull(await LocalDatabaseTests.SaveAndReadBack(move));
+                var viewModel = new MoveDetailsPageViewModel(null, null, service, null, DependencyService.Get<ICredentialsService>());
+                viewModel.OnNavigatedTo(new NavigationParameters { { "loadId", move.loadIdentifier }, { "innertab", MyLoadsStatusTab.Active }, { "maintab", MyLoadsCategoryTab.MyLoads }, { "MoveDetail", move } });
+                await TestDevice.Until(() => viewModel.LoadDetailList.Count == count);
+                return viewModel.LoadDetailList.ToList();
+            }
+
+            // 100002's freight is on both stops; as a travel order, each row shows its own stop's window.
+            var travel = (await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", "L-100002")).Single();
+            (travel.loadIdentifier, travel.isTravelOrder) = ("L-100902", true);
+            var grouped = (await service.GetAssignedLoadsAndDetails("", "", "2-2-C100", "L-100002")).Single();
+            TestDevice.Online = false;
+            var rows = await Rows(travel, 2);
+            Assert.StartsWith("PICKUP: ", rows[0].FreightList.Single().line2);
+            Assert.StartsWith("DELIVER: ", rows[1].FreightList.Single().line2);
+
+            // Two orders picked up at one stop (grouped), each with its own window, then delivered.
+            grouped.loadIdentifier = "L-100903";
+            var (first, delivery) = (grouped.services[0], grouped.services[1]);
+            var second = Newtonsoft.Json.JsonConvert.DeserializeObject<MoveService>(Newtonsoft.Json.JsonConvert.SerializeObject(first));
+            (first.serviceId, first.consolidatedServiceId, first.customerOrderNumber, first.stopLineItemIds) = (1, 1, "O-1", new List<long?> { 9001 });
+            (second.serviceId, second.consolidatedServiceId, second.customerOrderNumber, second.stopLineItemIds, second.loadStopLineItemId, second.sequence) = (2, 1, "O-2", new List<long?> { 9002 }, 810006, 2);
+            second.appointmentWindowStart = "2026-12-13T10:00:00";
+            second.appointmentWindowEnd = "2026-12-13T11:00:00";
+            delivery.sequence = 3;
+            grouped.services.Insert(1, second);
+            grouped.consolidatedServices = new List<ConsolidatedService> { new ConsolidatedService { mappingId = 1, serviceId = 1 }, new ConsolidatedService { mappingId = 1, serviceId = 2 } };
+            var dairy = grouped.freightList.Single();
+            (dairy.orderLineItemId, dairy.stopLineItemIds) = (9001, new List<long> { 810004, 810005 });
+            grouped.freightList.Add(new Freight { name = "Butter", orderLineItemId = 9002, quantity = 4, unitTypeCode = "PLT", stopLineItemIds = new List<long> { 810004, 810006, 810005 } });
+            grouped.loadNotes = new List<Notes>
+            {
+                new Notes { Text = "Load at dock 4", NoteType = "LOADUNLOAD_LOADING", loadStopLineItemIds = new List<long> { 810004 } },
+                new Notes { Text = "Unload at door 2", NoteType = "LOADUNLOAD_UNLOADING", loadStopLineItemIds = new List<long> { 810005 } },
+            };
+            // The group's second pickup has no row of its own.
+            rows = await Rows(grouped, 2);
+
+            Assert.Equal(new[] { "O-1", "O-2" }, rows[0].FreightList.Select(f => f.orderId));
+            Assert.Contains("06:00", rows[0].FreightList[0].line2);
+            Assert.Contains("10:00", rows[0].FreightList[1].line2);
+            Assert.Equal(new[] { "Load at dock 4" }, rows[0].LoadingInstructionList.Select(n => n.Text));
+            Assert.Equal(new[] { "Unload at door 2" }, rows[1].UnLoadingInstructionList.Select(n => n.Text));
+            Assert.False(rows[1].LoadingInstVisible);
+            TestDevice.Online = true;
+        });
+
+        [Fact]
         public void A_completed_moves_details_show_its_bill_of_lading_and_purchase_order() => TestDevice.OnUiLoop(async () =>
         {
             // towner's load 100003 is delivered.

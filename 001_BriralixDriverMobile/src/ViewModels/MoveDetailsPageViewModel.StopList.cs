@@ -234,7 +234,7 @@ namespace Briralix.DriverMobile.ViewModels
                             freightList = loadDetail.freightList.Select(s =>
                             {
 
-                                return s.stopLineItemIds.Contains(service.loadStopLineItemId.Value) ? s : null;
+                                return s.stopLineItemIds.Contains(service.loadStopLineItemId.Value) ? s.Copy() : null;
                             }).ToList();
 
 
@@ -510,7 +510,7 @@ namespace Briralix.DriverMobile.ViewModels
                         freightList = loadDetail.freightList.Select(u =>
                         {
 
-                            return u.stopLineItemIds.Contains(service.loadStopLineItemId.Value) ? u : null;
+                            return u.stopLineItemIds.Contains(service.loadStopLineItemId.Value) ? u.Copy() : null;
                         }).ToList();
                         freightList = freightList?.FindAll(u => u != null);
 
@@ -555,16 +555,16 @@ namespace Briralix.DriverMobile.ViewModels
 
                         var serviceList = new List<MoveService>() { service };
 
-                        loadingnotesList = unloadingNotes?.Count > 0 ? unloadingNotes.ToList() : loadDetail.loadNotes.Select(s =>
+                        loadingnotesList = loadingNotes?.Count > 0 ? loadingNotes.ToList() : loadDetail.loadNotes.Select(s =>
      {
 
-         return s.NoteType == "LOADUNLOAD_UNLOADING" ? s : null;
+         return s.NoteType == "LOADUNLOAD_LOADING" ? s : null;
      }).ToList().FindAll(s => s != null);
 
-                        unloadingnotesList = loadingNotes?.Count > 0 ? loadingNotes.ToList() : loadDetail.loadNotes.Select(s =>
+                        unloadingnotesList = unloadingNotes?.Count > 0 ? unloadingNotes.ToList() : loadDetail.loadNotes.Select(s =>
                       {
 
-                          return s.NoteType == "LOADUNLOAD_LOADING" ? s : null;
+                          return s.NoteType == "LOADUNLOAD_UNLOADING" ? s : null;
                       }).ToList().FindAll(s => s != null);
 
 
@@ -573,7 +573,7 @@ namespace Briralix.DriverMobile.ViewModels
                         // When nothing matched this stop, a grouped row falls back to the load's
                         // full freight list. Ungrouped services are filtered again just below, so
                         // they never get that fallback.
-                        var freightListw = (freightList != null && (freightList.Count()) > 0) ? freightList.ToList() : loadDetail.freightList;
+                        var freightListw = (freightList != null && (freightList.Count()) > 0) ? freightList.ToList() : loadDetail.freightList.Select(x => x.Copy()).ToList();
                         freightList = freightListw;
                         // Ungrouped services narrow their freight and notes to this stop's line
                         // item. Notes also have to list the loadStopLineItemId.
@@ -583,7 +583,7 @@ namespace Briralix.DriverMobile.ViewModels
                             freightList = loadDetail.freightList.Select(x =>
                             {
 
-                                return x.stopLineItemIds.Contains(service.loadStopLineItemId.Value) ? x : null;
+                                return x.stopLineItemIds.Contains(service.loadStopLineItemId.Value) ? x.Copy() : null;
                             }).ToList();
                             freightList = freightList.FindAll(x => x != null);
 
@@ -592,7 +592,7 @@ namespace Briralix.DriverMobile.ViewModels
                                   .Select(s =>
                                   {
 
-                                      return s.NoteType == "LOADUNLOAD_UNLOADING" && s.loadStopLineItemIds.Contains(service.loadStopLineItemId.Value) ? s : null;
+                                      return s.NoteType == "LOADUNLOAD_LOADING" && s.loadStopLineItemIds.Contains(service.loadStopLineItemId.Value) ? s : null;
                                   }).ToList();
                             loadingnotesList = loadingnotesList.FindAll(s => s != null).ToList();
 
@@ -600,7 +600,7 @@ namespace Briralix.DriverMobile.ViewModels
                              .Select(s =>
                              {
 
-                                 return s.NoteType == "LOADUNLOAD_LOADING" && s.loadStopLineItemIds.Contains(service.loadStopLineItemId.Value) ? s : null;
+                                 return s.NoteType == "LOADUNLOAD_UNLOADING" && s.loadStopLineItemIds.Contains(service.loadStopLineItemId.Value) ? s : null;
                              }).ToList();
                             unloadingnotesList = unloadingnotesList.FindAll(s => s != null).ToList();
 
@@ -620,20 +620,23 @@ namespace Briralix.DriverMobile.ViewModels
                                     freightList[i].orderId = service.customerOrderNumber;
                                 }
 
-                                // This overwrites any appointment line set from the matched
-                                // grouped service with this service's own window. The mappingId ==
-                                // 0 block below sets the same value again for ungrouped services.
-                                if (service.serviceType == "Pickup")
+                                // An appointment line set by the group match above is kept. Only
+                                // freight without one takes this service's window; the mappingId ==
+                                // 0 block below sets it again for ungrouped services.
+                                if (string.IsNullOrEmpty(freightList[i].line2))
                                 {
-                                    var isValidFromToDateTime = CommonUtilities.CheckAppointmentValidation(service.appointmentWindowStart, service.appointmentWindowEnd,HasAccessorialsAccess);
-                                    freightList[i].line2 = !isValidFromToDateTime ? "PICKUP: " + CommonUtilities.SetPickupDateTime(service.appointmentWindowStart, service.appointmentWindowEnd) + " " + service.TimeZoneCode : "PICKUP: " +
-                                                            CommonUtilities.DateFormat(service.appointmentWindowStart) + " • ";
-                                }
-                                else
-                                {
-                                    var isValidFromToDateTime = CommonUtilities.CheckAppointmentValidation(service.appointmentWindowStart, service.appointmentWindowEnd, HasAccessorialsAccess);
-                                    freightList[i].line2 = !isValidFromToDateTime ? "DELIVER: " + CommonUtilities.SetPickupDateTime(service.appointmentWindowStart, service.appointmentWindowEnd) + " " + service.TimeZoneCode : "DELIVER: " +
+                                    if (service.serviceType == "Pickup")
+                                    {
+                                        var isValidFromToDateTime = CommonUtilities.CheckAppointmentValidation(service.appointmentWindowStart, service.appointmentWindowEnd,HasAccessorialsAccess);
+                                        freightList[i].line2 = !isValidFromToDateTime ? "PICKUP: " + CommonUtilities.SetPickupDateTime(service.appointmentWindowStart, service.appointmentWindowEnd) + " " + service.TimeZoneCode : "PICKUP: " +
                                                                 CommonUtilities.DateFormat(service.appointmentWindowStart) + " • ";
+                                    }
+                                    else
+                                    {
+                                        var isValidFromToDateTime = CommonUtilities.CheckAppointmentValidation(service.appointmentWindowStart, service.appointmentWindowEnd, HasAccessorialsAccess);
+                                        freightList[i].line2 = !isValidFromToDateTime ? "DELIVER: " + CommonUtilities.SetPickupDateTime(service.appointmentWindowStart, service.appointmentWindowEnd) + " " + service.TimeZoneCode : "DELIVER: " +
+                                                                    CommonUtilities.DateFormat(service.appointmentWindowStart) + " • ";
+                                    }
                                 }
                                 freightList[i].isTravelOrder = loadDetail.isTravelOrder;
                                 if (string.IsNullOrEmpty(freightList[i].orderId))

@@ -36,5 +36,10 @@ namespace Briralix.DriverMobile.Services.Dto.Loads
         public bool isTravelOrder { get; set; }
 
         public System.Collections.Generic.List<long> stopLineItemIds { get; set; }
+
+        /// <summary>
+        /// A copy for one stop's row, which sets its own header, order and appointment lines on it.
+        /// </summary>
+        public Freight Copy() => (Freight)MemberwiseClone();
     }
 }
