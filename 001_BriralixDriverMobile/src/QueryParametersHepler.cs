@@ -35,7 +35,7 @@ namespace Briralix.DriverMobile
         /// <value>
         /// The pick up end time.
         /// </value>
-        public static TimeSpan PickUpEndTime { get; set; } = new TimeSpan(0, 59, 0);
+        public static TimeSpan PickUpEndTime { get; set; } = new TimeSpan(23, 59, 0);
 
         /// <summary>
         /// Populates the reload query parameters from the load details.
@@ -137,7 +137,7 @@ namespace Briralix.DriverMobile
             if (item?.ReqLoad?.PickUpStart != null && item.ReqLoad.PickUpEnd != null)
             {
                 var pickupDateEarly = item.ReqLoad.PickUpStart;
-                // PickUpEndTime is 0:59, so a pickup end at midnight becomes 12:59 AM on the same
+                // PickUpEndTime is 23:59, so a pickup end at midnight becomes 11:59 PM on the same
                 // day.
                 var pickupDateLate = item.ReqLoad.PickUpEnd.Value.Add(PickUpEndTime);
 

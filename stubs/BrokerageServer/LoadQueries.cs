@@ -375,7 +375,7 @@ namespace BrokerageServer
         {
             return Parameters(new Dictionary<string, object>
             {
-                ["pickupDateEarly"] = new { Minimum = t.PickUpStart, Maximum = t.PickUpEnd?.AddMinutes(59) },
+                ["pickupDateEarly"] = new { Minimum = t.PickUpStart, Maximum = t.PickUpEnd?.AddHours(23).AddMinutes(59) },
                 ["PICKUP_CITY"] = t.PickUpCity,
                 ["PICKUP_STATE"] = t.PickUpState,
                 ["DESTINATION_CITY"] = t.DeliveryCity,

@@ -85,7 +85,7 @@ namespace Briralix.DriverMobile.Tests
         {
             var service = await TestSignIn.AsCarrier();
             var navigation = new RecordingNavigation();
-            var post = new PostATruckPageViewModel(navigation, service) { OriginText = "Chicago, IL", DestinationText = "Atlanta, GA", PickUpStartDate = new DateTime(2026, 12, 15) };
+            var post = new PostATruckPageViewModel(navigation, service) { OriginText = "Chicago, IL", DestinationText = "Atlanta, GA", PickUpStartDate = new DateTime(2026, 12, 15), PickUpEndDate = new DateTime(2026, 12, 15) };
             await post.OpenEquipment();
             var rows = navigation.Pages.Last().Parameters.GetValue<List<EquipmentListPresentationModel>>("EquipmentFilterList");
             rows.Single(r => r.Description == "Reefer").isSelected = true;

@@ -108,7 +108,7 @@ namespace Briralix.DriverMobile.ViewModels
                 DeliveryState = destination.State,
                 DeliveryRadius = Radius(DropRadius),
                 PickUpStart = pickUpStart,
-                PickUpEnd = PickUpDate.Date.AddHours(23),
+                PickUpEnd = PickUpDate.Date,
                 EquipmentCategory = SelectedEquipment.Code,
                 BlindPosting = false,
                 Notes = string.Empty,

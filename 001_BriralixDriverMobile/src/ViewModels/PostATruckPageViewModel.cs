@@ -125,8 +125,8 @@ namespace Briralix.DriverMobile.ViewModels
                 DeliveryState = destination.State,
                 DeliveryRadius = EditedTruck?.DeliveryRadius,
                 PickUpStart = PickUpStartDate.Date,
-                // The last hour of the last day: the truck's search adds PickUpEndTime (0:59) to it.
-                PickUpEnd = PickUpEndDate.Date.AddHours(23),
+                // The last day: the truck's search adds PickUpEndTime (23:59) to it.
+                PickUpEnd = PickUpEndDate.Date,
                 EquipmentCategory = SelectedEquipment.Code,
                 BlindPosting = false,
                 Notes = string.Empty,
