@@ -411,9 +411,10 @@ namespace Briralix.DriverMobile.ViewModels
                         // so those early exits never leave an overlay up. From here on, the
                         // finally at 660 hides it on every return and exception.
                         DependencyService.Get<ILoadingPageService>().ShowLoadingPage();
+                        LoyaltyRedeemResponse loyaltyRedeemResponse = null;
+                        TenderResponse _firstLoadResponse = null;
                         try
                         {
-                            LoyaltyRedeemResponse loyaltyRedeemResponse = null;
                             // Both trip checks run at the same time, and statuses keeps the array
                             // order: [0] is the outbound FirstLoad and [1] is the inbound
                             // SecondLoad. If either task throws, WhenAll rethrows into the catch
@@ -538,7 +539,7 @@ namespace Briralix.DriverMobile.ViewModels
                                         // buy at 571 is reached only when this response is
                                         // non-null, has ErrorType 0 and is not a business
                                         // exception.
-                                        TenderResponse _firstLoadResponse = await _brokerageService.SubmitBuyLoad(_TruckRequest);
+                                        _firstLoadResponse = await _brokerageService.SubmitBuyLoad(_TruckRequest);
 
                                         // A null response means the outbound load was not booked.
                                         // The return skips the inbound load entirely, and the
@@ -730,6 +731,13 @@ namespace Briralix.DriverMobile.ViewModels
                         catch (Exception ex)
                         {
                             _brokerageService.SendLogs("Round trip Booking button" + ex.StackTrace + "Json for First Load= " + JsonConvert.SerializeObject(FirstLoad) + "Json for Second Load= "+JsonConvert.SerializeObject(SecondLoad));
+                            // Credits applied to an outbound load that was not bought are given back.
+                            if (loyaltyRedeemResponse != null && loyaltyRedeemResponse.IsSuccess && _firstLoadResponse == null)
+                            {
+                                await _brokerageService.ReverseLoyaltyRedemption(AppConfiguration.CarrierCode, FirstPresentationModel.loadIdentifier.Substring(2));
+                            }
+                            DependencyService.Get<ILoadingPageService>().HideLoadingPage();
+                            await App.Current.MainPage.DisplayAlert(Translate("error"), Translate("Server_Error_Description_Text"), Translate("Dismiss_Text"));
                         }
                         finally
                         {
