@@ -56,23 +56,26 @@ namespace Briralix.DriverMobile.Tests
         }
 
         [Fact]
-        public async Task Fuel_map_near_Louisville_selects_the_nearest_station_with_its_route_and_the_carriers_savings()
+        public void Fuel_map_near_Louisville_selects_the_nearest_station_with_its_route_and_the_carriers_savings() => TestDevice.OnUiLoop(async () =>
         {
-            TestDevice.Start();
             System.IO.File.WriteAllText(System.IO.Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "device.json"), "{ \"latitude\": 38.25, \"longitude\": -85.76, \"online\": true }");
-            var map = new MapViewPageViewModel(null, await TestSignIn.Token("jdriver", "Driver#2026"));
-            AppConfiguration.CarrierCode = "2-2-C100";
-
-            await map.LoadFuelSavingAsync();
-            await map.LoadFuelStationsInMapAcitity();
+            var app = await TestSignIn.LaunchedAsDriver("MapViewPage");
+            var page = ((Xamarin.Forms.NavigationPage)app.MainPage).CurrentPage;
+            var map = Assert.IsType<MapViewPageViewModel>(page.BindingContext);
+            // The selected station's pin is on the map this platform (Android) shows.
+            await TestDevice.Until(() => map.SelectedStation != null && ShownMap(page).Pins.Count == 1);
             var route = await map.LoadRoutes();
 
             Assert.Equal(0.24m, map.FuelSaving.GlobalFuelAverage);
             Assert.False(map.IsFuelCardSectionVisible);
             Assert.Equal("Love's Travel Stop #455", map.SelectedStation.Name);
+            Assert.Equal(map.SelectedStation.Latitude, Assert.Single(ShownMap(page).Pins).Position.Latitude, 3);
             Assert.Equal(38.25, route.First().Latitude, 3);
             Assert.Equal(map.SelectedStation.Latitude, route.Last().Latitude, 3);
-        }
+        });
+
+        static Xamarin.Forms.GoogleMaps.Map ShownMap(Xamarin.Forms.Element element) => element is Xamarin.Forms.GoogleMaps.Map map && map.IsVisible
+            ? map : element.LogicalChildren.Select(ShownMap).FirstOrDefault(map => map != null);
 
         [Fact]
         public async Task Rest_areas_near_Columbus_come_nearest_first_and_the_parking_filter_keeps_those_with_parking()

@@ -601,12 +601,17 @@ namespace Briralix.DriverMobile.Views
             };
             pin.PinClicked += MoveLocation_PinClicked;
 
-            // Clearing the pins first keeps only one pin on the map when this runs again.
+            // Clearing the pins first keeps only one pin on the map when this runs again. The
+            // same pin and region go to androidMap, the map shown on Android.
             map.Pins.Clear();
+            androidMap.Pins.Clear();
 
             map.SetVisibleRegion(MapSpan.FromCenterAndRadius(
             new Position(_currentFuelStation.Latitude, _currentFuelStation.Longitude), Distance.FromMiles(10)));
+            androidMap.MoveToRegion(MapSpan.FromCenterAndRadius(
+            new Position(_currentFuelStation.Latitude, _currentFuelStation.Longitude), Distance.FromMiles(10)), false);
             map.Pins.Add(pin);
+            androidMap.Pins.Add(pin);
         }
 
         private void MapViewPage_SizeChanged(object sender, EventArgs e)
@@ -641,6 +646,8 @@ namespace Briralix.DriverMobile.Views
             map.SetVisibleRegion(MapSpan.FromCenterAndRadius(
             new Xamarin.Forms.GoogleMaps.Position(_currentFuelStation.Latitude, _currentFuelStation.Longitude), Xamarin.Forms.GoogleMaps.Distance.FromMiles(10)));
             map.Pins.Add(pin);
+            androidMap.Pins.Clear();
+            androidMap.Pins.Add(pin);
 
             // androidMap.Width and Height are -1 until layout, so this centering relies on the
             // page already having been measured.
