@@ -606,10 +606,10 @@ namespace Briralix.DriverMobile.Views
             map.Pins.Clear();
             androidMap.Pins.Clear();
 
-            map.SetVisibleRegion(MapSpan.FromCenterAndRadius(
-            new Position(_currentFuelStation.Latitude, _currentFuelStation.Longitude), Distance.FromMiles(10)));
-            androidMap.MoveToRegion(MapSpan.FromCenterAndRadius(
-            new Position(_currentFuelStation.Latitude, _currentFuelStation.Longitude), Distance.FromMiles(10)), false);
+            var region = MapSpan.FromCenterAndRadius(
+            new Position(_currentFuelStation.Latitude, _currentFuelStation.Longitude), Distance.FromMiles(10));
+            map.SetVisibleRegion(region);
+            androidMap.MoveToRegion(region, false);
             map.Pins.Add(pin);
             androidMap.Pins.Add(pin);
         }
